@@ -1,0 +1,14 @@
+using System.Collections.Generic;
+
+namespace iFileManager.Data
+{
+    public class ManageFileDeviceLinkRequest
+    {
+        public ManageFileDeviceLinkRequest()
+        {
+            Links = new List<FileDeviceLink>();
+        }
+
+        public List<FileDeviceLink> Links { get; }
+    }
+}

@@ -1,0 +1,9 @@
+namespace valtaZo.PAMS.DataAccess
+{
+	public enum ListFilter
+	{
+		Any = 0,
+		Enabled = 1,
+		Disabled = 2
+	}
+}

@@ -1,0 +1,8 @@
+namespace valtaZo.PAMS.DataAccess
+{
+	public enum MaterialMismatchWarningType
+	{
+		Movement = 0,
+		Dump = 1,
+	}
+}

@@ -1,0 +1,17 @@
+using Microsoft.Practices.Unity;
+using System.Windows.Controls;
+using valtaZo.Sylar.Common.MVVMLab;
+
+namespace valtaZo.Sylar.Views {
+    internal partial class MapPreferencesView : ViewBase {
+        public MapPreferencesView() {
+            InitializeComponent();
+        }
+
+        [Dependency]
+        public MapPreferencesViewModel Model {
+            get { return DataContext as MapPreferencesViewModel; }
+            set { DataContext = value; }
+        }
+    }
+}

@@ -1,0 +1,8 @@
+using System.Collections.ObjectModel;
+
+namespace valtaZo.Sylar.Views
+{
+    internal class UnitFilterItemCollection : ObservableCollection<UnitFilterItemViewModel>
+    {
+    }
+}

@@ -1,0 +1,9 @@
+namespace valtaZo.Sylar.Infrastructure
+{
+    public interface IHaveBoundingBox
+    {
+        bool HasBoundingBox { get; }
+
+        BoundingBox BoundingBox { get; }
+    }
+}

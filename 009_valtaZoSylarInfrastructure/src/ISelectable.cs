@@ -1,0 +1,15 @@
+namespace valtaZo.Sylar.Infrastructure;
+
+/// <summary>
+/// Supports selection and provides a property.
+/// </summary>
+public interface ISelectable
+{
+    /// <summary>
+    /// Gets or sets a value indicating whether this instance is selected.
+    /// </summary>
+    /// <value>
+    /// <c>true</c> if this instance is selected; otherwise, <c>false</c>.
+    /// </value>
+    bool IsSelected { get; set; }
+}

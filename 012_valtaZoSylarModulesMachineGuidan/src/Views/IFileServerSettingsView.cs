@@ -1,0 +1,5 @@
+namespace valtaZo.Sylar.Modules.MachineGuidance.Views {
+    interface IFileServerSettingsView {
+		FileServerSettingsViewModel Model { get; set; }		
+	}
+}

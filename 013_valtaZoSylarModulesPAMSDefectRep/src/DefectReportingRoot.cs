@@ -1,0 +1,9 @@
+using valtaZo.Sylar.Modules.PAMS.Server;
+using Microsoft.Practices.Prism.Modularity;
+
+namespace valtaZo.Sylar.Modules.PAMS.DefectReporting
+{
+	public class DefectReportingRoot
+	{
+	}
+}

@@ -1,0 +1,10 @@
+using System.Windows.Controls;
+
+
+namespace valtaZo.Sylar.Modules.PAMS.Server.Dashboards
+{
+    internal interface IDashboardSettingsView
+    {
+        DashboardSettingsViewModel Model { get; set; }
+    }
+}

@@ -1,0 +1,3 @@
+namespace valtaZo.Sylar.Modules.PAMS.Server.Dashboards.Production
+{
+}

@@ -1,0 +1,27 @@
+using System;
+using valtaZo.Sylar.Common;
+using valtaZo.Sylar.Common.ControlledVocabulary;
+using valtaZo.Sylar.Common.Extensions;
+using valtaZo.Sylar.Infrastructure.Extensions;
+
+namespace valtaZo.Sylar.Modules.PAMS.Server.Data
+{
+    public static class VersionTranslator
+    {
+        public static VersionEntity ToEntity(valtaZo.PAMS.DataAccess.SoftwareVersion dto, MasterData masterData)
+        {
+            var device = dto.DeviceId.HasValue ? masterData.Devices.GetOrNewEntity(dto.DeviceId.Value) : null;
+
+            return new VersionEntity
+            {
+                Id           = dto.Id                    ,
+                Device       = device                    ,
+                PlatformName = dto.Platform              ,
+                ModuleName   = dto.Name                  ,
+                Version      = dto.Code                  ,
+                UtcLastModified = dto.UtcLastModified    ,
+                UtcCreated      = dto.UtcCreated
+            };
+        }
+    }
+}

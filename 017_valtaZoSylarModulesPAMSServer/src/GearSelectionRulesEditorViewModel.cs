@@ -1,0 +1,26 @@
+using valtaZo.PAMS.DataAccess;
+using valtaZo.Sylar.Infrastructure;
+using valtaZo.Sylar.Modules.PAMS.Server.Data;
+using Microsoft.Practices.Prism.Events;
+
+namespace valtaZo.Sylar.Modules.PAMS.Server
+{
+    /// <summary>
+    /// GearSelectionRule view model.
+    /// </summary>
+    public class GearSelectionRulesEditorViewModel : MasterEntityEditorViewModelBase<GearSelectionRule>
+    {
+        public GearSelectionRulesEditorViewModel(IEventAggregator eventAggregator, IDataService pamsDataService,
+            IStatusService statusService, ServerRoot serverRoot)
+            : base(eventAggregator, pamsDataService, statusService, serverRoot, serverRoot.MasterData.GearSelectionRules, AccessCode.PAMSObjectRulesGeneralCommands)
+        {
+            // Clear the sort descriptions.
+            this.Entities.SortDescriptions.Clear();
+        }
+
+        protected override MasterEntityBase CreateDto(GearSelectionRule entity)
+        {
+            return GearSelectionRuleTranslator.ToDTO(entity);
+        }
+    }
+}

@@ -1,0 +1,7 @@
+using System;
+
+namespace valtaZo.Sylar.Modules.PAMS.Server{
+    public class IndexedObservableCollectionTypeMismatchException : Exception
+    {
+    }
+}

@@ -1,0 +1,9 @@
+namespace valtaZo.Sylar.Modules.PAMS.Server
+{
+	public class LoadGroup : TreeStructuredEntityBase<LoadGroup>
+	{
+		public LoadGroup()
+		{
+		}
+	}
+}

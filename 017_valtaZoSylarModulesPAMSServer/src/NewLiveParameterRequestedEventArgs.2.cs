@@ -1,0 +1,4 @@
+namespace valtaZo.Sylar.Modules.PAMS.Server
+{
+    public delegate void NewLiveParameterRequestedEventHandler(object sender, NewLiveParameterRequestedEventArgs e);
+}

@@ -1,0 +1,238 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using valtaZo.PAMS.DataAccess;
+using valtaZo.Sylar.Common;
+using valtaZo.Sylar.Infrastructure;
+using valtaZo.Sylar.Modules.PAMS.Server.Data;
+using valtaZo.Sylar.Modules.PAMS.Server.Properties;
+using Microsoft.Practices.Prism.Events;
+using Entities = valtaZo.Sylar.Modules.PAMS.Server;
+using Repository = valtaZo.PAMS.DataAccess;
+
+namespace valtaZo.Sylar.Modules.PAMS.Server
+{
+	/// <summary>
+	/// Controller that periodically polls the server for parameter history data.
+	/// </summary>
+	internal sealed class ParameterHistoryPollController : TimeDataPollControllerBase2<Repository.ParameterValue, Entities.ParameterValue>
+	{
+		/// <summary>
+		/// The interval rate for this controllers.
+		/// </summary>
+		public override TimeSpan PollInterval
+		{
+			get { return Settings.Default.ParameterPollInterval; }
+		}
+
+		/// <summary>
+		/// The error interval rate for this controllers.
+		/// </summary>
+		public override TimeSpan ErrorPollInterval
+		{
+			get { return TimeSpan.FromSeconds( 60 ); }
+		}
+
+		/// <summary>
+		/// Initializes a new instance of the <see cref="ParameterHistoryPollController" /> class.
+		/// </summary>
+		/// <param name="eventAggregator">An <see cref="IEventAggregator" />.</param>
+		/// <param name="statusService">An <see cref="IStatusService" />.</param>
+		/// <param name="timeSpanService">An <see cref="ITimeSpanService" /> used by the underlying DataPollControllerBase.</param>
+		/// <param name="cacheService">An <see cref="IPamsDataCache" />.</param>
+		/// <param name="scheduler">An <see cref="ISchedulerService" />.</param>
+		/// <param name="dataService">An <see cref="IEventBasedAsynchronousDataService" />.</param>
+		/// <param name="root">The system's <see cref="Root" />.</param>
+		/// <param name="serverRoot">The module's <see cref="ServerRoot" />.</param>
+		public ParameterHistoryPollController( IEventAggregator eventAggregator, IStatusService statusService, ITimeSpanService timeSpanService,
+			IPamsDataCache cacheService, ISchedulerService scheduler, IEventBasedAsynchronousDataService dataService, Root root,
+			ServerRoot serverRoot )
+			: base( statusService, timeSpanService, eventAggregator, scheduler, dataService, root, serverRoot, serverRoot.ParameterHistoryReferenceCounter )
+		{
+			_cacheService = cacheService;
+			_root = root;
+			_serverRoot = serverRoot;
+		}
+
+		/// <summary>
+		/// Registers event handler for the PAMS data service's GetListCompleted-event.
+		/// </summary>
+		/// <param name="dataService">The <see cref="IEventBasedAsynchronousDataService" />.</param>
+		/// <param name="eventHandler">The <see cref="GetListCompletedEventHandler{Repository.ParameterValue}" />.</param>
+		protected override void RegisterGetListCompletedEvent( IEventBasedAsynchronousDataService dataService,
+			GetListCompletedEventHandler<Repository.ParameterValue> eventHandler )
+		{
+			dataService.GetParameterHistoryCompleted += eventHandler;
+		}
+
+		/// <summary>
+		/// Loads data from cache.
+		/// </summary>
+		/// <param name="entities">A collection for storing loaded entities.</param>
+		/// <param name="sourceIdentificationString">A unique string identifying the query source.</param>
+		/// <param name="queryUtcStartTime">UTC time when the query was sent.</param>
+		/// <returns><value>true</value> if data was sucessfully loaded from cache; otherwise <value>false</value>.</returns>
+		protected override bool LoadCache( ICollection<Entities.ParameterValue> entities, out string sourceIdentificationString,
+			out DateTime queryUtcStartTime )
+		{
+			return _cacheService.TryLoad( entities, _serverRoot.MasterData, out sourceIdentificationString, out queryUtcStartTime );
+		}
+
+		/// <summary>
+		/// Saves data to cache.
+		/// </summary>
+		/// <param name="sourceIdentificationString">A unique string identifying the query source.</param>
+		/// <param name="utcQueryStartTime">UTC time when the query was sent.</param>
+		protected override void SaveCache( string sourceIdentificationString, DateTime utcQueryStartTime )
+		{
+			if ( _lastId != null )
+			{
+				_cacheService.Save( _serverRoot.ParameterHistory, sourceIdentificationString, utcQueryStartTime );
+			}
+		}
+
+		/// <summary>
+		/// Sends a query to the PAMS data server.
+		/// </summary>
+		/// <param name="dataService">The <see cref="IEventBasedAsynchronousDataService" />.</param>
+		/// <param name="isFirstQuery">
+		/// Set to <value>true</value> if this is the first query ever sent by this controller;
+		/// otherwise <value>false</value>.
+		/// </param>
+		/// <param name="startTime">Start of time interval.</param>
+		/// <param name="endTime">End of time interval or <value>null</value> if the end time is not relevant.</param>
+		/// <param name="status">The <see cref="Status" /> associated with this request.</param>
+		/// <param name="userState">An arbitrary value set by the caller.</param>
+		protected override void SendAsyncRequest( IEventBasedAsynchronousDataService dataService, bool isFirstQuery, DateTime? startTime,
+			DateTime? endTime, Status status, object userState )
+		{
+			if ( isFirstQuery )
+			{
+				_lastId = null;
+			}
+
+			uint[] parameterIds = _serverRoot.ParameterIds.ToArray();
+
+			if ( _parameterCount < parameterIds.Count() )
+			{
+				// There are new parameters in the master data. Clear lastId to query all data from scratch.
+				_lastId = null;
+				_parameterCount = parameterIds.Count();
+			}
+
+			status.Message = "Updating parameter history from PAMS server";
+			status.AdditionalInfo = string.Format( "lastId={0}", _lastId );
+
+			SessionToken sessionToken = _serverRoot.SessionToken;
+
+			if ( _root.TimeMode == TimeMode.Live )
+			{
+				dataService.GetParameterHistoryAsync( sessionToken, null, parameterIds, startTime, null, _lastId, userState );
+			}
+			else
+			{
+				dataService.GetParameterHistoryAsync( sessionToken, null, parameterIds, startTime, endTime, _lastId, userState );
+			}
+		}
+
+		/// <summary>
+		/// Revert the specified Data Transfer Object entitity to an internal entity.
+		/// </summary>
+		/// <remarks>
+		/// This method builds links to the module's <see cref="ServerRoot" /> on references.
+		/// </remarks>
+		/// <param name="dto">The entity to translate.</param>
+		/// <returns>The reverted entity.</returns>
+		protected override Entities.ParameterValue ToEntity( Repository.ParameterValue dto )
+		{
+			return dto.ToEntity( _serverRoot.MasterData );
+		}
+
+		/// <summary>
+		/// Updates entities in the <see cref="ServerRoot" /> with the specified entities.
+		/// </summary>
+		/// <param name="entities">The entities to replace the current entities with.</param>
+		/// <returns>A list of added or updated entities.</returns>
+		protected override IList<Entities.ParameterValue> UpdateEntities( IEnumerable<Entities.ParameterValue> entities )
+		{
+			var updatedEntities = new List<Entities.ParameterValue>( entities.Count() );
+
+			foreach ( Entities.ParameterValue entity in entities )
+			{
+				UpdateLastId( entity );
+			}
+
+			return _serverRoot.UpdateParameterValues( entities );
+		}
+
+		/// <summary>
+		/// Updates this controller's last id according to the specified parameter value.
+		/// </summary>
+		/// <param name="entity">A parameter value.</param>
+		private void UpdateLastId( Entities.ParameterValue entity )
+		{
+			if ( entity.Id > _lastId.GetValueOrDefault() )
+			{
+				_lastId = entity.Id;
+			}
+		}
+
+		/// <summary>
+		/// Returns a value indicating whether the specified entity is within the specified time span.
+		/// </summary>
+		/// <param name="entity">An entity.</param>
+		/// <param name="startTime">Start of time interval.</param>
+		/// <param name="endTime">End of time interval.</param>
+		/// <returns><value>true</value> if the specified entity is within the specified time span; otherwise <value>false</value>.</returns>
+		protected override bool IsInTimeSpan( Entities.ParameterValue entity, DateTime startTime, DateTime endTime )
+		{
+			return entity.UtcReadingTime >= startTime && entity.UtcReadingTime <= endTime;
+		}
+
+		/// <summary>
+		/// Returns all entities in the <see cref="ServerRoot" />.
+		/// </summary>
+		/// <returns>All entities.</returns>
+		protected override IEnumerable<Entities.ParameterValue> GetEntities()
+		{
+			return _serverRoot.ParameterHistory;
+		}
+
+		/// <summary>
+		/// Removes the specified entities from the <see cref="ServerRoot" />.
+		/// </summary>
+		/// <param name="entities">The entities to be removed.</param>
+		protected override void RemoveEntities( IEnumerable<Entities.ParameterValue> entities )
+		{
+			_serverRoot.RemoveParameterValues( entities );
+		}
+
+		/// <summary>
+		/// Clears all entities from the <see cref="ServerRoot" />.
+		/// </summary>
+		/// <returns>All previously existing entities.</returns>
+		protected override IList<Entities.ParameterValue> ClearEntities()
+		{
+			var removedEntities = new List<Entities.ParameterValue>( _serverRoot.ParameterHistory );
+
+			_serverRoot.ClearParameterValues();
+
+			return removedEntities;
+		}
+
+		/// <summary>
+		/// A value indicating whether polling should be aborted later in the sequence.
+		/// </summary>
+		/// <returns>Aborting indicator</returns>
+		protected override bool KeepPolling()
+		{
+			return !_serverRoot.SiteSettings.UsePushDataInterface;
+		}
+
+		private readonly IPamsDataCache _cacheService;
+		private readonly Root _root;
+		private readonly ServerRoot _serverRoot;
+		private int _parameterCount;
+		private long? _lastId;
+	}
+}

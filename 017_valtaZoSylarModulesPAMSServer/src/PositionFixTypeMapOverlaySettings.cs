@@ -1,0 +1,23 @@
+namespace valtaZo.Sylar.Modules.PAMS.Server
+{
+    using valtaZo.PAMS.DataAccess;
+    using valtaZo.Sylar.Common;
+
+    [EfClass(typeof(PAMS_LST_ZW_PositionFixTypeMapOverlaySettingsETEntity)), DataAccessView(typeof(EntityView))]
+    public class PositionFixTypeMapOverlaySettings : MapOverlaySettingsBase
+    {
+        #region Fields
+        #endregion
+
+        #region New
+
+        #endregion new
+
+        #region Constructor
+
+        #endregion Constructor
+
+        #region Methods
+        #endregion Methods
+    }
+}

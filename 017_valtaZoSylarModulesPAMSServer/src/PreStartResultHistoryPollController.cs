@@ -1,0 +1,212 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using valtaZo.PAMS.DataAccess;
+using valtaZo.Sylar.Common;
+using valtaZo.Sylar.Infrastructure;
+using valtaZo.Sylar.Modules.PAMS.Server.Data;
+using valtaZo.Sylar.Modules.PAMS.Server.Properties;
+using Microsoft.Practices.Prism.Events;
+using Entities = valtaZo.Sylar.Modules.PAMS.Server;
+using Repository = valtaZo.PAMS.DataAccess;
+
+namespace valtaZo.Sylar.Modules.PAMS.Server
+{
+	/// <summary>
+	/// Controller that periodically polls the server for pre-start result history.
+	/// </summary>
+	public class PreStartResultHistoryPollController : TimeDataPollControllerBase2<Repository.PreStartResult, Entities.PreStartResult>
+	{
+		/// <summary>
+		/// The interval rate for this controllers.
+		/// </summary>
+		public override TimeSpan PollInterval
+		{
+			get { return Settings.Default.PreStartResultPollInterval; }
+		}
+
+		/// <summary>
+		/// The error interval rate for this controllers.
+		/// </summary>
+		public override TimeSpan ErrorPollInterval
+		{
+			get { return TimeSpan.FromSeconds( 60 ); }
+		}
+
+		/// <summary>
+		/// Initializes a new instance of the <see cref="PreStartResultHistoryPollController" /> class.
+		/// </summary>
+		/// <param name="eventAggregator">An <see cref="IEventAggregator" />.</param>
+		/// <param name="statusService">An <see cref="IStatusService" />.</param>
+		/// <param name="timeSpanService">An <see cref="ITimeSpanService" /> used by the underlying DataPollControllerBase.</param>
+		/// <param name="cacheService">An <see cref="IPamsDataCache" />.</param>
+		/// <param name="scheduler">An <see cref="ISchedulerService" />.</param>
+		/// <param name="dataService">An <see cref="IEventBasedAsynchronousDataService" />.</param>
+		/// <param name="root">The system's <see cref="Root" />.</param>
+		/// <param name="serverRoot">The module's <see cref="ServerRoot" />.</param>
+		public PreStartResultHistoryPollController( IEventAggregator eventAggregator, IStatusService statusService, ITimeSpanService timeSpanService, IPamsDataCache cacheService,
+			ISchedulerService scheduler, IEventBasedAsynchronousDataService dataService, Root root, ServerRoot serverRoot )
+			: base( statusService, timeSpanService, eventAggregator, scheduler, dataService, root, serverRoot, serverRoot.PreStartResultsReferenceCounter )
+		{
+			_cacheService = cacheService;
+			_root = root;
+			_serverRoot = serverRoot;
+		}
+
+		/// <summary>
+		/// Registers event handler for the PAMS data service's GetListCompleted-event.
+		/// </summary>
+		/// <param name="dataService">The <see cref="IEventBasedAsynchronousDataService" />.</param>
+		/// <param name="eventHandler">The <see cref="GetListCompletedEventHandler{Repository.PreStartResult}" />.</param>
+		protected override void RegisterGetListCompletedEvent( IEventBasedAsynchronousDataService dataService, GetListCompletedEventHandler<Repository.PreStartResult> eventHandler )
+		{
+			dataService.GetPreStartResultHistoryCompleted += eventHandler;
+		}
+
+		/// <summary>
+		/// Loads data from cache.
+		/// </summary>
+		/// <param name="entities">A collection for storing loaded entities.</param>
+		/// <param name="sourceIdentificationString">A unique string identifying the query source.</param>
+		/// <param name="queryUtcStartTime">UTC time when the query was sent.</param>
+	/// <returns><value>true</value> if data was sucessfully loaded from cache; otherwise <value>false</value>.</returns>
+		protected override bool LoadCache( ICollection<Entities.PreStartResult> entities, out string sourceIdentificationString, out DateTime queryUtcStartTime )
+		{
+			sourceIdentificationString = string.Empty;
+			queryUtcStartTime = DateTime.MinValue;
+			return false;
+		}
+
+		/// <summary>
+		/// Saves data to cache.
+		/// </summary>
+		/// <param name="sourceIdentificationString">A unique string identifying the query source.</param>
+		/// <param name="utcQueryStartTime">UTC time when the query was sent.</param>
+		protected override void SaveCache( string sourceIdentificationString, DateTime utcQueryStartTime )
+		{
+		}
+
+		/// <summary>
+		/// Sends a query to the PAMS data server.
+		/// </summary>
+		/// <param name="dataService">The <see cref="IEventBasedAsynchronousDataService" />.</param>
+		/// <param name="isFirstQuery">Set to <value>true</value> if this is the first query ever sent by this controller; otherwise <value>false</value>.</param>
+		/// <param name="startTime">Start of time interval.</param>
+		/// <param name="endTime">End of time interval or <value>null</value> if the end time is not relevant.</param>
+		/// <param name="status">The <see cref="Status" /> associated with this request.</param>
+		/// <param name="userState">An arbitrary value set by the caller.</param>
+		protected override void SendAsyncRequest( IEventBasedAsynchronousDataService dataService, bool isFirstQuery, DateTime? startTime, DateTime? endTime, Status status, object userState )
+		{
+			if ( isFirstQuery )
+			{
+				_lastId = null;
+			}
+
+			status.Message = "Updating pre-start results from PAMS server";
+			status.AdditionalInfo = string.Format( "LastId={0}", _lastId );
+
+			SessionToken sessionToken = _serverRoot.SessionToken;
+			if ( sessionToken.PreStartResultHistoryIsSuported == false )
+			{
+				status.Finish( "Not supported by this schema or server version" );
+				return;
+			}
+			if ( _root.TimeMode == TimeMode.Live )
+			{
+				dataService.GetPreStartResultHistoryAsync( sessionToken, null, startTime, null, _lastId, userState );
+			}
+			else
+			{
+				dataService.GetPreStartResultHistoryAsync( sessionToken, null, startTime, endTime, _lastId, userState );
+			}
+		}
+
+		/// <summary>
+		/// Revert the specified Data Transfer Object entitity to an internal entity.
+		/// </summary>
+		/// <remarks>This method builds links to the module's <see cref="ServerRoot" /> on references.</remarks>
+		/// <param name="dto">The entity to translate.</param>
+		/// <returns>The reverted entity.</returns>
+		protected override Entities.PreStartResult ToEntity( Repository.PreStartResult dto )
+		{
+			return dto.ToEntity( _serverRoot.MasterData );
+		}
+
+		/// <summary>
+		/// Updates entities in the <see cref="ServerRoot" /> with the specified entities.
+		/// </summary>
+		/// <param name="entities">The entities to replace the current entities with.</param>
+		/// <returns>A list of added or updated entities.</returns>
+		protected override IList<Entities.PreStartResult> UpdateEntities( IEnumerable<Entities.PreStartResult> entities )
+		{
+			var updatedEntities = new List<Entities.PreStartResult>( entities.Count() );
+
+			foreach ( Entities.PreStartResult entity in entities )
+			{
+				UpdateLastId( entity );
+			}
+
+			return _serverRoot.UpdatePreStartResults( entities );
+		}
+
+		/// <summary>
+		/// Updates this controller's last id according to the specified pre-start result.
+		/// </summary>
+		/// <param name="entity">A pre-start result.</param>
+		private void UpdateLastId( Entities.PreStartResult entity )
+		{
+			if ( entity.Id > _lastId.GetValueOrDefault() )
+			{
+				_lastId = entity.Id;
+			}
+		}
+
+		/// <summary>
+		/// Returns a value indicating whether the specified entity is within the specified time span.
+		/// </summary>
+		/// <param name="entity">An entity.</param>
+		/// <param name="startTime">Start of time interval.</param>
+		/// <param name="endTime">End of time interval.</param>
+		/// <returns><value>true</value> if the specified entity is within the specified time span; otherwise <value>false</value>.</returns>
+		protected override bool IsInTimeSpan( Entities.PreStartResult entity, DateTime startTime, DateTime endTime )
+		{
+			return entity.UtcEnd >= startTime && entity.UtcEnd < endTime;
+		}
+
+		/// <summary>
+		/// Returns all entities in the <see cref="ServerRoot" />.
+		/// </summary>
+		/// <returns>All entities.</returns>
+		protected override IEnumerable<Entities.PreStartResult> GetEntities()
+		{
+			return _serverRoot.PreStartResults;
+		}
+
+		/// <summary>
+		/// Removes the specified entities from the <see cref="ServerRoot" />.
+		/// </summary>
+		/// <param name="entities">The entities to be removed.</param>
+		protected override void RemoveEntities( IEnumerable<Entities.PreStartResult> entities )
+		{
+			_serverRoot.RemovePreStartResults( entities );
+		}
+
+		/// <summary>
+		/// Clears all entities from the <see cref="ServerRoot" />.
+		/// </summary>
+		/// <returns>All previously existing entities.</returns>
+		protected override IList<Entities.PreStartResult> ClearEntities()
+		{
+			var removedEntities = new List<Entities.PreStartResult>( _serverRoot.PreStartResults );
+
+			_serverRoot.ClearPreStartResults();
+
+			return removedEntities;
+		}
+
+		private readonly IPamsDataCache _cacheService;
+		private readonly Root _root;
+		private readonly ServerRoot _serverRoot;
+		private long? _lastId;
+	}
+}

@@ -1,0 +1,6 @@
+using valtaZo.Sylar.Infrastructure;
+
+
+namespace valtaZo.Sylar.Modules.PAMS.Server.ProtocolBuffers
+{
+}

@@ -1,0 +1,23 @@
+using valtaZo.PAMS.DataAccess;
+using valtaZo.Sylar.Infrastructure;
+using valtaZo.Sylar.Modules.PAMS.Server.Data;
+using Microsoft.Practices.Prism.Events;
+
+namespace valtaZo.Sylar.Modules.PAMS.Server
+{
+    public class StaticProtectionRulesEditorViewModel : RuleBaseEditorViewModelBase<KeepOutRule>
+    {
+        public StaticProtectionRulesEditorViewModel(IEventAggregator eventAggregator, IStatusService statusService,
+            IDataService dataService, ServerRoot serverRoot)
+            : base(eventAggregator, statusService, dataService, serverRoot,
+                ServerRoot.Instance.MasterData.KeepOutRules)
+        {
+            Entities.SortDescriptions.Clear();
+        }
+
+        protected override RuleBase CreateDto(KeepOutRule entity)
+        {
+            return KeepOutRuleTranslator.ToDTO(entity);
+        }
+    }
+}

@@ -1,0 +1,23 @@
+using valtaZo.PAMS.DataAccess;
+using valtaZo.Sylar.Infrastructure;
+using valtaZo.Sylar.Modules.PAMS.Server.Data;
+using Microsoft.Practices.Prism.Events;
+
+namespace valtaZo.Sylar.Modules.PAMS.Server
+{
+    public class TransmissionAbuseRulesEditorViewModel : MasterEntityEditorViewModelBase<TransmissionAbuseRule>
+    {
+        public TransmissionAbuseRulesEditorViewModel(IEventAggregator eventAggregator, IDataService pamsDataService,
+            IStatusService statusService, ServerRoot serverRoot)
+            : base(eventAggregator, pamsDataService, statusService, serverRoot,
+                serverRoot.MasterData.TransmissionAbuseRules, AccessCode.geoservertransmissionabuse)
+        {
+            Entities.SortDescriptions.Clear();
+        }
+
+        protected override MasterEntityBase CreateDto(TransmissionAbuseRule entity)
+        {
+            return TransmissionAbuseRuleTranslator.ToDTO(entity);
+        }
+    }
+}

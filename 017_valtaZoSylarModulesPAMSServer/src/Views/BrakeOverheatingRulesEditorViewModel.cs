@@ -1,0 +1,28 @@
+using Microsoft.Practices.Prism.Events;
+using Microsoft.Practices.Prism.Interactivity.InteractionRequest;
+using Microsoft.Practices.Prism.ViewModel;
+using Microsoft.Practices.Prism.Commands;
+
+using valtaZo.Sylar.Infrastructure;
+
+using valtaZo.Sylar.Modules.PAMS.Server.Data;
+using valtaZo.PAMS.DataAccess;
+using valtaZo.Sylar.Common;
+
+namespace valtaZo.Sylar.Modules.PAMS.Server.Views
+{
+    public class BrakeOverheatingRulesEditorViewModel : MasterEntityEditorViewModelBase<BrakeOverheatingRule>
+    {
+        public BrakeOverheatingRulesEditorViewModel(IEventAggregator eventAggregator, IDataService pamsDataService, IStatusService statusService, ServerRoot serverRoot)
+            : base(eventAggregator, pamsDataService, statusService, serverRoot, serverRoot.MasterData.BrakeOverheatingRules, AccessCode.PAMSServerBrakeOverheatingRulesEditorAccessCode)
+        {
+            // Clear the sort description as they have no effect on mobile side.
+            Entities.SortDescriptions.Clear();
+        }
+
+        protected override MasterEntityBase CreateDto(BrakeOverheatingRule entity)
+        {
+            return BrakeOverheatingRuleTranslator.ToDTO(entity);
+        }
+    }
+}

@@ -1,0 +1,17 @@
+using System.Windows;
+using System.Windows.Controls;
+
+using valtaZo.Sylar.Infrastructure;
+using valtaZo.Sylar.Common;
+using Microsoft.Practices.Prism;
+
+using AsBuilt.Net;
+
+
+namespace valtaZo.Sylar.Modules.PAMS.Server.Views
+{
+	internal interface IPamsServerSettingsView
+	{
+        PamsServerSettingsViewModel Model { get; set; }
+	}
+}
