@@ -77,9 +77,9 @@ namespace iFileManager.Client
                 length = null;
             }
 
-            if (from > 0)
+            if (from.HasValue)
             {
-                length = length + from;
+                length = length + from - 1;
             }
                 
             using (var _httpServiceClient = PrepareClient())

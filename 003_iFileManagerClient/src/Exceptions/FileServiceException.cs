@@ -1,0 +1,11 @@
+using System;
+
+namespace iFileManager.Client.Exceptions
+{
+    public class FileServiceException : Exception
+    {
+        public FileServiceException(string message) : base(message)
+        {
+        }
+    }
+}
