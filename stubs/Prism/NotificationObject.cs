@@ -1,0 +1,21 @@
+// Stand-in for Prism 4: NotificationObject, the base of the view models.
+using System;
+using System.ComponentModel;
+using System.Linq.Expressions;
+
+namespace Microsoft.Practices.Prism.ViewModel
+{
+    public abstract class NotificationObject : INotifyPropertyChanged
+    {
+        public event PropertyChangedEventHandler PropertyChanged;
+
+        protected virtual void RaisePropertyChanged(string propertyName) => PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(propertyName));
+
+        protected void RaisePropertyChanged(params string[] propertyNames)
+        {
+            foreach (var name in propertyNames) RaisePropertyChanged(name);
+        }
+
+        protected void RaisePropertyChanged<T>(Expression<Func<T>> propertyExpression) => RaisePropertyChanged(((MemberExpression)propertyExpression.Body).Member.Name);
+    }
+}
