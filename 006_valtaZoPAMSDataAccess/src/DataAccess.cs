@@ -18,6 +18,7 @@ namespace valtaZo.PAMS.DataAccess
     {
         RoadCondition,
         Proximiti,
+        ProximityGpsIncident = Proximiti,
         Other
     }
 
@@ -74,6 +75,20 @@ namespace valtaZo.PAMS.DataAccess
         InProgress = 21,
 
         Completed = 22,
+
+        // Names of the defect workflow the defect report editor uses; the first five share the meaning of a
+        // status above.
+        Undefined = Unknown,
+        Reported = Pending,
+        NotYetFixedOpenAssigned = Assigned,
+        InMaintenance = InProgress,
+        DefectProtectedOk = Completed,
+        NotYetFixedOpen = 30,
+        NotYetFixedOpenCustomerNotified = 31,
+        Reopened = 32,
+        FixedClosed = 33,
+        ClosedNotFixedSafe = 34,
+        ClosedNotFixedNotSafe = 35,
     }
 
     /// <summary>
@@ -91,6 +106,10 @@ namespace valtaZo.PAMS.DataAccess
         /// At a specified time, the operator is always logged off regardless of whether they are still operating equipment or not.
         /// </summary>
         , EndOfShift
+
+        , Conventional = Utilisation
+
+        , Trolley = EndOfShift
     }
 
     [Flags]
@@ -189,6 +208,73 @@ namespace valtaZo.PAMS.DataAccess
         ServerAdmin_Site = 5005,
 
         ServerAdmin_Users = 5006,
+
+        // Permission names the server's login sends.
+        Assets = 6001,
+        ScheduledActivity = 6002,
+        Operators = 6003,
+        Materials = 6004,
+        DelayCodes = 6005,
+        Geofences = 6006,
+        DecAccuracyProfiles = 6007,
+        DecGeneralSettings = 6008,
+
+        VibrationSummary = 7001,
+        Activity = 7002,
+        SpeedSummary = 7003,
+        ThermalSummary = 7004,
+        BucketData = 7005,
+        Utilization = 7006,
+        Status = 7007,
+        DelayCode = 7008,
+        Material = 7009,
+        Operator_Op = 7010,
+        BlastFrontHaulSpread = 7011,
+        BlastPreCheck = 7012,
+        BlastSummary = 7013,
+        CycleTimeProductivity = 7014,
+        Diagnostic = 7015,
+        ReconciliationAnomalies = 7016,
+        EquipmentUtilization = 7017,
+        FuelConsumption = 7018,
+        Geofence = 7019,
+        HaulCycleAnomaly = 7020,
+        HaulCycle = 7021,
+
+        DispatchMetrics = 8001,
+        WorkflowStatus = 8002,
+        DispatchPlanSummary = 8003,
+        AnomalyDetection = 8004,
+
+        Synchronization = 9001,
+        Map = 9002,
+        System = 9003,
+
+        // Names the editors use for the permission of the list they edit.
+        P_1001 = Data_DefectReports,
+        ShowLoadCycleEditor = Data_TruckCycles,
+        EventHistoryEditor = Data_Events,
+        EditVehicleDefects = MasterData_Defects,
+        EditDefectReportActions = MasterData_Defects,
+        ServerShiftsActivitiesEdit = MasterData_Shifts,
+        PreStartChecksEditor = MasterData_PreStart,
+        EditPreStartCheckListRules = MasterData_PreStart,
+        MasterData_Edit = MasterData_Rules,
+        PAMSObjectRulesGeneralCommands = MasterData_Rules,
+        PAMSServerBrakeOverheatingRulesEditorAccessCode = MasterData_Rules,
+        bodyupinmotion_editor = MasterData_Rules,
+        geoservertransmissionabuse = MasterData_Rules,
+        PayloadOverloadRules = MasterData_Rules,
+        MaterialMismatchRulesEditor = MasterData_Rules,
+        EditMaterialDestinationRules = MasterData_Rules,
+        ServerDevicesEdit = Assets,
+        ServerOperatorsEdit = Operators,
+        CanAccessMaterialsEditor = Materials,
+        CanAccessDelayCodeEditor = DelayCodes,
+        EditDelayCodes = DelayCodes,
+        EditGeofences = Geofences,
+        Load_Group = 6101,
+        LoadGroups2 = 6102,
     }
 
     public interface IDataService

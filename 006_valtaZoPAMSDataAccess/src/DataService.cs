@@ -69,7 +69,7 @@ namespace valtaZo.PAMS.DataAccess
             try
             {
                 var procedure = new Ic.ParameterHistoryProcedure(token);
-                return procedure.GetEntities(deviceId, parameterIds, startTime, endTime, id, null, null);
+                return procedure.GetEntities(deviceId, parameterIds, startTime, endTime, id, null, null).ToList();
             }
             catch (OutOfMemoryException) when (token.ParameterBatchSize > Properties.Settings.Default.MinimumBatchSize)
             {
@@ -93,7 +93,7 @@ namespace valtaZo.PAMS.DataAccess
             try
             {
                 var procedure = new Ic.ParameterHistoryProcedure(token);
-                return procedure.GetEntities(deviceId, parameterIds, null, null, id, count, null);
+                return procedure.GetEntities(deviceId, parameterIds, null, null, id, count, null).ToList();
             }
             catch (OutOfMemoryException) when (token.ParameterBatchSize > Properties.Settings.Default.MinimumBatchSize)
             {
@@ -117,7 +117,7 @@ namespace valtaZo.PAMS.DataAccess
             try
             {
                 var procedure = new Ic.DozerPushCycleProcedure(token);
-                return procedure.GetEntities(deviceId, startTime, endTime, null, null, modifiedSince);
+                return procedure.GetEntities(deviceId, startTime, endTime, null, null, modifiedSince).ToList();
             }
             catch (OutOfMemoryException) when (token.DozerPushCycleBatchSize > Properties.Settings.Default.MinimumBatchSize)
             {
@@ -140,7 +140,7 @@ namespace valtaZo.PAMS.DataAccess
             try
             {
                 var procedure = new Ic.DozerPushCycleProcedure(token);
-                return procedure.GetEntities(deviceId, null, null, id, count, null);
+                return procedure.GetEntities(deviceId, null, null, id, count, null).ToList();
             }
             catch (OutOfMemoryException) when (token.DozerPushCycleBatchSize > Properties.Settings.Default.MinimumBatchSize)
             {
@@ -164,7 +164,7 @@ namespace valtaZo.PAMS.DataAccess
             try
             {
                 var procedure = new Ic.EventsProcedure(token);
-                return procedure.GetEntities(deviceId, startTime, endTime, null, null, modifiedSince);
+                return procedure.GetEntities(deviceId, startTime, endTime, null, null, modifiedSince).ToList();
             }
             catch (OutOfMemoryException) when (token.EventBatchSize > Properties.Settings.Default.MinimumBatchSize)
             {
@@ -187,7 +187,7 @@ namespace valtaZo.PAMS.DataAccess
             try
             {
                 var procedure = new Ic.EventsProcedure(token);
-                return procedure.GetEntities(deviceId, null, null, id, count, null);
+                return procedure.GetEntities(deviceId, null, null, id, count, null).ToList();
             }
             catch (OutOfMemoryException) when (token.EventBatchSize > Properties.Settings.Default.MinimumBatchSize)
             {
@@ -211,7 +211,7 @@ namespace valtaZo.PAMS.DataAccess
             try
             {
                 var procedure = new Ic.PositionHistoryProcedure(token);
-                return procedure.GetEntities(deviceId, startTime, endTime, id, null, null);
+                return procedure.GetEntities(deviceId, startTime, endTime, id, null, null).ToList();
             }
             catch (OutOfMemoryException) when (token.PositionBatchSize > Properties.Settings.Default.MinimumBatchSize)
             {
@@ -234,7 +234,7 @@ namespace valtaZo.PAMS.DataAccess
             try
             {
                 var procedure = new Ic.PositionHistoryProcedure(token);
-                return procedure.GetEntities(deviceId, null, null, id, count, null);
+                return procedure.GetEntities(deviceId, null, null, id, count, null).ToList();
             }
             catch (OutOfMemoryException) when (token.PositionBatchSize > Properties.Settings.Default.MinimumBatchSize)
             {
@@ -258,7 +258,7 @@ namespace valtaZo.PAMS.DataAccess
             try
             {
                 var procedure = new Ic.ServiceMeterHistoryProcedure(token);
-                return procedure.GetEntities(deviceId, startTime, endTime, id, null, null);
+                return procedure.GetEntities(deviceId, startTime, endTime, id, null, null).ToList();
             }
             catch (OutOfMemoryException) when (token.ServiceMeterReadingBatchSize > Properties.Settings.Default.MinimumBatchSize)
             {
@@ -282,7 +282,7 @@ namespace valtaZo.PAMS.DataAccess
             try
             {
                 var procedure = new Ic.ServiceMeterHistoryProcedure(token);
-                return procedure.GetEntities(deviceId, startTime, endTime, null, null, modifiedSince);
+                return procedure.GetEntities(deviceId, startTime, endTime, null, null, modifiedSince).ToList();
             }
             catch (OutOfMemoryException) when (token.ServiceMeterReadingBatchSize > Properties.Settings.Default.MinimumBatchSize)
             {
@@ -305,7 +305,7 @@ namespace valtaZo.PAMS.DataAccess
             try
             {
                 var procedure = new Ic.ServiceMeterHistoryProcedure(token);
-                return procedure.GetEntities(deviceId, null, null, id, count, null);
+                return procedure.GetEntities(deviceId, null, null, id, count, null).ToList();
             }
             catch (OutOfMemoryException) when (token.ServiceMeterReadingBatchSize > Properties.Settings.Default.MinimumBatchSize)
             {
@@ -329,7 +329,7 @@ namespace valtaZo.PAMS.DataAccess
             try
             {
                 var procedure = new Ic.TruckLoadCycleHistoryProcedure(token);
-                return procedure.GetEntities(deviceId, startTime, endTime, null, null, modifiedSince);
+                return procedure.GetEntities(deviceId, startTime, endTime, null, null, modifiedSince).ToList();
             }
             catch (OutOfMemoryException) when (token.TruckLoadCycleBatchSize > Properties.Settings.Default.MinimumBatchSize)
             {
@@ -352,7 +352,7 @@ namespace valtaZo.PAMS.DataAccess
             try
             {
                 var procedure = new Ic.TruckLoadCycleHistoryProcedure(token);
-                return procedure.GetEntities(deviceId, null, null, id, count, null);
+                return procedure.GetEntities(deviceId, null, null, id, count, null).ToList();
             }
             catch (OutOfMemoryException) when (token.TruckLoadCycleBatchSize > Properties.Settings.Default.MinimumBatchSize)
             {
@@ -370,7 +370,7 @@ namespace valtaZo.PAMS.DataAccess
             try
             {
                 var procedure = new Ic.LoaderLoadCycleHistoryProcedure(token);
-                return procedure.GetEntitiesInclPasses(deviceId, startTime, endTime, null, null, modifiedSince);
+                return procedure.GetEntitiesInclPasses(deviceId, startTime, endTime, null, null, modifiedSince).ToList();
             }
             catch (OutOfMemoryException) when (token.LoaderLoadCycleBatchSize > Properties.Settings.Default.MinimumBatchSize)
             {
@@ -393,7 +393,7 @@ namespace valtaZo.PAMS.DataAccess
             try
             {
                 var procedure = new Ic.LoaderLoadCycleHistoryProcedure(token);
-                return procedure.GetEntities(deviceId, null, null, id, count, null);
+                return procedure.GetEntitiesInclPasses(deviceId, null, null, id, count, null).ToList();
             }
             catch (OutOfMemoryException) when (token.LoaderLoadCycleBatchSize > Properties.Settings.Default.MinimumBatchSize)
             {
@@ -411,7 +411,7 @@ namespace valtaZo.PAMS.DataAccess
             try
             {
                 var procedure = new Ic.TimedStatusHistoryProcedure(token);
-                return procedure.GetEntities(deviceId, startTime, endTime, null, null, modifiedSince);
+                return procedure.GetEntities(deviceId, startTime, endTime, null, null, modifiedSince).ToList();
             }
             catch (OutOfMemoryException) when (token.TimedStatusBatchSize > Properties.Settings.Default.MinimumBatchSize)
             {
@@ -426,7 +426,7 @@ namespace valtaZo.PAMS.DataAccess
             try
             {
                 var procedure = new Ic.TimedStatusHistoryProcedure(token);
-                return procedure.GetEntities(deviceId, null, null, id, count, null);
+                return procedure.GetEntities(deviceId, null, null, id, count, null).ToList();
             }
             catch (OutOfMemoryException) when (token.TimedStatusBatchSize > Properties.Settings.Default.MinimumBatchSize)
             {
@@ -573,7 +573,7 @@ namespace valtaZo.PAMS.DataAccess
         /// <param name="endTime">End-time.</param>
         /// <param name="id">Last downloaded PK.</param>
         /// <returns></returns>
-        public IEnumerable<MachinePose> GetMachinePoseHistory([NotNull] SessionToken token, int? deviceId, DateTime? startTime, DateTime? endTime, long? id)
+        public IEnumerable<MachinePose> GetMachinePoseHistory([NotNull] SessionToken token, int? deviceId, DateTime? startTime, DateTime? endTime, long? id = null)
         {
             var procedure = new Ic.MachinePoseHistoryProcedure(token);
             return procedure.GetEntities(deviceId, startTime, endTime, id, null, null);

@@ -11,6 +11,8 @@ namespace valtaZo.PAMS.DataAccess
 
 		IllegalPayload = 0x40,
 
+		ZeroTonsAllowed = 0x800,
+
 		ManualCycle = 0x40000000
 
 		#endregion

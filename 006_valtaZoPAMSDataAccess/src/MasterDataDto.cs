@@ -100,6 +100,8 @@ namespace valtaZo.PAMS.DataAccess
                     UpdateModified(BodyUpInMotionRules);
                     UpdateModified(TransmissionAbuseRules);
                     UpdateModified(GearSelectionRules);
+                    UpdateModified(ServiceBrakeRules);
+                    UpdateModified(PayloadOverloadRules);
                 }
 
                 return _modified;
@@ -152,7 +154,9 @@ namespace valtaZo.PAMS.DataAccess
                 .Concat(BrakeOverheatingRules)
                 .Concat(BodyUpInMotionRules)
                 .Concat(TransmissionAbuseRules)
-                .Concat(GearSelectionRules);
+                .Concat(GearSelectionRules)
+                .Concat(ServiceBrakeRules)
+                .Concat(PayloadOverloadRules);
         }
 
         void UpdateModified(IEnumerable<MasterEntityBase> dtos)

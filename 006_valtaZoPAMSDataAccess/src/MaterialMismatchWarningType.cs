@@ -4,5 +4,7 @@ namespace valtaZo.PAMS.DataAccess
 	{
 		Movement = 0,
 		Dump = 1,
+		TaskAndLoadingControl = Movement,
+		TaskOnly = Dump,
 	}
 }

@@ -40,6 +40,16 @@ namespace valtaZo.PAMS.DataAccess
 		WaitingOnTruck = 1808,
 		Respotting = 1809,
 		TruckSpotted = 1810,
+		OnShift = 1900,
+		Static = 1901,
+		Moving = 1902,
+		Queued = 1903,
+		Ready = 1904,
+		WaitingInQueue = 1905,
+		TrolleyingOnRamp = 1906,
+		WaitingHaul = 1907,
+		Returning = 1908,
+		WaitingReturn = 1909,
 		Unknown = 0xFFFFFFFF
 
 		#endregion

@@ -219,7 +219,7 @@ namespace valtaZo.PAMS.DataAccess
         /// <summary>
         /// Connects to the push data service.
         /// </summary>
-        public async void Start() => await _signalRClient.Start();
+        public System.Threading.Tasks.Task Start() => _signalRClient.Start();
 
         /// <summary>
         /// Disconnects from the push data service.
@@ -404,7 +404,7 @@ namespace valtaZo.PAMS.DataAccess
             LoadGroup2Id = from.LoadGroup2,
             Tonnage = from.Tonnage,
             TargetTons = from.TargetTonnage,
-            LoaderPasses = from.LoaderPasses,
+            LoaderPasses = (int)from.LoaderPasses,
             FuelUsed = from.FuelUsed,
             TravelEmptyTime = TimeSpan.FromSeconds(from.SecondsTravelledEmpty),
             StoppedEmptyTime = TimeSpan.FromSeconds(from.SecondsStoppedEmpty),
@@ -439,7 +439,7 @@ namespace valtaZo.PAMS.DataAccess
             EngineOperatingTime = from.Value
         };
 
-        private static GnssPosition TranslatePosition(SystemPosition from) => new DataAccess.GnssPosition
+        private static GnssPosition TranslatePosition(SystemPosition from) => from.Id == 0 ? null : new DataAccess.GnssPosition
         {
             Id = from.Id,
             DeviceId = (int)from.DeviceId,

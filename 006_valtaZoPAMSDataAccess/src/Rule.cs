@@ -282,7 +282,7 @@ namespace valtaZo.PAMS.DataAccess
             }
         }
 
-        public void ToSyncXElement(SyncXElement xelm)
+        public override void ToSyncXElement(SyncXElement xelm)
         {
             xelm.Name = "rule";
             base.ToSyncXElement(xelm);

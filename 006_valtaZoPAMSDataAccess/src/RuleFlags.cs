@@ -7,6 +7,8 @@ namespace valtaZo.PAMS.DataAccess
     [Flags]
     public enum RuleFlags
     {
+        None = 0,
+
         // Bit 0 - 1:
         // Match material mismatches with one or many waste materials
         MaterialMismatch_AnyWasteMaterial = 0x00000001,
@@ -38,6 +40,8 @@ namespace valtaZo.PAMS.DataAccess
         // Bit 2 - 4
         AutoLogoff_ActivityDelay = 0x04,
 
+        AutoActivityLogoff = AutoLogoff_ActivityDelay,
+
         // Bit 0 - 1
         SpeedLimit_LoadedVehicleOnly = 0x01,
 
@@ -48,6 +52,10 @@ namespace valtaZo.PAMS.DataAccess
         GearSelectionRule_Loaded = 0x04,
 
         // Bit 3 - 8
-        GearSelectionRule_Empty = 0x08
+        GearSelectionRule_Empty = 0x08,
+
+        Loaded = GearSelectionRule_Loaded,
+
+        Empty = GearSelectionRule_Empty
     }
 }

@@ -3,6 +3,7 @@ namespace valtaZo.PAMS.DataAccess
 	public enum ServiceMeterId
 	{
 		PrimarySmu = 1,
+		Live = PrimarySmu,
 		SlewAndSwing = 11,
 		Travel = 12,
 		Luff = 13,

@@ -42,6 +42,10 @@ namespace valtaZo.PAMS.DataAccess
 			{
 				reqStream.Write(postDataBytes, 0, postDataBytes.Length);
 			}
+
+			using (req.GetResponse())
+			{
+			}
 		}
 
 		public static Double GetValue(IPAddress address, Int32 port)

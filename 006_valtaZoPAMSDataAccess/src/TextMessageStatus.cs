@@ -12,6 +12,7 @@ namespace valtaZo.PAMS.DataAccess
 		Accepted = 2,
 		Delivered = 3,
 		Read = 4,
+		Seen = Read,
 		Cancelled = 5,
 		Expired = 6,
 		Error = 7

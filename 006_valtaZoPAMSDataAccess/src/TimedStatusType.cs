@@ -10,6 +10,7 @@ namespace valtaZo.PAMS.DataAccess
 		None = 0,
 		UtilisationState = 0x9,
 		WorkingState = 0xa,
+		PayloadState = WorkingState,
 		RawUtilisationState = 0xb,
 		CurrentOperator = 0x10000001,
 		CurrentActivity = 0x10000002,

@@ -33,7 +33,21 @@ namespace valtaZo.PAMS.DataAccess
 
 		Modified = 0x20000000,
 
-		ManualCycle = 0x40000000
+		ManualCycle = 0x40000000,
+
+		EmptyCycle = 0x800,
+
+		NotMoved = LoadingMissed,
+		ReweighMissing = LoadFinalisationMissed,
+		NotLoadedBySpotter = DumpMissed,
+		NotMoving = StartMissed,
+		InvalidPayload = IllegalPayload,
+		TimedOut = PartialCycle,
+		NoPairedLoader = AssumedLoader,
+		ManualOverride = ManualPeerSelection,
+		ModifiedInDataEditor = Modified,
+		Manual = ManualCycle,
+		ManualAdd = ManualCycle
 
 		#endregion
 	}

@@ -40,7 +40,7 @@ namespace valtaZo.PAMS.DataAccess.Ic
 
         #endregion
 
-        public LoaderLoadCycleHistoryProcedure(SessionToken token) : base(token, "LoaderLoadCycleHistory", token.BatchSize) {}
+        public LoaderLoadCycleHistoryProcedure(SessionToken token) : base(token, "LoaderLoadCycleHistory", token.LoaderLoadCycleBatchSize) {}
 
 
         private void InitializeLoadCycleOrdinals(System.Data.DataTableReader reader, int version)

@@ -170,7 +170,7 @@ namespace valtaZo.PAMS.DataAccess.Ic
 		/// </summary>
 		protected void WriteRequestContentToRequestStream(HttpWebRequest httpWebRequest, string content)
 		{
-			httpWebRequest.ContentLength = content.Length;
+			httpWebRequest.ContentLength = System.Text.Encoding.UTF8.GetByteCount(content);
 			using (StreamWriter streamWriter = new StreamWriter(httpWebRequest.GetRequestStream()))
 			{
 				streamWriter.Write(content);

@@ -36,7 +36,7 @@ namespace valtaZo.PAMS.DataAccess.Ic
 			dto.ItemId = (int)reader.GetInt32(itemid_ordinal);
 
 			dto.UtcStartTime = (DateTime)reader.GetUtcDateTime(startdate_ordinal);
-			dto.UtcEndTime = reader.GetUtcDateTime(enddata_ordinal);
+			dto.UtcEndTime = reader.GetNullableUtcDateTime(enddata_ordinal) ?? DataEntityBase.UtcMinValue;
 			dto.UtcLastModified = reader.GetNullableUtcDateTime(modified_ordinal);
 
 			if (version >= 2)

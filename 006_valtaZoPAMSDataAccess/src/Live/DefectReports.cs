@@ -47,7 +47,7 @@ namespace valtaZo.PAMS.DataAccess.Live
                 // Note that this is actually a flawed implementation, as it should be the original timestamp (when the defect was
                 // generated) that is returned, not the very last update timestamp. However, Live does not record this originally
                 // timestamp, and thus we can only produce an approximation of its value by using the statush istory element
-                defectReport.UtcStart = (DateTime) queryResult.Attribute("updated");
+                defectReport.UtcStart = (DateTime?) queryResult?.Attribute("updated");
             }
 
             defectReport.ReporterNotes = e.Element("notes")?.Value;

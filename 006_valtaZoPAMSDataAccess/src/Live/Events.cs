@@ -43,7 +43,7 @@ namespace valtaZo.PAMS.DataAccess.Live
                 pamsEvent.UtcStartTime = null;
             }
 
-            pamsEvent.Value = (double) e.Attribute("value");
+            pamsEvent.Value = (double?) e.Attribute("value");
             pamsEvent.UtcAcknowledged = (DateTime?) e.Attribute("acknowledged");
 
             return pamsEvent;

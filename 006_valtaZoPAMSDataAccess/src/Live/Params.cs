@@ -29,7 +29,7 @@ namespace valtaZo.PAMS.DataAccess.Live
             var sb = new List<string>();
             if (modifiedSince.HasValue)
             {
-                sb.Add(String.Format("modified={0:o}", modifiedSince.Value));
+                sb.Add(String.Format("modified={0:o}", modifiedSince.Value.ToUniversalTime()));
             }
             sb.Add("pids=" + String.Join(",", pids));
             string requestUriString = String.Format("{0}://{1}:{2}{3}/live/params?{4}", _token.Protocol, _token.HostName, _token.Port, _token.SitePrefix, String.Join("&", sb));

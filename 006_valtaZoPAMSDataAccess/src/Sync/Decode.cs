@@ -296,11 +296,11 @@ namespace valtaZo.PAMS.DataAccess.Sync
             Debug.Assert(entity != null, "entity != null");
 
             ListEntityBase(xelm, entity);
-            entity.RuleType = (Model.RuleType)(int)xelm.Attribute("ruletype");
+            entity.RuleType = (RuleType)(int)xelm.Attribute("ruletype");
             entity.Ordinal = Int32.Parse(xelm.Attribute("ordinal").Value);
             entity.ActivePeriod = xelm.Attribute("activeperiod") == null ? TimeSpan.Zero : TimeSpan.FromSeconds((double)xelm.Attribute("activeperiod"));
             entity.InactivePeriod = xelm.Attribute("inactiveperiod") == null ? TimeSpan.Zero : TimeSpan.FromSeconds((double)xelm.Attribute("inactiveperiod"));
-            entity.InvertFlags = (Model.RuleInvertFlags?)(long?)xelm.Attribute("invertflags");
+            entity.InvertFlags = (RuleInvertFlags?)(long?)xelm.Attribute("invertflags");
             entity.DeviceTypeId1 = (int?)xelm.Attribute("devicetypeid1");
             entity.DeviceId1 = (int?)xelm.Attribute("deviceid1");
             entity.DeviceTypeId2 = (int?)xelm.Attribute("devicetypeid2");
@@ -313,7 +313,7 @@ namespace valtaZo.PAMS.DataAccess.Sync
             entity.DelayCodeId = (int?)xelm.Attribute("delaycodeid");
             entity.MaterialId = (int?)xelm.Attribute("materialid");
 
-            entity.RuleFlags = (Model.RuleFlags)(int)xelm.Attribute("ruleflags");
+            entity.RuleFlags = (RuleFlags)(int)xelm.Attribute("ruleflags");
             entity.Value1 = (double?)xelm.Attribute("value1");
             entity.Value2 = (double?)xelm.Attribute("value2");
             entity.Value3 = (double?)xelm.Attribute("value3");

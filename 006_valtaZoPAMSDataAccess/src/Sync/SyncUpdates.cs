@@ -113,8 +113,8 @@ namespace valtaZo.PAMS.DataAccess.Sync
                         masterEntity.Id = (int)(xelm.Attribute("id"));
                         masterEntity.UtcLastModified = (DateTime?)xelm.Attribute("modified");
                     }
-                    index++;
-                }                
+                }
+                index++;
             }            
         }
         #endregion Public methods
