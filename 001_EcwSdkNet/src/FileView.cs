@@ -27,7 +27,7 @@ namespace EcwSdkNet
         }
 
         [return: MarshalAs(UnmanagedType.U1)]
-        unsafe public bool ReadViewLineBGR(int pBGR)
+        unsafe public bool ReadViewLineBGR(IntPtr pBGR)
         {
             NCSEcwReadStatus eReadStatus = Module1.NCScbmReadViewLineBGR(m_pNCSFileView, pBGR);
             // Keeps this object reachable until the native read has returned.
@@ -37,7 +37,7 @@ namespace EcwSdkNet
         }
 
         [return: MarshalAs(UnmanagedType.U1)]
-        unsafe public bool ReadViewLineBGRA(int pBGRA)
+        unsafe public bool ReadViewLineBGRA(IntPtr pBGRA)
         {
             NCSEcwReadStatus eReadStatus = Module1.NCScbmReadViewLineBGRA(m_pNCSFileView, pBGRA);
             GC.KeepAlive(this);
