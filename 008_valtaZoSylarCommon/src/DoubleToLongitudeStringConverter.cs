@@ -17,7 +17,7 @@ namespace valtaZo.Sylar.Common
         public const string Pattern1 = @"^([0-9]+)°([0-9]+)'([0-9]*[.,]?[0-9]*)\""([EWew])$";
         public const string Pattern2 = @"^([-+]?[0-9]*[,.]?[0-9]+([eE][-+]?[0-9]+)?)°?$";
 
-        private static LatitudeLongitudeDisplayMode _defaultDisplayMode = LatitudeLongitudeDisplayMode.Degree;
+        private static LatitudeLongitudeDisplayMode _defaultDisplayMode = LatitudeLongitudeDisplayMode.DecimalDegrees;
 
         public DoubleToLongitudeStringConverter()
         {
@@ -29,10 +29,10 @@ namespace valtaZo.Sylar.Common
             string res = string.Empty;
             switch (displayMode)
             {
-                case LatitudeLongitudeDisplayMode.Degree:
+                case LatitudeLongitudeDisplayMode.DecimalDegrees:
                     res = string.Format("{0:F6}°", d);
                     break;
-                case LatitudeLongitudeDisplayMode.DegreeMinuteSecond:
+                case LatitudeLongitudeDisplayMode.DegreesMinutesSeconds:
                     double x = Math.Abs(d);
                     uint degrees = (uint)x;
                     uint minutes = (uint)(x * 60 - degrees * 60);

@@ -18,15 +18,15 @@ namespace valtaZo.Sylar.Common
         Point _currentMousePosition;    // position of the control
         Point _currentMouseMapPosition;
 
-        private readonly Lazy<Brush> _hudBrush = new Lazy<Brush>(() => Application.Current.FindResource(ResourceKeys.HudBrushKey) as Brush);
-        private readonly Lazy<Brush> _hudTextBrush = new Lazy<Brush>(() => Application.Current.FindResource(ResourceKeys.HudTextBrushKey) as Brush);
-        private readonly Lazy<Brush> _hudFillBrush = new Lazy<Brush>(() => Application.Current.FindResource(ResourceKeys.HudFillBrushKey) as Brush);
-        private readonly Lazy<Brush> _hudHighlightBrush = new Lazy<Brush>(() => Application.Current.FindResource(ResourceKeys.HudHighlightBrushKey) as Brush);
+        private readonly Lazy<Brush> _hudBrush = new Lazy<Brush>(() => Application.Current.FindResource(Infrastructure.ResourceKeys.HudBrushKey) as Brush);
+        private readonly Lazy<Brush> _hudTextBrush = new Lazy<Brush>(() => Application.Current.FindResource(Infrastructure.ResourceKeys.HudTextBrushKey) as Brush);
+        private readonly Lazy<Brush> _hudFillBrush = new Lazy<Brush>(() => Application.Current.FindResource(Infrastructure.ResourceKeys.HudFillBrushKey) as Brush);
+        private readonly Lazy<Brush> _hudHighlightBrush = new Lazy<Brush>(() => Application.Current.FindResource(Infrastructure.ResourceKeys.HudHighlightBrushKey) as Brush);
         private readonly double _fontSize = 15;
 
         private readonly Lazy<Pen> _hudPen = new Lazy<Pen>(() =>
         {
-            var pen = new Pen(Application.Current.FindResource(ResourceKeys.HudTextBrushKey) as Brush, 1);
+            var pen = new Pen(Application.Current.FindResource(Infrastructure.ResourceKeys.HudTextBrushKey) as Brush, 1);
             if (pen.CanFreeze)
                 pen.Freeze();
 
@@ -35,7 +35,7 @@ namespace valtaZo.Sylar.Common
 
         private readonly Lazy<Pen> _hudBorderPen = new Lazy<Pen>(() =>
         {
-            var pen = new Pen(Application.Current.FindResource(ResourceKeys.HudBorderBrushKey) as Brush, 1);
+            var pen = new Pen(Application.Current.FindResource(Infrastructure.ResourceKeys.HudBorderBrushKey) as Brush, 1);
             if (pen.CanFreeze)
                 pen.Freeze();
 

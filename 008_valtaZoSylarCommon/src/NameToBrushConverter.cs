@@ -12,7 +12,7 @@ namespace valtaZo.Sylar.Common
     {
         public NameToBrushConverter()
         {
-            BrushArray = Application.Current.FindResource(ResourceKeys.UnitBrushArrayKey) as Brush[];
+            BrushArray = Application.Current.FindResource(Infrastructure.ResourceKeys.UnitBrushArrayKey) as Brush[];
         }
 
         public Brush[] BrushArray { get; set; }

@@ -31,7 +31,7 @@ namespace valtaZo.Sylar.Common
 
             // Fixed margins add the given amount on each side. Relative margins are fractions of
             // the box size per side, so 0.1 widens a 100-wide box to 120.
-            if (marginType == BoundingBoxMarginType.Fixed)
+            if (marginType == BoundingBoxMarginType.Absolute)
             {
                 marginalBoxWidth = box.Width + 2 * leftMargin;
                 marginalBoxHeight = box.Height + 2 * topMargin;

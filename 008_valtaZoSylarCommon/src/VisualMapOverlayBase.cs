@@ -11,7 +11,7 @@ using System.Windows.Input;
 using System.Windows.Media;
 using System.Windows.Threading;
 using valtaZo.Sylar.Infrastructure;
-using valtaZo.Sylar.Infrastructure.Commands;
+using static valtaZo.Sylar.Infrastructure.Commands;
 using Microsoft.Practices.Prism.Regions;
 
 namespace valtaZo.Sylar.Common

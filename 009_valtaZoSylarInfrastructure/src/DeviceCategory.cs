@@ -28,6 +28,11 @@ namespace valtaZo.Sylar.Infrastructure
         Scraper = 20,
         FixedLoader = 21,
         ArticulatedDumpTruck = 22,
+        Repeater = 23,
+        MobileRepeater = 24,
+        Pump = 25,
+        Roller = 26,
+        SurfaceMiner = 27,
         Unknown = 255
     }
 }

@@ -20,6 +20,11 @@ namespace valtaZo.Sylar.Infrastructure
         public static readonly ResourceKey HelpIconBrushKey = new ComponentResourceKey(typeof(string), "InformationIcon");
         public static readonly string UnitToolTipKey = "UnitToolTip";
         public static readonly string UnitContextMenuKey = "UnitContextMenu";
+        public static readonly ResourceKey HyperlinkStyleKey = new ComponentResourceKey(typeof(string), "HyperlinkStyle");
+        public static readonly ResourceKey ImageStyleKey = new ComponentResourceKey(typeof(string), "ImageStyle");
+        public static readonly ResourceKey WindowDialogStyleKey = new ComponentResourceKey(typeof(string), "WindowDialogStyle");
+        public static readonly ResourceKey MarginStandard5 = new ComponentResourceKey(typeof(string), "MarginStandard5");
+        public static readonly ResourceKey MarginStandard10 = new ComponentResourceKey(typeof(string), "MarginStandard10");
 
         // Dashboard Theme...
         public static readonly ResourceKey DashboardTextBrushKey = new ComponentResourceKey(typeof(string), "DashboardTextBrush");
