@@ -11,8 +11,6 @@ using PelleTor.Extensions;
 using System.Windows;
 using valtaZo.Sylar.Infrastructure;
 using iFileManager.Data;
-using valtaZo.Sylar.Common.EntityStore;
-using valtaZo.Sylar.Common.Extensions;
 
 namespace valtaZo.Sylar.Modules.MachineGuidance
 {

@@ -9,9 +9,9 @@ using System.Collections.Specialized;
 using iFileManager.Data;
 using System.Windows.Media.Media3D;
 using PelleTor.Extensions;
+using Project = PelleTor.Project;
 using valtaZo.Sylar.Infrastructure;
 using valtaZo.Sylar.Common;
-using valtaZo.Sylar.Common.Extensions;
 
 namespace valtaZo.Sylar.Modules.MachineGuidance
 {

@@ -286,7 +286,8 @@ namespace valtaZo.Sylar.Modules.MachineGuidance
 
         public async Task<long> DownloadDesignFileContent(int fileId, string path)
         {
-            using (var forward = new MemoryStream(await fileManagerClient.GetFileContentAsync(fileId)))
+            var content = await fileManagerClient.GetFileContentAsync(fileId) ?? throw new FileOperationException($"Design file #{fileId} could not be downloaded");
+            using (var forward = new MemoryStream(content))
             using (var source = new GZipStream(forward, CompressionMode.Decompress))
             using (var dest = File.OpenWrite(path))
             {

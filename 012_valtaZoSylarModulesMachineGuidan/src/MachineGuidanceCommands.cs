@@ -53,7 +53,7 @@ namespace valtaZo.Sylar.Modules.MachineGuidance
             {
                 var builder = new StringBuilder();
                 builder.AppendLine("[PineCone]");
-                localization.Forward(localization.OriginLat, localization.OriginLon, 0.0, out double projOriginEast, out double projOriginNorth, out double finalOffset);
+                localization.Forward(localization.OriginLat, localization.OriginLon, 0.0, out double projOriginNorth, out double projOriginEast, out double finalOffset);
                 builder.AppendLine($"origin=\"{localization.OriginLat / Math.PI * 180},{localization.OriginLon / Math.PI * 180}\"");
                 builder.AppendLine($"affinetransformation=\"{localization.HorizontalRotation / Math.PI * 180},{localization.HorizontalScale},{projOriginNorth:F4},{projOriginEast:F4}\"");
                 builder.AppendLine($"inclinedplane=\"{projOriginNorth:F4},{projOriginEast:F4},{localization.VerticalHeightAdjustment:F4},{localization.VerticalSlopeEast},{localization.VerticalSlopeNorth}\"");

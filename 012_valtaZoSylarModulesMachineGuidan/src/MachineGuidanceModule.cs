@@ -2,7 +2,7 @@ using System;
 using System.Windows;
 using valtaZo.Sylar.Common;
 using valtaZo.Sylar.Infrastructure;
-using valtaZo.Sylar.Infrastructure.Commands;
+using static valtaZo.Sylar.Infrastructure.Commands;
 using valtaZo.Sylar.Modules.MachineGuidance.Properties;
 using valtaZo.Sylar.Modules.MachineGuidance.Resources;
 using valtaZo.Sylar.Modules.MachineGuidance.Views;
@@ -19,7 +19,7 @@ namespace valtaZo.Sylar.Modules.MachineGuidance
     {
         private readonly IUnityContainer _container;
         private readonly IRegionManager _regionManager;
-        private static MachineGuidance _machineGuidanceModule;
+        private static MachineGuidanceWindow _machineGuidanceModule;
         public static DelegateCommand ShowMachineGuidanceModuleCommand { get { return _showMachineGuidanceModuleCommand; } }
         private static DelegateCommand _showMachineGuidanceModuleCommand =
             new DelegateCommand(ExecuteShowMachineGuidance, CanExecuteShowMachineGuidance);
@@ -158,7 +158,7 @@ namespace valtaZo.Sylar.Modules.MachineGuidance
         {
             if (_machineGuidanceModule == null)
             {
-                _machineGuidanceModule = ServiceLocator.Current.GetInstance<MachineGuidance>();
+                _machineGuidanceModule = ServiceLocator.Current.GetInstance<MachineGuidanceWindow>();
                 _machineGuidanceModule.Closing += MachineGuidance_Closing;
                 _machineGuidanceModule.Show();
             }

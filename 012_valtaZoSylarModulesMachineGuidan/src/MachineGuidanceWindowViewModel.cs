@@ -38,7 +38,7 @@ namespace valtaZo.Sylar.Modules.MachineGuidance
       Model.DevicesReferenceCounter.Increment(this);
       Model.AssignmentsReferenceCounter.Increment(this);
       _eventAggregator.GetEvent<FileServerConnectionEvent>().Subscribe(FileServerConnectionEventHanlder);
-      _eventAggregator.GetEvent<ReportIssueEvent>().Publish(new ReportIssueEventArgs(this, $"Machine Guidance Module launched", "iControl"));
+      _eventAggregator.GetEvent<ReportIssueEvent>().Publish(new ReportIssueEventArgs(this, $"Machine Guidance Module launched", "iControl", IssueLevel.Information));
     }
 
     private void FileServerConnectionEventHanlder(FileServerConnectionEventArgs obj)

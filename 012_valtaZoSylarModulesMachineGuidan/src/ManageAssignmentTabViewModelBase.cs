@@ -52,7 +52,7 @@ namespace valtaZo.Sylar.Modules.MachineGuidance
 
         protected void MainEntitiesChanged(EntitiesChangedEventArgs e)
         {
-            if (e.Action == EntitiesChangedAction.Add)
+            if (e.Action == EntitiesChangedAction.Update)
                 SetAssignmentViews();
             else if (e.Action == EntitiesChangedAction.Remove)
                 RemoveAssignmentViews(e.ChangedItems);
@@ -64,7 +64,7 @@ namespace valtaZo.Sylar.Modules.MachineGuidance
 
         protected void AssignableEntitiesChanged(EntitiesChangedEventArgs e)
         {
-            if (e.Action == EntitiesChangedAction.Add)
+            if (e.Action == EntitiesChangedAction.Update)
                 AddAssignable(e.ChangedItems);
             else if (e.Action == EntitiesChangedAction.Remove)
                 RemoveAssignable(e.ChangedItems);
@@ -74,7 +74,7 @@ namespace valtaZo.Sylar.Modules.MachineGuidance
 
         void ServerRoot_AssignmentEntitiesChanged(object sender, EntitiesChangedEventArgs e)
         {
-            if (e.Action == EntitiesChangedAction.Add)
+            if (e.Action == EntitiesChangedAction.Update)
                 SetAssignments();
             else if(e.Action == EntitiesChangedAction.Remove)
                 RemoveAssignments(e.ChangedItems);

@@ -35,7 +35,7 @@ namespace valtaZo.Sylar.Modules.MachineGuidance
           var numberOfLabels = project.GetNumberOfLabels(layerIndex);
           for (ushort labelIndex = 0; labelIndex < numberOfLabels; labelIndex++)
           {
-            if (project.GetLabel(layerIndex, labelIndex, out var labelText, out var easting, out var northing, out var anchorPoint, out var rotation, out var rgbColour))
+            if (project.GetLabel(layerIndex, labelIndex, out var labelText, out var easting, out var northing, out var rotation, out var height, out var rgbColour))
               boundingBox.Union(easting, northing);
           }
         }

@@ -31,7 +31,7 @@ namespace valtaZo.Sylar.Modules.MachineGuidance
 
     private void HandleUpdateUnitIsActiveInTimeSpanEvent(UpdateUnitIsActiveInTimeSpanEventArgs e)
     {
-      if (Root.Instance.TimeMode == TimeMode.TimeMode2)
+      if (Root.Instance.TimeMode == TimeMode.Past)
       {
         if (e.Unit != null)
         {
@@ -52,7 +52,7 @@ namespace valtaZo.Sylar.Modules.MachineGuidance
     public void Start()
     {
       RegisterEventHandlers();
-      if (Root.Instance.TimeMode == TimeMode.TimeMode2)
+      if (Root.Instance.TimeMode == TimeMode.Past)
       {
         foreach (var device in _model.Devices.Where(e => !string.IsNullOrEmpty(e.Name)))
         {

@@ -8,6 +8,7 @@ using Microsoft.Practices.Unity;
 using valtaZo.Sylar.Common;
 using valtaZo.Sylar.Infrastructure;
 using PelleTor;
+using Localization = PelleTor.Localization;
 
 namespace valtaZo.Sylar.Modules.MachineGuidance.Views
 {
@@ -50,7 +51,7 @@ namespace valtaZo.Sylar.Modules.MachineGuidance.Views
             _coordinateTransformService = coordinateTransformService;
             InitializeComponent();
 
-            var highlight = this.FindResource(ResourceKeys.HudHighlightBrushKey) as SolidColorBrush;
+            var highlight = this.FindResource(Infrastructure.ResourceKeys.HudHighlightBrushKey) as SolidColorBrush;
 
             _selectedEffect = new OverwriteColorEffect()
             {

@@ -58,7 +58,7 @@ namespace valtaZo.Sylar.Modules.MachineGuidance.Views
 
         public void ViewLoaded(Map context)
         {
-            var report = new ReportIssueEventArgs(this, "Design file map overlay view loaded", "MachineGuidance module", IssueLevel.Diagnostics, string.Empty);
+            var report = new ReportIssueEventArgs(this, "Design file map overlay view loaded", "MachineGuidance module", IssueLevel.Information, string.Empty);
             _eventAggregator.GetEvent<ReportIssueEvent>().Publish(report);
 
             _map = context;

@@ -1,7 +1,7 @@
 using System.Collections.ObjectModel;
 using valtaZo.Sylar.Common;
 using valtaZo.Sylar.Infrastructure;
-using valtaZo.Sylar.Infrastructure.Commands;
+using static valtaZo.Sylar.Infrastructure.Commands;
 using Microsoft.Practices.Prism.Events;
 using Microsoft.Practices.Prism.ViewModel;
 

@@ -36,7 +36,7 @@ namespace valtaZo.Sylar.Modules.MachineGuidance.Views {
 
 			UpdateTins();
 
-			_eventAggregator.GetEvent<ReportIssueEvent>().Publish(new ReportIssueEventArgs(this, "Tin map overlay 3D view loaded", "MachineGuidance module", IssueLevel.Debug, string.Empty));
+			_eventAggregator.GetEvent<ReportIssueEvent>().Publish(new ReportIssueEventArgs(this, "Tin map overlay 3D view loaded", "MachineGuidance module", IssueLevel.Information, string.Empty));
 		}
 
 		public void ViewUnloaded() {
