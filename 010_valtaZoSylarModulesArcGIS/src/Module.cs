@@ -1,7 +1,7 @@
 using System;
 using System.Diagnostics;
 using valtaZo.Sylar.Infrastructure;
-using valtaZo.Sylar.Infrastructure.Commands;
+using static valtaZo.Sylar.Infrastructure.Commands;
 using valtaZo.Sylar.Modules.ArcGIS.Properties;
 using valtaZo.Sylar.Modules.ArcGIS.Views;
 using valtaZo.Sylar.Modules.ArcGIS.Views.SdkAttribution;

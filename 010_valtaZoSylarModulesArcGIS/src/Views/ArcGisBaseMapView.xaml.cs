@@ -360,7 +360,7 @@ namespace valtaZo.Sylar.Modules.ArcGIS.Views
 
         private void EmitAnomalyMapLayerAdded(Layer layer, LayerSettings layerSettings)
         {
-            Model.EmitAnomaly("ArcGIS map layer added", GetType().FullName, IssueLevel.Info,
+            Model.EmitAnomaly("ArcGIS map layer added", GetType().FullName, IssueLevel.Information,
                 $"Type={layer.GetType().Name}, Source={layerSettings.BaseMapLayerServiceUri}, AuthenticationMethod={layerSettings.AuthenticationMethod}, Opacity={layer.Opacity}");
         }
 

@@ -105,11 +105,15 @@ namespace valtaZo.Sylar.Modules.RemoteAccess.Views
 
         protected override void ExecuteSettingsCancel(object dummy)
         {
+            // Drops the edits by reading the stored settings again.
+            SelectedEntry = null;
+            Settings = IsViewLoaded ? _sitesService.LoadOrNew<RemoteAccessControllerSettings>(SiteName, _settingsFileName) : null;
         }
 
         public override void ViewLoaded(DependencyObject view)
         {
             base.ViewLoaded(view);
+            Root.Instance.ActiveSiteChanged += Root_ActiveSiteChanged;
             // Loading happens only once, so later loads of the same view keep the edits in memory
             // and do not read the store again.
             if (Settings == null)
@@ -124,6 +128,17 @@ namespace valtaZo.Sylar.Modules.RemoteAccess.Views
                     Units = site.Units;
                 }
             }
+        }
+
+        public override void ViewUnloaded()
+        {
+            base.ViewUnloaded();
+            Root.Instance.ActiveSiteChanged -= Root_ActiveSiteChanged;
+        }
+
+        void Root_ActiveSiteChanged(object sender, EventArgs e)
+        {
+            UpdateUnits();
         }
 
         void OnSelectedEntryChanged()
