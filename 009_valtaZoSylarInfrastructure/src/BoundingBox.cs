@@ -14,6 +14,7 @@ namespace valtaZo.Sylar.Infrastructure
     {
         private Point _upperLeft;
         private Point _lowerRight;
+        private bool _isInitialized;
 
         public BoundingBox()
         {
@@ -28,23 +29,23 @@ namespace valtaZo.Sylar.Infrastructure
         {
             _upperLeft = upperLeft;
             _lowerRight = lowerRight;
-            IsInitialized = true;
+            _isInitialized = true;
         }
 
         public static BoundingBox Empty => new BoundingBox();
 
-        public bool IsInitialized { get; private set; }
+        public bool IsInitialized => _isInitialized;
 
         public Point UpperLeft
         {
             get => _upperLeft;
-            set { _upperLeft = value; IsInitialized = true; OnPropertyChanged(nameof(UpperLeft)); }
+            set { _upperLeft = value; _isInitialized = true; OnPropertyChanged(nameof(UpperLeft)); }
         }
 
         public Point LowerRight
         {
             get => _lowerRight;
-            set { _lowerRight = value; IsInitialized = true; OnPropertyChanged(nameof(LowerRight)); }
+            set { _lowerRight = value; _isInitialized = true; OnPropertyChanged(nameof(LowerRight)); }
         }
 
         // An empty box is saved without corners, so it is read back empty.
@@ -87,7 +88,7 @@ namespace valtaZo.Sylar.Infrastructure
             else
             {
                 _upperLeft = _lowerRight = new Point(x, y);
-                IsInitialized = true;
+                _isInitialized = true;
             }
             OnPropertyChanged(nameof(UpperLeft));
             OnPropertyChanged(nameof(LowerRight));

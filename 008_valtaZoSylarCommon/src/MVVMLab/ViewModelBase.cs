@@ -22,8 +22,14 @@ namespace valtaZo.Sylar.Common.MVVMLab
             }
         }
 
+        /// <summary>
+        /// Whether the view has loaded (it stays true once the view unloads).
+        /// </summary>
+        public bool IsViewLoaded { get; private set; }
+
         public virtual void ViewLoaded(DependencyObject view)
         {
+            IsViewLoaded = true;
         }
 
         public virtual void ViewUnloaded()
