@@ -76,6 +76,7 @@ namespace valtaZo.Sylar
             ProcessCommandLineArgs();
 
             var settings = Settings.Default;
+            _root.LocalDataPath = GetLocalDataPath();
 
             try
             {
@@ -138,7 +139,6 @@ namespace valtaZo.Sylar
                 Process.GetCurrentProcess().Kill();
             }
 
-            _root.LocalDataPath = GetLocalDataPath();
             // The map starts from the saved yaw, view state, overlays, base-map visibility and
             // tail duration; OnExit writes some of these back.
             _root.MainMap = new Map
@@ -260,7 +260,7 @@ namespace valtaZo.Sylar
 
                 var reportIssue = eventAggregator.GetEvent<ReportIssueEvent>();
 
-                reportIssue.Publish(new ReportIssueEventArgs(this, "Application started", "iControl", IssueLevel.Info, new
+                reportIssue.Publish(new ReportIssueEventArgs(this, "Application started", "iControl", IssueLevel.Information, new
                 {
                     elapsed = elapsedTime,
                     mode = Root.IsLanMode ? "LAN" : "Local",
@@ -336,7 +336,7 @@ namespace valtaZo.Sylar
             // Only the SRID, base-map visibility and tail duration are copied back from the map
             // here. Clearing UpgradeRequired keeps a first-run upgrade from repeating if the
             // constructor never saved.
-            settings.MainMapSrid = _root.MainMap.Srs.Srid;
+            settings.MainMapSrid = _root.MainMap.Srs?.Srid ?? settings.MainMapSrid;
             settings.IsMainBaseMapVisible = _root.MainMap.IsBaseMapVisible;
             settings.MainMapTailDuration = _root.MainMap.TailDuration;
 

@@ -92,10 +92,10 @@ namespace valtaZo.Sylar
             regionManager.RegisterViewWithRegion(RegionNames.DiagnosticsRegion, () => Container.Resolve<StatusServiceHistoryTableView>());
             regionManager.RegisterViewWithRegion(RegionNames.DiagnosticsRegion, () => Container.Resolve<UnitsTableView>());
 
-            regionManager.RegisterViewWithRegion(RegionNames.UnitContextMenuRegion, () => new MenuItem { Header = "Hide units on map", Command = Commands.HideSelectedUnitsCommand, ToolTip = "Hide selected unit(s) and associated data on the map" });
-            regionManager.RegisterViewWithRegion(RegionNames.UnitContextMenuRegion, () => new MenuItem { Header = "Show units on map", Command = Commands.ShowSelectedUnitsCommand, ToolTip = "Show selected unit(s) and associated data on the map" });
-            regionManager.RegisterViewWithRegion(RegionNames.UnitContextMenuRegion, () => new MenuItem { Header = "Show only units on map", Command = Commands.ShowOnlySelectedUnitsCommand, ToolTip = "Show only selected unit(s) and associated data on the map" });
-            regionManager.RegisterViewWithRegion(RegionNames.UnitContextMenuRegion, () => new MenuItem { Header = "Show all units on map", Command = Commands.ShowAllUnitsCommand, InputGestureText = "*", ToolTip = "Show all units and associated data on the map" });
+            regionManager.RegisterViewWithRegion(RegionNames.UnitContextMenuRegion, () => new MenuItem { Header = "Hide units on map", Command = Infrastructure.Commands.HideSelectedUnitsCommand, ToolTip = "Hide selected unit(s) and associated data on the map" });
+            regionManager.RegisterViewWithRegion(RegionNames.UnitContextMenuRegion, () => new MenuItem { Header = "Show units on map", Command = Infrastructure.Commands.ShowSelectedUnitsCommand, ToolTip = "Show selected unit(s) and associated data on the map" });
+            regionManager.RegisterViewWithRegion(RegionNames.UnitContextMenuRegion, () => new MenuItem { Header = "Show only units on map", Command = Infrastructure.Commands.ShowOnlySelectedUnitsCommand, ToolTip = "Show only selected unit(s) and associated data on the map" });
+            regionManager.RegisterViewWithRegion(RegionNames.UnitContextMenuRegion, () => new MenuItem { Header = "Show all units on map", Command = Infrastructure.Commands.ShowAllUnitsCommand, InputGestureText = "*", ToolTip = "Show all units and associated data on the map" });
             regionManager.RegisterViewWithRegion(RegionNames.UnitContextMenuRegion, () => new Separator());
 
             regionManager.RegisterViewWithRegion(RegionNames.ToolsMenuRegion, () => Container.Resolve<ShowSiteSettingsMenuItem>());

@@ -36,7 +36,7 @@ namespace valtaZo.Sylar
 				{
 					Description = $"Time {dt}",
 					Relevance = 1,
-					Action = () => Commands.OnSetTime(utc),
+					Action = () => Infrastructure.Commands.OnSetTime(utc),
 				});
 			}
 		}

@@ -26,7 +26,7 @@ namespace valtaZo.Sylar
                     // and launch import events during application presentation configuration
                     string filePath = cmdArgs[i + 1];
                     var importFilesEventArgs = new ImportFilesEventArgs();
-                    importFilesEventArgs.ImportType = ImportTypes.FilePath;
+                    importFilesEventArgs.ImportType = ImportTypes.Automated;
                     importFilesEventArgs.FileList = new string[] { filePath };
                     _eventAggregator.GetEvent<ImportFilesEvent>().Publish(importFilesEventArgs);
                 }

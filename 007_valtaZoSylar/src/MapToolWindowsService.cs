@@ -27,7 +27,7 @@ namespace valtaZo.Sylar
         {
             try
             {
-                _eventAggregator.GetEvent<ReportIssueEvent>().Publish(new ReportIssueEventArgs(this, "Opening floating map tool", GetType().FullName, IssueLevel.Info));
+                _eventAggregator.GetEvent<ReportIssueEvent>().Publish(new ReportIssueEventArgs(this, "Opening floating map tool", GetType().FullName, IssueLevel.Information));
                 var mapToolWindow = _container.Resolve<MapWindow>();
 
                 if (settings != null)

@@ -304,7 +304,7 @@ namespace valtaZo.Sylar
 
         void unit_PropertyChanged(object sender, PropertyChangedEventArgs e)
         {
-            if (e.PropertyName.Equals("Location"))
+            if (e.PropertyName.Equals("Position"))
             {
                 OnUnitAddedOrLocationChanged(sender as Unit);
             }

@@ -34,7 +34,7 @@ namespace valtaZo.Sylar
             ExitCommand = new DelegateCommand(ExecuteExit);
             ShowAboutBoxCommand = new DelegateCommand(ExecuteShowAboutBox);
             OpenMapToolWindowCommand = new DelegateCommand(ExecuteOpenMapToolWindow, CanExecuteOpenMapToolWindow);
-            ShowTimelineToolCommand = new DelegateCommand(ExecuteShowTimelineTool);
+            ShowTimelineToolCommand = new DelegateCommand(ExecuteShowTimelineTool, CanExecuteShowTimelineTool);
             OpenHelpCommand = new DelegateCommand(ExecuteOpenHelp);
             BrowseTutorialCommand = new DelegateCommand(ExecuteBrowseTutorial);
             ShowChangeLogCommand = new DelegateCommand(ExecuteShowChangeLog);
@@ -164,7 +164,7 @@ namespace valtaZo.Sylar
 
         public void FilesDropped(string[] fileList)
         {
-            OnImportFiles(new ImportFilesEventArgs { FileList = fileList.ToList(), ImportType = ImportTypes.File });
+            OnImportFiles(new ImportFilesEventArgs { FileList = fileList.ToList(), ImportType = ImportTypes.Interactive });
         }
 
         #region Public Properties

@@ -45,7 +45,7 @@ namespace valtaZo.Sylar
     private void UpdateSiteSettings(Site site)
     {
       var settings = _sitesService.LoadOrNew<SiteControllerSettings>(site.Name, SettingsFileName);
-      site.TimeZone = FindUnitOrDefault(TimeZoneInfo.FindSystemTimeZoneById, settings.TimeZoneId, TimeZoneInfo.Local);
+      site.TimeZone = FindUnitOrDefault(id => TimeZoneInfo.GetSystemTimeZones().FirstOrDefault(z => z.Id == id), settings.TimeZoneId, TimeZoneInfo.Local);
       if (settings.Srid > 0)
       {
         var srid = settings.Srid;

@@ -56,13 +56,13 @@ namespace valtaZo.Sylar
             if (utcStartTime != null && utcEndTime != null)
             {
                 if (utcStartTime == _lastUtcStartTime && utcEndTime == _lastUtcEndTime)
-                    action = TimeSpanAction.None;
+                    action = TimeSpanAction.Same;
                 else if (utcStartTime < _lastUtcStartTime)
-                    action = TimeSpanAction.StartTimeEarlier;
+                    action = TimeSpanAction.Back;
                 else if (utcStartTime >= _lastUtcStartTime && utcEndTime <= _lastUtcEndTime)
-                    action = TimeSpanAction.StartTimeLater;
+                    action = TimeSpanAction.Shrink;
                 else
-                    action = TimeSpanAction.EndTimeLater;
+                    action = TimeSpanAction.Forward;
             }
             else
             {
@@ -81,7 +81,7 @@ namespace valtaZo.Sylar
         }
         void ResetShiftChangeTimer()
         {
-            if (_root.TimeMode == TimeMode.Now)
+            if (_root.TimeMode == TimeMode.Present)
             {
                 DateTime limitUtcTime = Mode == TimeSpanMode.Shift && TryGetCurrentShift() == null
                     ? _timeService.UtcNow.AddSeconds(1)
@@ -146,7 +146,7 @@ namespace valtaZo.Sylar
                     _selectedUtcDate = value;
                     ResetShiftChangeTimer();
 
-                    if (_root.TimeMode == TimeMode.Replay)
+                    if (_root.TimeMode == TimeMode.Past)
                         OnChanged(GetTimeSpanChangedArgs());
                 }
             }
@@ -183,7 +183,7 @@ namespace valtaZo.Sylar
                     _selectedShift = value;
                     ResetShiftChangeTimer();
 
-                    if (_root.TimeMode == TimeMode.Replay)
+                    if (_root.TimeMode == TimeMode.Past)
                         OnChanged(GetTimeSpanChangedArgs());
                 }
             }
@@ -244,7 +244,7 @@ namespace valtaZo.Sylar
         {
             Shift shift = null;
 
-            if (_root.TimeMode == TimeMode.Now)
+            if (_root.TimeMode == TimeMode.Present)
             {
                 shift = TryGetShiftEnclosingTime(_timeService.UtcNow);
             }
@@ -276,7 +276,7 @@ namespace valtaZo.Sylar
         {
             DateTime utcDate;
 
-            if (_root.TimeMode == TimeMode.Now)
+            if (_root.TimeMode == TimeMode.Present)
             {
                 Shift shift = null;
                 if (Mode ==TimeSpanMode.Shift)
@@ -318,7 +318,7 @@ namespace valtaZo.Sylar
                         return TimeZoneInfo.ConvertTimeToUtc(localEndTime, _root.ActiveSite.TimeZone);
                     }
 
-                case TimeSpanMode.TwentyFourHours:
+                case TimeSpanMode.FullDay:
                     {
                         DateTime utcStartDate = GetCurrentUtcDate();
 
@@ -372,7 +372,7 @@ namespace valtaZo.Sylar
                         return TimeZoneInfo.ConvertTimeToUtc(localDate.Add(shift.StartTimeOfDay), _root.ActiveSite.TimeZone);
                     }
 
-                case TimeSpanMode.TwentyFourHours:
+                case TimeSpanMode.FullDay:
                     {
                         return GetCurrentUtcDate();
                     }
@@ -403,7 +403,7 @@ namespace valtaZo.Sylar
         #region Event handlers
         void Root_Instance_TimeModeChanged(object sender, EventArgs e)
         {
-            if (_root.TimeMode == TimeMode.Now)
+            if (_root.TimeMode == TimeMode.Present)
                 _selectedShift = null;
 
             OnChanged(GetTimeSpanChangedArgs());

@@ -123,14 +123,14 @@ namespace valtaZo.Sylar
 		{
 			Trace.WriteLine($"{message}. uri={_uriString}");
 			_eventAggregator.GetEvent<ReportIssueEvent>()
-				.Publish(new ReportIssueEventArgs(this, message, GetType().Name, IssueLevel.InformationLevel, _uriString));
+				.Publish(new ReportIssueEventArgs(this, message, GetType().Name, IssueLevel.Information, _uriString));
 		}
 
 		private void EmitWarning(string message)
 		{
 			Trace.TraceWarning($"{message}. uri={_uriString}");
 			_eventAggregator.GetEvent<ReportIssueEvent>()
-				.Publish(new ReportIssueEventArgs(this, message, GetType().Name, IssueLevel.WarningLevel, _uriString));
+				.Publish(new ReportIssueEventArgs(this, message, GetType().Name, IssueLevel.Warning, _uriString));
 		}
 	}
 }

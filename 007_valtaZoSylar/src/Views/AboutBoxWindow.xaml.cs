@@ -1,6 +1,5 @@
 using System.Windows;
 using Microsoft.Practices.Unity;
-using valtaZo.Sylar.AppModels;
 
 namespace valtaZo.Sylar.Views
 {

@@ -79,7 +79,7 @@ namespace valtaZo.Sylar.Views
 		{
 			base.ViewUnloaded();
 
-			if ( Settings==null )
+			if ( Settings!=null )
 			{
 				Settings.PropertyChanged-=Settings_PropertyChanged;
                 Settings.BoundingBox.PropertyChanged -= Settings_BoundingBox_PropertyChanged;

@@ -42,8 +42,7 @@ namespace valtaZo.Sylar.Views
                 _oldFocus.Focus();
                 e.Handled = true;
             }
-            base.OnKeyDown(e);
-            e.Handled = true;
+            base.OnKeyUp(e);
         }
 
         void GotoView_Loaded(object sender, RoutedEventArgs e)

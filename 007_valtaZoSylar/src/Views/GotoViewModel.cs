@@ -84,7 +84,7 @@ namespace valtaZo.Sylar.Views
         private void OnActivate(object entity)
         {
             ReportFeatureUse("OnActivate");
-            Commands.OnActivate(this, null, entity);
+            Infrastructure.Commands.OnActivate(this, null, entity);
         }
         #endregion //OnActivate() Method
 
@@ -150,7 +150,7 @@ namespace valtaZo.Sylar.Views
             }
             else if (identifiedEntity.Entity != null)
             {
-                Commands.OnActivate(this, null, identifiedEntity.Entity);
+                Infrastructure.Commands.OnActivate(this, null, identifiedEntity.Entity);
             }
             else
             {

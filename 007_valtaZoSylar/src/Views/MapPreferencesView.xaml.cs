@@ -1,5 +1,4 @@
 using Microsoft.Practices.Unity;
-using System.Windows.Controls;
 using valtaZo.Sylar.Common.MVVMLab;
 
 namespace valtaZo.Sylar.Views {

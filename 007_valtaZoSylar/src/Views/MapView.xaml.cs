@@ -49,7 +49,7 @@ namespace valtaZo.Sylar.Views
 
             // ActivateCommand executed on this view or a descendant routes to b_Executed, which
             // calls Commands.OnActivate with the current map.
-            CommandBinding b = new CommandBinding(Commands.ActivateCommand);
+            CommandBinding b = new CommandBinding(Infrastructure.Commands.ActivateCommand);
             b.Executed += (b_Executed);
             this.CommandBindings.Add(b);
 
@@ -110,7 +110,7 @@ namespace valtaZo.Sylar.Views
                     Point point = Model.Map.GetMapPosition(GetMousePosition(e));
                     // Passing this as the target routes the command into this view's own
                     // CommandBinding.
-                    Commands.ActivateCommand.Execute(new SpatialLocation(point.X, point.Y, Model.Map.Srs), this);
+                    Infrastructure.Commands.ActivateCommand.Execute(new SpatialLocation(point.X, point.Y, Model.Map.Srs), this);
                     e.Handled = true;
                 }
             }
@@ -139,7 +139,7 @@ namespace valtaZo.Sylar.Views
         /// <param name="e">The <see cref="ExecutedRoutedEventArgs"/> instance</param>
         private void b_Executed(object sender, ExecutedRoutedEventArgs e)
         {
-            Commands.OnActivate(e.Source, Model.Map, e.Parameter);
+            Infrastructure.Commands.OnActivate(e.Source, Model.Map, e.Parameter);
         }
 
         /// <summary>

@@ -168,11 +168,11 @@ namespace valtaZo.Sylar.Views
         {
             double h = minimum_height_above_ground;
 
-            if (mode == HeightModes.NoModify)
+            if (mode == HeightModes.Specific)
             {
                 h = heightAboveGround;
             }
-            else if (mode == HeightModes.OnlyZoomInToMinimum)
+            else if (mode == HeightModes.LessThanOrEqual)
             {
                 h = Math.Min(_map.ViewState.HeightAboveGround, heightAboveGround);
             }
@@ -195,7 +195,7 @@ namespace valtaZo.Sylar.Views
 
             if (boundingBox.IsInitialized)
             {
-                double newHeight = ViewHelper.CalculateHeightWhereBoundingBoxWillFitOnScreen(boundingBox, BoundingBoxMarginType.Both,
+                double newHeight = ViewHelper.CalculateHeightWhereBoundingBoxWillFitOnScreen(boundingBox, BoundingBoxMarginType.Relative,
                     0.1, 0.1, Map.ViewSize.Width, Map.ViewSize.Height, ViewState.AngleOfView);
                 newHeight = Math.Max(newHeight, minimum_height_above_ground);
                 SetLocation(newHeight, boundingBox.Center, _root.ActiveSite.Srs);
@@ -213,7 +213,7 @@ namespace valtaZo.Sylar.Views
 
             if (boundingBox.IsInitialized)
             {
-                var z = ViewHelper.CalculateHeightWhereBoundingBoxWillFitOnScreen(boundingBox, BoundingBoxMarginType.Both,
+                var z = ViewHelper.CalculateHeightWhereBoundingBoxWillFitOnScreen(boundingBox, BoundingBoxMarginType.Relative,
                     0.2, 0.2, Map.ViewSize.Width, Map.ViewSize.Height, ViewState.AngleOfView);
                 z = Math.Max(z, minimum_height_above_ground);
                 SetLocation(z, boundingBox.Center, _globalSrs);
@@ -358,7 +358,7 @@ namespace valtaZo.Sylar.Views
 
             if (boundingBox.IsInitialized)
             {
-                ZoomToBoundingBox(boundingBox, _root.ActiveSite.Srs, BoundingBoxMarginType.Both, 0.1, 0.1,
+                ZoomToBoundingBox(boundingBox, _root.ActiveSite.Srs, BoundingBoxMarginType.Relative, 0.1, 0.1,
                     minimum_height_above_ground);
             }
         }
@@ -408,24 +408,24 @@ namespace valtaZo.Sylar.Views
                 SpatialLocation original = (SpatialLocation)e.Entity;
                 SpatialLocation converted;
                 _coordinateTransformService.TryConvert(original, _coordinateTransformService.WorldMercator, out converted);
-                ZoomToPoint(new Point(converted.X, converted.Y), double.NaN, _coordinateTransformService.WorldMercator, HeightModes.Ignore);
+                ZoomToPoint(new Point(converted.X, converted.Y), double.NaN, _coordinateTransformService.WorldMercator, HeightModes.Unspecified);
             }
             else if (e.Entity is Point)
             {
-                ZoomToPoint((Point)e.Entity, double.NaN, srs, HeightModes.Ignore);
+                ZoomToPoint((Point)e.Entity, double.NaN, srs, HeightModes.Unspecified);
             }
             else if (e.Entity is BoundingBox)
             {
-                ZoomToBoundingBox(e.Entity as BoundingBox, srs, BoundingBoxMarginType.Both, 0.2, 0.2, 1000);
+                ZoomToBoundingBox(e.Entity as BoundingBox, srs, BoundingBoxMarginType.Relative, 0.2, 0.2, 1000);
             }
             else if (e.Entity is IHaveBoundingBox && (e.Entity as IHaveBoundingBox).HasBoundingBox)
             {
-                ZoomToBoundingBox((e.Entity as IHaveBoundingBox).BoundingBox, srs, BoundingBoxMarginType.Both, 0.2, 0.2, 1000);
+                ZoomToBoundingBox((e.Entity as IHaveBoundingBox).BoundingBox, srs, BoundingBoxMarginType.Relative, 0.2, 0.2, 1000);
             }
             else if (e.Entity is IHaveSpatialLocation && (e.Entity as IHaveSpatialLocation).HasLocation(srs))
             {
                 SpatialLocation location = (e.Entity as IHaveSpatialLocation).GetLocation(srs);
-                ZoomToPoint((Point)location, double.NaN, srs, HeightModes.Ignore);
+                ZoomToPoint((Point)location, double.NaN, srs, HeightModes.Unspecified);
             }
         }
         private void HandleZoomToBoundingBox(ZoomToBoundingBoxEventArgs e)

@@ -50,7 +50,7 @@ namespace valtaZo.Sylar.Views
 
             RegisterEventHandlers();
 
-            if (_root.TimeMode == TimeMode.Present)
+            if (_root.TimeMode == TimeMode.Past)
                 State = PlaybackStates.Paused; //Make sure past creation time is paused (not playing)
             else
                 State = PlaybackStates.Present; //To set the correct button state for paused
@@ -99,7 +99,7 @@ namespace valtaZo.Sylar.Views
 
         void _timeSpanService_Changed(object sender, TimeSpanChangedArgs e)
         {
-            if (_root.TimeMode == TimeMode.Present)
+            if (_root.TimeMode == TimeMode.Past)
                 State = PlaybackStates.Paused; //Make sure past creation time is paused (not playing)
             else
                 State = PlaybackStates.Present; //To set the correct button state for paused
@@ -109,7 +109,7 @@ namespace valtaZo.Sylar.Views
 
         void Root_Instance_TimeModeChanged(object sender, EventArgs e)
         {
-            if (_root.TimeMode == TimeMode.Present)
+            if (_root.TimeMode == TimeMode.Past)
                 State = PlaybackStates.Paused; //Make sure past creation time is paused (not playing)
             else
                 State = PlaybackStates.Present; //To set the correct button state for paused
@@ -169,7 +169,7 @@ namespace valtaZo.Sylar.Views
 
         void ExecuteJumpBackward()
         {
-            if (_root.TimeMode == TimeMode.Previous)
+            if (_root.TimeMode == TimeMode.Present)
                 SetReplayTime(_timeService.UtcNow);
             DateTime target = _root.UtcReplayTime.AddSeconds(-JumpDelta);
             SetReplayTime(target >= UtcStartTime ? target : UtcStartTime);
@@ -185,7 +185,7 @@ namespace valtaZo.Sylar.Views
         {
             _lastTick = DateTime.Now;
 
-            if (_root.TimeMode == TimeMode.Previous)
+            if (_root.TimeMode == TimeMode.Present)
                 SetReplayTime(_timeService.UtcNow);
             else
                 SetReplayTime(_root.UtcReplayTime);
@@ -197,7 +197,7 @@ namespace valtaZo.Sylar.Views
         void ExecutePause()
         {
             State = PlaybackStates.Paused;
-            if (_root.TimeMode == TimeMode.Previous)
+            if (_root.TimeMode == TimeMode.Present)
                 SetReplayTime(_timeService.UtcNow);
             else
                 SetReplayTime(_root.UtcReplayTime);
@@ -207,7 +207,7 @@ namespace valtaZo.Sylar.Views
         {
             _lastTick = DateTime.Now;
 
-            if (_root.TimeMode == TimeMode.Previous)
+            if (_root.TimeMode == TimeMode.Present)
                 SetReplayTime(_timeService.UtcNow);
             else
                 SetReplayTime(_root.UtcReplayTime);
@@ -218,7 +218,7 @@ namespace valtaZo.Sylar.Views
 
         void ExecuteJumpForward()
         {
-            if (_root.TimeMode == TimeMode.Previous)
+            if (_root.TimeMode == TimeMode.Present)
                 SetReplayTime(_timeService.UtcNow);
             DateTime target = _root.UtcReplayTime.AddSeconds(JumpDelta);
             SetReplayTime(target < UtcEndTime ? target : UtcEndTime);
@@ -237,11 +237,11 @@ namespace valtaZo.Sylar.Views
 
         void SetReplayTime(DateTime utcTime)
         {
-            if (_root.TimeMode != TimeMode.Present)
+            if (_root.TimeMode != TimeMode.Past)
             {
                 _timeSpanService.SelectedUtcDate = _timeSpanService.GetCurrentUtcDate();
                 _timeSpanService.SelectedShift = _timeSpanService.TryGetCurrentShift();
-                _root.TimeMode = TimeMode.Present;
+                _root.TimeMode = TimeMode.Past;
             }
             _root.UtcReplayTime = utcTime;
         }

@@ -55,14 +55,14 @@ namespace valtaZo.Sylar.Views
 
 		private void RegisterCommands()
 		{
-			Commands.SettingsOkCommand.RegisterCommand( settingsOkCommand );
-			Commands.SettingsCancelCommand.RegisterCommand( settingsCancelCommand );
+			Infrastructure.Commands.SettingsOkCommand.RegisterCommand( settingsOkCommand );
+			Infrastructure.Commands.SettingsCancelCommand.RegisterCommand( settingsCancelCommand );
 		}
 
 		private void UnregisterCommands()
 		{
-			Commands.SettingsOkCommand.UnregisterCommand( settingsOkCommand );
-			Commands.SettingsCancelCommand.UnregisterCommand( settingsCancelCommand );
+			Infrastructure.Commands.SettingsOkCommand.UnregisterCommand( settingsOkCommand );
+			Infrastructure.Commands.SettingsCancelCommand.UnregisterCommand( settingsCancelCommand );
 		}
 
         private void UpdateSiteNames()
@@ -148,7 +148,7 @@ namespace valtaZo.Sylar.Views
 
 		public void ViewClosed()
 		{
-			Commands.SettingsCloseCommand.Execute( "" );
+			Infrastructure.Commands.SettingsCloseCommand.Execute( "" );
 		}
 
 		public void ViewLoaded()

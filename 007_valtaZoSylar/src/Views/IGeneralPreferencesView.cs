@@ -1,0 +1,7 @@
+namespace valtaZo.Sylar.Views
+{
+    internal interface IGeneralPreferencesView
+    {
+        GeneralPreferencesViewModel Model { get; set; }
+    }
+}

@@ -1,0 +1,7 @@
+namespace valtaZo.Sylar.Views
+{
+    internal interface IGeneralSiteSettingsView
+    {
+        GeneralSiteSettingsViewModel Model { get; set; }
+    }
+}

@@ -1,0 +1,10 @@
+namespace valtaZo.Sylar.Views
+{
+    public enum PlaybackStates
+    {
+        Paused,
+        PlayingForward,
+        PlayingReverse,
+        Present
+    }
+}

@@ -1,0 +1,12 @@
+namespace valtaZo.Sylar.Views
+{
+    internal class PreferencesViewModel
+    {
+        public PreferencesViewModel(IPreferencesWindow view)
+        {
+            View = view;
+        }
+
+        public IPreferencesWindow View { get; }
+    }
+}
