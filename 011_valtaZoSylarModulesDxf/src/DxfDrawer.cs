@@ -435,8 +435,8 @@ namespace valtaZo.Sylar.Modules.Dxf
             Rect allExtents = new Rect();
             DxfUtils.DeduceDrawingExtents(dxf, ref allExtents);
 
-            var xscale = extents.Width / allExtents.Width;
-            var yscale = extents.Height / allExtents.Height;
+            var xscale = allExtents.Width > 0 ? extents.Width / allExtents.Width : 1.0;
+            var yscale = allExtents.Height > 0 ? extents.Height / allExtents.Height : 1.0;
                         
             //            
             // L = xscale * X + xoffset

@@ -120,6 +120,9 @@ namespace valtaZo.Sylar.Modules.Dxf
                 AjustExtents(text.Position, ref xmin, ref xmax, ref ymin, ref ymax);
             }
 
+            if (xmin > xmax)
+                return; // empty drawing: nothing to measure
+
             extents.X = xmin;
             extents.Y = ymax;
             extents.Width = xmax - xmin;

@@ -80,6 +80,8 @@ namespace valtaZo.Sylar.Modules.SiteMap
             _regionManager.RegisterViewWithRegion(RegionNames.ToolsMenuRegion, () => _container.Resolve<ShowMapsAdministratorMenuItem>());
             _regionManager.RegisterViewWithRegion(RegionNames.ToolsMenuRegion, () => new System.Windows.Controls.Separator());
             _regionManager.RegisterViewWithRegion(RegionNames.DiagnosticsRegion, () => _container.Resolve<SiteMapDiagnosticsView>());
+
+            _container.Resolve<ImportFilesController>().Start();
         }
 
         #endregion

@@ -72,7 +72,7 @@ namespace valtaZo.Sylar.ImportFile {
 		}
 
 		public void CancelAsync(Object userState) {
-			_service.CancelAsync(userState);
+			_service.CancelAsync(_query);
 		}
 
 		//BuildPyramidService event processing

@@ -59,7 +59,7 @@ namespace valtaZo.Sylar.ImportFile {
 		/// </param>
 		public void Import(string path, string destinationFolder) {
 			var destinationPath = Path.Combine(destinationFolder, Path.GetFileName(path));
-			File.Copy(path, destinationPath);
+			File.Copy(path, destinationPath, true);
 		}
 
 		/// <summary>

@@ -73,6 +73,8 @@ namespace valtaZo.Sylar.ImportFile {
 			foreach (var text in dxf.Texts) {
 				AjustExtents(text.Position, ref xmin, ref xmax, ref ymin, ref ymax);
 			}
+			if (xmin > xmax)
+				return; // empty drawing: nothing to measure
 			extents.X = xmin;
 			extents.Y = ymax;
 			extents.Width = xmax - xmin;

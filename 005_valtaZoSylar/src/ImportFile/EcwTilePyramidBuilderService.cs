@@ -28,7 +28,7 @@ namespace valtaZo.Sylar.ImportFile {
 
 			fixed (byte* bufferIntPtr = pixels) {
 				for (int line = 0; line < ecwM; line++) {
-					if (!fileView.ReadViewLineBGR(((IntPtr)(bufferIntPtr + (line * ecwN * 3))).ToInt32())) {
+					if (!fileView.ReadViewLineBGR((IntPtr)(bufferIntPtr + (line * ecwN * 3)))) {
 						break;
 					}
 				}

@@ -106,7 +106,7 @@ namespace valtaZo.Sylar.ImportFile
 
         public void CancelAsync(object userState)
         {
-            _service.CancelAsync(userState);
+            _service.CancelAsync(_query);
         }
 
         private void _pyramidBuilderService_BuildPyramidProgressChanged(object sender, BuildPyramidProgressChangedEventArgs e)

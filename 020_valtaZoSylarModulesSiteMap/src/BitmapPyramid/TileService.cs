@@ -664,7 +664,7 @@ namespace valtaZo.Sylar.Modules.SiteMap.BitmapPyramid
                   return tilePyramid;
                }
 
-               var filename = GenerateMapTileFilename(Folder, layer, row + fromTileY, column + fromTileX, _info.BitmapExtension);
+               var filename = GenerateMapTileFilename(string.Empty, layer, row + fromTileY, column + fromTileX, _info.BitmapExtension);
                // Row and column are shifted by the clipped start, so the array stays zero-based
                // while the file names use layer-wide indices.
                tilePyramid.Tiles[row, column] = GetTileBitmap(filename);

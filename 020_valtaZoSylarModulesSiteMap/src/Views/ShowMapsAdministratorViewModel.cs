@@ -73,7 +73,7 @@ namespace valtaZo.Sylar.Modules.SiteMap.Views
                         this,
                         x.Message,
                         "iControl",
-                        IssueLevel.Critical,
+                        IssueLevel.Error,
                         x));
 
                 MessageBox.Show(x.Message, "iControl Site Settings Error");

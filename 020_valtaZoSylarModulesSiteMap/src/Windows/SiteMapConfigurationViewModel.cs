@@ -242,7 +242,7 @@ namespace valtaZo.Sylar.Modules.SiteMap.Windows
 
         private void DeleteLayer(MapLayerInfo info)
         {
-            var infoXmlPath = Path.Combine(info.Folder, "info.xml");
+            var infoXmlPath = Path.Combine(info.Folder, MapLayerInfo.FileName);
             if (File.Exists(infoXmlPath))
             {
                 File.Delete(infoXmlPath);
@@ -291,7 +291,7 @@ namespace valtaZo.Sylar.Modules.SiteMap.Windows
 
         private void ReportIOException(string message, IOException ex)
         {
-            _eventAggregator.GetEvent<ReportIssueEvent>().Publish(new ReportIssueEventArgs(this, message + ":" + ex.Message, "iControl", IssueLevel.High, ex.ToString()));
+            _eventAggregator.GetEvent<ReportIssueEvent>().Publish(new ReportIssueEventArgs(this, message + ":" + ex.Message, "iControl", IssueLevel.Error, ex.ToString()));
             MessageBox.Show(message + ": " + ex.Message, "iControl Error");
         }
     }

@@ -22,7 +22,7 @@ namespace valtaZo.Sylar.Modules.UnitModels.Views
                 return key;
             }
 
-            switch (unit.DeviceCategory)
+            switch ((DeviceCategory)unit.DeviceCategory)
             {
                 case DeviceCategory.HeavyTruck:
                     key = ResourceKeys.HeavyTruckIconKey;
@@ -32,7 +32,7 @@ namespace valtaZo.Sylar.Modules.UnitModels.Views
                     key = ResourceKeys.LightVehicleIconKey;
                     break;
 
-                case DeviceCategory.Loader:
+                case DeviceCategory.Excavator:
                     key = ResourceKeys.LoaderIconKey;
                     break;
 
@@ -44,7 +44,7 @@ namespace valtaZo.Sylar.Modules.UnitModels.Views
                     key = ResourceKeys.DragLineIconKey;
                     break;
 
-                case DeviceCategory.RopeShovel:
+                case DeviceCategory.Shovel:
                     key = ResourceKeys.RopeShovelIconKey;
                     break;
 
@@ -80,7 +80,7 @@ namespace valtaZo.Sylar.Modules.UnitModels.Views
                     break;
 
                 case DeviceCategory.Drill:
-                    key = ResourceKeys.DragLineIconKey;
+                    key = ResourceKeys.DrillIconKey;
                     break;
 
                 case DeviceCategory.WheelLoader:
@@ -88,7 +88,7 @@ namespace valtaZo.Sylar.Modules.UnitModels.Views
                     break;
 
                 case DeviceCategory.WheelDozer:
-                    key = ResourceKeys.WheelLoaderIconKey;
+                    key = ResourceKeys.WheelDozerIconKey;
                     break;
 
                 case DeviceCategory.FixedLoader:

@@ -21,7 +21,7 @@ namespace valtaZo.Sylar.Modules.UnitModels.Views
                 return key;
             }
 
-            switch (unit.DeviceCategory)
+            switch ((DeviceCategory)unit.DeviceCategory)
             {
                 case DeviceCategory.HeavyTruck:
                     key = ResourceKeys.HeavyTruckTemplateKey;
@@ -31,7 +31,7 @@ namespace valtaZo.Sylar.Modules.UnitModels.Views
                     key = ResourceKeys.LightVehicleTemplateKey;
                     break;
 
-                case DeviceCategory.Loader:
+                case DeviceCategory.Excavator:
                     key = ResourceKeys.LoaderTemplateKey;
                     break;
 
@@ -43,7 +43,7 @@ namespace valtaZo.Sylar.Modules.UnitModels.Views
                     key = ResourceKeys.DraglineTemplateKey;
                     break;
 
-                case DeviceCategory.RopeShovel:
+                case DeviceCategory.Shovel:
                     key = ResourceKeys.RopeShovelTemplateKey;
                     break;
                     
@@ -87,7 +87,7 @@ namespace valtaZo.Sylar.Modules.UnitModels.Views
                     break;
 
                 case DeviceCategory.WheelDozer:
-                    key = ResourceKeys.WheelLoaderTemplateKey;
+                    key = ResourceKeys.WheelDozerTemplateKey;
                     break;
 
                 case DeviceCategory.FixedLoader:

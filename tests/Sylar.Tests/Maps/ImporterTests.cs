@@ -1,0 +1,24 @@
+using System;
+using System.Reflection;
+using valtaZo.Sylar.ImportFile;
+using valtaZo.Sylar.SiteMap.Infrastructure;
+using Xunit;
+
+namespace Sylar.Tests.Maps
+{
+    public class ImporterTests
+    {
+        [Fact]
+        public void UnknownFileTypeIsRefused()
+        {
+            // ImportFile lists its importers by reflection over its exe, which needs WPF; the ECW ones need it to load.
+            var importers = new ILayerDataImporter[] { new CommonGraphicsFileImporter(), new DxfFileImporter() };
+            var findImporter = typeof(valtaZo.Sylar.ImportFile.ImportFile).GetMethod("FindImporter", BindingFlags.NonPublic | BindingFlags.Static);
+
+            var x = Assert.Throws<TargetInvocationException>(() => findImporter.Invoke(null, new object[] { importers, new MapLayerInfo { SourcePath = "site.abc" } }));
+
+            Assert.IsType<ApplicationException>(x.InnerException);
+            Assert.Equal("No importer capable of importing 'site.abc' found", x.InnerException.Message);
+        }
+    }
+}
