@@ -13,7 +13,7 @@ namespace valtaZo.Sylar.Common
     /// A map overlay that is made only while it is enabled. Whether it is enabled is kept per map, under
     /// the overlay's name in Map.OverlaySettings; the overlay view gets the map as its region context.
     /// </summary>
-    public class LazyMapOverlayControl : ContentControl, IProvideSortHint
+    public class LazyMapOverlayControl : ContentControl, IProvideSortHint, IProvideHeader
     {
         private readonly Func<object> _createView;
         private readonly bool _enabledByDefault;
@@ -24,7 +24,7 @@ namespace valtaZo.Sylar.Common
         {
             _createView = createView;
             _enabledByDefault = enabledByDefault;
-            Header = header;
+            HeaderInfo = header;
             SortHint = sortHint;
             Settings = new LazyMapOverlaySettings { Name = header, IsEnabled = enabledByDefault };
             Settings.PropertyChanged += (s, e) =>
@@ -36,7 +36,7 @@ namespace valtaZo.Sylar.Common
             Loaded += LazyMapOverlayControl_Loaded;
         }
 
-        public string Header { get; }
+        public object HeaderInfo { get; }
 
         public string SortHint { get; }
 
@@ -61,11 +61,11 @@ namespace valtaZo.Sylar.Common
             {
                 if (map.OverlaySettings == null)
                     map.OverlaySettings = new List<MapOverlaySettings>();
-                var saved = map.OverlaySettings.FirstOrDefault(s => s.Name == Header);
+                var saved = map.OverlaySettings.FirstOrDefault(s => s.Name == Settings.Name);
                 if (saved == null)
                 {
                     Settings.IsEnabled = _enabledByDefault;
-                    map.OverlaySettings.Add(saved = new MapOverlaySettings { Name = Header, InnerXml = Settings.DoGetInnerXml() });
+                    map.OverlaySettings.Add(saved = new MapOverlaySettings { Name = Settings.Name, InnerXml = Settings.DoGetInnerXml() });
                 }
                 else
                 {

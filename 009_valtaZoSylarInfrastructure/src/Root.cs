@@ -1,37 +1,47 @@
+/*
+ * The application's model root: the sites with the active one, the main map, the time state (live or
+ * replay, the replay time) and the highlighted object, plus the process-wide LAN, demo and debug
+ * flags. Every change raises its own event and PropertyChanged.
+ */
 using System;
 using System.Collections.ObjectModel;
 using System.ComponentModel;
 
 namespace valtaZo.Sylar.Infrastructure
 {
-    /// <summary>
-    /// The program's model root: the sites and the active one, the main map, the time mode (live or replay) and the
-    /// replay time, the highlighted object, and the start-up flags. One instance, shared through Unity.
-    /// </summary>
     public class Root : INotifyPropertyChanged
     {
-        private static readonly DateTime ProcessStartUtc = DateTime.UtcNow;
-        private Site _activeSite;
-        private TimeMode _timeMode = TimeMode.Present;
-        private DateTime _utcReplayTime;
-        private DateTime _maximumUtcDisplayTime;
-        private object _highlightedObject;
-        private Map _mainMap;
-
         public static Root Instance { get; } = new Root();
 
         public static bool IsLanMode { get; set; }
-
         public static bool IsDemoMode { get; set; }
-
         public static bool IsDebugMode { get; set; }
 
-        public static DateTime DemoTime { get; set; }
+        private static DateTime _demoTime;
+        private static DateTime _demoTimeSetAt;
 
-        /// <summary>The current UTC time; in demo mode the demo time running on from the program's start.</summary>
-        public static DateTime UtcNow => IsDemoMode ? DemoTime + (DateTime.UtcNow - ProcessStartUtc) : DateTime.UtcNow;
+        /// <summary>
+        /// The demo clock's start; it runs on from the moment it is set.
+        /// </summary>
+        public static DateTime DemoTime
+        {
+            get { return _demoTime; }
+            set
+            {
+                _demoTime = value;
+                _demoTimeSetAt = DateTime.UtcNow;
+            }
+        }
+
+        public static DateTime UtcNow => IsDemoMode ? _demoTime + (DateTime.UtcNow - _demoTimeSetAt) : DateTime.UtcNow;
 
         public static TimeZoneInfo ActiveTimeZone => Instance.ActiveSite?.TimeZone ?? TimeZoneInfo.Local;
+
+        private Site _activeSite;
+        private Map _mainMap;
+        private TimeMode _timeMode = TimeMode.Present;
+        private DateTime _utcReplayTime;
+        private object _highlightedObject;
 
         public ObservableCollection<Site> Sites { get; } = new ObservableCollection<Site>();
 
@@ -42,19 +52,23 @@ namespace valtaZo.Sylar.Infrastructure
             get { return _activeSite; }
             set
             {
-                if (_activeSite == value) return;
-                var oldSite = _activeSite;
-                ActiveSiteChanging?.Invoke(this, new ActiveSiteChangingEventArgs { OldSite = oldSite, NewSite = value });
+                if (value == _activeSite) return;
+                ActiveSiteChanging?.Invoke(this, new ActiveSiteChangingEventArgs { OldSite = _activeSite, NewSite = value });
                 _activeSite = value;
+                OnPropertyChanged(nameof(ActiveSite));
                 ActiveSiteChanged?.Invoke(this, EventArgs.Empty);
-                RaisePropertyChanged(nameof(ActiveSite));
             }
         }
 
         public Map MainMap
         {
             get { return _mainMap; }
-            set { _mainMap = value; RaisePropertyChanged(nameof(MainMap)); }
+            set
+            {
+                if (value == _mainMap) return;
+                _mainMap = value;
+                OnPropertyChanged(nameof(MainMap));
+            }
         }
 
         public TimeMode TimeMode
@@ -62,11 +76,12 @@ namespace valtaZo.Sylar.Infrastructure
             get { return _timeMode; }
             set
             {
-                if (_timeMode == value) return;
+                if (value == _timeMode) return;
                 TimeModeChanging?.Invoke(this, new TimeModeChangingEventArgs { OldTimeMode = _timeMode });
                 _timeMode = value;
+                OnPropertyChanged(nameof(TimeMode));
+                OnPropertyChanged(nameof(MaximumUtcDisplayTime));
                 TimeModeChanged?.Invoke(this, EventArgs.Empty);
-                RaisePropertyChanged(nameof(TimeMode));
             }
         }
 
@@ -75,41 +90,41 @@ namespace valtaZo.Sylar.Infrastructure
             get { return _utcReplayTime; }
             set
             {
-                if (_utcReplayTime == value) return;
+                if (value == _utcReplayTime) return;
                 _utcReplayTime = value;
+                OnPropertyChanged(nameof(UtcReplayTime));
+                OnPropertyChanged(nameof(MaximumUtcDisplayTime));
                 ReplayTimeChanged?.Invoke(this, EventArgs.Empty);
-                RaisePropertyChanged(nameof(UtcReplayTime));
             }
         }
 
-        public DateTime MaximumUtcDisplayTime
-        {
-            get { return _maximumUtcDisplayTime; }
-            set { _maximumUtcDisplayTime = value; RaisePropertyChanged(nameof(MaximumUtcDisplayTime)); }
-        }
+        /// <summary>
+        /// The latest time whose data is shown: the replay time in replay, otherwise now.
+        /// </summary>
+        public DateTime MaximumUtcDisplayTime => TimeMode == TimeMode.Past ? UtcReplayTime : UtcNow;
 
         public object HighlightedObject
         {
             get { return _highlightedObject; }
             set
             {
-                if (Equals(_highlightedObject, value)) return;
+                if (ReferenceEquals(value, _highlightedObject)) return;
                 var old = _highlightedObject;
                 _highlightedObject = value;
+                OnPropertyChanged(nameof(HighlightedObject));
                 HighlightedObjectChanged?.Invoke(this, new HighlightedObjectChangedEventArgs { OldObject = old, NewObject = value });
-                RaisePropertyChanged(nameof(HighlightedObject));
             }
         }
 
-        public event EventHandler ActiveSiteChanged;
         public event EventHandler<ActiveSiteChangingEventArgs> ActiveSiteChanging;
-        public event EventHandler TimeModeChanged;
+        public event EventHandler ActiveSiteChanged;
         public event EventHandler<TimeModeChangingEventArgs> TimeModeChanging;
+        public event EventHandler TimeModeChanged;
         public event EventHandler ReplayTimeChanged;
         public event EventHandler<HighlightedObjectChangedEventArgs> HighlightedObjectChanged;
         public event PropertyChangedEventHandler PropertyChanged;
 
-        protected void RaisePropertyChanged(string name) => PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(name));
+        private void OnPropertyChanged(string name) => PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(name));
     }
 
     public class ActiveSiteChangingEventArgs : EventArgs

@@ -6,14 +6,15 @@ using System.Windows.Input;
 namespace valtaZo.Sylar.Infrastructure
 {
     /// <summary>
-    /// A piece of work reported on the status bar (see <see cref="IStatusService"/>), from its start until it is finished.
+    /// A piece of work reported on the status bar (see <see cref="IStatusService"/>), from its start until it is
+    /// finished (or disposed).
     /// </summary>
-    public class Status : INotifyPropertyChanged
+    public class Status : INotifyPropertyChanged, IDisposable
     {
         private string _message;
         private string _additionalInfo;
         private string _epilog;
-        private Cursor _cursor;
+        private object _cursor; // a Cursor; kept as object so that the class loads without PresentationCore
         private bool _finished;
         private DateTime _start = DateTime.Now;
         private DateTime _end;
@@ -30,7 +31,7 @@ namespace valtaZo.Sylar.Infrastructure
         /// </summary>
         public string Epilog { get => _epilog; set => Set(ref _epilog, value); }
 
-        public Cursor Cursor { get => _cursor; set => Set(ref _cursor, value); }
+        public Cursor Cursor { get => (Cursor)_cursor; set => Set(ref _cursor, value); }
         public DateTime Start { get => _start; set => Set(ref _start, value); }
 
         public TimeSpan Elapsed => (_finished ? _end : DateTime.Now) - _start;
@@ -52,6 +53,12 @@ namespace valtaZo.Sylar.Infrastructure
         {
             Epilog = epilog;
             Finished = true;
+        }
+
+        public void Dispose()
+        {
+            if (!_finished)
+                Finished = true;
         }
 
         public override string ToString() => string.IsNullOrEmpty(_additionalInfo) ? _message : _message + " (" + _additionalInfo + ")";
