@@ -1,10 +1,11 @@
+using System.Linq;
 using Microsoft.Practices.Prism.Regions;
 using Xceed.Wpf.DataGrid;
 
 namespace valtaZo.Sylar.RegionAdapters
 {
     /// <summary>
-    /// Makes an Xceed DataGridControl a region that shows all its views as its items.
+    /// Makes an Xceed DataGridControl a region whose views are its columns.
     /// </summary>
     public class DataGridControlRegionAdapter : RegionAdapterBase<DataGridControl>
     {
@@ -15,7 +16,12 @@ namespace valtaZo.Sylar.RegionAdapters
 
         protected override void Adapt(IRegion region, DataGridControl regionTarget)
         {
-            regionTarget.ItemsSource = region.Views;
+            foreach (var column in region.Views.OfType<ColumnBase>()) regionTarget.Columns.Add(column);
+            region.Views.CollectionChanged += (sender, e) =>
+            {
+                if (e.NewItems != null) foreach (var column in e.NewItems.OfType<ColumnBase>()) regionTarget.Columns.Add(column);
+                if (e.OldItems != null) foreach (var column in e.OldItems.OfType<ColumnBase>()) regionTarget.Columns.Remove(column);
+            };
         }
 
         protected override IRegion CreateRegion()
