@@ -47,7 +47,7 @@ namespace valtaZo.Sylar.Modules.PAMS.Server
 
                 ServiceLocator.Current.GetInstance<Microsoft.Practices.Prism.Events.IEventAggregator>()
                     ?.GetEvent<ReportIssueEvent>()
-                    .Publish(new ReportIssueEventArgs(null, "Data Editor Launched", "iControl", Sylar.Infrastructure.IssueLevel.Info));
+                    .Publish(new ReportIssueEventArgs(null, "Data Editor Launched", "iControl", Sylar.Infrastructure.IssueLevel.Information));
             }
             else
             {
@@ -84,7 +84,7 @@ namespace valtaZo.Sylar.Modules.PAMS.Server
 
                 ServiceLocator.Current.GetInstance<Microsoft.Practices.Prism.Events.IEventAggregator>()
                     ?.GetEvent<ReportIssueEvent>()
-                    .Publish(new ReportIssueEventArgs(null, "Master Data Editor Launched", "iControl", Sylar.Infrastructure.IssueLevel.Info));
+                    .Publish(new ReportIssueEventArgs(null, "Master Data Editor Launched", "iControl", Sylar.Infrastructure.IssueLevel.Information));
             }
             else
             {
@@ -185,7 +185,7 @@ namespace valtaZo.Sylar.Modules.PAMS.Server
 
                 ServiceLocator.Current.GetInstance<Microsoft.Practices.Prism.Events.IEventAggregator>()
                     ?.GetEvent<ReportIssueEvent>()
-                    .Publish(new ReportIssueEventArgs(null, "As-built tool opened", "iControl", Sylar.Infrastructure.IssueLevel.Info));
+                    .Publish(new ReportIssueEventArgs(null, "As-built tool opened", "iControl", Sylar.Infrastructure.IssueLevel.Information));
             }
             else
             {
@@ -335,7 +335,7 @@ namespace valtaZo.Sylar.Modules.PAMS.Server
 
         private static bool CanShowAcknowledgeSelectedActiveEvents()
         {
-            return !Root.Instance.TimeMode.Equals(TimeMode.RealTime);
+            return !Root.Instance.TimeMode.Equals(TimeMode.Present);
         }
 
         private static void HandleCommitException(Exception ex)

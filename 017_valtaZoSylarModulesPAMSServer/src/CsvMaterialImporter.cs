@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using valtaZo.Sylar.Infrastructure;
-using valtaZo.Sylar.Modules.PAMS.DataAccess.Models;
+using valtaZo.PAMS.DataAccess;
 
 namespace valtaZo.Sylar.Modules.PAMS.Server
 {

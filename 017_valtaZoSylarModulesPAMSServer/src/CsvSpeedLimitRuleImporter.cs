@@ -4,7 +4,7 @@ using System.IO;
 using System.Linq;
 using valtaZo.Sylar.Infrastructure;
 using valtaZo.Sylar.Common;
-using valtaZo.Sylar.Modules.PAMS.DataAccess.Models;
+using valtaZo.PAMS.DataAccess;
 
 namespace valtaZo.Sylar.Modules.PAMS.Server
 {

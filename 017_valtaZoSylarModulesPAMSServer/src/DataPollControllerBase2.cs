@@ -261,7 +261,7 @@ namespace valtaZo.Sylar.Modules.PAMS.Server
                                 this,
                                 "Querying data from the PAMS Server took long",
                                 "",
-                                IssueLevel.Info,
+                                IssueLevel.Information,
                                 string.Format("{0} took {1} s", _currentStatus.Message, _currentStatus.Elapsed.TotalSeconds)));
                     }
                     AddEntities(e.Entities, _currentStatus);

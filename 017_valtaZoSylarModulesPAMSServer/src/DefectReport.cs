@@ -13,8 +13,6 @@ using IVLV = valtaZo.Sylar.Infrastructure;
 using NETL = System.Linq;
 using PAMS = valtaZo.PAMS.DataAccess;
 using PREDEF = valtaZo.Sylar.Common;
-using CCB = valtaZo.Sylar.Common.Buckets.CustomBucket;
-using CDEF = valtaZo.Sylar.Common.Defect;
 
 namespace valtaZo.Sylar.Modules.PAMS.Server
 {

@@ -10,7 +10,7 @@ using Microsoft.Practices.Prism.Events;
 
 namespace valtaZo.Sylar.Modules.PAMS.Server
 {
-    public sealed class DefectReportHistoryPollController : TimeDataPollControllerBase2<DefectReport, Data.DefectReport>
+    public sealed class DefectReportHistoryPollController : TimeDataPollControllerBase2<valtaZo.PAMS.DataAccess.DefectReport, DefectReport>
 	{
 		private readonly IPamsDataCache _cacheService;
 		private readonly Root _root;
@@ -35,12 +35,12 @@ namespace valtaZo.Sylar.Modules.PAMS.Server
 			get { return TimeSpan.FromMinutes(5); }
 		}
 
-		protected override void RegisterGetListCompletedEvent(IEventBasedAsynchronousDataService dataService, GetListCompletedEventHandler<DefectReport> eventHandler)
+		protected override void RegisterGetListCompletedEvent(IEventBasedAsynchronousDataService dataService, GetListCompletedEventHandler<valtaZo.PAMS.DataAccess.DefectReport> eventHandler)
 		{
 			dataService.GetDefectReportHistoryCompleted += eventHandler;
 		}
 
-		protected override bool LoadCache(ICollection<Data.DefectReport> entities, out string sourceIdentificationString, out DateTime queryUtcStartTime)
+		protected override bool LoadCache(ICollection<DefectReport> entities, out string sourceIdentificationString, out DateTime queryUtcStartTime)
 		{
 			_lastModified = null;
 			return _cacheService.TryLoad(entities, _serverRoot.MasterData, out sourceIdentificationString, out queryUtcStartTime);
@@ -57,7 +57,7 @@ namespace valtaZo.Sylar.Modules.PAMS.Server
 
 			SessionToken token = _serverRoot.SessionToken;
 
-			if (_root.TimeMode == TimeMode.Offline)
+			if (_root.TimeMode == TimeMode.Present)
 			{
 				if (!_lastModified.HasValue)
 				{
@@ -81,16 +81,16 @@ namespace valtaZo.Sylar.Modules.PAMS.Server
 			}
 		}
 
-		protected override Data.DefectReport ToEntity(DefectReport dto)
+		protected override DefectReport ToEntity(valtaZo.PAMS.DataAccess.DefectReport dto)
 		{
 			return Data.DefectReportTranslator.ToEntity(dto, _serverRoot.MasterData);
 		}
 
-		protected override IList<Data.DefectReport> UpdateEntities(IEnumerable<Data.DefectReport> entities)
+		protected override IList<DefectReport> UpdateEntities(IEnumerable<DefectReport> entities)
 		{
-			IList<Data.DefectReport> _ = new List<Data.DefectReport>(entities.Count());
+			IList<DefectReport> _ = new List<DefectReport>(entities.Count());
 
-			foreach (Data.DefectReport entity in entities)
+			foreach (DefectReport entity in entities)
 			{
 				UpdateLastModifiedTime(entity);
 			}
@@ -98,7 +98,7 @@ namespace valtaZo.Sylar.Modules.PAMS.Server
 			return _serverRoot.UpdateDefectReports(entities);
 		}
 
-		private void UpdateLastModifiedTime(Data.DefectReport entity)
+		private void UpdateLastModifiedTime(DefectReport entity)
 		{
 			if (entity.UtcLastModified > (_lastModified ?? DateTime.MinValue))
 			{
@@ -106,24 +106,24 @@ namespace valtaZo.Sylar.Modules.PAMS.Server
 			}
 		}
 
-		protected override bool IsInTimeSpan(Data.DefectReport entity, DateTime startTime, DateTime endTime)
+		protected override bool IsInTimeSpan(DefectReport entity, DateTime startTime, DateTime endTime)
 		{
 			return entity.UtcStart >= startTime && entity.UtcStart < endTime;
 		}
 
-		protected override IEnumerable<Data.DefectReport> GetEntities()
+		protected override IEnumerable<DefectReport> GetEntities()
 		{
 			return _serverRoot.DefectReports;
 		}
 
-		protected override void RemoveEntities(IEnumerable<Data.DefectReport> entities)
+		protected override void RemoveEntities(IEnumerable<DefectReport> entities)
 		{
 			_serverRoot.RemoveDefectReports(entities);
 		}
 
-		protected override IList<Data.DefectReport> ClearEntities()
+		protected override IList<DefectReport> ClearEntities()
 		{
-			List<Data.DefectReport> removed = _serverRoot.DefectReports.ToList();
+			List<DefectReport> removed = _serverRoot.DefectReports.ToList();
 			_serverRoot.ClearDefectReports();
 			return removed;
 		}

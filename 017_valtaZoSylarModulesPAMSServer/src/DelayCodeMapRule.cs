@@ -8,7 +8,6 @@ namespace valtaZo.Sylar.Modules.PAMS.Server
     using valtaZo.Sylar.Common;
     using System;
 
-    [EfClass(typeof(PAMS_DND_DelayCodeMapRuleETEntity), typeof(DelayCodeMapRuleEx)), DataAccessView(typeof(EntityView))]
     public class DelayCodeMapRule : DeviceRuleBase
     {
         #region Fields

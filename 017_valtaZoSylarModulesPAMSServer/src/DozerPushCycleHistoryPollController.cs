@@ -11,7 +11,7 @@ using Microsoft.Practices.Prism.Events;
 
 namespace valtaZo.Sylar.Modules.PAMS.Server
 {
-	public sealed class DozerPushCycleHistoryPollController : TimeDataPollControllerBase2<DozerPushCycle, Data.DozerPushCycle>
+	public sealed class DozerPushCycleHistoryPollController : TimeDataPollControllerBase2<valtaZo.PAMS.DataAccess.DozerPushCycle, DozerPushCycle>
 	{
 		private readonly IPamsDataCache _cacheService;
 		private readonly Root _root;
@@ -36,12 +36,12 @@ namespace valtaZo.Sylar.Modules.PAMS.Server
 			get { return TimeSpan.FromSeconds(60); }
 		}
 
-		protected override void RegisterGetListCompletedEvent(IEventBasedAsynchronousDataService dataService, GetListCompletedEventHandler<DozerPushCycle> eventHandler)
+		protected override void RegisterGetListCompletedEvent(IEventBasedAsynchronousDataService dataService, GetListCompletedEventHandler<valtaZo.PAMS.DataAccess.DozerPushCycle> eventHandler)
 		{
 			dataService.GetDozerPushCyclesCompleted += eventHandler;
 		}
 
-		protected override bool LoadCache(ICollection<Data.DozerPushCycle> entities, out string sourceIdentificationString, out DateTime queryUtcStartTime)
+		protected override bool LoadCache(ICollection<DozerPushCycle> entities, out string sourceIdentificationString, out DateTime queryUtcStartTime)
 		{
 			_lastModified = null;
 			return _cacheService.TryLoad(entities, _serverRoot.MasterData, out sourceIdentificationString, out queryUtcStartTime);
@@ -62,7 +62,7 @@ namespace valtaZo.Sylar.Modules.PAMS.Server
 
 			SessionToken token = _serverRoot.SessionToken;
 
-			if (_root.TimeMode == TimeMode.Offline)
+			if (_root.TimeMode == TimeMode.Present)
 			{
 				if (!_lastModified.HasValue)
 				{
@@ -86,16 +86,16 @@ namespace valtaZo.Sylar.Modules.PAMS.Server
 			}
 		}
 
-		protected override Data.DozerPushCycle ToEntity(DozerPushCycle dto)
+		protected override DozerPushCycle ToEntity(valtaZo.PAMS.DataAccess.DozerPushCycle dto)
 		{
 			return Data.DozerPushCycleTranslator.ToEntity(dto, _serverRoot.MasterData);
 		}
 
-		protected override IList<Data.DozerPushCycle> UpdateEntities(IEnumerable<Data.DozerPushCycle> entities)
+		protected override IList<DozerPushCycle> UpdateEntities(IEnumerable<DozerPushCycle> entities)
 		{
-			IList<Data.DozerPushCycle> _ = new List<Data.DozerPushCycle>(entities.Count());
+			IList<DozerPushCycle> _ = new List<DozerPushCycle>(entities.Count());
 
-			foreach (Data.DozerPushCycle entity in entities)
+			foreach (DozerPushCycle entity in entities)
 			{
 				UpdateLastModifiedTime(entity);
 			}
@@ -103,7 +103,7 @@ namespace valtaZo.Sylar.Modules.PAMS.Server
 			return _serverRoot.UpdateDozerPushCycles(entities);
 		}
 
-		private void UpdateLastModifiedTime(Data.DozerPushCycle entity)
+		private void UpdateLastModifiedTime(DozerPushCycle entity)
 		{
 			if (entity.UtcLastModified > (_lastModified ?? DateTime.MinValue))
 			{
@@ -120,24 +120,24 @@ namespace valtaZo.Sylar.Modules.PAMS.Server
 			}
 		}
 
-		protected override bool IsInTimeSpan(Data.DozerPushCycle entity, DateTime startTime, DateTime endTime)
+		protected override bool IsInTimeSpan(DozerPushCycle entity, DateTime startTime, DateTime endTime)
 		{
 			return entity.UtcStart >= startTime && entity.UtcStart < endTime;
 		}
 
-		protected override IEnumerable<Data.DozerPushCycle> GetEntities()
+		protected override IEnumerable<DozerPushCycle> GetEntities()
 		{
 			return _serverRoot.DozerPushCycles;
 		}
 
-		protected override void RemoveEntities(IEnumerable<Data.DozerPushCycle> entities)
+		protected override void RemoveEntities(IEnumerable<DozerPushCycle> entities)
 		{
 			_serverRoot.RemoveDozerPushCycles(entities);
 		}
 
-		protected override IList<Data.DozerPushCycle> ClearEntities()
+		protected override IList<DozerPushCycle> ClearEntities()
 		{
-			List<Data.DozerPushCycle> removed = _serverRoot.DozerPushCycles.ToList();
+			List<DozerPushCycle> removed = _serverRoot.DozerPushCycles.ToList();
 			_serverRoot.ClearDozerPushCycles();
 			return removed;
 		}

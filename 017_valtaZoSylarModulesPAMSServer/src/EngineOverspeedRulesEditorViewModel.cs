@@ -2,6 +2,7 @@ using valtaZo.PAMS.DataAccess;
 using valtaZo.Sylar.Infrastructure;
 using valtaZo.Sylar.Modules.PAMS.Server.Data;
 using Microsoft.Practices.Prism.Events;
+using valtaZo.Sylar.Modules.PAMS.Server.Views;
 
 namespace valtaZo.Sylar.Modules.PAMS.Server
 {
@@ -18,7 +19,7 @@ namespace valtaZo.Sylar.Modules.PAMS.Server
             this.Entities.SortDescriptions.Clear();
 		}
 
-        protected override MasterEntityBase CreateDto(EngineOverspeedRule entity)
+        protected override valtaZo.PAMS.DataAccess.MasterEntityBase CreateDto(EngineOverspeedRule entity)
         {
             return EngineOverspeedRuleTranslator.ToDTO(entity);
         }

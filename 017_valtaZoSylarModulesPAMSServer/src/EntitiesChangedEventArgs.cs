@@ -4,7 +4,13 @@ namespace valtaZo.Sylar.Modules.PAMS.Server
     {
         Update,
         Remove,
-        Clear
+        Clear,
+
+        // Names the views use for an Update (ServerRoot raises Update for added and changed entities alike).
+        Add = Update,
+        Modify = Update,
+        AddOrRefresh = Update,
+        AddOrCopyFromDataStore = Update
     }
 
     public delegate void EntitiesChangedEventHandler<T>(object sender, EntitiesChangedEventArgs<T> e);

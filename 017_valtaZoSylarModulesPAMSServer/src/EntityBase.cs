@@ -1,5 +1,6 @@
 using System;
 using System.ComponentModel;
+using System.Runtime.CompilerServices;
 using valtaZo.Sylar.Common;
 using valtaZo.Sylar.Infrastructure;
 
@@ -104,6 +105,12 @@ namespace valtaZo.Sylar.Modules.PAMS.Server
                 _error = null;
             }
             base.OnPropertyChanged(e);
+        }
+
+        /// <summary>Raises PropertyChanged for the calling property (the form the newer entities call).</summary>
+        protected void OnPropertyChanged([CallerMemberName] string propertyName = null)
+        {
+            OnPropertyChanged(new PropertyChangedEventArgs(propertyName));
         }
 
         protected TimeSpan ClampPositiveAndTruncateToSeconds(TimeSpan timeSpan)

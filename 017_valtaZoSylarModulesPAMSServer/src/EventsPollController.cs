@@ -49,7 +49,7 @@ namespace valtaZo.Sylar.Modules.PAMS.Server {
 			DateTime? startTime, DateTime? endTime, Status status, object userState) {
 			status.Message = "Updating events from PAMS server";
 			status.AdditionalInfo = "Modified=" + _lastModified;
-			if (_root.TimeMode == TimeMode.Replay) {
+			if (_root.TimeMode == TimeMode.Past) {
 				if (_lastModified == null) {
 					dataService.GetEventsAsync(_serverRoot.SessionToken, null, startTime, null, _lastModified, userState);
 				} else {

@@ -8,7 +8,6 @@ namespace valtaZo.Sylar.Modules.PAMS.Server
     using valtaZo.PAMS.DataAccess;
     using valtaZo.Sylar.Common;
 
-    [EfClass(typeof(PAMS_DND_ExclusionRuleETEntity), typeof(ExclusionRuleEx)), DataAccessView(typeof(EntityView))]
     public class ExclusionRule : DeviceRuleBase
     {
         #region Fields

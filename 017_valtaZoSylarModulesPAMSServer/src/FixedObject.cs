@@ -7,8 +7,7 @@ namespace valtaZo.Sylar.Modules.PAMS.Server
     using valtaZo.PAMS.DataAccess;
     using valtaZo.Sylar.Common;
 
-    [EntityCollectionViewSource(null, nameof(ListItemName)), XmlRoot("Cone")]
-    [EfClass(typeof(PAMS_DND_FixedObjectETEntity), typeof(FixedObjectEx)), DataAccessView(typeof(EntityView))]
+    [XmlRoot("Cone")]
     public class FixedObject : ListEntityBase
     {
         #region Fields
@@ -69,7 +68,6 @@ namespace valtaZo.Sylar.Modules.PAMS.Server
         /// <summary>
         /// Gets or sets the Latitude property.
         /// </summary>
-        [DataTransfer(tag = DtoNames.Latitude, type = DataTransferAttribute.Types.Attribute), DataEntity("Latitude"), DataController(IsCachable = true), DataAccess(AccessRight.ReadOnly)]
         public double Latitude
         {
             get { return _latitude; }
@@ -91,7 +89,6 @@ namespace valtaZo.Sylar.Modules.PAMS.Server
         /// <summary>
         /// Gets or sets the Longitude property.
         /// </summary>
-        [DataTransfer(tag = DtoNames.Longitude, type = DataTransferAttribute.Types.Attribute), DataEntity("Longitude"), DataController(IsCachable = true), DataAccess(AccessRight.ReadOnly)]
         public double Longitude
         {
             get { return _longitude; }
@@ -113,7 +110,6 @@ namespace valtaZo.Sylar.Modules.PAMS.Server
         /// <summary>
         /// Gets or sets the Altitude property.
         /// </summary>
-        [DataTransfer(tag = DtoNames.Altitude, type = DataTransferAttribute.Types.Attribute), DataEntity("Altitude"), DataController(IsCachable = true), DataAccess(AccessRight.ReadOnly)]
         public double Altitude
         {
             get { return _altitude; }
@@ -132,7 +128,6 @@ namespace valtaZo.Sylar.Modules.PAMS.Server
         /// <summary>
         /// Gets or sets the Yaw property.
         /// </summary>
-        [DataTransfer(tag = DtoNames.Yaw, type = DataTransferAttribute.Types.Attribute), DataEntity("Yaw"), DataController(IsCachable = true), DataAccess(AccessRight.ReadOnly)]
         public double Yaw
         {
             get { return _yaw; }
@@ -154,7 +149,6 @@ namespace valtaZo.Sylar.Modules.PAMS.Server
         /// <summary>
         /// Gets or sets the Pitch property.
         /// </summary>
-        [DataTransfer(tag = DtoNames.Pitch, type = DataTransferAttribute.Types.Attribute), DataEntity("Pitch"), DataController(IsCachable = true), DataAccess(AccessRight.ReadOnly)]
         public double Pitch
         {
             get { return _pitch; }
@@ -176,7 +170,6 @@ namespace valtaZo.Sylar.Modules.PAMS.Server
         /// <summary>
         /// Gets or sets the Roll property.
         /// </summary>
-        [DataTransfer(tag = DtoNames.Roll, type = DataTransferAttribute.Types.Attribute), DataEntity("Roll"), DataController(IsCachable = true), DataAccess(AccessRight.ReadOnly)]
         public double Roll
         {
             get { return _roll; }

@@ -1,9 +1,10 @@
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using valtaZo.Sylar.Common;
 using valtaZo.Sylar.Infrastructure;
-using valtaZo.Sylar.Modules.PAMS.DataAccess.Models;
+using valtaZo.PAMS.DataAccess;
 
 namespace valtaZo.Sylar.Modules.PAMS.Server
 {

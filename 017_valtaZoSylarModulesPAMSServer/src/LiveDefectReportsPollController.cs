@@ -10,7 +10,7 @@ using valtaZo.Sylar.Infrastructure;
 
 namespace valtaZo.Sylar.Modules.PAMS.Server
 {
-	internal sealed class LiveDefectReportsPollController : DataPollControllerBase<DefectReport>
+	internal sealed class LiveDefectReportsPollController : DataPollControllerBase<valtaZo.PAMS.DataAccess.DefectReport>
 	{
 		private readonly ServerRoot _serverRoot;
 
@@ -28,11 +28,11 @@ namespace valtaZo.Sylar.Modules.PAMS.Server
 			dataService.GetLiveDefectReportsAsync(_serverRoot.SessionToken, userState);
 		}
 
-		protected override void AddEntities(IEnumerable<DefectReport> entities, Status status)
+		protected override void AddEntities(IEnumerable<valtaZo.PAMS.DataAccess.DefectReport> entities, Status status)
 		{
-			Dictionary<long, Data.DefectReport> activeDefectRepots = entities.Select(dto => Data.DefectReportTranslator.ToEntity(dto, _serverRoot.MasterData)).ToDictionary(dr => dr.Id);
+			Dictionary<long, DefectReport> activeDefectRepots = entities.Select(dto => Data.DefectReportTranslator.ToEntity(dto, _serverRoot.MasterData)).ToDictionary(dr => dr.Id);
 
-			List<Data.DefectReport> removedEvents = _serverRoot.LiveDefectReports.Where(d => !activeDefectRepots.ContainsKey(d.Id)).ToList();
+			List<DefectReport> removedEvents = _serverRoot.LiveDefectReports.Where(d => !activeDefectRepots.ContainsKey(d.Id)).ToList();
 			_serverRoot.RemoveActiveDefectReports(removedEvents);
 
 			_serverRoot.UpdateActiveDefectReports(activeDefectRepots.Values);

@@ -9,7 +9,7 @@ using System.Collections.Generic;
 
 namespace valtaZo.Sylar.Modules.PAMS.Server
 {
-    sealed class LiveParametersPollController : DataPollControllerBase<ParameterValue>
+    sealed class LiveParametersPollController : DataPollControllerBase<valtaZo.PAMS.DataAccess.ParameterValue>
     {
         private readonly ServerRoot _serverRoot;
         private DateTime? _utcLastParameterUpdateTime;
@@ -57,16 +57,16 @@ namespace valtaZo.Sylar.Modules.PAMS.Server
             uint[] parameterIds = _serverRoot.ParameterIds.Any() ? _serverRoot.ParameterIds.ToArray() : new uint[] { 0 }; // id=0 should never exist
 
             EventBasedAsynchronousDataService service = new EventBasedAsynchronousDataService();
-            service.GetLiveParametersCompleted += new GetListCompletedEventHandler<ParameterValue>(_pamsDataService_GetListCompleted);
+            service.GetLiveParametersCompleted += new GetListCompletedEventHandler<valtaZo.PAMS.DataAccess.ParameterValue>(_pamsDataService_GetListCompleted);
             service.GetLiveParametersAsync(_serverRoot.SessionToken, parameterIds, _utcLastParameterUpdateTime, userState);
 
         }
 
-        protected override void AddEntities(IEnumerable<ParameterValue> entities, Status status)
+        protected override void AddEntities(IEnumerable<valtaZo.PAMS.DataAccess.ParameterValue> entities, Status status)
         {
-            IEnumerable<Data.ParameterValue> nativeEntities = entities.Select(dto => Data.ParameterValueTranslator.ToEntity(dto, _serverRoot.MasterData));
+            IEnumerable<ParameterValue> nativeEntities = entities.Select(dto => Data.ParameterValueTranslator.ToEntity(dto, _serverRoot.MasterData));
 
-            foreach (Data.ParameterValue entity in nativeEntities)
+            foreach (ParameterValue entity in nativeEntities)
             {
                 if (entity.UtcLastUpdate > DateTime.MinValue && !_utcLastParameterUpdateTime.HasValue ||
                     entity.UtcLastUpdate > _utcLastParameterUpdateTime)

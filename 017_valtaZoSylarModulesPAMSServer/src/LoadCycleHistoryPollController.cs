@@ -115,7 +115,7 @@ namespace valtaZo.Sylar.Modules.PAMS.Server
 
 			SessionToken sessionToken = _serverRoot.SessionToken;
 
-			if ( _root.TimeMode == TimeMode.Live )
+			if ( _root.TimeMode == TimeMode.Present )
 			{
 				if ( _lastModified == null )
 				{

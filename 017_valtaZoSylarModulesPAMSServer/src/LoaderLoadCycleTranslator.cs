@@ -11,7 +11,7 @@ namespace valtaZo.Sylar.Modules.PAMS.Server
     /// This class is responsible for loader load cycle data object
     /// translations between an given entity and DTO.
     /// </summary>
-    public class LoaderLoadCycleTranslator
+    public static class LoaderLoadCycleTranslator
     {
         #region Methods
 
@@ -25,7 +25,7 @@ namespace valtaZo.Sylar.Modules.PAMS.Server
         /// 
         /// Returns a LoaderLoadCycle.
         /// </summary>
-        public static LoaderLoadCycle ToEntity(valtaZo.PAMS.DataAccess.LoaderLoadCycle dto, MasterData masterData)
+        public static LoaderLoadCycle ToEntity(this valtaZo.PAMS.DataAccess.LoaderLoadCycle dto, MasterData masterData)
         {
             LoaderLoadCycle loaderLoadCycle = new LoaderLoadCycle
             {

@@ -116,7 +116,7 @@ namespace valtaZo.Sylar.Modules.PAMS.Server
 
 			SessionToken sessionToken = _serverRoot.SessionToken;
 
-			if ( _root.TimeMode == TimeMode.Live )
+			if ( _root.TimeMode == TimeMode.Present )
 			{
 				dataService.GetMachinePoseHistoryAsync( sessionToken, null, startTime, null, _lastId, userState );
 			}

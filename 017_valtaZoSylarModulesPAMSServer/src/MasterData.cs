@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 
-using Topcon.Positioning.Display;
 using valtaZo.Sylar.Common;
 
 using Root = valtaZo.Sylar.Infrastructure.Root;
@@ -184,7 +183,7 @@ namespace valtaZo.Sylar.Modules.PAMS.Server
 				device.Name,
 				() => new Unit() {
 				    Name = device.Name,
-				    DeviceCategory = (uint)(device.DeviceType != null ? device.DeviceType.Type : DeviceType.DeviceCategory.SYLAR_DEVICE_UNKNOWN),
+				    DeviceCategory = (uint)(device.DeviceType != null ? device.DeviceType.Type : (uint)Infrastructure.DeviceCategory.Unknown),
 				    DeviceModel = device.Subtype
 				});
 		}

@@ -15,8 +15,8 @@ namespace valtaZo.Sylar.Modules.PAMS.Server
 
         public MaterialIdAndWasteToBrushConverter()
         {
-            MaterialBrushArray = Application.Current.FindResource(ResourceKeys.MaterialBrushArrayKey) as Brush[];
-            WasteBrushArray = Application.Current.FindResource(ResourceKeys.WasteBrushArrayKey) as Brush[];
+            MaterialBrushArray = Application.Current.FindResource(Infrastructure.ResourceKeys.MaterialBrushArrayKey) as Brush[];
+            WasteBrushArray = Application.Current.FindResource(Infrastructure.ResourceKeys.WasteBrushArrayKey) as Brush[];
         }
 
         public Brush GetBrush(long id, bool isWaste)

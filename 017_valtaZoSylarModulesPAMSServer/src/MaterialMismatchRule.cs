@@ -8,7 +8,6 @@ namespace valtaZo.Sylar.Modules.PAMS.Server
     using valtaZo.Sylar.Common;
     using System;
 
-    [EfClass(typeof(PAMS_DND_MaterialMismatchRuleETEntity), typeof(MaterialMismatchRuleEx)), DataAccessView(typeof(EntityView))]
     public class MaterialMismatchRule : DeviceRuleBase
     {
         #region Fields

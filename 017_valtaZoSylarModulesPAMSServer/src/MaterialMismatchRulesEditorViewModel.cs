@@ -5,6 +5,7 @@ using valtaZo.Sylar.Common;
 using valtaZo.Sylar.Modules.PAMS.Server.Data;
 using Microsoft.Practices.Prism;
 using Microsoft.Practices.Prism.Events;
+using valtaZo.Sylar.Modules.PAMS.Server.Views;
 
 #endregion
 
@@ -36,7 +37,7 @@ namespace valtaZo.Sylar.Modules.PAMS.Server
 
         #region Overrides
 
-        protected override MasterEntityBase CreateDto( MaterialMismatchRule entity )
+        protected override valtaZo.PAMS.DataAccess.MasterEntityBase CreateDto( MaterialMismatchRule entity )
         {
             return MaterialMismatchRuleTranslator.ToDTO( entity );
         }

@@ -3,7 +3,6 @@ using Microsoft.Practices.Prism;
 using valtaZo.Sylar.Common;
 using valtaZo.Sylar.Infrastructure;
 using valtaZo.PAMS.DataAccess;
-using valtaZo.Sylar.Common.Notifications;
 
 
 namespace valtaZo.Sylar.Modules.PAMS.Server

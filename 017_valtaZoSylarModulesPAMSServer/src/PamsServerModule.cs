@@ -240,6 +240,7 @@ namespace valtaZo.Sylar.Modules.PAMS.Server
                 .RegisterViewWithRegion(RegionNames.MapOverlayRegion, () => new LazyMapOverlayControl(() => _container.Resolve<PositionHistoryLatencyMapOverlayView>(), "Position latency", "35", false))
                 .RegisterViewWithRegion(RegionNames.MapOverlayRegion, () => new LazyMapOverlayControl(() => _container.Resolve<PositionHistoryMapOverlayPresenter>().View, "Position history", "33", false))
                 .RegisterViewWithRegion(RegionNames.MapOverlayRegion, () => new LazyMapOverlayControl(() => _container.Resolve<MachinePoseCutFill3DView>(), "Dozer Cut & Fill", "26", false))
+                .RegisterViewWithRegion(RegionNames.MapOverlayRegion, () => new LazyMapOverlayControl(() => _container.Resolve<AsBuiltMapOverlayView>(), "As-built", "27", false))
 
                 // Map Overlay Settings
                 .RegisterViewWithRegion(RegionNames.MapOverlaySettingsRegion, () => _container.Resolve<PositionHistoryLatencyMapOverlaySettingsView>())
@@ -267,6 +268,7 @@ namespace valtaZo.Sylar.Modules.PAMS.Server
                 .RegisterViewWithRegion(RegionNames.UnitTimelineRegion, () => _container.Resolve<DeviceUnitTimelineView>())
                 .RegisterViewWithRegion(RegionNames.UnitTimelineSummaryRegion, () => _container.Resolve<UtilisationUnitTimelineSummaryView>())
                 .RegisterViewWithRegion(RegionNames.UnitTimelineSummaryRegion, () => _container.Resolve<EventsUnitTimelineSummaryView>())
+                .RegisterViewWithRegion(RegionNames.UnitTimelineSummaryRegion, () => _container.Resolve<DozerPushCyclesUnitTimelineSummaryView>())
                 .RegisterViewWithRegion(RegionNames.UnitTimelineToolsRegion, () => _container.Resolve<ShowEventsUnitTimelineTool>())
                 .RegisterViewWithRegion(RegionNames.UnitTimelineToolsRegion, () => _container.Resolve<ShowPositionFixTypeUnitTimelineToolView>())
 
@@ -383,6 +385,8 @@ namespace valtaZo.Sylar.Modules.PAMS.Server
                     () => _container.Resolve<ServiceBrakeRulesEditorView>())
                 .RegisterViewWithRegion("PamsServer_MasterDataEditors",
                 () => _container.Resolve<PayloadOverloadRulesEditorView>())
+                .RegisterViewWithRegion("PamsServer_MasterDataEditors",
+                    () => _container.Resolve<TargetPayloadRulesEditorView>())
 
                 //General Dashboard
                 .RegisterViewWithRegion(ModuleRegionNames.GeneralDashboardColumnRegion, () => _container.Resolve<DevicesColumnView>())
@@ -397,6 +401,8 @@ namespace valtaZo.Sylar.Modules.PAMS.Server
                 .RegisterViewWithRegion(ModuleRegionNames.GeneralDashboardColumnRegion, () => _container.Resolve<BoostPressureColumn>())
                 .RegisterViewWithRegion(ModuleRegionNames.GeneralDashboardColumnRegion, () => _container.Resolve<FuelColumn>())
                 .RegisterViewWithRegion(ModuleRegionNames.GeneralDashboardColumnRegion, () => _container.Resolve<SMUColumn>())
+                .RegisterViewWithRegion(ModuleRegionNames.GeneralDashboardColumnRegion, () => _container.Resolve<ProductColumn>())
+                .RegisterViewWithRegion(ModuleRegionNames.GeneralDashboardColumnRegion, () => _container.Resolve<WasteColumn>())
 
                 .RegisterViewWithRegion(ModuleRegionNames.GeneralDashboardTickerRegion, () => _container.Resolve<EventTicker>())
                 .RegisterViewWithRegion(ModuleRegionNames.DashboardDeviceTimelineRegion, () => _container.Resolve<UtilisationTimedStatusHistoryTimelineView>())
@@ -465,7 +471,7 @@ namespace valtaZo.Sylar.Modules.PAMS.Server
                     _timeSpanService.SelectedUtcDate = _timeSpanService.GetCurrentUtcDate();
                     _timeSpanService.SelectedShift = _timeSpanService.TryGetCurrentShift();
                     Infrastructure.Root.Instance.UtcReplayTime = Infrastructure.Root.DemoTime;
-                    Infrastructure.Root.Instance.TimeMode = TimeMode.Playback;
+                    Infrastructure.Root.Instance.TimeMode = TimeMode.Past;
                 }), DispatcherPriority.ApplicationIdle);
             }
         }
@@ -494,6 +500,7 @@ namespace valtaZo.Sylar.Modules.PAMS.Server
             _container.Resolve<LiveParametersPollController>().Start();
             _container.Resolve<LiveEventsPollController>().Start();
             _container.Resolve<LiveDefectReportsPollController>().Start();
+            _container.Resolve<PushDataController>().Start();
 
             // These are top-level controllers that poll
             _positionHistoryPollController = _container.Resolve<PositionHistoryPollController>();

@@ -125,7 +125,7 @@ namespace valtaZo.Sylar.Modules.PAMS.Server
 
 			SessionToken sessionToken = _serverRoot.SessionToken;
 
-			if ( _root.TimeMode == TimeMode.Live )
+			if ( _root.TimeMode == TimeMode.Present )
 			{
 				dataService.GetParameterHistoryAsync( sessionToken, null, parameterIds, startTime, null, _lastId, userState );
 			}

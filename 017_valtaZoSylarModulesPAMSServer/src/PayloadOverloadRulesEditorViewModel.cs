@@ -2,6 +2,7 @@ using valtaZo.PAMS.DataAccess;
 using valtaZo.Sylar.Infrastructure;
 using valtaZo.Sylar.Modules.PAMS.Server.Data;
 using Microsoft.Practices.Prism.Events;
+using valtaZo.Sylar.Modules.PAMS.Server.Views;
 
 namespace valtaZo.Sylar.Modules.PAMS.Server
 {
@@ -22,7 +23,7 @@ namespace valtaZo.Sylar.Modules.PAMS.Server
         // Protected methods
         //
 
-        protected override MasterEntityBase CreateDto(PayloadOverloadRule entity)
+        protected override valtaZo.PAMS.DataAccess.MasterEntityBase CreateDto(PayloadOverloadRule entity)
         {
             return PayloadOverloadRuleTranslator.ToDTO(entity);
         }

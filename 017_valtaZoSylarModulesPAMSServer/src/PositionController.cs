@@ -34,7 +34,7 @@ namespace valtaZo.Sylar.Modules.PAMS.Server
         {
             RegisterEventHandlers();
 
-            if (Root.Instance.TimeMode == TimeMode.Replay)
+            if (Root.Instance.TimeMode == TimeMode.Past)
             {
                 _serverRoot.PositionHistoryReferenceCounter.Increment(this);
                 UpdatePositions();
@@ -50,7 +50,7 @@ namespace valtaZo.Sylar.Modules.PAMS.Server
 
         private void Root_Instance_ReplayTimeChanged(object sender, EventArgs e)
         {
-            if (Root.Instance.TimeMode == TimeMode.Replay)
+            if (Root.Instance.TimeMode == TimeMode.Past)
             {
                 UpdatePositions();
             }
@@ -58,7 +58,7 @@ namespace valtaZo.Sylar.Modules.PAMS.Server
 
         private void Instance_TimeModeChanged(object sender, System.EventArgs e)
         {
-            if (Root.Instance.TimeMode == TimeMode.Live)
+            if (Root.Instance.TimeMode == TimeMode.Present)
             {
                 _serverRoot.PositionHistoryReferenceCounter.Decrement(this);
             }
@@ -71,7 +71,7 @@ namespace valtaZo.Sylar.Modules.PAMS.Server
 
         public void ServerRoot_PositionHistoryChanged(object sender, EntitiesChangedEventArgs<GpsPosition> e)
         {
-            if (Root.Instance.TimeMode == TimeMode.Replay)
+            if (Root.Instance.TimeMode == TimeMode.Past)
             {
                 UpdatePositions();
             }

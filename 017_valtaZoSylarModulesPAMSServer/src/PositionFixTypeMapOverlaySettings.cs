@@ -3,7 +3,6 @@ namespace valtaZo.Sylar.Modules.PAMS.Server
     using valtaZo.PAMS.DataAccess;
     using valtaZo.Sylar.Common;
 
-    [EfClass(typeof(PAMS_LST_ZW_PositionFixTypeMapOverlaySettingsETEntity)), DataAccessView(typeof(EntityView))]
     public class PositionFixTypeMapOverlaySettings : MapOverlaySettingsBase
     {
         #region Fields

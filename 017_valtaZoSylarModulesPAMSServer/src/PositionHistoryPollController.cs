@@ -50,7 +50,7 @@ namespace valtaZo.Sylar.Modules.PAMS.Server {
 			status.Message = "Updating position history from PAMS server";
 			status.AdditionalInfo = "LastId=" + _lastId;
 			var token = _serverRoot.SessionToken;
-			if (_root.TimeMode == TimeMode.Replay) {
+			if (_root.TimeMode == TimeMode.Past) {
 				dataService.GetPositionsAsync(token, null, startTime, null, _lastId, userState);
 			} else {
 				dataService.GetPositionsAsync(token, null, startTime, endTime, _lastId, userState);

@@ -8,9 +8,6 @@ namespace valtaZo.Sylar.Modules.PAMS.Server
     using System.Xml.Serialization;
     using System.Collections.Generic;
 
-    [EfClass(typeof(PAMS_DND_PreStartResultETEntity), typeof(PreStartResultEx))]
-    [DataAccessView(typeof(PreStartResultView))]
-    [EntityCollectionViewSource(null, nameof(UtcCreated), ListSortDirection.Descending)]
     public sealed class PreStartResult : EntityBase
     {
         #region Fields

@@ -111,7 +111,7 @@ namespace valtaZo.Sylar.Modules.PAMS.Server
 				status.Finish( "Not supported by this schema or server version" );
 				return;
 			}
-			if ( _root.TimeMode == TimeMode.Live )
+			if ( _root.TimeMode == TimeMode.Present )
 			{
 				dataService.GetPreStartResultHistoryAsync( sessionToken, null, startTime, null, _lastId, userState );
 			}

@@ -2,9 +2,9 @@ using valtaZo.PAMS.DataAccess;
 
 namespace valtaZo.Sylar.Modules.PAMS.Server
 {
-    public class PreStartResultTranslator
+    public static class PreStartResultTranslator
     {
-        public static PreStartResult ToEntity(valtaZo.PAMS.DataAccess.PreStartResult dto, MasterData masterData)
+        public static PreStartResult ToEntity(this valtaZo.PAMS.DataAccess.PreStartResult dto, MasterData masterData)
         {
 			var result = new PreStartResult()
 			{

@@ -5,8 +5,6 @@ namespace valtaZo.Sylar.Modules.PAMS.Server
     using valtaZo.PAMS.DataAccess;
     using valtaZo.Sylar.Common;
 
-    [EntityCollectionViewSource(null, "ListItemName")]
-    [EfClass(typeof(PAMS_DND_PredefinedOperatorMessageETEntity), typeof(PredefinedOperatorMessageEx)), DataAccessView(typeof(EntityView))]
     public class PredefinedOperatorMessage : ListEntityBase
     {
         #region Public properties

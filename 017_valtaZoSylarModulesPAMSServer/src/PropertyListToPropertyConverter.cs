@@ -4,6 +4,7 @@ using System.Globalization;
 using System.Linq;
 using System.Windows;
 using System.Windows.Data;
+using Property = valtaZo.PAMS.DataAccess.EntityProperty;
 
 namespace valtaZo.Sylar.Modules.PAMS.Server
 {

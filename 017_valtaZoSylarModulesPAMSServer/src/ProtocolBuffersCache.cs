@@ -10,6 +10,8 @@ using Google.Protobuf.WellKnownTypes;
 using valtaZo.Sylar.Common;
 using valtaZo.Sylar.Infrastructure;
 using valtaZo.Sylar.Modules.PAMS.Server.Data;
+using RuleType = valtaZo.PAMS.DataAccess.RuleType;
+using RuleFlags = valtaZo.PAMS.DataAccess.RuleFlags;
 using BUF=valtaZo.Sylar.Modules.PAMS.Server.ProtocolBuffers;
 using Timestamp = Google.Protobuf.WellKnownTypes.Timestamp;
 
@@ -519,6 +521,17 @@ namespace valtaZo.Sylar.Modules.PAMS.Server
         private string GenerateCacheFolder()
         {
             return Path.Combine(_root.LocalDataPath, "Cache");
+        }
+
+        private static void Save(IMessage buf, string path)
+        {
+            Trace.WriteLine("Saving cache: " + path);
+            Directory.CreateDirectory(Path.GetDirectoryName(path));
+
+            using (var outputStream = File.Create(path))
+            {
+                buf.WriteTo(outputStream);
+            }
         }
 
         private static bool TryLoad<T>(String path, MessageParser<T> parser, out T buf) where T : IMessage<T>

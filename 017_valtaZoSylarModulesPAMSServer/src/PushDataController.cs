@@ -108,9 +108,10 @@ namespace valtaZo.Sylar.Modules.PAMS.Server
             _pushDataService = new PushDataService(serverUrl, port, proxy);
             _pushDataService.IsConnectedChanged += _pushDataService_IsConnectedChanged;
             _pushDataService.DefectReportUpdateReceived += _pushDataService_DefectReportUpdateReceived;
+            _pushDataService.PositionUpdateReceived += _pushDataService_PositionUpdateReceived;
 
-            _pushDataService.SubscribePositions(compactStream: true, sampleFrequency: TimeSpan.Zero);
-            _pushDataService.SubscribeDefectReports(activeOnly: true);
+            _pushDataService.SubscribePositions(true, TimeSpan.Zero);
+            _pushDataService.SubscribeDefectReports(true);
             _pushDataService.Start();
 
             _connectionStatus = _statusService.PushStatus("Push data service connecting", this);
@@ -122,6 +123,7 @@ namespace valtaZo.Sylar.Modules.PAMS.Server
             _pushDataService.Stop();
             _pushDataService.IsConnectedChanged -= _pushDataService_IsConnectedChanged;
             _pushDataService.DefectReportUpdateReceived -= _pushDataService_DefectReportUpdateReceived;
+            _pushDataService.PositionUpdateReceived -= _pushDataService_PositionUpdateReceived;
             _pushDataService.Dispose();
             _pushDataService = null;
             _connectionStatus.Finish("Push data service stopped");

@@ -57,11 +57,11 @@ namespace valtaZo.Sylar.Modules.PAMS.Server
         {
             if (IsNetworkException(ex))
             {
-                return IssueLevel.Intermittent;
+                return IssueLevel.Warning;
             }
             else
             {
-                return IssueLevel.Unrecoverable;
+                return IssueLevel.Error;
             }
         }
 

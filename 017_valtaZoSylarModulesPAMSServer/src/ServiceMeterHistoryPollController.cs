@@ -69,7 +69,7 @@ namespace valtaZo.Sylar.Modules.PAMS.Server
             if (sessionToken.DbSchemaVersion.CompareTo("202310011") < 0)
             {
                 status.AdditionalInfo = $"lastId={_lastId}";
-                if (_root.TimeMode == TimeMode.Realtime)
+                if (_root.TimeMode == TimeMode.Present)
                     dataService.GetServiceMeterHistoryAsync(sessionToken, null, startTime, null, _lastId, userState);
                 else
                     dataService.GetServiceMeterHistoryAsync(sessionToken, null, startTime, endTime, _lastId, userState);
@@ -77,7 +77,7 @@ namespace valtaZo.Sylar.Modules.PAMS.Server
             else
             {
                 status.AdditionalInfo = $"Modified={_lastModified}";
-                if (_root.TimeMode == TimeMode.Realtime)
+                if (_root.TimeMode == TimeMode.Present)
                     dataService.GetServiceMeterHistoryAsync(sessionToken, null, startTime, null, _lastModified, userState);
                 else
                     dataService.GetServiceMeterHistoryAsync(sessionToken, null, startTime, endTime, _lastModified, userState);

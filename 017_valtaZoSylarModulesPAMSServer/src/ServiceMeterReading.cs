@@ -6,10 +6,6 @@ namespace valtaZo.Sylar.Modules.PAMS.Server
     using valtaZo.Sylar.Common;
 
 
-    [EfClass(typeof(PAMS_DND_ServiceMeterReadingETEntity))]
-    [EfExtension(typeof(ServiceMeterReadingEx))]
-    [DataAccessView(typeof(EntityView))]
-    [EntityCollectionViewSource(null, "UtcCreated", System.ComponentModel.ListSortDirection.Descending)]
     public sealed class ServiceMeterReading : EntityBase
     {
         #region Fields
@@ -65,9 +61,6 @@ namespace valtaZo.Sylar.Modules.PAMS.Server
         /// <summary>
         /// Gets or sets the UtcTimestamp property.
         /// </summary>
-        [DataTransfer(tag = DtoNames.UtcTimestamp, type = DataTransferAttribute.Types.Attribute)]
-        [DataController(TableField = "UTC_TIMESTAMP")]
-        [DatabaseProperty("UtcTimestamp", NotNull = true)]
         public DateTime UtcTimestamp
         {
             get { return _utcTimestamp; }
@@ -93,9 +86,6 @@ namespace valtaZo.Sylar.Modules.PAMS.Server
         /// <summary>
         /// Gets or sets the MeterId property.
         /// </summary>
-        [DataTransfer(tag = DtoNames.MeterId, type = DataTransferAttribute.Types.Attribute)]
-        [DataController(TableField = "METER_ID")]
-        [DatabaseProperty("MeterId", NotNull = true, Unique = false)]
         public ServiceMeterId MeterId
         {
             get { return _meterId; }
@@ -116,9 +106,6 @@ namespace valtaZo.Sylar.Modules.PAMS.Server
         /// <summary>
         /// Gets or sets the EngineOperatingTime property.
         /// </summary>
-        [DataTransfer(tag = DtoNames.EngineOperatingTime, type = DataTransferAttribute.Types.Attribute)]
-        [DataController(TableField = "ENGINE_OPERATING_TIME")]
-        [DatabaseProperty("EngineOperatingTime", NotNull = true)]
         public TimeSpan EngineOperatingTime
         {
             get { return _engineOperatingTime; }
@@ -139,9 +126,6 @@ namespace valtaZo.Sylar.Modules.PAMS.Server
         /// <summary>
         /// Gets or sets the UtcCreated property.
         /// </summary>
-        [DataTransfer(tag = DtoNames.UtcCreated, type = DataTransferAttribute.Types.Attribute)]
-        [DataController(TableField = "UTC_CREATED")]
-        [DatabaseProperty("UtcCreated", NotNull = true)]
         public DateTime UtcCreated
         {
             get { return _utcCreated; }
@@ -167,9 +151,6 @@ namespace valtaZo.Sylar.Modules.PAMS.Server
         /// <summary>
         /// Gets or sets the ReadingType property.
         /// </summary>
-        [DataTransfer(tag = DtoNames.ReadingType, type = DataTransferAttribute.Types.Attribute)]
-        [DataController(TableField = "READING_TYPE")]
-        [DatabaseProperty("ReadingType", NotNull = true)]
         public ServiceMeterReadingType ReadingType
         {
             get { return _readingType; }
@@ -190,9 +171,6 @@ namespace valtaZo.Sylar.Modules.PAMS.Server
         /// <summary>
         /// Gets or sets the IsEnabled property.
         /// </summary>
-        [DataTransfer(tag = DtoNames.IsEnabled, type = DataTransferAttribute.Types.Attribute)]
-        [DataController(TableField = "IS_ENABLED")]
-        [DatabaseProperty("IsEnabled", NotNull = true)]
         public bool IsEnabled
         {
             get { return _isEnabled; }
@@ -213,9 +191,6 @@ namespace valtaZo.Sylar.Modules.PAMS.Server
         /// <summary>
         /// Gets or sets the UtcLastModified property.
         /// </summary>
-        [DataTransfer(tag = DtoNames.UtcLastModified, type = DataTransferAttribute.Types.Attribute)]
-        [DataController(TableField = "UTC_LAST_MODIFIED")]
-        [DatabaseProperty("UtcLastModified", NotNull = true)]
         public DateTime UtcLastModified
         {
             get { return _utcLastModified; }

@@ -6,12 +6,9 @@ namespace valtaZo.Sylar.Modules.PAMS.Server
     using System.Linq;
     using System.Xml.Serialization;
 
-    using AsBuilt.Net;
     using valtaZo.PAMS.DataAccess;
     using valtaZo.Sylar.Common;
-    using Topcon.ThreeDimensional;
 
-    [EfClass(typeof(PAMS_DND_SpeedLimitRuleETEntity), typeof(SpeedLimitRuleEx)), DataAccessView(typeof(EntityView))]
     public class SpeedLimitRule : DeviceRuleBase
     {
         #region Fields

@@ -2,6 +2,7 @@ using valtaZo.PAMS.DataAccess;
 using valtaZo.Sylar.Infrastructure;
 using valtaZo.Sylar.Modules.PAMS.Server.Data;
 using Microsoft.Practices.Prism.Events;
+using valtaZo.Sylar.Modules.PAMS.Server.Views;
 
 namespace valtaZo.Sylar.Modules.PAMS.Server
 {
@@ -15,7 +16,7 @@ namespace valtaZo.Sylar.Modules.PAMS.Server
             Entities.SortDescriptions.Clear();
         }
 
-        protected override RuleBase CreateDto(KeepOutRule entity)
+        protected override valtaZo.PAMS.DataAccess.RuleBase CreateDto(KeepOutRule entity)
         {
             return KeepOutRuleTranslator.ToDTO(entity);
         }

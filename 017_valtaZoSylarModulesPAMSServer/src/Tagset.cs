@@ -7,8 +7,6 @@ namespace valtaZo.Sylar.Modules.PAMS.Server
     using valtaZo.PAMS.DataAccess;
     using valtaZo.Sylar.Common;
 
-    [EntityCollectionViewSource("UtcLastModified", online: false, listSortDirection: ListSortDirection.Descending)]
-    [EfClass(typeof(PAMS_DND_TagsetETEntity)), EfExtension(typeof(TagsetEx))]
     public class Tagset : ListEntityBase
     {
         public override void CopyTo(object target)

@@ -83,7 +83,7 @@ namespace valtaZo.Sylar.Modules.PAMS.Server
         {
             StopPolling();
 
-            if (_root.TimeMode == TimeMode.Realtime && !_isFirstQuery)
+            if (_root.TimeMode == TimeMode.Present && !_isFirstQuery)
                 TrySaveCache(false);
         }
 
@@ -124,7 +124,7 @@ namespace valtaZo.Sylar.Modules.PAMS.Server
         {
             StopPolling();
 
-            if (_root.TimeMode == TimeMode.Realtime && !_isFirstQuery)
+            if (_root.TimeMode == TimeMode.Present && !_isFirstQuery)
                 TrySaveCache(true);
         }
 
@@ -134,7 +134,7 @@ namespace valtaZo.Sylar.Modules.PAMS.Server
 
         private void _root_TimeModeChanging(object sender, TimeModeChangingEventArgs e)
         {
-            if (e.OldTimeMode == TimeMode.Realtime && !_isFirstQuery)
+            if (e.OldTimeMode == TimeMode.Present && !_isFirstQuery)
                 TrySaveCache(true);
         }
 
@@ -147,7 +147,7 @@ namespace valtaZo.Sylar.Modules.PAMS.Server
             Trace.WriteLine($"{GetType().Name} handles _timeSpanService_Changed Action={e.Action}");
             if (!Root.IsDemoMode)
             {
-                if (e.Action == TimeSpanAction.New)
+                if (e.Action == TimeSpanAction.Undefined)
                 {
                     StopPolling();
                     ResetAndClear();
@@ -198,7 +198,7 @@ namespace valtaZo.Sylar.Modules.PAMS.Server
         {
             if (_referenceCounter.Count > 0)
             {
-                if (_root.TimeMode == TimeMode.Realtime && !_isCacheLoaded)
+                if (_root.TimeMode == TimeMode.Present && !_isCacheLoaded)
                     TryLoadCache();
                 if (!_isPolling && _serverRoot.SessionToken != null && _serverRoot.SessionToken.IsHostNameValid
                     && _timeSpanService.HasTimeSpan)
@@ -246,7 +246,7 @@ namespace valtaZo.Sylar.Modules.PAMS.Server
             if (!_timeSpanService.TryGetUtcStartTime(out DateTime startTime))
                 return false;
 
-            if (_root.TimeMode == TimeMode.Realtime)
+            if (_root.TimeMode == TimeMode.Present)
                 SendAsyncRequest(_dataService, _isFirstQuery, startTime, null, _currentStatus, _currentStatus);
             else
             {

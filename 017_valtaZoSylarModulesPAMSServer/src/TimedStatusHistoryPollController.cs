@@ -85,7 +85,7 @@ namespace valtaZo.Sylar.Modules.PAMS.Server
 
             SessionToken token = _serverRoot.SessionToken;
 
-            if (_root.TimeMode == TimeMode.Live)
+            if (_root.TimeMode == TimeMode.Present)
             {
                 // Get since _lastModified or since startTime
                 if (!_lastModified.HasValue)

@@ -2,6 +2,7 @@ using valtaZo.PAMS.DataAccess;
 using valtaZo.Sylar.Infrastructure;
 using valtaZo.Sylar.Modules.PAMS.Server.Data;
 using Microsoft.Practices.Prism.Events;
+using valtaZo.Sylar.Modules.PAMS.Server.Views;
 
 namespace valtaZo.Sylar.Modules.PAMS.Server
 {
@@ -15,7 +16,7 @@ namespace valtaZo.Sylar.Modules.PAMS.Server
             Entities.SortDescriptions.Clear();
         }
 
-        protected override MasterEntityBase CreateDto(TransmissionAbuseRule entity)
+        protected override valtaZo.PAMS.DataAccess.MasterEntityBase CreateDto(TransmissionAbuseRule entity)
         {
             return TransmissionAbuseRuleTranslator.ToDTO(entity);
         }

@@ -5,7 +5,6 @@ using System.Linq;
 using System.Windows;
 
 using valtaZo.PAMS.DataAccess;
-using valtaZo.Sylar.Common.Mvvm;
 using valtaZo.Sylar.Infrastructure;
 
 namespace valtaZo.Sylar.Modules.PAMS.Server

@@ -89,7 +89,7 @@ namespace valtaZo.Sylar.Modules.PAMS.Server
 
         private void device_PropertyChanged(object sender, PropertyChangedEventArgs e)
         {
-            if (Root.Instance.TimeMode == TimeMode.Realtime)
+            if (Root.Instance.TimeMode == TimeMode.Present)
             {
                 if (e.PropertyName == "IsEnabled" || e.PropertyName == "Name")
                 {
@@ -127,7 +127,7 @@ namespace valtaZo.Sylar.Modules.PAMS.Server
         {
             if (device.Unit != null)
             {
-                device.Unit.IsActiveInTimeSpan |= Root.Instance.TimeMode == TimeMode.Replay &&
+                device.Unit.IsActiveInTimeSpan |= Root.Instance.TimeMode == TimeMode.Past &&
                                                   Properties.Settings.Default.ShowDisabledDevicesInReplayMode;
 
                 device.Unit.IsActiveInTimeSpan |= device.IsEnabled;

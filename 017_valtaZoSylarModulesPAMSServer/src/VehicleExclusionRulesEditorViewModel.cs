@@ -2,6 +2,7 @@ using valtaZo.PAMS.DataAccess;
 using valtaZo.Sylar.Infrastructure;
 using valtaZo.Sylar.Modules.PAMS.Server.Data;
 using Microsoft.Practices.Prism.Events;
+using valtaZo.Sylar.Modules.PAMS.Server.Views;
 
 namespace valtaZo.Sylar.Modules.PAMS.Server
 {
@@ -16,7 +17,7 @@ namespace valtaZo.Sylar.Modules.PAMS.Server
 		{
         }
 
-        protected override RuleBase CreateDto(ExclusionRule entity)
+        protected override valtaZo.PAMS.DataAccess.RuleBase CreateDto(ExclusionRule entity)
         {
             return ExclusionRuleTranslator.ToDTO(entity);
         }

@@ -8,7 +8,6 @@ namespace valtaZo.Sylar.Modules.PAMS.Server
     using valtaZo.PAMS.DataAccess;
     using valtaZo.Sylar.Common;
 
-    [EfClass(typeof(PAMS_DND_VehicleProtectionRuleETEntity), typeof(VehicleProtectionRuleEx)), DataAccessView(typeof(EntityView))]
     public class VehicleProtectionRule : DeviceRuleBase
     {
         #region Fields

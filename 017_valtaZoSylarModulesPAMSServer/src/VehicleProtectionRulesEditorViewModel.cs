@@ -1,6 +1,7 @@
 using valtaZo.PAMS.DataAccess;
 using valtaZo.Sylar.Infrastructure;
 using Microsoft.Practices.Prism.Events;
+using valtaZo.Sylar.Modules.PAMS.Server.Views;
 
 namespace valtaZo.Sylar.Modules.PAMS.Server
 {
@@ -13,7 +14,7 @@ namespace valtaZo.Sylar.Modules.PAMS.Server
         {
         }
 
-        protected override RuleBase CreateDto(VehicleProtectionRule entity)
+        protected override valtaZo.PAMS.DataAccess.RuleBase CreateDto(VehicleProtectionRule entity)
         {
             return Data.VehicleProtectionRuleTranslator.ToDTO(entity);
         }

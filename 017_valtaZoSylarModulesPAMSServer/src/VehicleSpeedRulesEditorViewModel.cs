@@ -11,6 +11,7 @@ using Microsoft.Practices.Prism.Commands;
 using Microsoft.Practices.Prism.Events;
 using Microsoft.Practices.ServiceLocation;
 using Microsoft.Win32;
+using valtaZo.Sylar.Modules.PAMS.Server.Views;
 
 namespace valtaZo.Sylar.Modules.PAMS.Server
 {
@@ -72,7 +73,7 @@ namespace valtaZo.Sylar.Modules.PAMS.Server
         // Protected methods
         //
 
-        protected override RuleBase CreateDto(SpeedLimitRule entity)
+        protected override valtaZo.PAMS.DataAccess.RuleBase CreateDto(SpeedLimitRule entity)
         {
             return SpeedLimitRuleTranslator.ToDTO(entity);
         }

@@ -69,7 +69,7 @@ namespace valtaZo.Sylar.Modules.PAMS.Server
 
             if (_serverRoot.Versions.Any())
             {
-                _lastModified = _serverRoot.Versions.Max<VersionEntity>(e => e.UtcLastModified ?? DateTime.MinValue);
+                _lastModified = _serverRoot.Versions.Max(e => e.UtcLastModified ?? DateTime.MinValue);
             }
 
             status.Epilog = "Got " + dtos.Count();

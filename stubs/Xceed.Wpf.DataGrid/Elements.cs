@@ -33,6 +33,15 @@ namespace Xceed.Wpf.DataGrid
             get { return (DataTemplate)GetValue(CellContentTemplateProperty); }
             set { SetValue(CellContentTemplateProperty, value); }
         }
+
+        public static readonly DependencyProperty VisibleProperty = DependencyProperty.Register(
+            nameof(Visible), typeof(bool), typeof(ColumnBase), new PropertyMetadata(true));
+
+        public bool Visible
+        {
+            get { return (bool)GetValue(VisibleProperty); }
+            set { SetValue(VisibleProperty, value); }
+        }
     }
 
     public class Column : ColumnBase

@@ -24,6 +24,15 @@ namespace Xceed.Wpf.Toolkit
             "Date", typeof(DateTime), typeof(TimelinePanel),
             new FrameworkPropertyMetadata(DateTime.MinValue, FrameworkPropertyMetadataOptions.AffectsParentArrange));
 
+        // Where a child ends; the child then spans from Date to DateEnd (DateTime.MaxValue: to EndDate).
+        public static readonly DependencyProperty DateEndProperty = DependencyProperty.RegisterAttached(
+            "DateEnd", typeof(DateTime), typeof(TimelinePanel),
+            new FrameworkPropertyMetadata(DateTime.MinValue, FrameworkPropertyMetadataOptions.AffectsParentArrange));
+
+        public static DateTime GetDateEnd(DependencyObject element) => (DateTime)element.GetValue(DateEndProperty);
+
+        public static void SetDateEnd(DependencyObject element, DateTime value) => element.SetValue(DateEndProperty, value);
+
         public DateTime BeginDate
         {
             get { return (DateTime)GetValue(BeginDateProperty); }
@@ -57,7 +66,11 @@ namespace Xceed.Wpf.Toolkit
             foreach (UIElement child in InternalChildren)
             {
                 double x = span <= 0 ? 0 : (GetDate(child) - BeginDate).Ticks * finalSize.Width / span;
-                child.Arrange(new Rect(x, 0, child.DesiredSize.Width, finalSize.Height));
+                double width = child.DesiredSize.Width;
+                DateTime end = GetDateEnd(child);
+                if (span > 0 && end != DateTime.MinValue)
+                    width = Math.Max(width, ((end > EndDate ? EndDate : end) - BeginDate).Ticks * finalSize.Width / span - x);
+                child.Arrange(new Rect(x, 0, width, finalSize.Height));
             }
             return finalSize;
         }

@@ -4,7 +4,6 @@ using Microsoft.Practices.Prism;
 using Microsoft.Practices.Prism.Regions;
 using Microsoft.Practices.Prism.ViewModel;
 using valtaZo.Sylar.Infrastructure;
-using valtaZo.Sylar.Modules.PAMS.Server.Ticker;
 using valtaZo.Sylar.Modules.PAMS.Server.Views.Dashboards;
 
 namespace valtaZo.Sylar.Modules.PAMS.Server.Dashboards

@@ -8,7 +8,6 @@ using Microsoft.Practices.Prism.Events;
 using Microsoft.Practices.Prism.ViewModel;
 using valtaZo.Sylar.Common;
 using valtaZo.Sylar.Infrastructure;
-using valtaZo.Sylar.Modules.PAMS.Server.Ticker;
 using valtaZo.Sylar.Modules.PAMS.Server.Views.Dashboards;
 using System.Collections.Specialized;
 

@@ -22,8 +22,8 @@ namespace valtaZo.Sylar.Modules.PAMS.Server.Dashboards
     {
         public MaintenanceDashboard()
         {
-            CommandBinding toggleCmdBinding = new CommandBinding(Commands.ActivateCommand);
-            toggleCmdBinding.Executed += new ExecutedRoutedEventHandler(Commands.ExecuteActivate);
+            CommandBinding toggleCmdBinding = new CommandBinding(Infrastructure.Commands.ActivateCommand);
+            toggleCmdBinding.Executed += new ExecutedRoutedEventHandler(Infrastructure.Commands.ExecuteActivate);
             this.CommandBindings.Add(toggleCmdBinding);
 
             InitializeComponent();
@@ -111,7 +111,7 @@ namespace valtaZo.Sylar.Modules.PAMS.Server.Dashboards
 
         private void Model_DashboardChangedEvent(object sender, EntitiesChangedEventArgs<Views.Dashboards.DashboardEntityViewModel> e)
         {
-            if (e.Action == NotifyCollectionChangedAction.Add)
+            if (e.Action == EntitiesChangedAction.Add)
             {
                 foreach (Views.Dashboards.DashboardEntityViewModel newEntity in e.ChangedItems)
                 {

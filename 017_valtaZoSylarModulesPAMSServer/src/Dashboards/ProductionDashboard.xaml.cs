@@ -47,8 +47,8 @@ namespace valtaZo.Sylar.Modules.PAMS.Server.Dashboards
 
         public ProductionDashboard()
         {
-            var cmb = new CommandBinding(Commands.ActivateCommand);
-            cmb.Executed += Commands.ExecuteActivate;
+            var cmb = new CommandBinding(Infrastructure.Commands.ActivateCommand);
+            cmb.Executed += Infrastructure.Commands.ExecuteActivate;
             CommandBindings.Add(cmb);
 
             InitializeComponent();

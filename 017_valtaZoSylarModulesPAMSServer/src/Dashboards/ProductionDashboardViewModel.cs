@@ -4,9 +4,8 @@ using System.Linq;
 using System.Windows;
 using valtaZo.PAMS.DataAccess;
 using valtaZo.Sylar.Common;
-using valtaZo.Sylar.Modules.PAMS.Server.Dashboards.Common;
 using valtaZo.Sylar.Infrastructure;
-using valtaZo.Sylar.Infrastructure.Commands;
+using static valtaZo.Sylar.Infrastructure.Commands;
 using valtaZo.Sylar.Modules.PAMS.Server.Properties;
 using Microsoft.Practices.Prism.Commands;
 using Microsoft.Practices.Prism.Events;
@@ -61,7 +60,7 @@ namespace valtaZo.Sylar.Modules.PAMS.Server.Dashboards
             TryUpdateHomeTimelineState();
             Home();
             _eventAggregator.GetEvent<ReportIssueEvent>().Publish(new ReportIssueEventArgs(this,
-                "Production Dashboard Launched", "iControl", IssueLevel.Verbose, string.Empty));
+                "Production Dashboard Launched", "iControl", IssueLevel.Information, string.Empty));
         }
 
         private void LoadDashboardSettings()

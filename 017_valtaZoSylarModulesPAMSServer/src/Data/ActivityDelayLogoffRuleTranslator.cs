@@ -37,7 +37,7 @@ namespace valtaZo.Sylar.Modules.PAMS.Server.Data {
 				RuleFlags = 4u
 			};
 
-			DeviceRuleTranslator.ToBuf(ent, (int)Rule.RuleType.ActivityDelayLogoff, buf);
+			DeviceRuleTranslator.ToBuf(ent, (int)DataAccess.RuleType.AutoLogoff, buf);
 
 			return buf;
 		}

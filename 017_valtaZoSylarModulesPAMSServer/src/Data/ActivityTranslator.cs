@@ -1,8 +1,6 @@
 using System;
 using valtaZo.PAMS.DataAccess;
 using valtaZo.Sylar.Common;
-using valtaZo.Sylar.Common.Extensions;
-using valtaZo.Sylar.Infrastructure.Extensions;
 using Google.Protobuf.WellKnownTypes;
 using valtaZo.Sylar.Modules.PAMS.Server.ProtocolBuffers;
 

@@ -35,7 +35,7 @@ namespace valtaZo.Sylar.Modules.PAMS.Server.Data {
 				Value2 = ent.UntriggerOilTemperature,
 			};
 
-			MachineAbuseRuleTranslator.ToBuf(ent, (int)Rule.RuleType.Overheating, buf);
+			MachineAbuseRuleTranslator.ToBuf(ent, (int)DataAccess.RuleType.Overheating, buf);
 
 			return buf;
 		}

@@ -7,6 +7,7 @@ using valtaZo.PAMS.DataAccess;
 using valtaZo.Sylar.Common;
 
 using Google.Protobuf.WellKnownTypes;
+using DataAccess = valtaZo.PAMS.DataAccess;
 
 
 namespace valtaZo.Sylar.Modules.PAMS.Server.Data

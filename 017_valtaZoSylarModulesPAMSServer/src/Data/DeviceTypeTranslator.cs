@@ -1,6 +1,7 @@
 using System;
 
 using Google.Protobuf.WellKnownTypes;
+using DataAccess = valtaZo.PAMS.DataAccess;
 
 
 namespace valtaZo.Sylar.Modules.PAMS.Server.Data

@@ -32,7 +32,7 @@ namespace valtaZo.Sylar.Modules.PAMS.Server.Data {
 				Value1 = ent.TriggerEngineSpeed,
 			};
 
-			MachineAbuseRuleTranslator.ToBuf(ent, (int)Rule.RuleType.EngineUnderspeed, buf);
+			MachineAbuseRuleTranslator.ToBuf(ent, (int)DataAccess.RuleType.EngineUnderspeed, buf);
 
 			return buf;
 		}

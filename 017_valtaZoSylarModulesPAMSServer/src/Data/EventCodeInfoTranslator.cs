@@ -1,6 +1,7 @@
 using valtaZo.Sylar.Common;
 
 using Google.Protobuf.WellKnownTypes;
+using DataAccess = valtaZo.PAMS.DataAccess;
 
 
 namespace valtaZo.Sylar.Modules.PAMS.Server.Data

@@ -1,5 +1,6 @@
 using valtaZo.PAMS.DataAccess;
 using valtaZo.Sylar.Modules.PAMS.Server.ProtocolBuffers;
+using Rule = valtaZo.Sylar.Modules.PAMS.Server.ProtocolBuffers.Rule;
 
 namespace valtaZo.Sylar.Modules.PAMS.Server.Data
 {
@@ -41,7 +42,7 @@ namespace valtaZo.Sylar.Modules.PAMS.Server.Data
 				Value1 = ent.WarningDistance
 			};
 
-			DeviceRuleTranslator.ToBuf(ent, RuleType.Exclusion, buf);
+			DeviceRuleTranslator.ToBuf(ent, (int)RuleType.Exclusion, buf);
 
 			return buf;
 		}

@@ -2,6 +2,7 @@ using valtaZo.Sylar.Common;
 using valtaZo.Sylar.Modules.PAMS.Server.ProtocolBuffers;
 using valtaZo.PAMS.DataAccess;
 using DataAccess = valtaZo.PAMS.DataAccess;
+using Rule = valtaZo.Sylar.Modules.PAMS.Server.ProtocolBuffers.Rule;
 
 namespace valtaZo.Sylar.Modules.PAMS.Server.Data {
 	public static class GearSelectionRuleTranslator {
@@ -40,7 +41,7 @@ namespace valtaZo.Sylar.Modules.PAMS.Server.Data {
 			buf.RuleFlags = ent.Loaded ? buf.RuleFlags | (uint)RuleFlags.Loaded : buf.RuleFlags;
 			buf.RuleFlags = ent.Empty ? buf.RuleFlags | (uint)RuleFlags.Empty : buf.RuleFlags;
 
-			MachineAbuseRuleTranslator.ToBuf(ent, (int)Rule.RuleType.GearSelection, buf);
+			MachineAbuseRuleTranslator.ToBuf(ent, (int)DataAccess.RuleType.GearSelection, buf);
 
 			return buf;
 		}

@@ -1,5 +1,6 @@
 using valtaZo.PAMS.DataAccess;
 using valtaZo.Sylar.Modules.PAMS.Server.ProtocolBuffers;
+using Rule = valtaZo.Sylar.Modules.PAMS.Server.ProtocolBuffers.Rule;
 
 namespace valtaZo.Sylar.Modules.PAMS.Server.Data
 {
@@ -41,7 +42,7 @@ namespace valtaZo.Sylar.Modules.PAMS.Server.Data
 				Value2 = ent.AlarmDistance
 			};
 
-			DeviceRuleTranslator.ToBuf(ent, RuleType.KeepOut, buf);
+			DeviceRuleTranslator.ToBuf(ent, (int)RuleType.KeepOut, buf);
 
 			return buf;
 		}

@@ -10,7 +10,7 @@ namespace valtaZo.Sylar.Modules.PAMS.Server.Data
             ent.Name            = dto.Name;
             ent.Code            = dto.Code;
             ent.IsEnabled       = dto.IsEnabled;
-            ent.UtcLastModified = dto.UtcLastModified ?? valtaZo.Sylar.Common.EntityBase.UtcMinValue;
+            ent.UtcLastModified = dto.UtcLastModified ?? EntityBase.UtcMinValue;
             ent.IsChanged       = false;
         }
         public static void ToDTO(ListEntityBase ent, valtaZo.PAMS.DataAccess.ListEntityBase dto)

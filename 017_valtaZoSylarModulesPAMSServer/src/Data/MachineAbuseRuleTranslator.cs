@@ -3,6 +3,7 @@ using valtaZo.PAMS.DataAccess;
 using valtaZo.Sylar.Common;
 using valtaZo.Sylar.Modules.PAMS.Server.ProtocolBuffers;
 using DataAccess = valtaZo.PAMS.DataAccess;
+using Rule = valtaZo.Sylar.Modules.PAMS.Server.ProtocolBuffers.Rule;
 
 namespace valtaZo.Sylar.Modules.PAMS.Server.Data
 {

@@ -17,7 +17,7 @@ namespace valtaZo.Sylar.Modules.PAMS.Server.Data
         /// <param name="dto">The MachinePose instance.</param>
         /// <param name="masterData">The master data instance.</param>
         /// <returns>The MachinePose entity instance.</returns>
-        public static MachinePose ToEntity(DataAccess.MachinePose dto, MasterData masterData)
+        public static MachinePose ToEntity(this DataAccess.MachinePose dto, MasterData masterData)
         {
             return new MachinePose
             {

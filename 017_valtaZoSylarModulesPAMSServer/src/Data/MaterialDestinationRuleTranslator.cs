@@ -1,6 +1,7 @@
 using valtaZo.PAMS.DataAccess;
 using valtaZo.Sylar.Modules.PAMS.Server.ProtocolBuffers;
 using DTO = valtaZo.PAMS.DataAccess;
+using Rule = valtaZo.Sylar.Modules.PAMS.Server.ProtocolBuffers.Rule;
 
 namespace valtaZo.Sylar.Modules.PAMS.Server.Data
 {

@@ -4,6 +4,7 @@ using System.Windows;
 using valtaZo.Sylar.Common;
 
 using Google.Protobuf.WellKnownTypes;
+using DataAccess = valtaZo.PAMS.DataAccess;
 
 
 namespace valtaZo.Sylar.Modules.PAMS.Server.Data

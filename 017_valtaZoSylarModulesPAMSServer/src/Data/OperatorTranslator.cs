@@ -1,4 +1,5 @@
 using Google.Protobuf.WellKnownTypes;
+using DataAccess = valtaZo.PAMS.DataAccess;
 
 
 namespace valtaZo.Sylar.Modules.PAMS.Server.Data

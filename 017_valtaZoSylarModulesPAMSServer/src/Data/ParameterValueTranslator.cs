@@ -10,7 +10,7 @@ namespace valtaZo.Sylar.Modules.PAMS.Server.Data
     {
         #region Entity from DTO
 
-        public static ParameterValue ToEntity(PAMSNET.ParameterValue dto, MasterData masterData)
+        public static ParameterValue ToEntity(this PAMSNET.ParameterValue dto, MasterData masterData)
         {
             return new ParameterValue()
             {

@@ -35,7 +35,7 @@ namespace valtaZo.Sylar.Modules.PAMS.Server.Data {
 				Value2 = ent.UrgentThresholdPercentage,
 			};
 
-			MachineAbuseRuleTranslator.ToBuf(ent, (int)Rule.RuleType.PayloadOverload, buf);
+			MachineAbuseRuleTranslator.ToBuf(ent, (int)DataAccess.RuleType.PayloadOverload, buf);
 
 			return buf;
 		}

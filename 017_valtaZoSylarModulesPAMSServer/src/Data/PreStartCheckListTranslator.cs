@@ -2,9 +2,6 @@ using System;
 using System.Linq;
 using valtaZo.PAMS.DataAccess;
 using valtaZo.Sylar.Common;
-using valtaZo.Sylar.Common.ControlledVocabulary;
-using valtaZo.Sylar.Common.Extensions;
-using valtaZo.Sylar.Infrastructure.Extensions;
 using Google.Protobuf.WellKnownTypes;
 using valtaZo.Sylar.Modules.PAMS.Server.ProtocolBuffers;
 
@@ -31,7 +28,7 @@ namespace valtaZo.Sylar.Modules.PAMS.Server.Data
             return entity;
         }
 
-        public static valtaZo.PAMS.DataAccess.PreStartCheckList ToDTO(PreStartCheckList ent)
+        public static valtaZo.PAMS.DataAccess.PreStartCheckList ToDTO(this PreStartCheckList ent)
         {
             var dto = new valtaZo.PAMS.DataAccess.PreStartCheckList
             {

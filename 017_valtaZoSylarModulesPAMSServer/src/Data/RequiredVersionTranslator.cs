@@ -1,8 +1,6 @@
 using System;
 using valtaZo.PAMS.DataAccess;
 using valtaZo.Sylar.Common;
-using valtaZo.Sylar.Common.Extensions;
-using valtaZo.Sylar.Infrastructure.Extensions;
 using Google.Protobuf.WellKnownTypes;
 using valtaZo.Sylar.Modules.PAMS.Server.ProtocolBuffers;
 
@@ -24,7 +22,7 @@ namespace valtaZo.Sylar.Modules.PAMS.Server.Data
             return entity;
         }
 
-        public static valtaZo.PAMS.DataAccess.RequiredVersion ToDTO(RequiredVersion ent)
+        public static valtaZo.PAMS.DataAccess.RequiredVersion ToDTO(this RequiredVersion ent)
         {
             var dto = new valtaZo.PAMS.DataAccess.RequiredVersion
             {

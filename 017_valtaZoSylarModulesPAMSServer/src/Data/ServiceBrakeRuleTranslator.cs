@@ -32,7 +32,7 @@ namespace valtaZo.Sylar.Modules.PAMS.Server.Data {
 				Value1 = ent.TriggerSpeed,
 			};
 
-			MachineAbuseRuleTranslator.ToBuf(ent, (int)Rule.RuleType.ServiceBrake, buf);
+			MachineAbuseRuleTranslator.ToBuf(ent, (int)DataAccess.RuleType.ServiceBrake, buf);
 
 			return buf;
 		}

@@ -50,7 +50,6 @@ namespace valtaZo.Sylar.Modules.PAMS.Server.Data
                 ReadingType = ent.ReadingType,
                 UtcCreated = ent.UtcCreated,
                 Enabled = ent.IsEnabled,
-                UtcLastModified = ent.UtcLastModified
             };
         }
 

@@ -1,7 +1,6 @@
 using System;
 using valtaZo.PAMS.DataAccess;
 using valtaZo.Sylar.Common;
-using valtaZo.Sylar.Common.Extensions;
 using Google.Protobuf.WellKnownTypes;
 using valtaZo.Sylar.Modules.PAMS.Server.ProtocolBuffers;
 

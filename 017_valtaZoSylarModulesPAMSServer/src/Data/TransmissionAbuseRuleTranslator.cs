@@ -32,7 +32,7 @@ namespace valtaZo.Sylar.Modules.PAMS.Server.Data {
 				Value1 = ent.TriggerEngineSpeed,
 			};
 
-			MachineAbuseRuleTranslator.ToBuf(ent, (int)Rule.RuleType.TransmissionAbuse, buf);
+			MachineAbuseRuleTranslator.ToBuf(ent, (int)DataAccess.RuleType.TransmissionAbuse, buf);
 
 			return buf;
 		}

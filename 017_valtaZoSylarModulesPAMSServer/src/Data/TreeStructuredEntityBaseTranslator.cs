@@ -1,6 +1,5 @@
 using valtaZo.PAMS.DataAccess;
 using valtaZo.Sylar.Common;
-using valtaZo.Sylar.Common.Extensions;
 
 namespace valtaZo.Sylar.Modules.PAMS.Server.Data
 {

@@ -6,7 +6,7 @@ namespace valtaZo.Sylar.Modules.PAMS.Server.Data
 {
   public static class TruckLoadCycleTranslator
   {
-    public static TruckLoadCycle ToEntity( valtaZo.PAMS.DataAccess.TruckLoadCycle dto, MasterData masterData )
+    public static TruckLoadCycle ToEntity( this valtaZo.PAMS.DataAccess.TruckLoadCycle dto, MasterData masterData )
     {
       TruckLoadCycle entity = new TruckLoadCycle
       {

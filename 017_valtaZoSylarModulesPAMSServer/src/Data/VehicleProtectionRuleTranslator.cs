@@ -1,5 +1,6 @@
 using valtaZo.PAMS.DataAccess;
 using valtaZo.Sylar.Modules.PAMS.Server.ProtocolBuffers;
+using Rule = valtaZo.Sylar.Modules.PAMS.Server.ProtocolBuffers.Rule;
 
 namespace valtaZo.Sylar.Modules.PAMS.Server.Data
 {
@@ -30,7 +31,7 @@ namespace valtaZo.Sylar.Modules.PAMS.Server.Data
 				Value2 = ent.AlarmDistance
 			};
 
-			DeviceRuleTranslator.ToBuf(ent, RuleType.VehicleProtection, buf);
+			DeviceRuleTranslator.ToBuf(ent, (int)RuleType.VehicleProtection, buf);
 
 			return buf;
 		}

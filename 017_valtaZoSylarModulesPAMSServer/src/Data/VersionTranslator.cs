@@ -1,14 +1,11 @@
 using System;
 using valtaZo.Sylar.Common;
-using valtaZo.Sylar.Common.ControlledVocabulary;
-using valtaZo.Sylar.Common.Extensions;
-using valtaZo.Sylar.Infrastructure.Extensions;
 
 namespace valtaZo.Sylar.Modules.PAMS.Server.Data
 {
     public static class VersionTranslator
     {
-        public static VersionEntity ToEntity(valtaZo.PAMS.DataAccess.SoftwareVersion dto, MasterData masterData)
+        public static VersionEntity ToEntity(this valtaZo.PAMS.DataAccess.SoftwareVersion dto, MasterData masterData)
         {
             var device = dto.DeviceId.HasValue ? masterData.Devices.GetOrNewEntity(dto.DeviceId.Value) : null;
 

@@ -199,7 +199,7 @@ namespace valtaZo.Sylar.Modules.PAMS.Server.ProtocolBuffers
         /// WorkState.All is the value treated as unset: it is the starting value here, it is never
         /// written, and a merge never copies it.
         /// </summary>
-        private global::valtaZo.Sylar.Modules.PAMS.Server.ProtocolBuffers.WorkState workState_ = global::valtaZo.Sylar.Modules.PAMS.Server.ProtocolBuffers.WorkState.All;
+        private global::valtaZo.Sylar.Modules.PAMS.Server.ProtocolBuffers.WorkState workState_ = global::valtaZo.Sylar.Modules.PAMS.Server.ProtocolBuffers.WorkState.Any;
         /// <summary>
         ///WorkState
         ///
@@ -275,7 +275,7 @@ namespace valtaZo.Sylar.Modules.PAMS.Server.ProtocolBuffers
             if (Name.Length != 0) hash ^= Name.GetHashCode();
             if (Code.Length != 0) hash ^= Code.GetHashCode();
             if (ParentId != 0L) hash ^= ParentId.GetHashCode();
-            if (WorkState != global::valtaZo.Sylar.Modules.PAMS.Server.ProtocolBuffers.WorkState.All) hash ^= WorkState.GetHashCode();
+            if (WorkState != global::valtaZo.Sylar.Modules.PAMS.Server.ProtocolBuffers.WorkState.Any) hash ^= WorkState.GetHashCode();
             if (IsPlanned != false) hash ^= IsPlanned.GetHashCode();
             return hash;
         }
@@ -324,7 +324,7 @@ namespace valtaZo.Sylar.Modules.PAMS.Server.ProtocolBuffers
                 output.WriteInt64(ParentId);
             }
             // Only states other than All go out, written as the enum's int value.
-            if (WorkState != global::valtaZo.Sylar.Modules.PAMS.Server.ProtocolBuffers.WorkState.All)
+            if (WorkState != global::valtaZo.Sylar.Modules.PAMS.Server.ProtocolBuffers.WorkState.Any)
             {
                 output.WriteRawTag(56);
                 output.WriteEnum((int)WorkState);
@@ -372,7 +372,7 @@ namespace valtaZo.Sylar.Modules.PAMS.Server.ProtocolBuffers
             {
                 size += 1 + pb::CodedOutputStream.ComputeInt64Size(ParentId);
             }
-            if (WorkState != global::valtaZo.Sylar.Modules.PAMS.Server.ProtocolBuffers.WorkState.All)
+            if (WorkState != global::valtaZo.Sylar.Modules.PAMS.Server.ProtocolBuffers.WorkState.Any)
             {
                 size += 1 + pb::CodedOutputStream.ComputeEnumSize((int)WorkState);
             }
@@ -425,7 +425,7 @@ namespace valtaZo.Sylar.Modules.PAMS.Server.ProtocolBuffers
             {
                 ParentId = other.ParentId;
             }
-            if (other.WorkState != global::valtaZo.Sylar.Modules.PAMS.Server.ProtocolBuffers.WorkState.All)
+            if (other.WorkState != global::valtaZo.Sylar.Modules.PAMS.Server.ProtocolBuffers.WorkState.Any)
             {
                 WorkState = other.WorkState;
             }

@@ -198,7 +198,7 @@ namespace valtaZo.Sylar.Modules.PAMS.Server.ProtocolBuffers
         /// Starts at WorkState.All, the state that WriteTo, CalculateSize, GetHashCode and
         /// MergeFrom all treat as unset.
         /// </summary>
-        private global::valtaZo.Sylar.Modules.PAMS.Server.ProtocolBuffers.WorkState workState_ = global::valtaZo.Sylar.Modules.PAMS.Server.ProtocolBuffers.WorkState.All;
+        private global::valtaZo.Sylar.Modules.PAMS.Server.ProtocolBuffers.WorkState workState_ = global::valtaZo.Sylar.Modules.PAMS.Server.ProtocolBuffers.WorkState.Any;
         /// <summary>
         ///WorkState
         ///
@@ -280,7 +280,7 @@ namespace valtaZo.Sylar.Modules.PAMS.Server.ProtocolBuffers
             if (Name.Length != 0) hash ^= Name.GetHashCode();
             if (Code.Length != 0) hash ^= Code.GetHashCode();
             if (ParentId != 0L) hash ^= ParentId.GetHashCode();
-            if (WorkState != global::valtaZo.Sylar.Modules.PAMS.Server.ProtocolBuffers.WorkState.All) hash ^= WorkState.GetHashCode();
+            if (WorkState != global::valtaZo.Sylar.Modules.PAMS.Server.ProtocolBuffers.WorkState.Any) hash ^= WorkState.GetHashCode();
             if (IsPlanned != false) hash ^= IsPlanned.GetHashCode();
             return hash;
         }
@@ -328,7 +328,7 @@ namespace valtaZo.Sylar.Modules.PAMS.Server.ProtocolBuffers
                 output.WriteRawTag(48);
                 output.WriteInt64(ParentId);
             }
-            if (WorkState != global::valtaZo.Sylar.Modules.PAMS.Server.ProtocolBuffers.WorkState.All)
+            if (WorkState != global::valtaZo.Sylar.Modules.PAMS.Server.ProtocolBuffers.WorkState.Any)
             {
                 output.WriteRawTag(56);
                 // The enum goes out as its underlying int.
@@ -376,7 +376,7 @@ namespace valtaZo.Sylar.Modules.PAMS.Server.ProtocolBuffers
             {
                 size += 1 + pb::CodedOutputStream.ComputeInt64Size(ParentId);
             }
-            if (WorkState != global::valtaZo.Sylar.Modules.PAMS.Server.ProtocolBuffers.WorkState.All)
+            if (WorkState != global::valtaZo.Sylar.Modules.PAMS.Server.ProtocolBuffers.WorkState.Any)
             {
                 size += 1 + pb::CodedOutputStream.ComputeEnumSize((int)WorkState);
             }
@@ -429,7 +429,7 @@ namespace valtaZo.Sylar.Modules.PAMS.Server.ProtocolBuffers
             {
                 ParentId = other.ParentId;
             }
-            if (other.WorkState != global::valtaZo.Sylar.Modules.PAMS.Server.ProtocolBuffers.WorkState.All)
+            if (other.WorkState != global::valtaZo.Sylar.Modules.PAMS.Server.ProtocolBuffers.WorkState.Any)
             {
                 WorkState = other.WorkState;
             }

@@ -2,7 +2,6 @@ using valtaZo.Sylar.Modules.PAMS.Server.Data;
 using Microsoft.Practices.Prism.Events;
 using valtaZo.Sylar.Infrastructure;
 using valtaZo.PAMS.DataAccess;
-using FactoryDTO = valtaZo.PAMS.DataAccess.Factory;
 
 namespace valtaZo.Sylar.Modules.PAMS.Server.Views
 {

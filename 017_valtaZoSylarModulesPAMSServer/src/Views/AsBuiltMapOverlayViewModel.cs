@@ -203,16 +203,16 @@ namespace valtaZo.Sylar.Modules.PAMS.Server.Views
 				}
 
 				double leftX, leftY, leftZ, rightX, rightY, rightZ;
-				MachinePose.CalcCuttingEdge(point.BodyPose.Value, point.ImplementSize, out leftX, out leftY, out leftZ, out rightX, out rightY, out rightZ);
+				valtaZo.PAMS.DataAccess.MachinePose.CalcCuttingEdge(point.BodyPose.Value, point.ImplementSize, out leftX, out leftY, out leftZ, out rightX, out rightY, out rightZ);
 				PointPose left = new PointPose(leftY, leftX, leftZ, point);
 				PointPose right = new PointPose(rightY, rightX, rightZ, point);
 
 				Tuple<PointPose, PointPose> lastPoint;
-				if(lastPointByDeviceId.TryGetValue(point.Device.Id, out lastPoint))
+				if(lastPointByDeviceId.TryGetValue((int)point.Device.Id, out lastPoint))
 				{
 					asBuilt.AddCut(lastPoint.Item1.X, lastPoint.Item1.Y, lastPoint.Item1.Z, lastPoint.Item2.X, lastPoint.Item2.Y, lastPoint.Item2.Z, left.X, left.Y, left.Z, right.X, right.Y, right.Z);
 				}
-				lastPointByDeviceId[point.Device.Id] = new Tuple <PointPose, PointPose>(left, right);
+				lastPointByDeviceId[(int)point.Device.Id] = new Tuple <PointPose, PointPose>(left, right);
 			}
 			stopwatch.Stop();
 

@@ -16,7 +16,7 @@ namespace valtaZo.Sylar.Modules.PAMS.Server.Views
 		{
 		}
 
-		protected override RuleBase CreateDto(AutoLogoffRule entity)
+		protected override valtaZo.PAMS.DataAccess.RuleBase CreateDto(AutoLogoffRule entity)
 		{
 			return AutoLogoffRuleTranslator.ToDTO(entity);
 		}

@@ -20,7 +20,7 @@ namespace valtaZo.Sylar.Modules.PAMS.Server.Views
             Entities.SortDescriptions.Clear();
         }
 
-        protected override MasterEntityBase CreateDto(BrakeOverheatingRule entity)
+        protected override valtaZo.PAMS.DataAccess.MasterEntityBase CreateDto(BrakeOverheatingRule entity)
         {
             return BrakeOverheatingRuleTranslator.ToDTO(entity);
         }

@@ -4,7 +4,7 @@ using System.Windows.Media.Animation;
 using Microsoft.Practices.Prism.Regions;
 
 using Microsoft.Practices.Unity;
-using valtaZo.Sylar.Infrastructure.Commands;
+using static valtaZo.Sylar.Infrastructure.Commands;
 
 namespace valtaZo.Sylar.Modules.PAMS.Server.Views
 {

@@ -19,7 +19,7 @@ namespace valtaZo.Sylar.Modules.PAMS.Server.Views
             Entities.SortDescriptions.Clear();
         }
 
-        protected override MasterEntityBase CreateDto(CoastingInNeutralRule entity)
+        protected override valtaZo.PAMS.DataAccess.MasterEntityBase CreateDto(CoastingInNeutralRule entity)
         {
             return CoastingInNeutralRuleTranslator.ToDTO(entity);
         }

@@ -6,14 +6,14 @@ using System.Windows;
 
 namespace valtaZo.Sylar.Modules.PAMS.Server.Views
 {
-    public class CommsMonitoringRulesEditorViewModel : RuleBaseEditorViewModelBase<DTO.CommsMonitoringRule>
+    public class CommsMonitoringRulesEditorViewModel : RuleBaseEditorViewModelBase<CommsMonitoringRule>
     {
         public CommsMonitoringRulesEditorViewModel(IEventAggregator eventAggregator, IStatusService statusService, IDataService dataService, ServerRoot serverRoot)
             : base(eventAggregator, statusService, dataService, serverRoot, serverRoot.MasterData.CommsMonitoringRules)
         {
         }
 
-        protected override RuleBase CreateDto(DTO.CommsMonitoringRule entity)
+        protected override valtaZo.PAMS.DataAccess.RuleBase CreateDto(CommsMonitoringRule entity)
         {
             return CommsMonitoringRuleTranslator.ToDTO(entity);
         }

@@ -28,10 +28,11 @@ namespace valtaZo.Sylar.Modules.PAMS.Server.Views
             _eventAggregator = eventAggregator;
             _regionManager = regionManager;
             _serverRoot = serverRoot;
+            RegionManager.SetRegionManager(this, regionManager);
 
             // Any ActivateCommand executed inside this window is passed to Commands.OnActivate
             // with its source and parameter.
-            var commandBinding = new CommandBinding(Commands.ActivateCommand);
+            var commandBinding = new CommandBinding(Sylar.Infrastructure.Commands.ActivateCommand);
             commandBinding.Executed += bt_Executed;
             CommandBindings.Add(commandBinding);
 
@@ -54,12 +55,14 @@ namespace valtaZo.Sylar.Modules.PAMS.Server.Views
 
         private void bt_Executed(object sender, ExecutedRoutedEventArgs e)
         {
-            Commands.OnActivate(e.Source, null, e.Parameter);
+            Sylar.Infrastructure.Commands.OnActivate(e.Source, null, e.Parameter);
         }
 
         protected override void OnClosed(EventArgs e)
         {
             base.OnClosed(e);
+            RegionManager.SetRegionManager(this, null);
+            RegionManager.UpdateRegions();
         }
 
         private void ModeSwitch_MouseLeftButtonUp(object sender, MouseButtonEventArgs e)

@@ -5,7 +5,7 @@ using System.Windows.Controls;
 using Microsoft.Practices.Unity;
 
 using valtaZo.Sylar.Infrastructure;
-using valtaZo.Sylar.Infrastructure.Commands;
+using static valtaZo.Sylar.Infrastructure.Commands;
 
 namespace valtaZo.Sylar.Modules.PAMS.Server.Views {
     /// <summary>

@@ -13,7 +13,7 @@ using valtaZo.Sylar.Modules.PAMS.Server.Data;
 using Microsoft.Win32;
 using System.Windows;
 
-using Dto = valtaZo.Sylar.Modules.PAMS.Server.DTO;
+using Dto = valtaZo.Sylar.Modules.PAMS.Server;
 using valtaZo.PAMS.DataAccess;
 using Microsoft.Practices.ServiceLocation;
 
@@ -33,7 +33,7 @@ namespace valtaZo.Sylar.Modules.PAMS.Server.Views
 
         public DelegateCommand<Window> ImportCommand { get; private set; }
 
-        protected override RuleBase CreateDto(Dto.DelayCodeMapRule entity)
+        protected override valtaZo.PAMS.DataAccess.RuleBase CreateDto(Dto.DelayCodeMapRule entity)
         {
             return DelayCodeMapRuleTranslator.ToDTO(entity);
         }

@@ -125,7 +125,7 @@ namespace valtaZo.Sylar.Modules.PAMS.Server.Views
             }
         }
 
-        protected override ListEntityBase CreateDto(DelayCode entity)
+        protected override valtaZo.PAMS.DataAccess.ListEntityBase CreateDto(DelayCode entity)
         {
             return Data.DelayCodeTranslator.ToDTO(entity);
         }

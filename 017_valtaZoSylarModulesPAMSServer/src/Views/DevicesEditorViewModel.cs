@@ -29,7 +29,7 @@ namespace valtaZo.Sylar.Modules.PAMS.Server.Views
         {        
         }
 
-        protected override ListEntityBase CreateDto(Device entity)
+        protected override valtaZo.PAMS.DataAccess.ListEntityBase CreateDto(Device entity)
         {
             return DeviceTranslator.ToDTO(entity);
         }

@@ -8,7 +8,6 @@ namespace valtaZo.Sylar.Modules.PAMS.Server.Views
 	using System.Reflection;
 	using System.Linq;
 	using System.Threading;
-    using valtaZo.Sylar.Common.Extensions;
     using valtaZo.Sylar.Modules.PAMS.Server;
 
     internal class DozerPushCyclesUnitTimelineSummaryViewModel : PamsUnitContextViewModel
@@ -81,7 +80,7 @@ namespace valtaZo.Sylar.Modules.PAMS.Server.Views
 
 		private void Instance_ReplayTimeChanged(object sender, EventArgs e)
 		{
-			if (_root.TimeMode == TimeMode.Replay)
+			if (_root.TimeMode == TimeMode.Past)
 			{
 				this.Update();
 			}

@@ -109,7 +109,7 @@ namespace valtaZo.Sylar.Modules.PAMS.Server.Views
 
 		private void Root_Instance_DisplayTimeChanged( object sender, EventArgs e )
 		{
-			if( Root.Instance.TimeMode==TimeMode.Replay )
+			if( Root.Instance.TimeMode==TimeMode.Past )
 				DrawAllVisuals();
 		}
 

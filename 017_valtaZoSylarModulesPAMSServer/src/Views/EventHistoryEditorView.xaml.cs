@@ -124,7 +124,7 @@ namespace valtaZo.Sylar.Modules.PAMS.Server.Views
             , MouseButtonEventArgs e
             )
         {
-            Commands.ActivateCommand.Execute( ( sender as FrameworkElement ).DataContext as Event, sender as IInputElement );
+            Sylar.Infrastructure.Commands.ActivateCommand.Execute( ( sender as FrameworkElement ).DataContext as Event, sender as IInputElement );
         }
 
         #endregion

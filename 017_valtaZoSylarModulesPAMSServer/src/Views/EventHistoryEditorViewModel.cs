@@ -11,6 +11,8 @@ using Microsoft.Win32;
 
 namespace valtaZo.Sylar.Modules.PAMS.Server.Views
 {
+    using Shift = valtaZo.Sylar.Infrastructure.Shift;
+
     internal class EventHistoryEditorViewModel : AuthenticationViewModelBase
     {
         private readonly IDataService _pamsDataService;
@@ -71,11 +73,11 @@ namespace valtaZo.Sylar.Modules.PAMS.Server.Views
 
         private void SetTime(DateTime utcTime)
         {
-            if (Root.Instance.TimeMode != TimeMode.Replay)
+            if (Root.Instance.TimeMode != TimeMode.Past)
             {
                 _timeSpanService.SelectedUtcDate = _timeSpanService.GetCurrentUtcDate();
                 _timeSpanService.SelectedShift = _timeSpanService.TryGetCurrentShift();
-                Root.Instance.TimeMode = TimeMode.Replay;
+                Root.Instance.TimeMode = TimeMode.Past;
             }
 
             Root.Instance.UtcReplayTime = utcTime;
@@ -313,7 +315,7 @@ namespace valtaZo.Sylar.Modules.PAMS.Server.Views
                 _timeSpanService.SelectedUtcDate = utcSelectedDate;
                 _timeSpanService.SelectedShift = selectedShift;
 
-                Root.Instance.TimeMode = TimeMode.Replay;
+                Root.Instance.TimeMode = TimeMode.Past;
                 Root.Instance.UtcReplayTime = utcEndTime;
             }
         }
@@ -348,7 +350,7 @@ namespace valtaZo.Sylar.Modules.PAMS.Server.Views
                     {
                         _timeSpanService.SelectedShift = value;
 
-                        Root.Instance.TimeMode = TimeMode.Replay;
+                        Root.Instance.TimeMode = TimeMode.Past;
                         SetTime(_timeSpanService.GetUtcEndTime().AddTicks(-1));
                     }
                 }

@@ -9,6 +9,7 @@ using System.Windows.Media;
 using valtaZo.PAMS.DataAccess;
 using valtaZo.Sylar.Common;
 using valtaZo.Sylar.Infrastructure;
+using Geometry = System.Windows.Media.Geometry;
 
 namespace valtaZo.Sylar.Modules.PAMS.Server.Views
 {
@@ -332,7 +333,7 @@ namespace valtaZo.Sylar.Modules.PAMS.Server.Views
 
         void Root_Instance_DisplayTimeChanged(object sender, EventArgs e)
         {
-            if (Root.Instance.TimeMode == TimeMode.Live)
+            if (Root.Instance.TimeMode == TimeMode.Present)
             {
                 DrawAllVisuals();
             }

@@ -7,7 +7,7 @@ using Microsoft.Practices.Unity;
 using valtaZo.Sylar.Common;
 using Xceed.Wpf.Toolkit;
 using valtaZo.Sylar.Infrastructure;
-using valtaZo.Sylar.Infrastructure.Commands;
+using static valtaZo.Sylar.Infrastructure.Commands;
 
 namespace valtaZo.Sylar.Modules.PAMS.Server.Views
 {

@@ -41,7 +41,7 @@ namespace valtaZo.Sylar.Modules.PAMS.Server.Views
             base.ViewLoaded(context);
 
             RegisterEventHandlers();
-            if (_root.TimeMode == TimeMode.LIVE)
+            if (_root.TimeMode == TimeMode.Present)
             {
                 _serverRoot.LiveEventsReferenceCounter.Increment(this);
             }
@@ -58,7 +58,7 @@ namespace valtaZo.Sylar.Modules.PAMS.Server.Views
             UnregisterEventHandlers();
             UnregisterEventHandlersAndClearEvents();
 
-            if (_root.TimeMode == TimeMode.LIVE)
+            if (_root.TimeMode == TimeMode.Present)
             {
                 _serverRoot.LiveEventsReferenceCounter.Decrement(this);
             }
@@ -121,7 +121,7 @@ namespace valtaZo.Sylar.Modules.PAMS.Server.Views
 
         private void ServerRoot_EventEntitiesChanged(object sender, EntitiesChangedEventArgs<Event> e)
         {
-            if (_root.TimeMode == TimeMode.PAST)
+            if (_root.TimeMode == TimeMode.Past)
             {
                 if (e.Action == EntitiesChangedAction.Clear)
                 {
@@ -136,7 +136,7 @@ namespace valtaZo.Sylar.Modules.PAMS.Server.Views
 
         private void Instance_TimeModeChanged(object sender, EventArgs e)
         {
-            if (_root.TimeMode == TimeMode.LIVE)
+            if (_root.TimeMode == TimeMode.Present)
             {
                 ResetLiveEvents();
                 _serverRoot.LiveEventsReferenceCounter.Increment(this);
@@ -152,7 +152,7 @@ namespace valtaZo.Sylar.Modules.PAMS.Server.Views
 
         private void Instance_ReplayTimeChanged(object sender, EventArgs e)
         {
-            if (_root.TimeMode == TimeMode.PAST)
+            if (_root.TimeMode == TimeMode.Past)
             {
                 UpdatePastActiveEvents();
             }
@@ -184,7 +184,7 @@ namespace valtaZo.Sylar.Modules.PAMS.Server.Views
 
         private void LiveEvents_CollectionChanged(object sender, NotifyCollectionChangedEventArgs e)
         {
-            if (_root.TimeMode == TimeMode.PAST)
+            if (_root.TimeMode == TimeMode.Past)
             {
                 return;
             }

@@ -79,7 +79,7 @@ namespace valtaZo.Sylar.Modules.PAMS.Server.Views
 
         private void Instance_ReplayTimeChanged(object sender, EventArgs e)
         {
-            if (Root.Instance.TimeMode == TimeMode.TrainingReplay)
+            if (Root.Instance.TimeMode == TimeMode.Past)
             {
                 Update();
             }

@@ -32,7 +32,7 @@ namespace valtaZo.Sylar.Modules.PAMS.Server.Views
             base.ViewLoaded(context);
 
             RegisterEventHandlers();
-            if (_root.TimeMode == TimeMode.LIVE)
+            if (_root.TimeMode == TimeMode.Present)
             {
                 _serverRoot.LiveParametersReferenceCounter.Increment(this);
             }
@@ -46,7 +46,7 @@ namespace valtaZo.Sylar.Modules.PAMS.Server.Views
         {
             base.ViewUnloaded();
             UnregisterEventHandlers();
-            if (_root.TimeMode == TimeMode.LIVE)
+            if (_root.TimeMode == TimeMode.Present)
             {
                 _serverRoot.LiveParametersReferenceCounter.Decrement(this);
             }
@@ -82,7 +82,7 @@ namespace valtaZo.Sylar.Modules.PAMS.Server.Views
 
         private void _root_TimeModeChanged(object sender, EventArgs e)
         {
-            if (_root.TimeMode == TimeMode.LIVE)
+            if (_root.TimeMode == TimeMode.Present)
             {
                 _serverRoot.ParameterHistoryReferenceCounter.Decrement(this);
                 _serverRoot.LiveParametersReferenceCounter.Increment(this);
@@ -96,7 +96,7 @@ namespace valtaZo.Sylar.Modules.PAMS.Server.Views
 
         private void _root_ReplayTimeChanged(object sender, EventArgs e)
         {
-            if (_root.TimeMode == TimeMode.PAST)
+            if (_root.TimeMode == TimeMode.Past)
             {
                 Update();
             }
@@ -115,7 +115,7 @@ namespace valtaZo.Sylar.Modules.PAMS.Server.Views
             {
                 if (Data != null)
                 {
-                    if (_root.TimeMode == TimeMode.LIVE)
+                    if (_root.TimeMode == TimeMode.Present)
                     {
                         fuelLevelPercent = _serverRoot.GetLiveParameterOrAddNew(Device, FuelLevelPercentParameterId);
                         fuelLevelRemaining = _serverRoot.GetLiveParameterOrAddNew(Device, RemainingFuelVolumeParameterId);

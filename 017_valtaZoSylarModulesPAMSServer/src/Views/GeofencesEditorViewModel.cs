@@ -250,7 +250,7 @@ namespace valtaZo.Sylar.Modules.PAMS.Server.Views
                                 _root.ActiveSite.Srs,
                                 projectedSrs),
                             projectedSrs,
-                            BoundingBoxMarginType.RelativeViewPort,
+                            BoundingBoxMarginType.Relative,
                             0.1,
                             0.1,
                             1d);
@@ -417,7 +417,7 @@ namespace valtaZo.Sylar.Modules.PAMS.Server.Views
 
         #region Overridden methods
 
-        protected override ListEntityBase CreateDto(Geofence entity)
+        protected override valtaZo.PAMS.DataAccess.ListEntityBase CreateDto(Geofence entity)
         {
             return GeofenceTranslator.ToDTO(entity);
         }

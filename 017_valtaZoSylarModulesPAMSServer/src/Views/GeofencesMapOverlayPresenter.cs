@@ -4,7 +4,6 @@ using Microsoft.Practices.Prism.Commands;
 using Microsoft.Practices.Prism.Events;
 using Microsoft.Practices.Unity;
 using Microsoft.Win32;
-using AsBuilt.Net;
 using valtaZo.Sylar.Common;
 using valtaZo.Sylar.Infrastructure;
 

@@ -44,7 +44,7 @@ namespace valtaZo.Sylar.Modules.PAMS.Server.Views
                         Sender = this,
                         BoundingBox = geofence.GetBoundingBox(),
                         Map = ((RegionContext.GetObservableContext(View as DependencyObject)).Value as Map),
-                        MarginType = BoundingBoxMarginType.Percentage,
+                        MarginType = BoundingBoxMarginType.Relative,
                         LeftMargin = 0.2,
                         TopMargin = 0.2
                     }

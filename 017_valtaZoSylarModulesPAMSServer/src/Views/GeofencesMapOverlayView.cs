@@ -25,8 +25,8 @@ namespace valtaZo.Sylar.Modules.PAMS.Server.Views
 		#region Static fields
 
 		// For materials and wastes
-		private static Brush[] _materialBrushArray = Application.Current.FindResource (ResourceKeys.MaterialBrushArrayKey) as Brush[];
-		private static Brush[] _wasteBrushArray = Application.Current.FindResource (ResourceKeys.WasteBrushArrayKey) as Brush[];
+		private static Brush[] _materialBrushArray = Application.Current.FindResource (Sylar.Infrastructure.ResourceKeys.MaterialBrushArrayKey) as Brush[];
+		private static Brush[] _wasteBrushArray = Application.Current.FindResource (Sylar.Infrastructure.ResourceKeys.WasteBrushArrayKey) as Brush[];
 		private static Dictionary<uint, Brush> _brushCache = new Dictionary<uint, Brush> ();
 		private static Dictionary<uint, Brush> _borderBrushCache = new Dictionary<uint, Brush> ();
 		private static Dictionary<Brush, Pen> _borderPenCache = new Dictionary<Brush, Pen> ();
@@ -44,7 +44,7 @@ namespace valtaZo.Sylar.Modules.PAMS.Server.Views
 		private readonly IRegionManager _regionManager = null;
 		private readonly ICoordinateTransformService _coordinateTransformService = null;
 		private ObservableCollection<Geofence> _geofences = null;
-		private GeofenceEditMode _geofenceEditMode = GeofenceEditMode.None;
+		private GeofenceEditMode _geofenceEditMode = GeofenceEditMode.NoEdit;
 		private bool _showDisabledEntities = false;
 		private object _selectedObject = null;
 		private Point _startPosition;
@@ -453,7 +453,7 @@ namespace valtaZo.Sylar.Modules.PAMS.Server.Views
 
 		public void SetGeofenceEditMode (GeofenceEditMode geofenceEditMode)
 			{
-			if (_geofenceEditMode != GeofenceEditMode.None)
+			if (_geofenceEditMode != GeofenceEditMode.NoEdit)
 				{
 				UnregisterMouseEvents ();
 				}
@@ -468,7 +468,7 @@ namespace valtaZo.Sylar.Modules.PAMS.Server.Views
 				this.ClearValue (UserControl.BackgroundProperty);
 				}
 
-			if (_geofenceEditMode != GeofenceEditMode.None)
+			if (_geofenceEditMode != GeofenceEditMode.NoEdit)
 				{
 				RegisterMouseEvents ();
 				}

@@ -4,7 +4,7 @@ using System.Windows.Controls;
 using System.Windows.Input;
 using valtaZo.PAMS.DataAccess;
 using valtaZo.Sylar.Common;
-using valtaZo.Sylar.Infrastructure.Commands;
+using static valtaZo.Sylar.Infrastructure.Commands;
 using Microsoft.Practices.ServiceLocation;
 
 namespace valtaZo.Sylar.Modules.PAMS.Server.Views

@@ -8,6 +8,7 @@ using System.Windows.Data;
 using valtaZo.PAMS.DataAccess;
 using valtaZo.Sylar.Common;
 using valtaZo.Sylar.Infrastructure;
+using valtaZo.Sylar.Modules.PAMS.Server.ViewModel;
 using Microsoft.Practices.Prism.Commands;
 using Microsoft.Practices.Prism.Events;
 

@@ -19,7 +19,7 @@ namespace valtaZo.Sylar.Modules.PAMS.Server.Views
             
         }
 
-        protected override ListEntityBase CreateDto(LoadGroup entity)
+        protected override valtaZo.PAMS.DataAccess.ListEntityBase CreateDto(LoadGroup entity)
         {
             return LoadGroupTranslator.ToDTO(entity);
         }

@@ -4,7 +4,7 @@ namespace valtaZo.Sylar.Modules.PAMS.Server.Views
     using System.Windows.Controls;
     using Microsoft.Practices.Unity;
     using valtaZo.Sylar.Infrastructure;
-    using valtaZo.Sylar.Infrastructure.Commands;
+    using static valtaZo.Sylar.Infrastructure.Commands;
 
     /// <summary>
     /// Interaction logic for LoaderLoadCycleTableView.xaml

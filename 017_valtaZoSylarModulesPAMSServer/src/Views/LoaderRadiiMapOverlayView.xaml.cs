@@ -6,7 +6,6 @@ namespace valtaZo.Sylar.Modules.PAMS.Server.Views
 	using Microsoft.Practices.Unity;
 	using valtaZo.Sylar.Infrastructure;
 	using System.Windows.Media.Animation;
-	using valtaZo.Sylar.Common.Extensions;
 
 	/// <summary>
 	/// Interaction logic for LoaderRadiiMapOverlayView.xaml

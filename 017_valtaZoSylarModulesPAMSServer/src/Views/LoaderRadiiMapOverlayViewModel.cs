@@ -36,7 +36,7 @@ namespace valtaZo.Sylar.Modules.PAMS.Server.Views
 			_map = map;
 			this.RegisterEventHandlers();
 
-			if (_root.TimeMode == TimeMode.RealTime)
+			if (_root.TimeMode == TimeMode.Present)
 			{
 				_serverRoot.LiveParametersReferenceCounter.Increment(this);
 			}
@@ -52,7 +52,7 @@ namespace valtaZo.Sylar.Modules.PAMS.Server.Views
 		{
 			this.UnregisterEventHandlers();
 
-			if (_root.TimeMode == TimeMode.RealTime)
+			if (_root.TimeMode == TimeMode.Present)
 			{
 				_serverRoot.LiveParametersReferenceCounter.Decrement(this);
 			}
@@ -82,7 +82,7 @@ namespace valtaZo.Sylar.Modules.PAMS.Server.Views
 
 		private void _root_TimeModeChanged(object sender, EventArgs e)
 		{
-			if (_root.TimeMode == TimeMode.RealTime)
+			if (_root.TimeMode == TimeMode.Present)
 			{
 				_serverRoot.ParameterHistoryReferenceCounter.Decrement(this);
 				_serverRoot.LiveParametersReferenceCounter.Increment(this);
@@ -100,7 +100,7 @@ namespace valtaZo.Sylar.Modules.PAMS.Server.Views
 
 		private void _root_ReplayTimeChanged(object sender, EventArgs e)
 		{
-			if (_root.TimeMode == TimeMode.Replay)
+			if (_root.TimeMode == TimeMode.Past)
 			{
 				this.UpdateParameters();
 			}
@@ -133,7 +133,7 @@ namespace valtaZo.Sylar.Modules.PAMS.Server.Views
 
 		private void ServerRoot_ParameterHistoryChanged(object sender, EntitiesChangedEventArgs<ParameterValue> obj)
 		{
-			if (_root.TimeMode == TimeMode.Replay)
+			if (_root.TimeMode == TimeMode.Past)
 			{
 				if (obj.Action == EntitiesChangedAction.Clear)
 				{
@@ -164,7 +164,7 @@ namespace valtaZo.Sylar.Modules.PAMS.Server.Views
 			queuingRadius = _serverRoot.GetLiveParameterOrAddNew(device, 520094736u);
 			loadingRadius = _serverRoot.GetLiveParameterOrAddNew(device, 520094737u);
 			
-			if (_root.TimeMode == TimeMode.RealTime)
+			if (_root.TimeMode == TimeMode.Present)
 			{
 				_queuingRadii.Add(queuingRadius);
 				_loadingRadii.Add(loadingRadius);

@@ -138,7 +138,7 @@ namespace valtaZo.Sylar.Modules.PAMS.Server.Views
 
         private void _model_TimeModeChanged(object sender, EventArgs e)
         {
-            if (_model.TimeMode == TimeMode.Live)
+            if (_model.TimeMode == TimeMode.Present)
             {
                 UpdateCameraClippingPlanes();
             }
@@ -151,7 +151,7 @@ namespace valtaZo.Sylar.Modules.PAMS.Server.Views
 
         private void UpdateCameraClippingPlanes()
         {
-            NearPlaneDistance = _model.TimeMode == TimeMode.Live ? 0.0 : CameraPositon.Z - ConvertTimeToZ(_model.UtcReplayTime);
+            NearPlaneDistance = _model.TimeMode == TimeMode.Present ? 0.0 : CameraPositon.Z - ConvertTimeToZ(_model.UtcReplayTime);
         }
 
         private void MachinePoses_CollectionChanged(object sender, System.Collections.Specialized.NotifyCollectionChangedEventArgs e)

@@ -22,7 +22,7 @@ namespace valtaZo.Sylar.Modules.PAMS.Server.Views
         }
 
 
-        protected override MasterEntityBase CreateDto(MaterialDestinationRule entity)
+        protected override valtaZo.PAMS.DataAccess.MasterEntityBase CreateDto(MaterialDestinationRule entity)
         {
             return Data.MaterialDestinationRuleTranslator.ToDTO(entity);
         }

@@ -138,7 +138,7 @@ namespace valtaZo.Sylar.Modules.PAMS.Server.Views
             }
         }
 
-        protected override ListEntityBase CreateDto(Material entity)
+        protected override valtaZo.PAMS.DataAccess.ListEntityBase CreateDto(Material entity)
         {
             return Data.MaterialTranslator.ToDTO(entity);
         }

@@ -51,7 +51,7 @@ namespace valtaZo.Sylar.Modules.PAMS.Server.Views
 				return false;
 			}
 
-			if (valtaZo.Sylar.Infrastructure.Root.Instance.TimeMode == valtaZo.Sylar.Infrastructure.TimeMode.Live)
+			if (valtaZo.Sylar.Infrastructure.Root.Instance.TimeMode == valtaZo.Sylar.Infrastructure.TimeMode.Present)
 			{
 				// In real-time we cannot use the end time to determine the activity of a record,
 				// because the end time of most records will be unknown (null as we cannot query for any future status records).
@@ -197,7 +197,7 @@ namespace valtaZo.Sylar.Modules.PAMS.Server.Views
 
 		void TimedStatusHistory_CollectionChanged(object sender, NotifyCollectionChangedEventArgs e)
 		{
-			if (Root.Instance.TimeMode == valtaZo.Sylar.Infrastructure.TimeMode.Live)
+			if (Root.Instance.TimeMode == valtaZo.Sylar.Infrastructure.TimeMode.Present)
 			{
 				if (e.NewItems != null)
 				{

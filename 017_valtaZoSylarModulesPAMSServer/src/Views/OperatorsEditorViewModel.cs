@@ -2,8 +2,6 @@ using valtaZo.PAMS.DataAccess;
 using valtaZo.Sylar.Common;
 using valtaZo.Sylar.Infrastructure;
 using valtaZo.Sylar.Modules.PAMS.Server.Data;
-using valtaZo.Sylar.SharedFunctions.Threading;
-using valtaZo.Sylar.SharedFunctions.Transformation;
 using Microsoft.Practices.Prism.Commands;
 using Microsoft.Practices.Prism.Events;
 using Microsoft.Practices.ServiceLocation;
@@ -280,7 +278,7 @@ namespace valtaZo.Sylar.Modules.PAMS.Server.Views
             return false;
         }
 
-        protected override ListEntityBase CreateDto(Operator entity)
+        protected override valtaZo.PAMS.DataAccess.ListEntityBase CreateDto(Operator entity)
         {
             return OperatorTranslator.ToDTO(entity);
         }

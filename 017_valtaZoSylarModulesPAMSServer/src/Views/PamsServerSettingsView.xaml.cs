@@ -5,7 +5,6 @@ using valtaZo.Sylar.Infrastructure;
 using valtaZo.Sylar.Common;
 using Microsoft.Practices.Prism;
 
-using AsBuilt.Net;
 
 
 namespace valtaZo.Sylar.Modules.PAMS.Server.Views

@@ -58,7 +58,7 @@ namespace valtaZo.Sylar.Modules.PAMS.Server.Views
 
         private void Instance_TimeModeChanged(object sender, EventArgs e)
         {
-            if (_root.TimeMode == TimeMode.RealTime)
+            if (_root.TimeMode == TimeMode.Present)
             {
                 UpdatePresentTimedStatusRecords();
             }
@@ -76,7 +76,7 @@ namespace valtaZo.Sylar.Modules.PAMS.Server.Views
 
         private void Update()
         {
-            if (_root.TimeMode == TimeMode.RealTime)
+            if (_root.TimeMode == TimeMode.Present)
             {
                 UpdatePresentTimedStatusRecords();
             }

@@ -1,7 +1,7 @@
 using System.Windows.Controls;
 
 using valtaZo.Sylar.Infrastructure;
-using valtaZo.Sylar.Infrastructure.Commands;
+using static valtaZo.Sylar.Infrastructure.Commands;
 
 namespace valtaZo.Sylar.Modules.PAMS.Server.Views
 {

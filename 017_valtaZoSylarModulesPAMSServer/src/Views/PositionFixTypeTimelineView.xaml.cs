@@ -1,6 +1,6 @@
 using System.Windows;
 using System.Windows.Input;
-using valtaZo.Sylar.Infrastructure.Commands;
+using static valtaZo.Sylar.Infrastructure.Commands;
 using valtaZo.Sylar.Infrastructure;
 using Microsoft.Practices.Prism;
 using Microsoft.Practices.Prism.Regions;

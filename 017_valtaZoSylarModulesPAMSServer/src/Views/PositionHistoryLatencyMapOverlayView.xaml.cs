@@ -136,7 +136,7 @@ namespace valtaZo.Sylar.Modules.PAMS.Server.Views
 		private void _root_ReplayTimeChanged(object sender, EventArgs e)
 		{
 			// if in replay mode
-			if (_root.TimeMode == TimeMode.Playback)
+			if (_root.TimeMode == TimeMode.Past)
 			{
 				// if we have a last utc display time
 				if (_lastUtcDisplayTime.HasValue)

@@ -18,9 +18,9 @@ namespace valtaZo.Sylar.Modules.PAMS.Server.Views
 		{
 			InitializeComponent();
 
-			_brush = FindResource(ResourceKeys.HudTextBrushKey) as Brush;
-			_highlightBrush = FindResource(ResourceKeys.HudHighlightBrushKey) as Brush;
-			_unitBrushArray = FindResource(ResourceKeys.UnitBrushArrayKey) as Brush[];
+			_brush = FindResource(Sylar.Infrastructure.ResourceKeys.HudTextBrushKey) as Brush;
+			_highlightBrush = FindResource(Sylar.Infrastructure.ResourceKeys.HudHighlightBrushKey) as Brush;
+			_unitBrushArray = FindResource(Sylar.Infrastructure.ResourceKeys.UnitBrushArrayKey) as Brush[];
 			_unitPenArray = _unitBrushArray.Select(b => { var pen = new Pen(b, 1.5); pen.Freeze(); return pen; }).ToArray();
 			_unitReversingPenArray = _unitBrushArray.Select(b => { var pen = new Pen(b, 1); pen.Freeze(); return pen; }).ToArray();
 			_highlightPen = new Pen(_highlightBrush, 2);

@@ -146,7 +146,7 @@ namespace valtaZo.Sylar.Modules.PAMS.Server.Views
 
         private void _root_ReplayTimeChanged(object sender, EventArgs e)
         {
-            if (_root.TimeMode == TimeMode.Replay)
+            if (_root.TimeMode == TimeMode.Past)
             {
                 if (_lastUtcDisplayTime != null)
                 {

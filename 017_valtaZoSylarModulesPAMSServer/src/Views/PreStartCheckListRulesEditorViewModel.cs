@@ -27,7 +27,7 @@ namespace valtaZo.Sylar.Modules.PAMS.Server.Views
         }
 
 
-        protected override ListEntityBase CreateDto(PreStartCheckListRule entity)
+        protected override valtaZo.PAMS.DataAccess.ListEntityBase CreateDto(PreStartCheckListRule entity)
         {
             return PreStartCheckListRuleTranslator.ToDTO(entity);
         }

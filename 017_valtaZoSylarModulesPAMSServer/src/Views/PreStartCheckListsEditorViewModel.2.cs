@@ -97,7 +97,7 @@ namespace valtaZo.Sylar.Modules.PAMS.Server.Views
 			}
 		}
 
-		protected override ListEntityBase CreateDto(PreStartCheckList entity)
+		protected override valtaZo.PAMS.DataAccess.ListEntityBase CreateDto(PreStartCheckList entity)
 		{
 			return entity.ToDTO();
 		}

@@ -1,5 +1,4 @@
 using valtaZo.Sylar.Infrastructure;
-using valtaZo.Sylar.Modules.PAMS.Server.Infrastructure.ViewModels;
 using Microsoft.Practices.Unity;
 using System.Windows.Controls;
 

@@ -22,7 +22,7 @@ namespace valtaZo.Sylar.Modules.PAMS.Server.Views
 
 		#region Methods (1)
 
-		protected override ListEntityBase CreateDto(PreStartCheck entity)
+		protected override valtaZo.PAMS.DataAccess.ListEntityBase CreateDto(PreStartCheck entity)
 		{
 			return entity.ToDTO();
 		}

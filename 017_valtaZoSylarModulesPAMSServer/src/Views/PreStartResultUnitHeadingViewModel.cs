@@ -10,7 +10,6 @@ namespace valtaZo.Sylar.Modules.PAMS.Server.Views
 	using Microsoft.Practices.Prism.Events;
 	using Microsoft.Practices.ServiceLocation;
 
-	using valtaZo.Sylar.Common.Extensions;
 	
 	using Microsoft.Practices.Prism.Regions;
     using Microsoft.Practices.Unity;
@@ -144,7 +143,7 @@ namespace valtaZo.Sylar.Modules.PAMS.Server.Views
 
 		private void UpdateLastPreStartResult()
 		{
-			if (_root.TimeMode == TimeMode.RealTime)
+			if (_root.TimeMode == TimeMode.Present)
 			{
 				this.LastPreStartResult = this.Data.PreStartResults.Values.LastOrDefault();
 			}

@@ -23,7 +23,7 @@ namespace valtaZo.Sylar.Modules.PAMS.Server.Views
 		/// <summary>Initialize instance.</summary>
 		public RequiredVersionsEditorViewModel(IEventAggregator eventAggregator, IStatusService statusService, IEventBasedAsynchronousDataService dataService, ServerRoot serverRoot)
 			: base(eventAggregator, statusService, dataService, serverRoot,
-				serverRoot.MasterData.RequiredVersions)
+				serverRoot.MasterData.RequiredVersions, AccessCode.MasterData_Devices)
 		{
 			// Do not sort
 			Entities.SortDescriptions.Clear();
@@ -88,7 +88,7 @@ namespace valtaZo.Sylar.Modules.PAMS.Server.Views
 
 		#region Methods (3)
 
-		protected override ListEntityBase CreateDto(RequiredVersion entity)
+		protected override valtaZo.PAMS.DataAccess.ListEntityBase CreateDto(RequiredVersion entity)
 		{
 			return entity.ToDTO();
 		}

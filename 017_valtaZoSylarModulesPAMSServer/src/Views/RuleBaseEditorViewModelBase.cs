@@ -1,5 +1,6 @@
 using valtaZo.Sylar.Common;
 using valtaZo.Sylar.Infrastructure;
+using valtaZo.Sylar.Modules.PAMS.Server.ViewModel;
 using valtaZo.Sylar.Modules.PAMS.Server.Data;
 using Microsoft.Practices.Prism.Commands;
 using Microsoft.Practices.Prism.Events;

@@ -1,9 +1,7 @@
 using valtaZo.PAMS.DataAccess;
 using valtaZo.Sylar.Modules.PAMS.Server.Data;
-using valtaZo.Sylar.SharedFunctions.Threading;
 using System;
 using System.Linq;
-using valtaZo.Sylar.SharedFunctions.Transformation;
 using Microsoft.Practices.Prism.Events;
 using valtaZo.Sylar.Infrastructure;
 
@@ -24,7 +22,7 @@ namespace valtaZo.Sylar.Modules.PAMS.Server.Views
         /// </summary>
         /// <param name="entity">the entity</param>
         /// <returns>the dto</returns>
-        protected override ListEntityBase CreateDto(Shift entity)
+        protected override valtaZo.PAMS.DataAccess.ListEntityBase CreateDto(Shift entity)
         {
             return ShiftTranslator.ToDTO(entity, Root.Instance.ActiveSite.TimeZone);
         }

@@ -61,7 +61,7 @@ namespace valtaZo.Sylar.Modules.PAMS.Server.Views
 
         private void _root_TimeModeChanged(object sender, EventArgs e)
         {
-            if (_root.TimeMode == TimeMode.RealTime)
+            if (_root.TimeMode == TimeMode.Present)
             {
                 UpdatePresentTimedStatusRecords();
             }
@@ -79,7 +79,7 @@ namespace valtaZo.Sylar.Modules.PAMS.Server.Views
 
         private void Update()
         {
-            if (_root.TimeMode == TimeMode.RealTime)
+            if (_root.TimeMode == TimeMode.Present)
             {
                 UpdatePresentTimedStatusRecords();
             }

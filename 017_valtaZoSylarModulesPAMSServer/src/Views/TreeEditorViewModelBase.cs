@@ -1,5 +1,6 @@
 using valtaZo.PAMS.DataAccess;
 using valtaZo.Sylar.Common;
+using valtaZo.Sylar.Modules.PAMS.Server.ViewModel;
 using Microsoft.Practices.Prism.Commands;
 using Microsoft.Practices.Prism.Events;
 using System;

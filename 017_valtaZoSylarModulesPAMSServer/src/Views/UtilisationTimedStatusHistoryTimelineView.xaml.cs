@@ -53,7 +53,7 @@ namespace valtaZo.Sylar.Modules.PAMS.Server.Views
             var ent = (sender as FrameworkElement).DataContext as TimedStatusRecord;
             if (e.ClickCount > 1)
             {
-                Commands.ActivateCommand.Execute(ent, sender as IInputElement);
+                Infrastructure.Commands.ActivateCommand.Execute(ent, sender as IInputElement);
             }
             else
             {

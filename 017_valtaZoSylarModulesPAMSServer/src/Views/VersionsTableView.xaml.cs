@@ -2,7 +2,7 @@ using Microsoft.Practices.Prism;
 using Microsoft.Practices.Unity;
 using valtaZo.Sylar.Common;
 using valtaZo.Sylar.Infrastructure;
-using valtaZo.Sylar.Infrastructure.Commands;
+using static valtaZo.Sylar.Infrastructure.Commands;
 using System;
 using System.Windows;
 using System.Windows.Controls;

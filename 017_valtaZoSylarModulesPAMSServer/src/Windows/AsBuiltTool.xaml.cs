@@ -12,6 +12,8 @@ using Microsoft.Practices.Unity;
 
 namespace valtaZo.Sylar.Modules.PAMS.Server.Windows
 {
+	using MachinePose = valtaZo.PAMS.DataAccess.MachinePose;
+
 	/// <summary>
 	/// Interaction logic for AsBuiltTool.xaml
 	/// </summary>

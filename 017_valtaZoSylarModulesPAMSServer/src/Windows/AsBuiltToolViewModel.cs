@@ -20,6 +20,8 @@ using PelleTor;
 
 namespace valtaZo.Sylar.Modules.PAMS.Server.Windows
 {
+	using MachinePose = valtaZo.PAMS.DataAccess.MachinePose;
+
 	public class AsBuiltToolViewModel : NotificationObject
 	{
 		private readonly Root _root;
@@ -392,8 +394,12 @@ namespace valtaZo.Sylar.Modules.PAMS.Server.Windows
 
 			if (dialog.ShowDialog().GetValueOrDefault())
 			{
-				var filename = dialog.FileName;
+				WritePoints(dialog.FileName, points);
+			}
+		}
 
+		private void WritePoints(string filename, IEnumerable<Point> points)
+		{
 				try
 				{
 					var pts = new Points();
@@ -422,7 +428,6 @@ namespace valtaZo.Sylar.Modules.PAMS.Server.Windows
 				{
 					Error?.Invoke(this, "Failed to save file: " + ex.Message);
 				}
-			}
 		}
 
 		/// <summary>

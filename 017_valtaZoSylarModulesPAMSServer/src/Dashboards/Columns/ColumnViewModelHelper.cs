@@ -1,5 +1,6 @@
 using System;
 using System.Windows;
+using valtaZo.Sylar.Infrastructure;
 
 using Microsoft.Practices.Prism.Events;
 using Microsoft.Practices.Unity;

@@ -54,7 +54,7 @@ namespace valtaZo.Sylar.Modules.PAMS.Server.Dashboards.Columns
         /// </summary>
         private void LiveEvents_CollectionChanged(object sender, NotifyCollectionChangedEventArgs e)
         {
-            if (_root.TimeMode == TimeMode.Replay)
+            if (_root.TimeMode == TimeMode.Past)
                 return;
 
             // Adds events
@@ -91,7 +91,7 @@ namespace valtaZo.Sylar.Modules.PAMS.Server.Dashboards.Columns
         {
             Clear();
 
-            if (_root.TimeMode == TimeMode.Live)
+            if (_root.TimeMode == TimeMode.Present)
             {
                 foreach (Event ev in _serverRoot.LiveEvents)
                 {
@@ -107,7 +107,7 @@ namespace valtaZo.Sylar.Modules.PAMS.Server.Dashboards.Columns
         /// </summary>
         private void EventCounts_ReplayTimeChanged(object sender, EventArgs e)
         {
-            if (_root.TimeMode == TimeMode.Live)
+            if (_root.TimeMode == TimeMode.Present)
                 return;
 
             // Query for currently active events

@@ -16,7 +16,7 @@ namespace valtaZo.Sylar.Modules.PAMS.Server.Dashboards.Columns
 
         protected override bool IsUptoDate()
         {
-            if (_root.TimeMode == TimeMode.Replay)
+            if (_root.TimeMode == TimeMode.Past)
             {
                 return true;
             }

@@ -21,7 +21,7 @@ namespace valtaZo.Sylar.Modules.PAMS.Server.Dashboards.Columns
         {
             Parameter = _serverRoot.GetLiveParameterOrAddNew( _device, _parameterId);
 
-            if ( _root.TimeMode == Infrastructure.TimeMode.History)
+            if ( _root.TimeMode == Infrastructure.TimeMode.Past)
             {
                 _serverRoot.ParameterHistoryReferenceCounter.Increment(this);
             }
@@ -35,7 +35,7 @@ namespace valtaZo.Sylar.Modules.PAMS.Server.Dashboards.Columns
 
         public override void UnbindDevice()
         {
-            if ( _root.TimeMode == Infrastructure.TimeMode.History)
+            if ( _root.TimeMode == Infrastructure.TimeMode.Past)
             {
                 _serverRoot.ParameterHistoryReferenceCounter.Decrement(this);
             }
@@ -91,7 +91,7 @@ namespace valtaZo.Sylar.Modules.PAMS.Server.Dashboards.Columns
 
         private void Root_ReplayTimeChanged( object sender, EventArgs e)
         {
-            if ( _root.TimeMode == Infrastructure.TimeMode.History)
+            if ( _root.TimeMode == Infrastructure.TimeMode.Past)
             {
                 Update();
             }
@@ -99,7 +99,7 @@ namespace valtaZo.Sylar.Modules.PAMS.Server.Dashboards.Columns
 
         private void Root_TimeModeChanged( object sender, EventArgs e)
         {
-            if ( _root.TimeMode == Infrastructure.TimeMode.Live)
+            if ( _root.TimeMode == Infrastructure.TimeMode.Present)
             {
                 _serverRoot.ParameterHistoryReferenceCounter.Decrement(this);
 
@@ -141,7 +141,7 @@ namespace valtaZo.Sylar.Modules.PAMS.Server.Dashboards.Columns
         {
             ParameterValue param = null;
 
-            if ( _device != null && _root.TimeMode == Infrastructure.TimeMode.History)
+            if ( _device != null && _root.TimeMode == Infrastructure.TimeMode.Past)
             {
                 DateTime time = _root.UtcReplayTime;
 

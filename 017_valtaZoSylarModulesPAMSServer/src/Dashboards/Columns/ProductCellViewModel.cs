@@ -53,7 +53,7 @@ namespace valtaZo.Sylar.Modules.PAMS.Server.Dashboards.Columns
         {
             DateTime timeToUpdate = _timeService.UtcNow;
 
-            if ( _root.TimeMode == TimeMode.Replay)
+            if ( _root.TimeMode == TimeMode.Past)
             {
                 timeToUpdate = _root.UtcReplayTime;
             }

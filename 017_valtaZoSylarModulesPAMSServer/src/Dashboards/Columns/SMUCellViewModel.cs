@@ -83,7 +83,7 @@ namespace valtaZo.Sylar.Modules.PAMS.Server.Dashboards.Columns
 		private void Update()
 		{
 			DateTime date = _timeService.UtcNow;
-			if (_root.TimeMode == TimeMode.REPLAY)
+			if (_root.TimeMode == TimeMode.Past)
 			{
 				date = _root.UtcReplayTime;
 			}
@@ -112,7 +112,7 @@ namespace valtaZo.Sylar.Modules.PAMS.Server.Dashboards.Columns
 
 		protected override bool IsUptoDate()
 		{
-			if (_root.TimeMode == TimeMode.REPLAY)
+			if (_root.TimeMode == TimeMode.Past)
 			{
 				return true;
 			}

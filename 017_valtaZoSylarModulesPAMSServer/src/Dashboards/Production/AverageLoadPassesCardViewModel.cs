@@ -63,7 +63,7 @@ namespace valtaZo.Sylar.Modules.PAMS.Server.Dashboards.Production
       if (Data == null)
         return;
 
-      if (_root.TimeMode == TimeMode.Replay)
+      if (_root.TimeMode == TimeMode.Past)
       {
         dateControlFilter = lc => lc.UtcLoad < _root.UtcReplayTime;
       }

@@ -106,7 +106,7 @@ namespace valtaZo.Sylar.Modules.PAMS.Server.Dashboards.Production
       {
         // Get the load cycles currently recorded. Take into account replay timeline if applicable
         IEnumerable<LoaderLoadCycle> loaderLoadCycles = null;
-        if (_root.TimeMode != TimeMode.Live)
+        if (_root.TimeMode != TimeMode.Present)
           loaderLoadCycles = this.Data.LoaderGenLoadCycles.Values.Where(lc => (lc.UtcEnd ?? DateTime.MaxValue) < _root.UtcReplayTime);
         else
           loaderLoadCycles = this.Data.LoaderGenLoadCycles.Values;

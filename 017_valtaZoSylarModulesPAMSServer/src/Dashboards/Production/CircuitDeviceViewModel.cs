@@ -126,7 +126,7 @@ namespace valtaZo.Sylar.Modules.PAMS.Server.Dashboards.Production
         {
             // Entering a non-live mode registers this instance with the history reference counter,
             // and returning to Live removes it again and refreshes the live tonnage parameter.
-            if(_root.TimeMode == TimeMode.Live)
+            if(_root.TimeMode == TimeMode.Present)
             {
                 _currentTonnage = _serverRoot.GetLiveParameterOrAddNew(Device, 486539266u);
                 _serverRoot.ParameterHistoryReferenceCounter.Decrement(this);
@@ -231,7 +231,7 @@ namespace valtaZo.Sylar.Modules.PAMS.Server.Dashboards.Production
             // modes pass the changed production records to SetProductionStateRecord.
             if (e.Action == EntitiesChangedAction.Add || e.Action == EntitiesChangedAction.Remove)
             {
-                if(_root.TimeMode == TimeMode.Live)
+                if(_root.TimeMode == TimeMode.Present)
                 {
                     UpdateStatus();
                 }
@@ -467,7 +467,7 @@ namespace valtaZo.Sylar.Modules.PAMS.Server.Dashboards.Production
         {
             get
             {
-                if(_root.TimeMode == TimeMode.Live)
+                if(_root.TimeMode == TimeMode.Present)
                 {
                     // Converts the parameter's boxed value on each read.
                     return Convert.ToDouble(CurrentTonnageParameter.Value);
@@ -505,7 +505,7 @@ namespace valtaZo.Sylar.Modules.PAMS.Server.Dashboards.Production
         /// </summary>
         private PayloadTargetState GetPayloadTargetState()
         {
-            if (_root.TimeMode == TimeMode.Playback)
+            if (_root.TimeMode == TimeMode.Past)
             {
                 var deviceData = _serverRoot.GetDeviceData(Device);
                 TruckLoadCycle loadCycle;

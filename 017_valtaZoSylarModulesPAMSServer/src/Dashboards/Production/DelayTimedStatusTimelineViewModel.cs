@@ -1,6 +1,5 @@
 using valtaZo.Sylar.Common;
 using valtaZo.Sylar.Infrastructure;
-using valtaZo.Sylar.Interfaces.Infrastructure;
 using valtaZo.Sylar.Modules.PAMS.Server.Resources;
 using Microsoft.Practices.Prism;
 using Microsoft.Practices.Prism.ViewModel;

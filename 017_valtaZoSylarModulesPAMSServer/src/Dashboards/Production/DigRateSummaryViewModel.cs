@@ -16,7 +16,6 @@ using Microsoft.Practices.Unity;
 using valtaZo.PAMS.DataAccess;
 using System.ComponentModel;
 using valtaZo.Sylar.Modules.PAMS.Server.Views.Dashboards;
-using valtaZo.Sylar.Integration;
 
 namespace valtaZo.Sylar.Modules.PAMS.Server.Dashboards.Production
 {
@@ -182,7 +181,7 @@ namespace valtaZo.Sylar.Modules.PAMS.Server.Dashboards.Production
                 return 0;
 
             // Live mode reads the latest rate; any other mode reads the rate at the replay time.
-            if (_root.TimeMode == TimeMode.Live)
+            if (_root.TimeMode == TimeMode.Present)
             {
                 return _productionRates.GetLastProductionRate();
             }

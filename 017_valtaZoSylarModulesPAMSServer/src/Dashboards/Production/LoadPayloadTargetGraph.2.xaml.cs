@@ -23,7 +23,6 @@ using System.Windows.Threading;
 using Microsoft.Practices.Prism;
 using valtaZo.Sylar.Common;
 using valtaZo.PAMS.DataAccess;
-using valtaZo.Sylar.Integration;
 
 namespace valtaZo.Sylar.Modules.PAMS.Server.Dashboards.Production
 {
@@ -158,8 +157,8 @@ namespace valtaZo.Sylar.Modules.PAMS.Server.Dashboards.Production
 			// Without a running WPF Application the arrays are left as they are.
 			if (Application.Current != null)
 			{
-				_materialBrushArray = Application.Current.FindResource(ResourceKeys.MaterialBrushArrayKey) as Brush[];
-				_wasteBrushArray = Application.Current.FindResource(ResourceKeys.WasteBrushArrayKey) as Brush[];
+				_materialBrushArray = Application.Current.FindResource(Infrastructure.ResourceKeys.MaterialBrushArrayKey) as Brush[];
+				_wasteBrushArray = Application.Current.FindResource(Infrastructure.ResourceKeys.WasteBrushArrayKey) as Brush[];
 			}
 		}
 

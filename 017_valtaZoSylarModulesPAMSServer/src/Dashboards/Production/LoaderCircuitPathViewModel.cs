@@ -91,7 +91,7 @@ namespace valtaZo.Sylar.Modules.PAMS.Server.Dashboards.Production
                     UpdateCycleTime();
                     UpdateTrucks();
 
-                    if (_root.TimeMode == Infrastructure.TimeMode.Realtime)
+                    if (_root.TimeMode == Infrastructure.TimeMode.Present)
                     {
                         UpdateTotalDistance();
                         UpdateKeyPositions();
@@ -109,7 +109,7 @@ namespace valtaZo.Sylar.Modules.PAMS.Server.Dashboards.Production
             if (e.Action == EntitiesChangedAction.Add)
             {
                 if (e.ChangedItems.Any(r => IsSameDevice(r.Device)) &&
-                    _root.TimeMode == Infrastructure.TimeMode.Realtime)
+                    _root.TimeMode == Infrastructure.TimeMode.Present)
                 {
                     UpdateLoaderPosition(DateTime.UtcNow);
                 }
@@ -130,7 +130,7 @@ namespace valtaZo.Sylar.Modules.PAMS.Server.Dashboards.Production
 
         private void Root_TimeModeChanged(object sender, EventArgs e)
         {
-            if (_root.TimeMode == Infrastructure.TimeMode.Realtime)
+            if (_root.TimeMode == Infrastructure.TimeMode.Present)
             {
                 UpdateCycleTime();
                 UpdateTotalDistance();
@@ -138,7 +138,7 @@ namespace valtaZo.Sylar.Modules.PAMS.Server.Dashboards.Production
                 UpdateLoaderPosition(DateTime.UtcNow);
                 UpdateTrucks();
             }
-            if (_root.TimeMode == Infrastructure.TimeMode.Reminder)
+            if (_root.TimeMode == Infrastructure.TimeMode.Past)
             {
                 SavePositionHistory();
             }
@@ -146,7 +146,7 @@ namespace valtaZo.Sylar.Modules.PAMS.Server.Dashboards.Production
 
         private void Root_ReplayTimeChanged(object sender, EventArgs e)
         {
-            if (_root.TimeMode == Infrastructure.TimeMode.Reminder)
+            if (_root.TimeMode == Infrastructure.TimeMode.Past)
             {
                 UpdateHistory();
             }
@@ -154,7 +154,7 @@ namespace valtaZo.Sylar.Modules.PAMS.Server.Dashboards.Production
 
         private void Unit_PositionChanged(object sender, EventArgs e)
         {
-            if (_root.TimeMode == Infrastructure.TimeMode.Realtime)
+            if (_root.TimeMode == Infrastructure.TimeMode.Present)
             {
                 CircuitDeviceViewModel cm = _allTrucks.SingleOrDefault(vm => vm.Device.Unit == (Infrastructure.Unit)sender);
 
@@ -193,7 +193,7 @@ namespace valtaZo.Sylar.Modules.PAMS.Server.Dashboards.Production
             }
 
             IEnumerable<TruckLoadCycle> lcs = Data.LoaderLoadCycles.Values.Where(lc => lc.IsEnabled);
-            if (_root.TimeMode == Infrastructure.TimeMode.Reminder)
+            if (_root.TimeMode == Infrastructure.TimeMode.Past)
             {
                 lcs = lcs.Where(lc => lc.UtcEnd.HasValue && lc.UtcEnd.Value < _root.UtcReplayTime);
             }
@@ -285,7 +285,7 @@ namespace valtaZo.Sylar.Modules.PAMS.Server.Dashboards.Production
 
         private void UpdateKeyPositions()
         {
-            if (_root.TimeMode == Infrastructure.TimeMode.Realtime && Data != null)
+            if (_root.TimeMode == Infrastructure.TimeMode.Present && Data != null)
             {
                 TimeSeries<TruckLoadCycle> loadCycless = Data.LoaderLoadCycles;
                 if (loadCycless.Values.LastOrDefault(lc => lc.DumpPosition != null && lc.IsEnabled) != null)
@@ -302,7 +302,7 @@ namespace valtaZo.Sylar.Modules.PAMS.Server.Dashboards.Production
         //Updating Truck values and updates its placement in relation to the Dump and Load position
         private void UpdateTrucks()
         {
-            if (_root.TimeMode == Infrastructure.TimeMode.Realtime)
+            if (_root.TimeMode == Infrastructure.TimeMode.Present)
             {
                 foreach (CircuitDeviceViewModel t in _allTrucks)
                 {
@@ -659,7 +659,7 @@ namespace valtaZo.Sylar.Modules.PAMS.Server.Dashboards.Production
             TruckLoadCycle lastLC = deviceData.TruckLoadCycles.Values.LastOrDefault(lc => lc.UtcEnd < time);
             DateTime[] keys = deviceData.Positions.Keys.Where(k => k < time).ToArray();
             //Acculumate y from nearest pos datetime to now
-            foreach (DateTime key in keys.Reverse())
+            foreach (DateTime key in keys.AsEnumerable().Reverse())
             {
                 GpsPosition pos = deviceData.Positions[key];
                 if (prevPos != null)
@@ -705,7 +705,7 @@ namespace valtaZo.Sylar.Modules.PAMS.Server.Dashboards.Production
 
         private void SetCircuitModelInCollections(bool headingToLoad, CircuitDeviceViewModel circuitVM, DateTime time)
         {
-            if (_root.TimeMode == Infrastructure.TimeMode.Reminder)
+            if (_root.TimeMode == Infrastructure.TimeMode.Past)
             {
                 circuitVM.SetStateAtTime(_root.UtcReplayTime);
                 switch (circuitVM.State)

@@ -14,8 +14,8 @@ namespace valtaZo.Sylar.Modules.PAMS.Server.Dashboards.Production
     /// </summary>
     public partial class LoaderProductivityStatus : UserControl
     {
-        private static Brush[] _materialBrushArray = Application.Current.FindResource(ResourceKeys.MaterialBrushArrayKey) as Brush[];
-        private static Brush[] _wasteBrushArray = Application.Current.FindResource(ResourceKeys.WasteBrushArrayKey) as Brush[];
+        private static Brush[] _materialBrushArray = Application.Current.FindResource(Infrastructure.ResourceKeys.MaterialBrushArrayKey) as Brush[];
+        private static Brush[] _wasteBrushArray = Application.Current.FindResource(Infrastructure.ResourceKeys.WasteBrushArrayKey) as Brush[];
 
         public LoaderProductivityStatus()
         {

@@ -10,15 +10,11 @@
  */
 using valtaZo.PAMS.DataAccess;
 using valtaZo.Sylar.Infrastructure;
-using valtaZo.Sylar.Infrastructure.TestEngine;
-using valtaZo.Sylar.Infrastructure.TestEngine.PAMS;
 using Microsoft.Practices.Prism.Events;
 using Microsoft.Practices.Unity;
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Topcon.GmsSDK;
-using Topcon.GmsSDK.ProtocolV2.Messages;
 using Window = System.Windows.Window;
 
 namespace valtaZo.Sylar.Modules.PAMS.Server.Dashboards.Production
@@ -255,7 +251,7 @@ namespace valtaZo.Sylar.Modules.PAMS.Server.Dashboards.Production
         /// Only additions and removals refresh material, destination and total. Any other action
         /// resets Material to the placeholder until a later refresh sets it again.
         /// </summary>
-        private void ServerRoot_LoadCycleEntitiesChanged(object sender, valtaZo.PAMS.DataAccess.EntitiesChangedEventArgs<TruckLoadCycle> e)
+        private void ServerRoot_LoadCycleEntitiesChanged(object sender, EntitiesChangedEventArgs<TruckLoadCycle> e)
         {
             if (e.Action == EntitiesChangedAction.Add || e.Action == EntitiesChangedAction.Remove)
             {
@@ -271,9 +267,9 @@ namespace valtaZo.Sylar.Modules.PAMS.Server.Dashboards.Production
         /// Reacts only in live mode, and only when at least one changed record is a delay record.
         /// Activity, delay and operator are then refreshed and the dependent notifications raised.
         /// </summary>
-        void ServerRoot_TimedStatusHistoryChanged(object sender, valtaZo.PAMS.DataAccess.EntitiesChangedEventArgs<TimedStatusRecord> e)
+        void ServerRoot_TimedStatusHistoryChanged(object sender, EntitiesChangedEventArgs<TimedStatusRecord> e)
         {
-            if (e.ChangedItems.Any(r => r is DelayTimedStatusRecord) && _root.TimeMode == TimeMode.Live)
+            if (e.ChangedItems.Any(r => r is DelayTimedStatusRecord) && _root.TimeMode == TimeMode.Present)
             {
                 UpdateActivityStatus();
                 UpdateDelayStatus();
@@ -288,7 +284,7 @@ namespace valtaZo.Sylar.Modules.PAMS.Server.Dashboards.Production
         /// Unlike the status handler, this runs in both time modes, but only for positions of this
         /// panel's device.
         /// </summary>
-        void ServerRoot_PositionHistoryChanged(object sender, valtaZo.PAMS.DataAccess.EntitiesChangedEventArgs<GpsPosition> e)
+        void ServerRoot_PositionHistoryChanged(object sender, EntitiesChangedEventArgs<GpsPosition> e)
         {
             if (e.ChangedItems.Any(en => en != null && BelongsToDevice(en.Device)))
             {
@@ -346,7 +342,7 @@ namespace valtaZo.Sylar.Modules.PAMS.Server.Dashboards.Production
             {
                 return 0.0;
             }
-            if (_root.TimeMode == TimeMode.Live)
+            if (_root.TimeMode == TimeMode.Present)
             {
                 return _productionRates.GetLastProductionRate();
             }
@@ -679,7 +675,7 @@ namespace valtaZo.Sylar.Modules.PAMS.Server.Dashboards.Production
 
             var loadCycles = Data.LoaderLoadCycles;
             var time = DateTime.UtcNow;
-            if (_root.TimeMode == TimeMode.Replay)
+            if (_root.TimeMode == TimeMode.Past)
             {
                 time = _root.UtcReplayTime;
             }
@@ -699,7 +695,7 @@ namespace valtaZo.Sylar.Modules.PAMS.Server.Dashboards.Production
         void UpdateActivityStatus()
         {
             DateTime time = DateTime.UtcNow;
-            if (_root.TimeMode == TimeMode.Replay)
+            if (_root.TimeMode == TimeMode.Past)
             {
                 time = _root.UtcReplayTime;
             }
@@ -724,7 +720,7 @@ namespace valtaZo.Sylar.Modules.PAMS.Server.Dashboards.Production
         void UpdateDelayStatus()
         {
             var time = DateTime.UtcNow;
-            if (_root.TimeMode == TimeMode.Replay)
+            if (_root.TimeMode == TimeMode.Past)
             {
                 time = _root.UtcReplayTime;
             }
@@ -750,7 +746,7 @@ namespace valtaZo.Sylar.Modules.PAMS.Server.Dashboards.Production
         void UpdateOperator()
         {
             var time = DateTime.UtcNow;
-            if (_root.TimeMode == TimeMode.Replay)
+            if (_root.TimeMode == TimeMode.Past)
             {
                 time = _root.UtcReplayTime;
             }
@@ -779,7 +775,7 @@ namespace valtaZo.Sylar.Modules.PAMS.Server.Dashboards.Production
         void UpdateLocation()
         {
             var time = DateTime.UtcNow;
-            if (_root.TimeMode == TimeMode.Replay)
+            if (_root.TimeMode == TimeMode.Past)
             {
                 time = _root.UtcReplayTime;
             }
@@ -828,7 +824,7 @@ namespace valtaZo.Sylar.Modules.PAMS.Server.Dashboards.Production
         void CalculateTotalProd()
         {
             var currentTime = DateTime.UtcNow;
-            if (_root.TimeMode == TimeMode.Replay)
+            if (_root.TimeMode == TimeMode.Past)
             {
                 currentTime = _root.UtcReplayTime;
             }
@@ -881,7 +877,7 @@ namespace valtaZo.Sylar.Modules.PAMS.Server.Dashboards.Production
                 return allLoadCycles;
             }
 
-            var endtime = _root.TimeMode == TimeMode.Replay ? (_root.UtcReplayTime == DateTime.MinValue ? DateTime.UtcNow : _root.UtcReplayTime) : DateTime.UtcNow;
+            var endtime = _root.TimeMode == TimeMode.Past ? (_root.UtcReplayTime == DateTime.MinValue ? DateTime.UtcNow : _root.UtcReplayTime) : DateTime.UtcNow;
             var startTime = endtime.AddTicks(-1 * TimeSpan.FromHours(1).Ticks);
 
             _cycleTime = CircuitInfo.CalculateCycleTime(allLoadCycles.Where(lc => lc.IsEnabled));
@@ -902,7 +898,7 @@ namespace valtaZo.Sylar.Modules.PAMS.Server.Dashboards.Production
         Productivity GetProductivity()
         {
             var currentTime = DateTime.UtcNow;
-            if (_root.TimeMode == TimeMode.Replay)
+            if (_root.TimeMode == TimeMode.Past)
             {
                 currentTime = _root.UtcReplayTime;
             }

@@ -5,11 +5,9 @@
  */
 using valtaZo.PAMS.DataAccess;
 using valtaZo.Sylar.Infrastructure;
-using valtaZo.Sylar.Infrastructure.TestEngine.PAMS;
 using Microsoft.Practices.Unity;
 using System.Windows;
 using System.Windows.Controls;
-using Topcon.GmsSDK.ProtocolV2.Messages;
 using Xceed.Wpf.Toolkit;
 
 namespace valtaZo.Sylar.Modules.PAMS.Server.Dashboards.Production

@@ -71,7 +71,7 @@ namespace valtaZo.Sylar.Modules.PAMS.Server.Dashboards.Production
 
         public DateTime CurrentTime
         {
-            get { return _root.TimeMode == TimeMode.Live ? DateTime.UtcNow : _root.UtcReplayTime; }
+            get { return _root.TimeMode == TimeMode.Present ? DateTime.UtcNow : _root.UtcReplayTime; }
         }
     }
 }

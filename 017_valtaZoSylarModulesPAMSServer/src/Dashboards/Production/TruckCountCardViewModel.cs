@@ -45,7 +45,7 @@ namespace valtaZo.Sylar.Modules.PAMS.Server.Dashboards.Production
         }
         private void Root_TimeModeChanged( object sender, EventArgs e )
         {
-            if ( _root.TimeMode == TimeMode.Archival )
+            if ( _root.TimeMode == TimeMode.Past )
             {
                 CalculateNoOfTrucks();
             }
@@ -61,7 +61,7 @@ namespace valtaZo.Sylar.Modules.PAMS.Server.Dashboards.Production
                 return;
 
             var                                     validLoadCyles          = Data.LoaderLoadCycles.Values.Where( lc => lc.IsEnabled );
-            if ( _root.TimeMode == TimeMode.ReplayMode  )
+            if ( _root.TimeMode == TimeMode.Past  )
             {
                 var                                 time                    = _root.UtcReplayTime;
                 validLoadCyles                      = validLoadCyles.Where( lc => lc.UtcLoad < time ).ToList();
@@ -74,7 +74,7 @@ namespace valtaZo.Sylar.Modules.PAMS.Server.Dashboards.Production
             if ( allLoadCycles.Count() == 0 )
                 return allLoadCycles;
 
-            var                             endtime         = _root.TimeMode == TimeMode.ReplayMode ? ( _root.UtcReplayTime == DateTime.MinValue ? DateTime.UtcNow : _root.UtcReplayTime ) : DateTime.UtcNow;
+            var                             endtime         = _root.TimeMode == TimeMode.Past ? ( _root.UtcReplayTime == DateTime.MinValue ? DateTime.UtcNow : _root.UtcReplayTime ) : DateTime.UtcNow;
             DateTime                        startTime       = endtime.AddTicks( -1 * TimeSpan.FromHours( 1.0 ).Ticks );
 
             _cycleTime                      = CircuitInfo.CalculateCycleTime( allLoadCycles );

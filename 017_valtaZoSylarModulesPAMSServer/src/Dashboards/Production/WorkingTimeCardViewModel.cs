@@ -90,7 +90,7 @@ namespace valtaZo.Sylar.Modules.PAMS.Server.Dashboards.Production
         private void UpdateUtilisation()
         {
             var                             nowTime                     = DateTime.UtcNow;
-            if ( _root.TimeMode == TimeMode.ReplayMode  )
+            if ( _root.TimeMode == TimeMode.Past  )
             {
                 nowTime                                 = _root.UtcReplayTime;
             }

@@ -6,11 +6,8 @@ using System.Linq;
 using System.Windows;
 using valtaZo.Sylar.Common;
 using valtaZo.Sylar.Infrastructure;
-using valtaZo.Sylar.Infrastructure.Commands;
-using valtaZo.Sylar.Modules.PAMS.Server.Hardware;
-using valtaZo.Sylar.Modules.PAMS.Server.Utils;
+using static valtaZo.Sylar.Infrastructure.Commands;
 using valtaZo.Sylar.Modules.PAMS.Server.ViewModels;
-using valtaZo.Sylar.Modules.PAMS.Server.Views.LongRunningTask;
 using Microsoft.Practices.Prism.Events;
 
 namespace valtaZo.Sylar.Modules.PAMS.Server.Views.Dashboards
@@ -63,7 +60,7 @@ namespace valtaZo.Sylar.Modules.PAMS.Server.Views.Dashboards
             Reset();
             SetEvents();
             RegisterEventHandlers();
-            _eventAggregator.GetEvent<ReportIssueEvent>().Publish(new ReportIssueEventArgs(this, "Maintenance Dashboard Launched", "iControl", IssueLevel.Low));
+            _eventAggregator.GetEvent<ReportIssueEvent>().Publish(new ReportIssueEventArgs(this, "Maintenance Dashboard Launched", "iControl", IssueLevel.Information));
             LoadDashboardSettings();
         }
 
@@ -184,7 +181,7 @@ namespace valtaZo.Sylar.Modules.PAMS.Server.Views.Dashboards
                 catch (UnauthorizedAccessException exception)
                 {
                     _eventAggregator.GetEvent<ReportIssueEvent>().Publish(
-                        new ReportIssueEventArgs(this, "Maintenance Dashboard Settings not persisted", "iControl", IssueLevel.Normal,
+                        new ReportIssueEventArgs(this, "Maintenance Dashboard Settings not persisted", "iControl", IssueLevel.Information,
                             exception));
                     MessageBox.Show("New Maintenance Dashboard Settings will not be persisted, You are not authorized to change Dashboard settings for site '" + _root.ActiveSite.Name + "'.",
                         "iControl Warning");
@@ -221,7 +218,7 @@ namespace valtaZo.Sylar.Modules.PAMS.Server.Views.Dashboards
       private void root_ReplayTimeChanged(object sender, EventArgs e)
       {
             //if in replay mode and the new time is within the range of the event, add it to the view model.
-            if (_root.TimeMode == TimeMode.Replay)
+            if (_root.TimeMode == TimeMode.Past)
             {
                 Func<Event, bool> predicate = ev => ev.UtcStart <= _root.UtcReplayTime && ev.UtcEnd > _root.UtcReplayTime;
                 SetEvents(predicate);
@@ -233,7 +230,7 @@ namespace valtaZo.Sylar.Modules.PAMS.Server.Views.Dashboards
       {
             ActiveEvents.Clear();
             //if switching to live mode, add the live events(done when created)
-            if (_root.TimeMode == TimeMode.Live)
+            if (_root.TimeMode == TimeMode.Present)
             {
 
                 foreach (Event ev in _serverRoot.LiveEvents)

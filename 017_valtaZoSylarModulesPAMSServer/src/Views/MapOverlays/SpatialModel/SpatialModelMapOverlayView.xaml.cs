@@ -252,7 +252,7 @@ namespace valtaZo.Sylar.Modules.PAMS.Server.Views.MapOverlays.SpatialModel
         private Visual3D CreateFixedObjectVisual3D(FixedObject entity)
         {
             // get material
-            Material material = FindResource("FixedObjectMaterial") as Material;
+            var material = FindResource("FixedObjectMaterial") as System.Windows.Media.Media3D.Material;
 
             // build geometry
             Binding geometryBinding = new Binding("SpatialModel.Geometry")
@@ -392,7 +392,7 @@ namespace valtaZo.Sylar.Modules.PAMS.Server.Views.MapOverlays.SpatialModel
         private Visual3D CreateDeviceVisual3D(Device device)
         {
             // get material
-            Material material = FindResource("DeviceMaterial") as Material;
+            var material = FindResource("DeviceMaterial") as System.Windows.Media.Media3D.Material;
 
             // build geometry
             Binding geometryBinding = new Binding("SpatialModel.Geometry")

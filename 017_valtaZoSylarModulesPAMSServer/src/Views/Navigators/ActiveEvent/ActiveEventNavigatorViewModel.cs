@@ -39,7 +39,7 @@ namespace valtaZo.Sylar.Modules.PAMS.Server.Views.Navigators.ActiveEvent
         {
             RegisterEventHandlers();
 
-            if (_root.TimeMode == TimeMode.Live)
+            if (_root.TimeMode == TimeMode.Present)
             {
                 _serverRoot.LiveEventsReferenceCounter.Increment(this);
             }
@@ -54,7 +54,7 @@ namespace valtaZo.Sylar.Modules.PAMS.Server.Views.Navigators.ActiveEvent
         {
             UnregisterEventHandlers();
 
-            if (_root.TimeMode == TimeMode.Live)
+            if (_root.TimeMode == TimeMode.Present)
             {
                 _serverRoot.LiveEventsReferenceCounter.Decrement(this);
             }
@@ -82,7 +82,7 @@ namespace valtaZo.Sylar.Modules.PAMS.Server.Views.Navigators.ActiveEvent
 
         private void ServerRoot_EventEntitiesChanged(object sender, EntitiesChangedEventArgs<Event> e)
         {
-            if (_root.TimeMode == TimeMode.Replay)
+            if (_root.TimeMode == TimeMode.Past)
             {
                 if (e.Action == EntitiesChangedAction.Clear)
                 {
@@ -119,7 +119,7 @@ namespace valtaZo.Sylar.Modules.PAMS.Server.Views.Navigators.ActiveEvent
 
         private void Instance_ReplayTimeChanged(object sender, EventArgs e)
         {
-            if (_root.TimeMode == TimeMode.Replay)
+            if (_root.TimeMode == TimeMode.Past)
             {
                 UpdatePastActiveEvents();
             }
@@ -127,7 +127,7 @@ namespace valtaZo.Sylar.Modules.PAMS.Server.Views.Navigators.ActiveEvent
 
         private void Instance_TimeModeChanged(object sender, EventArgs e)
         {
-            if (_root.TimeMode == TimeMode.Live)
+            if (_root.TimeMode == TimeMode.Present)
             {
                 _serverRoot.LiveEventsReferenceCounter.Increment(this);
                 _serverRoot.EventsReferenceCounter.Decrement(this);
@@ -202,7 +202,7 @@ namespace valtaZo.Sylar.Modules.PAMS.Server.Views.Navigators.ActiveEvent
 
         private void Entity_PropertyChanged(object sender, PropertyChangedEventArgs e)
         {
-            if (_root.TimeMode == TimeMode.Live)
+            if (_root.TimeMode == TimeMode.Present)
             {
                 return;
             }

@@ -142,7 +142,7 @@ namespace valtaZo.Sylar.Modules.PAMS.Server.Views.Navigators.ActivityNavigator
         {
             if (record.IsEnabled)
             {
-                if (Root.Instance.TimeMode == TimeMode.RealTime
+                if (Root.Instance.TimeMode == TimeMode.Present
                     && (record.IsActive ?? true))
                 {
                     SetActiveRecord(record);
@@ -166,7 +166,7 @@ namespace valtaZo.Sylar.Modules.PAMS.Server.Views.Navigators.ActivityNavigator
             {
                 if (record.IsEnabled)
                 {
-                    if (Root.Instance.TimeMode == TimeMode.RealTime
+                    if (Root.Instance.TimeMode == TimeMode.Present
                     && (record.IsActive ?? true))
                     {
                         SetActiveRecord(record);
@@ -185,7 +185,7 @@ namespace valtaZo.Sylar.Modules.PAMS.Server.Views.Navigators.ActivityNavigator
         #region EventHandlers
         private void Instance_TimeModeChanged(object sender, EventArgs e)
         {
-            if (Root.Instance.TimeMode == TimeMode.RealTime)
+            if (Root.Instance.TimeMode == TimeMode.Present)
             {
                 Func<TimedStatusRecord, bool> predicate = t => t.IsActive ?? true;
                 SetActiveRecords(predicate);
@@ -195,7 +195,7 @@ namespace valtaZo.Sylar.Modules.PAMS.Server.Views.Navigators.ActivityNavigator
 
         private void Instance_ReplayTimeChanged(object sender, EventArgs e)
         {
-            if (Root.Instance.TimeMode == TimeMode.Replay)
+            if (Root.Instance.TimeMode == TimeMode.Past)
             {
                 Func<TimedStatusRecord, bool> predicate = t => t.UtcStart <= Root.Instance.UtcReplayTime
                     && t.UtcEnd > Root.Instance.UtcReplayTime;

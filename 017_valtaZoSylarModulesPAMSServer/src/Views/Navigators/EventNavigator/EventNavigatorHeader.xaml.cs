@@ -1,5 +1,3 @@
-using valtaZo.Sylar.Modules.Equiplot.Data;
-using valtaZo.Sylar.Modules.PAMS.Data;
 using Microsoft.Practices.Unity;
 using System.Windows;
 using System.Windows.Controls;

@@ -1,4 +1,3 @@
-using valtaZo.Sylar.Controls.Service;
 using valtaZo.Sylar.Infrastructure;
 using Microsoft.Practices.Prism.Events;
 using Microsoft.Practices.Prism.Logging;
@@ -8,7 +7,6 @@ using System.Linq;
 using System.Windows.Threading;
 using Microsoft.Practices.Prism.Regions;
 using valtaZo.Sylar.Common;
-using valtaZo.Sylar.Resources;
 
 namespace valtaZo.Sylar.Modules.PAMS.Server.Views.Navigators.EventNavigator
 {
@@ -94,7 +92,7 @@ namespace valtaZo.Sylar.Modules.PAMS.Server.Views.Navigators.EventNavigator
 
         private void UpdateCount()
         {
-            if (_root.TimeMode == TimeMode.Replay)
+            if (_root.TimeMode == TimeMode.Past)
             {
                 var events = from ev in _serverRoot.Events
                              where ev.UtcStart <= _root.UtcReplayTime
@@ -110,7 +108,7 @@ namespace valtaZo.Sylar.Modules.PAMS.Server.Views.Navigators.EventNavigator
 
         private void Instance_TimeModeChanged(object sender, EventArgs e)
         {
-            if (_root.TimeMode == TimeMode.RealTime)
+            if (_root.TimeMode == TimeMode.Present)
             {
                 EventsCount = _serverRoot.Events.Count;
             }
@@ -118,7 +116,7 @@ namespace valtaZo.Sylar.Modules.PAMS.Server.Views.Navigators.EventNavigator
 
         private void Instance_ReplayTimeChanged(object sender, EventArgs e)
         {
-            if (_root.TimeMode == TimeMode.Replay)
+            if (_root.TimeMode == TimeMode.Past)
             {
                 var events = from ev in _serverRoot.Events
                              where ev.UtcStart <= _root.UtcReplayTime

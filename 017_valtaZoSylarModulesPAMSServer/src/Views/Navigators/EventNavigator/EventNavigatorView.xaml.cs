@@ -10,7 +10,7 @@ using System.Windows.Input;
 using Microsoft.Practices.Unity;
 using Xceed.Wpf.DataGrid;
 using valtaZo.Sylar.Infrastructure;
-using valtaZo.Sylar.Infrastructure.Commands;
+using static valtaZo.Sylar.Infrastructure.Commands;
 using valtaZo.Sylar.Modules.PAMS.Server.ViewModels;
 
 namespace valtaZo.Sylar.Modules.PAMS.Server.Views.Navigators.EventNavigator

@@ -5,7 +5,7 @@ using System.Linq;
 using System.Windows;
 using Xceed.Wpf.DataGrid;
 using valtaZo.Sylar.Infrastructure;
-using valtaZo.Sylar.Infrastructure.Commands;
+using static valtaZo.Sylar.Infrastructure.Commands;
 using valtaZo.Sylar.Modules.PAMS.Server.Properties;
 using valtaZo.Sylar.Modules.PAMS.Server.ViewModels;
 using valtaZo.Sylar.Modules.PAMS.Server.Views.Grouping;
@@ -155,7 +155,7 @@ namespace valtaZo.Sylar.Modules.PAMS.Server.Views.Navigators.EventNavigator
 
         protected override void UpdateEntities(IList<Event> entities)
         {
-            if (_root.TimeMode == TimeMode.Replay)
+            if (_root.TimeMode == TimeMode.Past)
             {
                 bool predicate(Event ev) => ev.UtcStart != null && ev.UtcStart <= _root.UtcReplayTime;
 

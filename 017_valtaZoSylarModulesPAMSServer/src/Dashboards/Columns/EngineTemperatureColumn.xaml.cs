@@ -1,0 +1,27 @@
+using System.Windows;
+using Microsoft.Practices.Unity;
+using Xceed.Wpf.DataGrid;
+
+namespace valtaZo.Sylar.Modules.PAMS.Server.Dashboards.Columns
+{
+    public partial class EngineTemperatureColumn : UnboundColumn
+    {
+        private readonly IUnityContainer _container;
+
+        public EngineTemperatureColumn(IUnityContainer container)
+        {
+            _container = container;
+            InitializeComponent();
+        }
+
+        protected void Cell_Loaded(object sender, RoutedEventArgs e)
+        {
+            new ColumnViewModelHelper<EngineTemperatureCellViewModel>(_container).SetupDataContext(sender as FrameworkElement);
+        }
+
+        protected void Cell_Unloaded(object sender, RoutedEventArgs e)
+        {
+            ((sender as FrameworkElement)?.DataContext as EngineTemperatureCellViewModel)?.UnbindDevice();
+        }
+    }
+}
