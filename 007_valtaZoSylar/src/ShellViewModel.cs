@@ -38,6 +38,8 @@ namespace valtaZo.Sylar
             OpenHelpCommand = new DelegateCommand(ExecuteOpenHelp);
             BrowseTutorialCommand = new DelegateCommand(ExecuteBrowseTutorial);
             ShowChangeLogCommand = new DelegateCommand(ExecuteShowChangeLog);
+            // The Monitor preferences page sets IsStatsVisible directly.
+            Settings.Default.PropertyChanged += (s, e) => { if (e.PropertyName == "IsStatsVisible") RaisePropertyChanged("ShowStatsPanel"); };
         }
 
         void RegisterEventHandlers()
