@@ -76,7 +76,7 @@ namespace valtaZo.Sylar.Modules.PAMS.DefectReporting
 			{
 				var newDefect = _sendDefectReportWindow.GetDefectReport();
 				newDefect.Device = ServerRoot.Instance.MasterData.Devices.GetOrNewEntity(_sendDefectReportWindow.SelectedDevice.Id);
-				newDefect.Defect = _sendDefectReportWindow.SelectedDefect;
+				newDefect.Defect = ServerRoot.Instance.MasterData.VehicleDefects.GetOrNewEntity(_sendDefectReportWindow.SelectedDefect.Id);
 				TryAddDefect(newDefect);
 			}
 			_sendDefectReportWindow = null;
@@ -113,7 +113,7 @@ namespace valtaZo.Sylar.Modules.PAMS.DefectReporting
 
 		#region Commit Stuff
 
-		private static bool TryCommitStatusEdit(DefectReport editedDefect)
+		internal static bool TryCommitStatusEdit(DefectReport editedDefect)
 		{
 			var defect = new[]
 			{
@@ -160,6 +160,7 @@ namespace valtaZo.Sylar.Modules.PAMS.DefectReporting
 				return false;
 			}
 
+			createdDefect.Id = defect[0].Id;
 			if (defect.Count() > 0)
 				UpdateServerRoot(createdDefect);
 

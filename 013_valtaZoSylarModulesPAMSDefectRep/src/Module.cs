@@ -5,8 +5,7 @@ using System.Windows;
 
 using valtaZo.PAMS.DataAccess;
 using valtaZo.Sylar.Infrastructure;
-using valtaZo.Sylar.Infrastructure.Commands;
-using valtaZo.Sylar.Infrastructure.Constants;
+using static valtaZo.Sylar.Infrastructure.Commands;
 using Microsoft.Practices.Prism.Modularity;
 using Microsoft.Practices.Prism.Regions;
 using Microsoft.Practices.Unity;
@@ -23,6 +22,7 @@ using System.Windows.Data;
 namespace valtaZo.Sylar.Modules.PAMS.DefectReporting
 {
     [ModuleAttribute(ModuleName = "valtaZo.Sylar.Modules.PAMS.DefectReporting")]
+    [ModuleDependency("valtaZo.Sylar.Modules.PAMS.Server")]
     public class Module : IModule
     {
         private readonly IUnityContainer _container;

@@ -72,7 +72,9 @@ namespace valtaZo.Sylar.Modules.PAMS.LightingPlant
                 {
                     _desiredGeneratorState = value;
                     RaisePropertyChanged("DesiredEngineState");
-                    SendStateChangeRequest(DesiredEngineState);
+                    // Unknown only stops commanding the plant (see the fault path below); there is no request for it.
+                    if (value != EngineState.Unknown)
+                        SendStateChangeRequest(DesiredEngineState);
                 }
             }
         }

@@ -2,6 +2,7 @@ using System;
 using System.Globalization;
 using System.Linq;
 using System.Net;
+using System.Threading;
 using System.Xml;
 using System.Xml.Linq;
 using Microsoft.Practices.Prism.Events;
@@ -104,12 +105,12 @@ namespace valtaZo.Sylar.Modules.PAMS.LightingPlant
             }
         }
 		
-		private void ReceiveHttpWebRequestCallback(IAsyncResult result)
+		private void ReceiveHttpWebRequestCallback(IAsyncResult result, HttpWebRequest request)
 		{
 			var lightingPlant = (PamsLightingPlant) result.AsyncState;
             try
             {
-                using (var httpWebResponse = (HttpWebResponse) httpWebRequest.EndGetResponse(result))
+                using (var httpWebResponse = (HttpWebResponse) request.EndGetResponse(result))
                 {
                     using (var xmlReader = XmlReader.Create(httpWebResponse.GetResponseStream()))
                     {
@@ -127,6 +128,10 @@ namespace valtaZo.Sylar.Modules.PAMS.LightingPlant
                     }
                 }
             }
+            catch (WebException ex) when (ex.Status == WebExceptionStatus.RequestCanceled)
+            {
+                // Aborted in favour of a newer request: not a communication error.
+            }
             catch (Exception ex)
             {
                 eventAggregator.GetEvent<PamsLightingPlantRecordReceivedEvent>().Publish(
@@ -138,7 +143,8 @@ namespace valtaZo.Sylar.Modules.PAMS.LightingPlant
             }
             finally
             {
-                httpWebRequest = null;
+                // Only this request's own slot is freed; a newer pending request stays.
+                Interlocked.CompareExchange(ref httpWebRequest, null, request);
             }
         }
 		
@@ -164,7 +170,9 @@ namespace valtaZo.Sylar.Modules.PAMS.LightingPlant
 			default_proxy.Credentials = defaultCredentials;
 			httpWebRequest.Proxy = default_proxy;
 			httpWebRequest.PreAuthenticate = true;
-			httpWebRequest.BeginGetResponse(ReceiveHttpWebRequestCallback, (object)state);
+			// Recorded before it is sent, so that a reply arriving at once finds (and frees) its own request.
+			this.httpWebRequest = httpWebRequest;
+			httpWebRequest.BeginGetResponse(r => ReceiveHttpWebRequestCallback(r, httpWebRequest), (object)state);
 			return httpWebRequest;
 		}
 
@@ -214,14 +222,14 @@ namespace valtaZo.Sylar.Modules.PAMS.LightingPlant
 		        AbortRequest();
 		    if (requestedGeneratorState == EngineState.Off)
 		    {
-		        httpWebRequest = SendHttpRequest(host, port, "&lpctl=0", role);
+		        SendHttpRequest(host, port, "&lpctl=0", role);
 		    }
 		    else
 		    {
 		        if (requestedGeneratorState != EngineState.On)
 		            throw new ArgumentException("Value must be GeneratorState.ON or GeneratorState.OFF",
 				    "requestedGeneratorState");
-		        httpWebRequest = SendHttpRequest(host, port, "&lpctl=1", role);
+		        SendHttpRequest(host, port, "&lpctl=1", role);
 		    }
 		    lastRequestTime = utcNow;
         }
@@ -247,7 +255,7 @@ namespace valtaZo.Sylar.Modules.PAMS.LightingPlant
 		            return;
 		        AbortRequest();
 		    }
-		    httpWebRequest = SendHttpRequest(host, port, "&lpstatus=1", role);
+		    SendHttpRequest(host, port, "&lpstatus=1", role);
 		    lastRequestTime = utcNow;
 		}
 	}

@@ -91,7 +91,7 @@ namespace valtaZo.Sylar.Modules.PAMS.LoadManager
 
     private void Instance_ReplayTimeChanged(object sender, EventArgs e)
     {
-      if (_root.TimeMode == TimeMode.Replay)
+      if (_root.TimeMode == TimeMode.Past)
         Update();
     }
 
@@ -109,7 +109,7 @@ namespace valtaZo.Sylar.Modules.PAMS.LoadManager
 
     private bool IsInTimeSpan(TruckLoadCycle loadCycle)
     {
-      if (_root.TimeMode != TimeMode.Archive)
+      if (_root.TimeMode != TimeMode.Present)
         return (loadCycle.UtcLoad ?? loadCycle.UtcEnd ?? loadCycle.UtcStart ?? DateTime.MinValue) <= _root.MaximumUtcDisplayTime;
 
       return true;

@@ -54,7 +54,7 @@ namespace valtaZo.Sylar.Modules.PAMS.LoadManager
     private void RegisterEventHandlers()
     {
       Root.Instance.TimeModeChanged += new System.EventHandler(Instance_TimeModeChanged);
-      if ((Root.Instance.TimeMode == TimeMode.Replay))
+      if ((Root.Instance.TimeMode == TimeMode.Past))
       {
         Root.Instance.ReplayTimeChanged += new System.EventHandler(Instance_DisplayTimeChanged);
       }
@@ -67,7 +67,7 @@ namespace valtaZo.Sylar.Modules.PAMS.LoadManager
     private void UnregisterEventHandlers()
     {
       Root.Instance.TimeModeChanged -= new System.EventHandler(Instance_TimeModeChanged);
-      if ((Root.Instance.TimeMode == TimeMode.Replay))
+      if ((Root.Instance.TimeMode == TimeMode.Past))
       {
         Root.Instance.ReplayTimeChanged -= new System.EventHandler(Instance_DisplayTimeChanged);
       }
@@ -151,7 +151,7 @@ namespace valtaZo.Sylar.Modules.PAMS.LoadManager
     }
     private void Instance_TimeModeChanged(object sender, EventArgs e)
     {
-      if ((Root.Instance.TimeMode == TimeMode.Replay))
+      if ((Root.Instance.TimeMode == TimeMode.Past))
       {
         Root.Instance.ReplayTimeChanged += new System.EventHandler(Instance_DisplayTimeChanged);
       }
@@ -162,7 +162,7 @@ namespace valtaZo.Sylar.Modules.PAMS.LoadManager
     }
     private void Instance_DisplayTimeChanged(object sender, EventArgs e)
     {
-      if ((Root.Instance.TimeMode != TimeMode.Live))
+      if ((Root.Instance.TimeMode != TimeMode.Present))
       {
         Update();
       }

@@ -2,7 +2,7 @@ using System;
 using System.Windows;
 using valtaZo.Sylar.Common;
 using valtaZo.Sylar.Infrastructure;
-using valtaZo.Sylar.Infrastructure.Commands;
+using static valtaZo.Sylar.Infrastructure.Commands;
 using valtaZo.Sylar.Modules.PAMS.LoadManager.Resources;
 using valtaZo.Sylar.Modules.PAMS.LoadManager.Views;
 using valtaZo.Sylar.Modules.PAMS.Server;

@@ -33,7 +33,7 @@ namespace valtaZo.Sylar.Modules.PAMS.LoadManager
 		private void RegisterEventHandlers()
 		{
 			Root.Instance.TimeModeChanged += Instance_TimeModeChanged;
-			if (Root.Instance.TimeMode == TimeMode.Replay)
+			if (Root.Instance.TimeMode == TimeMode.Past)
 				Root.Instance.ReplayTimeChanged += Instance_DisplayTimeChanged;
 			ServerRoot.Instance.MasterData.Materials.CollectionChanged += Materials_CollectionChanged;
 			foreach (var material in ServerRoot.Instance.MasterData.Materials)
@@ -46,7 +46,7 @@ namespace valtaZo.Sylar.Modules.PAMS.LoadManager
 		private void UnregisterEventHandlers()
 		{
 			Root.Instance.TimeModeChanged -= Instance_TimeModeChanged;
-			if (Root.Instance.TimeMode == TimeMode.Replay)
+			if (Root.Instance.TimeMode == TimeMode.Past)
 				Root.Instance.ReplayTimeChanged -= Instance_DisplayTimeChanged;
 			ServerRoot.Instance.MasterData.Materials.CollectionChanged -= Materials_CollectionChanged;
 			foreach (var material in ServerRoot.Instance.MasterData.Materials)
@@ -136,7 +136,7 @@ namespace valtaZo.Sylar.Modules.PAMS.LoadManager
 
 		private void Instance_TimeModeChanged(Object sender, EventArgs e)
 		{
-			if (Root.Instance.TimeMode == TimeMode.Replay)
+			if (Root.Instance.TimeMode == TimeMode.Past)
 				Root.Instance.ReplayTimeChanged += Instance_DisplayTimeChanged;
 			else
 				Root.Instance.ReplayTimeChanged -= Instance_DisplayTimeChanged;
@@ -146,7 +146,7 @@ namespace valtaZo.Sylar.Modules.PAMS.LoadManager
 
 		private void Instance_DisplayTimeChanged(object sender, EventArgs e)
 		{
-			if (Root.Instance.TimeMode != TimeMode.Archive)
+			if (Root.Instance.TimeMode != TimeMode.Present)
 				Update();
 		}
 

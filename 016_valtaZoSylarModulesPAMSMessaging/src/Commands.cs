@@ -20,6 +20,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Xml.Serialization;
+using Device = valtaZo.Sylar.Modules.PAMS.Server.Device;
 
 namespace valtaZo.Sylar.Modules.PAMS.Messaging
 {
@@ -170,7 +171,7 @@ namespace valtaZo.Sylar.Modules.PAMS.Messaging
                 dataService.CommitEntities(ServerRoot.Instance.SessionToken, textMessages);
 
                 // Published only after the commit returns without throwing.
-                var reportIssueArgs = new ReportIssueEventArgs(null, "Operator text message sent", "iControl", IssueLevel.Informational, string.Format("message: {0}, expiryDate: {1:o}, destinationDeviceIds: {2}", message, expiryDate, string.Join(", ", destinationDeviceIds)));
+                var reportIssueArgs = new ReportIssueEventArgs(null, "Operator text message sent", "iControl", IssueLevel.Information, string.Format("message: {0}, expiryDate: {1:o}, destinationDeviceIds: {2}", message, expiryDate, string.Join(", ", destinationDeviceIds)));
                 var eventAggregator = ServiceLocator.Current.GetInstance<IEventAggregator>();
                 eventAggregator?.GetEvent<ReportIssueEvent>().Publish(reportIssueArgs);
 

@@ -11,6 +11,7 @@ using System;
 using System.Collections.Generic;
 using System.Diagnostics;
 using System.Linq;
+using ReferenceCounter = valtaZo.Sylar.Modules.PAMS.Server.ReferenceCounter;
 
 namespace valtaZo.Sylar.Modules.PAMS.Messaging
 {

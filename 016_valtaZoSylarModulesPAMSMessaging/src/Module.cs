@@ -8,7 +8,7 @@
  */
 using System;
 using System.Windows;
-using valtaZo.Sylar.Infrastructure.Commands;
+using static valtaZo.Sylar.Infrastructure.Commands;
 using valtaZo.Sylar.Modules.PAMS.Messaging.Resources;
 using Microsoft.Practices.Prism.Modularity;
 using Microsoft.Practices.Prism.Regions;
@@ -20,7 +20,8 @@ using valtaZo.Sylar.Infrastructure;
 
 namespace valtaZo.Sylar.Modules.PAMS.Messaging
 {
-    [Module(ModuleName = "valtaZo.Sylar.Modules.PAMS.Messaging")]
+    [ModuleAttribute(ModuleName = "valtaZo.Sylar.Modules.PAMS.Messaging")]
+    [ModuleDependency("valtaZo.Sylar.Modules.PAMS.Server")]
     public class Module : IModule
     {
         private readonly IUnityContainer _container;

@@ -78,7 +78,7 @@ namespace valtaZo.Sylar.Modules.PAMS.Messaging
             // Nothing is written until at least one modification time has been accepted.
             if (this._lastModified != null)
             {
-                _cacheService.Save(this._serverRoot.Events, sourceIdentificationString, utcQueryStartTime);
+                _cacheService.Save(this._messagingRoot.OperatorMessageHistory, sourceIdentificationString, utcQueryStartTime);
             }
         }
 
@@ -91,7 +91,7 @@ namespace valtaZo.Sylar.Modules.PAMS.Messaging
 
             // In live mode only a start time is given. Later polls send just the last modified
             // time, so the server is not asked for the whole range again.
-            if (_root.TimeMode == TimeMode.Live)
+            if (_root.TimeMode == TimeMode.Present)
             {
                 // A first query, or a poll with no accepted modification time yet, asks from
                 // startTime with no end.

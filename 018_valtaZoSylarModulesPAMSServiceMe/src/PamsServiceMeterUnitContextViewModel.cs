@@ -16,6 +16,8 @@ namespace valtaZo.Sylar.Modules.PAMS.ServiceMeter {
     using Microsoft.Practices.Prism.Regions;
 
     using Convert = System.Convert;
+    using ParameterValue = valtaZo.Sylar.Modules.PAMS.Server.ParameterValue;
+    using ServiceMeterReading = valtaZo.Sylar.Modules.PAMS.Server.ServiceMeterReading;
 
     internal class PamsServiceMeterUnitContextViewModel : DeviceContextViewModel {
         #region Fields
@@ -76,7 +78,7 @@ namespace valtaZo.Sylar.Modules.PAMS.ServiceMeter {
             base.ViewLoaded(context);
 
             RegisterEventHandlers();
-            if (_root.TimeMode == TimeMode.Live) {
+            if (_root.TimeMode == TimeMode.Present) {
                 _serverRoot.LiveParametersReferenceCounter.Increment(this);
             }
             else {
@@ -88,7 +90,7 @@ namespace valtaZo.Sylar.Modules.PAMS.ServiceMeter {
             base.ViewUnloaded();
 
             UnregisterEventHandlers();
-            if (_root.TimeMode == TimeMode.Live) {
+            if (_root.TimeMode == TimeMode.Present) {
                 _serverRoot.LiveParametersReferenceCounter.Decrement(this);
             }
             else {
@@ -116,7 +118,7 @@ namespace valtaZo.Sylar.Modules.PAMS.ServiceMeter {
         }
 
         private void Instance_TimeModeChanged(Object sender, EventArgs e) {
-            if (_root.TimeMode == TimeMode.Live) {
+            if (_root.TimeMode == TimeMode.Present) {
                 _serverRoot.ServiceMeterHistoryReferenceCounter.Decrement(this);
                 _serverRoot.LiveParametersReferenceCounter.Increment(this);
             }
@@ -127,13 +129,13 @@ namespace valtaZo.Sylar.Modules.PAMS.ServiceMeter {
         }
 
         private void Instance_ReplayTimeChanged(Object sender, EventArgs e) {
-            if (_root.TimeMode == TimeMode.Replay) {
+            if (_root.TimeMode == TimeMode.Past) {
                 UpdateCurrentServiceMeterReading();
             }
         }
 
         private void ServerRoot_ServiceMeterHistoryChanged(Object sender, EntitiesChangedEventArgs<ServiceMeterReading> obj) {
-            if (_root.TimeMode == TimeMode.Replay) {
+            if (_root.TimeMode == TimeMode.Past) {
                 UpdateCurrentServiceMeterReading();
             }
         }

@@ -55,7 +55,7 @@ namespace valtaZo.Sylar.Modules.PAMS.DefectReporting.Dashboard
 
 		private void ActiveDefects_CollectionChanged(object sender, NotifyCollectionChangedEventArgs e)
 		{
-			if (_root.TimeMode == TimeMode.Replay)
+			if (_root.TimeMode == TimeMode.Past)
 				return;
 
 			if (e.Action == NotifyCollectionChangedAction.Add)

@@ -4,6 +4,7 @@ using System.Windows.Controls;
 using valtaZo.PAMS.DataAccess;
 using valtaZo.Sylar.Modules.PAMS.DefectReporting.Views;
 using valtaZo.Sylar.Modules.PAMS.Server;
+using DefectReport = valtaZo.Sylar.Modules.PAMS.Server.DefectReport;
 
 namespace valtaZo.Sylar.Modules.PAMS.DefectReporting.Resources
 {
@@ -26,6 +27,7 @@ namespace valtaZo.Sylar.Modules.PAMS.DefectReporting.Resources
 
             var reportRow = menuItem.DataContext as DefectReport;
             reportRow.Status = (DefectReportStatus)Enum.Parse(typeof(DefectReportStatus), menuItem.Header.ToString());
+            Commands.TryCommitStatusEdit(reportRow);
         }
 
 

@@ -4,6 +4,8 @@ using valtaZo.Sylar.Modules.PAMS.Server;
 using valtaZo.Sylar.Modules.PAMS.Server.Views;
 using Microsoft.Practices.Prism.Events;
 using Microsoft.Practices.Unity;
+using ListEntityBase = valtaZo.PAMS.DataAccess.ListEntityBase;
+using Tag = valtaZo.Sylar.Modules.PAMS.Server.Tag;
 
 namespace valtaZo.Sylar.Modules.PAMS.DefectReporting.Views
 {
@@ -19,13 +21,13 @@ namespace valtaZo.Sylar.Modules.PAMS.DefectReporting.Views
             IStatusService statusService,
             IDataService dataService,
             ServerRoot serverRoot)
-            : base(eventAggregator, dataService, serverRoot, masterData: serverRoot.MasterData.DefectReportActions, accessCode: AccessCode.EditDefectReportActions) 
+            : base(eventAggregator, dataService, serverRoot, masterDataCollection: serverRoot.MasterData.DefectReportActions, accessCode: AccessCode.EditDefectReportActions) 
         {
             _masterData = serverRoot.MasterData; 
         }
         protected override ListEntityBase CreateDto(Tag entity)
         {
-            var tagset = _masterData.Tagsets.GetOrNewEntity((long)Server.TagsetId.DefectReportActions);
+            var tagset = _masterData.Tagsets.GetOrNewEntity((long)Server.TagsetCodes.DefectActions);
             entity.Tagset = tagset;
             var dto = valtaZo.Sylar.Modules.PAMS.Server.Data.TagTranslator.ToDTO(entity);
             return dto;

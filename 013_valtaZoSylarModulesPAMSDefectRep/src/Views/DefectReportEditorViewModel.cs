@@ -19,6 +19,7 @@ namespace valtaZo.Sylar.Modules.PAMS.DefectReporting.Views
     using Common;
     using Properties;
     using Xceed.Wpf.DataGrid;
+    using Shift = valtaZo.Sylar.Infrastructure.Shift;
 
     internal class DefectReportEditorViewModel : AuthenticationViewModelBase
     {
@@ -97,7 +98,7 @@ namespace valtaZo.Sylar.Modules.PAMS.DefectReporting.Views
         {
             // If Live is selected update the mode. Don't fire any Replay handlers yet just yet. We want to do that
             // once we have the complete set of information which we'll get by also setting the replay time.
-            if (Root.Instance.TimeMode != TimeMode.Replay)
+            if (Root.Instance.TimeMode != TimeMode.Past)
             {
                 // We already document there is a small inaccuracy between the lastest time (like event occurrances) we
                 // know about and the PAMS current time since the monitoring module uses a PAMS time span instead of a
@@ -112,7 +113,7 @@ namespace valtaZo.Sylar.Modules.PAMS.DefectReporting.Views
                 // Setting the new mode but not notifying anyone yet. This is semantically equivalent to calling
                 // RenewReplayTime, but keeping the old replay time. Note that when switching to Live the value returned
                 // by RenewReplayTime will be undefined and therefore no sense to use.
-                Root.Instance.TimeMode = TimeMode.Replay;
+                Root.Instance.TimeMode = TimeMode.Past;
             }
 
             // Keeping in mind we need to notify, either directly (if no change in time mode change is necessary) or
@@ -428,7 +429,7 @@ namespace valtaZo.Sylar.Modules.PAMS.DefectReporting.Views
                 // Total time span is disabled, don't do any checking. In Day mode we don't care if there are any
                 // shifts, we just accept the selected date as is.
                 _timeSpanService.SelectedShift = shift;
-                Root.Instance.TimeMode = TimeMode.Replay;
+                Root.Instance.TimeMode = TimeMode.Past;
                 Root.Instance.UtcReplayTime = newUtcReplayTime;
             }
         }
@@ -453,7 +454,7 @@ namespace valtaZo.Sylar.Modules.PAMS.DefectReporting.Views
                     if (Shifts.Contains(value) || (value == null && !Shifts.Any()))
                     {
                         _timeSpanService.SelectedShift = value;
-                        Root.Instance.TimeMode = TimeMode.Replay;
+                        Root.Instance.TimeMode = TimeMode.Past;
                         SetTime(_timeSpanService.GetUtcEndTime().AddTicks(-1));
                     }
                 }

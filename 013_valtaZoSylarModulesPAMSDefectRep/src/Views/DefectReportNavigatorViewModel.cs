@@ -108,10 +108,6 @@ namespace valtaZo.Sylar.Modules.PAMS.DefectReporting.Views
 
         public override void ViewUnloaded()
         {
-            Entities.SortDescriptions.Clear();
-            Entities.GroupDescriptions.Clear();
-            Entities.ItemProperties.Clear();
-
             base.ViewUnloaded();
 
             UnregisterEventHandlers();
@@ -169,7 +165,7 @@ namespace valtaZo.Sylar.Modules.PAMS.DefectReporting.Views
                     defectReport.UtcRepairDueDate = TimeZoneInfo.ConvertTimeToUtc(repairDate.GetValueOrDefault(), _root.ActiveSite.TimeZone);
                     repList.Add(defectReport);
 
-                    item.UtcRepairDueDate = repairDate.Value;
+                    item.UtcRepairDueDate = defectReport.UtcRepairDueDate;
                 }
                 _dataService.CommitEntities(_serverRoot.SessionToken, repList);
             }

@@ -95,7 +95,7 @@ namespace valtaZo.Sylar.Modules.PAMS.DefectReporting.Views
 
         private void _serverRoot_ActiveDefectReportsChanged(object sender, EntitiesChangedEventArgs<DefectReport> e)
         {
-            if (e.Action == EntitiesChangedAction.Assigned && e.ChangedItems.Any(defectReport => defectReport.Device == Device))
+            if (e.Action == EntitiesChangedAction.Update && e.ChangedItems.Any(defectReport => defectReport.Device == Device))
             {
                 Reset();
             }

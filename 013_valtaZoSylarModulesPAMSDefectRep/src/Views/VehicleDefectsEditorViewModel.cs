@@ -5,6 +5,8 @@ using valtaZo.Sylar.Common;
 using valtaZo.Sylar.Modules.PAMS.Server;
 using valtaZo.Sylar.Modules.PAMS.Server.Data;
 using valtaZo.Sylar.Modules.PAMS.Server.Views;
+using ListEntityBase = valtaZo.PAMS.DataAccess.ListEntityBase;
+using PredefinedDefect = valtaZo.Sylar.Modules.PAMS.Server.PredefinedDefect;
 
 namespace valtaZo.Sylar.Modules.PAMS.DefectReporting.Views
 {

@@ -10,6 +10,9 @@ using System.ComponentModel;
 using valtaZo.PAMS.DataAccess;
 using valtaZo.Sylar.Common;
 using valtaZo.Sylar.Modules.PAMS.Server;
+using DefectReport = valtaZo.Sylar.Modules.PAMS.Server.DefectReport;
+using Device = valtaZo.Sylar.Modules.PAMS.Server.Device;
+using PredefinedDefect = valtaZo.Sylar.Modules.PAMS.Server.PredefinedDefect;
 
 
 namespace valtaZo.Sylar.Modules.PAMS.DefectReporting.Windows
@@ -71,19 +74,25 @@ namespace valtaZo.Sylar.Modules.PAMS.DefectReporting.Windows
             _defectReportStatuses.Add(new DefectReportStatusViewModel
             {
                 Name = "Active",
-                Status = DefectReportStatus.InMaintenance,
+                Status = DefectReportStatus.NotYetFixedOpen,
                 IsEnabled = true
             });
             _defectReportStatuses.Add(new DefectReportStatusViewModel
             {
                 Name = "Complete",
-                Status = DefectReportStatus.DefectProtectedOk,
+                Status = DefectReportStatus.FixedClosed,
                 IsEnabled = true
             });
             _defectReportStatuses.Add(new DefectReportStatusViewModel
             {
                 Name = "Cancel",
-                Status = DefectReportStatus.Cancelled,
+                Status = DefectReportStatus.ClosedNotFixedSafe,
+                IsEnabled = true
+            });
+            _defectReportStatuses.Add(new DefectReportStatusViewModel
+            {
+                Name = "Cancel (not safe)",
+                Status = DefectReportStatus.ClosedNotFixedNotSafe,
                 IsEnabled = true
             });
             _defectReportStatuses.Add(new DefectReportStatusViewModel

@@ -37,16 +37,14 @@ namespace valtaZo.Sylar.Modules.PAMS.DefectReporting.Windows
 
 		private void _defectTreeView_SelectedItemChanged(object sender, RoutedPropertyChangedEventArgs<object> e)
 		{
-			if (SelectedDefect != null)
-				_addButton.IsEnabled = true;
+			_addButton.IsEnabled = SelectedDevice != null && SelectedDefect != null;
 		}
 
 		//--------------------------------------------------------------------------
 
 		private void _deviceComboBox_SelectionChanged(object sender, SelectionChangedEventArgs e)
 		{
-			if (SelectedDevice != null)
-				_addButton.IsEnabled = true;
+			_addButton.IsEnabled = SelectedDevice != null && SelectedDefect != null;
 		}
 
 		//--------------------------------------------------------------------------

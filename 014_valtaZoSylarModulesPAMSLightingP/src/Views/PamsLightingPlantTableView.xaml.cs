@@ -32,7 +32,7 @@ namespace valtaZo.Sylar.Modules.PAMS.LightingPlant.Views
             var dataContext = ((FrameworkElement) sender).DataContext as PamsLightingPlant;
             if (e.ClickCount <= 1 || dataContext.Device.Unit == null)
                 return;
-            Commands.ActivateCommand.Execute(dataContext.Device.Unit, null);
+            Infrastructure.Commands.ActivateCommand.Execute(dataContext.Device.Unit, null);
         }
 
         //

@@ -3,7 +3,7 @@ using Microsoft.Practices.Unity;
 using System.Linq;
 using valtaZo.Sylar.Common;
 using valtaZo.Sylar.Infrastructure;
-using valtaZo.Sylar.Infrastructure.Commands;
+using static valtaZo.Sylar.Infrastructure.Commands;
 using valtaZo.Sylar.Modules.PAMS.Server;
 using Xceed.Wpf.DataGrid;
 using Xceed.Wpf.DataGrid.ValidationRules;

@@ -50,7 +50,7 @@ namespace valtaZo.Sylar.Modules.PAMS.LoadManager.Views
 
             _serverRoot.LoadCycleReferenceCounter.Increment(this);
 
-            if (Root.Instance.TimeMode == TimeMode.Live)
+            if (Root.Instance.TimeMode == TimeMode.Present)
                 _serverRoot.LiveParametersReferenceCounter.Increment(this);
         }
 
@@ -58,7 +58,7 @@ namespace valtaZo.Sylar.Modules.PAMS.LoadManager.Views
         {
             _serverRoot.LoadCycleReferenceCounter.Decrement(this);
 
-            if (Root.Instance.TimeMode == TimeMode.Live)
+            if (Root.Instance.TimeMode == TimeMode.Present)
                 _serverRoot.LiveParametersReferenceCounter.Decrement(this);
 
             UnregisterEventHandlers();
@@ -114,13 +114,13 @@ namespace valtaZo.Sylar.Modules.PAMS.LoadManager.Views
 
         private void Instance_DisplayTimeChanged(object sender, EventArgs e)
         {
-            if (Root.Instance.TimeMode == TimeMode.Replay)
+            if (Root.Instance.TimeMode == TimeMode.Past)
                 ThrottledUpdate(TimeSpan.Zero);
         }
 
         private void Instance_TimeModeChanged(object sender, EventArgs e)
         {
-            if (Root.Instance.TimeMode == TimeMode.Live)
+            if (Root.Instance.TimeMode == TimeMode.Present)
                 _serverRoot.LiveParametersReferenceCounter.Increment(this);
             else
                 _serverRoot.LiveParametersReferenceCounter.Decrement(this);
@@ -130,9 +130,9 @@ namespace valtaZo.Sylar.Modules.PAMS.LoadManager.Views
 
         private void ServerRoot_LoadCycleEntitiesChanged(object s, EntitiesChangedEventArgs<TruckLoadCycle> e)
         {
-            if (e.Action == EntitiesChangedAction.AddedOrUpdated)
+            if (e.Action == EntitiesChangedAction.Update)
                 UpdateCircuits(e.ChangedItems);
-            else if (e.Action == EntitiesChangedAction.Cleared)
+            else if (e.Action == EntitiesChangedAction.Clear)
                 ClearCircuits();
 
             ThrottledUpdate(TimeSpan.Zero, true);

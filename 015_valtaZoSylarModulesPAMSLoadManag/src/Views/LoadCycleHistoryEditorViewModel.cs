@@ -112,11 +112,11 @@ namespace valtaZo.Sylar.Modules.PAMS.LoadManager.Views
 
 		private void SetTime(DateTime utcTime)
 		{
-			if (_root.TimeMode != TimeMode.Realtime)
+			if (_root.TimeMode != TimeMode.Past)
 			{
 				_timeSpanService.SelectedUtcDate = _timeSpanService.GetCurrentUtcDate();
 				_timeSpanService.SelectedShift = _timeSpanService.TryGetCurrentShift();
-				_root.TimeMode = TimeMode.Realtime;
+				_root.TimeMode = TimeMode.Past;
 			}
 			_root.UtcReplayTime = utcTime;
 		}

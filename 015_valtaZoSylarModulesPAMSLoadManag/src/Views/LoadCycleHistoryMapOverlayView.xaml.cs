@@ -191,7 +191,7 @@ namespace valtaZo.Sylar.Modules.PAMS.LoadManager.Views
 
         private void Root_Instance_DisplayTimeChanged(object sender, EventArgs e)
         {
-            if (Root.Instance.TimeMode == TimeMode.Replay)
+            if (Root.Instance.TimeMode == TimeMode.Past)
             {
                 DrawAllVisuals();
             }

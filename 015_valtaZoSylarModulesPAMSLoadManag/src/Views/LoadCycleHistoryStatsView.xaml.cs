@@ -6,7 +6,7 @@ using System.Windows.Controls;
 using Microsoft.Practices.Unity;
 using valtaZo.Sylar.Common;
 using valtaZo.Sylar.Infrastructure;
-using valtaZo.Sylar.Infrastructure.Commands;
+using static valtaZo.Sylar.Infrastructure.Commands;
 using valtaZo.Sylar.Modules.PAMS.Server;
 
 namespace valtaZo.Sylar.Modules.PAMS.LoadManager.Views

@@ -35,7 +35,7 @@ namespace valtaZo.Sylar.Modules.PAMS.LoadManager.Views
         {
             _root.TimeModeChanged += Instance_TimeModeChanged;
 
-            if (_root.TimeMode == TimeMode.Playback)
+            if (_root.TimeMode == TimeMode.Past)
             {
                 _root.ReplayTimeChanged += Instance_DisplayTimeChanged;
             }
@@ -59,7 +59,7 @@ namespace valtaZo.Sylar.Modules.PAMS.LoadManager.Views
         {
             _root.TimeModeChanged -= Instance_TimeModeChanged;
 
-            if (_root.TimeMode == TimeMode.Playback)
+            if (_root.TimeMode == TimeMode.Past)
             {
                 _root.ReplayTimeChanged -= Instance_DisplayTimeChanged;
             }
@@ -170,7 +170,7 @@ namespace valtaZo.Sylar.Modules.PAMS.LoadManager.Views
 
         private void Instance_TimeModeChanged(object sender, EventArgs e)
         {
-            if (_root.TimeMode == TimeMode.Playback)
+            if (_root.TimeMode == TimeMode.Past)
             {
                 _root.ReplayTimeChanged += Instance_DisplayTimeChanged;
             }

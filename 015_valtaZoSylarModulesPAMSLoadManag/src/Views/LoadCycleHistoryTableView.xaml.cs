@@ -2,7 +2,7 @@ using System.Windows;
 using System.Windows.Controls;
 
 using valtaZo.Sylar.Infrastructure;
-using valtaZo.Sylar.Infrastructure.Commands;
+using static valtaZo.Sylar.Infrastructure.Commands;
 using valtaZo.Sylar.Modules.PAMS.Server;
 
 using Microsoft.Practices.Unity;

@@ -130,7 +130,7 @@ namespace valtaZo.Sylar.Modules.PAMS.LoadManager.Views
 
 		private void Instance_DisplayTimeChanged(object sender, EventArgs e)
 		{
-		    if (_root.TimeMode == TimeMode.Replay)
+		    if (_root.TimeMode == TimeMode.Past)
 		    {
                 Update();
             }

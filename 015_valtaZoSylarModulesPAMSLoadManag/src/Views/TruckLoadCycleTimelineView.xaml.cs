@@ -4,7 +4,7 @@ using System.Windows.Data;
 using System.Windows.Input;
 using valtaZo.Sylar.Common;
 using valtaZo.Sylar.Infrastructure;
-using valtaZo.Sylar.Infrastructure.Commands;
+using static valtaZo.Sylar.Infrastructure.Commands;
 using valtaZo.Sylar.Modules.PAMS.Server;
 using Microsoft.Practices.Prism;
 using Microsoft.Practices.Prism.Regions;

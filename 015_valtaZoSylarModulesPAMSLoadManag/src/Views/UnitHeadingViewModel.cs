@@ -19,7 +19,7 @@ namespace valtaZo.Sylar.Modules.PAMS.LoadManager.Views
 			base.ViewLoaded( context );
 			RegisterEventHandlers();
 
-			if( _root.TimeMode == TimeMode.Live )
+			if( _root.TimeMode == TimeMode.Present )
 			{
 				_serverRoot.LiveParametersReferenceCounter.Increment( this );
 			}
@@ -30,7 +30,7 @@ namespace valtaZo.Sylar.Modules.PAMS.LoadManager.Views
 			base.ViewUnloaded();
 			UnregisterEventHandlers();
 
-			if( _root.TimeMode == TimeMode.Live )
+			if( _root.TimeMode == TimeMode.Present )
 			{
 				_serverRoot.LiveParametersReferenceCounter.Decrement( this );
 			}
@@ -52,7 +52,7 @@ namespace valtaZo.Sylar.Modules.PAMS.LoadManager.Views
 
 		void Instance_TimeModeChanged( object sender, EventArgs e )
 		{
-			if( _root.TimeMode == TimeMode.Live )
+			if( _root.TimeMode == TimeMode.Present )
 			{
 				_serverRoot.LiveParametersReferenceCounter.Increment( this );
 			}
@@ -65,7 +65,7 @@ namespace valtaZo.Sylar.Modules.PAMS.LoadManager.Views
 
 		void Instance_ReplayTimeChanged( object sender, EventArgs e )
 		{
-			if( _root.TimeMode == TimeMode.Replay )
+			if( _root.TimeMode == TimeMode.Past )
 			{
 				UpdateCurrentLoadCycle();
 			}
@@ -73,7 +73,7 @@ namespace valtaZo.Sylar.Modules.PAMS.LoadManager.Views
 
 		void ServerRoot_LoadCycleEntitiesChanged( object s, EntitiesChangedEventArgs<TruckLoadCycle> e )
 		{
-			if( _root.TimeMode == TimeMode.Replay )
+			if( _root.TimeMode == TimeMode.Past )
 			{
 				UpdateCurrentLoadCycle();
 			}
@@ -106,7 +106,7 @@ namespace valtaZo.Sylar.Modules.PAMS.LoadManager.Views
 				CurrentMaterialIdParameterValue = _serverRoot.GetLiveParameterOrAddNew( Device, 0x1D000010u );
 			}
 
-			if( _root.TimeMode == TimeMode.Replay )
+			if( _root.TimeMode == TimeMode.Past )
 			{
 				UpdateCurrentLoadCycle();
 			}

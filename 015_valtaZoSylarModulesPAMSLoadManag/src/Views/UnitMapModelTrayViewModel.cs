@@ -36,7 +36,7 @@ namespace valtaZo.Sylar.Modules.PAMS.LoadManager.Views
 
             RegisterEventHandlers();
 
-            if (_root.TimeMode == TimeMode.Live)
+            if (_root.TimeMode == TimeMode.Present)
             {
                 UpdateFromParameterValues();
                 _serverRoot.LiveParametersReferenceCounter.Increment(this);
@@ -54,7 +54,7 @@ namespace valtaZo.Sylar.Modules.PAMS.LoadManager.Views
 
             UnregisterEventHandlers();
 
-            if (_root.TimeMode == TimeMode.Live)
+            if (_root.TimeMode == TimeMode.Present)
             {
                 _serverRoot.LiveParametersReferenceCounter.Decrement(this);
             }
@@ -84,21 +84,23 @@ namespace valtaZo.Sylar.Modules.PAMS.LoadManager.Views
 
         private void Instance_TimeModeChanged(object sender, EventArgs e)
         {
-            if (_root.TimeMode == TimeMode.Live)
+            if (_root.TimeMode == TimeMode.Present)
             {
                 UpdateFromParameterValues();
+                _serverRoot.LoadCycleReferenceCounter.Decrement(this);
                 _serverRoot.LiveParametersReferenceCounter.Increment(this);
             }
             else
             {
                 UpdateFromLoadCycles();
                 _serverRoot.LiveParametersReferenceCounter.Decrement(this);
+                _serverRoot.LoadCycleReferenceCounter.Increment(this);
             }
         }
 
         private void Instance_ReplayTimeChanged(object sender, EventArgs e)
         {
-            if (_root.TimeMode == TimeMode.Playback)
+            if (_root.TimeMode == TimeMode.Past)
             {
                 UpdateFromLoadCycles();
             }
@@ -106,7 +108,7 @@ namespace valtaZo.Sylar.Modules.PAMS.LoadManager.Views
 
         private void ServerRoot_LoadCycleEntitiesChanged(object s, EntitiesChangedEventArgs<TruckLoadCycle> e)
         {
-            if (_root.TimeMode == TimeMode.Playback)
+            if (_root.TimeMode == TimeMode.Past)
             {
                 UpdateFromLoadCycles();
             }
@@ -114,7 +116,7 @@ namespace valtaZo.Sylar.Modules.PAMS.LoadManager.Views
 
         private void _serverRoot_LiveParameterValuesChanged(object sender, EntitiesChangedEventArgs<ParameterValue> e)
         {
-            if (e.Action != EntitiesChangedAction.Change)
+            if (e.Action != EntitiesChangedAction.Update)
             {
                 return;
             }
@@ -133,7 +135,7 @@ namespace valtaZo.Sylar.Modules.PAMS.LoadManager.Views
 
         private void Devices_CollectionChanged(object sender, NotifyCollectionChangedEventArgs e)
         {
-            if (_root.TimeMode == TimeMode.Playback)
+            if (_root.TimeMode == TimeMode.Past)
             {
                 UpdateFromLoadCycles();
             }

@@ -27,7 +27,7 @@ namespace valtaZo.Sylar.Modules.PAMS.Server.Views
         }
     }
 
-    internal class EventsTimelineSummaryViewModel : NotificationObject
+    public class EventsTimelineSummaryViewModel : NotificationObject
     {
         private readonly ServerRoot _serverRoot;
         private readonly Root _root;

@@ -14,7 +14,7 @@ namespace valtaZo.Sylar.Modules.PAMS.Server.Views
 	/// <summary>
 	/// Interaction logic for TargetPaylodRulesEditorView.xaml
 	/// </summary>
-	internal partial class TargetPayloadRulesEditorView
+	internal partial class TargetPayloadRulesEditorView : IProvideHeader
 	{
 		public TargetPayloadRulesEditorView()
 		{
@@ -29,6 +29,8 @@ namespace valtaZo.Sylar.Modules.PAMS.Server.Views
 			get { return DataContext as TargetpayloadRulesEditorViewModel; }
 			set { DataContext = value; }
 		}
+
+		public object HeaderInfo => "Target payload rules";
 
 		void TargetPayloadRulesEditorView_Loaded(object sender, RoutedEventArgs e)
 		{
