@@ -10,6 +10,5 @@ using System.Windows.Markup;
 [assembly: AssemblyVersion("1.0.0.0")]
 [assembly: AssemblyInformationalVersion("1.0.0")]
 [assembly: ComVisible(false)]
-[assembly: ThemeInfo(ResourceDictionaryLocation.None, ResourceDictionaryLocation.SourceAssembly)]
 [assembly: XmlnsDefinition("http://valtaZo.se/PAMSServer", "valtaZo.Sylar.Modules.PAMS.Server")]
 [assembly: InternalsVisibleTo("Sylar.Tests")]
