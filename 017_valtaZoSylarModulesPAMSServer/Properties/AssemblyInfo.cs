@@ -1,7 +1,6 @@
 using System.Reflection;
 using System.Runtime.CompilerServices;
 using System.Runtime.InteropServices;
-using System.Windows;
 using System.Windows.Markup;
 
 [assembly: AssemblyTitle("valtaZo.Sylar.Modules.PAMS.Server")]

@@ -1,0 +1,24 @@
+using System;
+using System.Configuration;
+using System.Runtime.CompilerServices;
+
+namespace valtaZo.Sylar.Modules.PAMS.Messaging.Properties
+{
+	public sealed class Settings : ApplicationSettingsBase
+	{
+		public static Settings Default { get; } = (Settings)Synchronized(new Settings());
+
+		private T Get<T>([CallerMemberName] string name = null) => (T)this[name];
+
+		private void Set(object value, [CallerMemberName] string name = null) => this[name] = value;
+
+		[UserScopedSetting, DefaultSettingValue("True")]
+		public bool UpgradeRequired { get => Get<bool>(); set => Set(value); }
+
+		[UserScopedSetting, DefaultSettingValue("00:00:30")]
+		public TimeSpan OperatorMessagePollInterval { get => Get<TimeSpan>(); set => Set(value); }
+
+		[UserScopedSetting, DefaultSettingValue("EndOfShift")]
+		public ExpiryTime LastExpiryTime { get => Get<ExpiryTime>(); set => Set(value); }
+	}
+}

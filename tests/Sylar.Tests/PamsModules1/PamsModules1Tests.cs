@@ -1,0 +1,147 @@
+using System;
+using System.Collections.Generic;
+using System.ComponentModel;
+using System.IO;
+using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using System.Threading;
+using System.Windows.Threading;
+using Microsoft.Practices.Prism.Events;
+using Stubs.PamsServer;
+using valtaZo.PAMS.DataAccess;
+using valtaZo.Sylar.Common;
+using valtaZo.Sylar.Infrastructure;
+using valtaZo.Sylar.Modules.PAMS.DefectReporting;
+using valtaZo.Sylar.Modules.PAMS.Messaging;
+using valtaZo.Sylar.Modules.PAMS.Server;
+using Xunit;
+using DefectReport = valtaZo.PAMS.DataAccess.DefectReport;
+using OperatorMessage = valtaZo.Sylar.Modules.PAMS.Server.OperatorMessage;
+using Shift = valtaZo.Sylar.Infrastructure.Shift;
+
+namespace Sylar.Tests.PamsModules1
+{
+    /// <summary>
+    /// Defect reports and operator messages against the PAMS stand-in, built as the modules' commands build them
+    /// (the commands themselves hold WPF windows, which Mono cannot load).
+    /// </summary>
+    public class PamsModules1Tests : IDisposable
+    {
+        private readonly PamsServerStub _server = new PamsServerStub();
+        private readonly SessionToken _token;
+        private readonly string _dataPath = Path.Combine(Path.GetTempPath(), "pams-mod1-" + Guid.NewGuid().ToString("N"));
+
+        public PamsModules1Tests()
+        {
+            var probe = new TcpListener(IPAddress.Loopback, 0);
+            probe.Start();
+            int port = ((IPEndPoint)probe.LocalEndpoint).Port;
+            probe.Stop();
+            _server.Start(port);
+            _token = new SessionToken("127.0.0.1") { Port = port, AccessToken = _server.CreateToken(TimeSpan.FromHours(1)) };
+        }
+
+        public void Dispose()
+        {
+            _server.Dispose();
+            if (Directory.Exists(_dataPath)) Directory.Delete(_dataPath, true);
+        }
+
+        [Fact]
+        public void ADefectReportSentAndEditedIsReadBackWithItsStatusAndRepairDate()
+        {
+            var service = new DataService();
+            var sent = new DefectReport { Id = 0, DeviceId = 101, PredefinedDefectId = 1, ReportedById = 1, Notes = "Cracked mirror" };
+            service.CommitEntities(_token, new[] { sent });
+
+            // The navigator's status menu and repair-date picker commit only the id and the edited value.
+            service.CommitEntities(_token, new[] { new DefectReport { Id = sent.Id, Status = DefectReportStatus.ClosedNotFixedSafe } });
+            var nextService = RepairDueOption.Options.Single(o => o.DisplayValue == RepairDueOption.NextServiceString);
+            service.CommitEntities(_token, new[] { new DefectReport { Id = sent.Id, UtcRepairDueDate = RepairDueOption.GetMagicDateTime(nextService, DateTime.UtcNow) } });
+
+            var read = service.GetActiveDefectReports(_token).Single(d => d.Id == sent.Id);
+            Assert.Equal((101, 1), (read.DeviceId, read.PredefinedDefectId));
+            Assert.Equal(DefectReportStatus.ClosedNotFixedSafe, read.Status);
+            Assert.Same(nextService, RepairDueOption.FindOption(read.UtcRepairDueDate.Value));
+        }
+
+        [Fact]
+        public void ASentMessageIsSeenInTheHistoryPollAndCachedWhenThePollStops()
+        {
+            SynchronizationContext.SetSynchronizationContext(new DispatcherContext());
+            var root = new Root { LocalDataPath = _dataPath, ActiveSite = new Site { Name = "pams-mod1" } };
+            var serverRoot = new ServerRoot { SessionToken = _token };
+            var text = "Go to the crusher " + Guid.NewGuid().ToString("N");
+            new DataService().CommitEntities(_token, new[] { new TextMessage { DestinationDeviceId = 101, Message = text, UtcExpiryDate = DateTime.UtcNow.AddMinutes(10) } });
+
+            var history = MessagingRoot.Instance;
+            var poller = new OperatorMessageHistoryPollController(new EventAggregator(), new Statuses(), new Span(DateTime.UtcNow.AddHours(-1)),
+                new ProtocolBuffersCache(root), new DispatcherSchedulerService(), new EventBasedAsynchronousDataService(), root, serverRoot, history);
+            poller.Start();
+            history.OperatorMessageHistoryReferenceCounter.Increment(this);
+            Pump(() => history.OperatorMessageHistory.Any(m => m.Text == text));
+            poller.Stop();
+            history.OperatorMessageHistoryReferenceCounter.Decrement(this);
+
+            var seen = history.OperatorMessageHistory.Single(m => m.Text == text);
+            Assert.Equal(101L, seen.DestinationDevice.Id);
+            Assert.Null(seen.SourceDevice);
+            var cached = new List<OperatorMessage>();
+            Assert.True(new ProtocolBuffersCache(root).TryLoad(cached, serverRoot.MasterData, out _, out _));
+            Assert.Contains(cached, m => m.Id == seen.Id && m.Text == text);
+        }
+
+        private static void Pump(Func<bool> done)
+        {
+            var frame = new DispatcherFrame();
+            var deadline = DateTime.UtcNow.AddSeconds(20);
+            var check = new DispatcherTimer { Interval = TimeSpan.FromMilliseconds(20) };
+            check.Tick += (s, e) => { if (done() || DateTime.UtcNow > deadline) frame.Continue = false; };
+            check.Start();
+            Dispatcher.PushFrame(frame);
+            check.Stop();
+        }
+
+        /// <summary>Posts completions to this thread's dispatcher (Mono's WindowsBase lacks DispatcherSynchronizationContext).</summary>
+        private sealed class DispatcherContext : SynchronizationContext
+        {
+            private readonly Dispatcher _dispatcher = Dispatcher.CurrentDispatcher;
+            public override void Post(SendOrPostCallback callback, object state) => _dispatcher.BeginInvoke(DispatcherPriority.Normal, (Action)(() => callback(state)));
+        }
+
+        private sealed class Statuses : IStatusService
+        {
+            public Status PushStatus(object owner) => new Status(owner);
+            public Status PushStatus(string message, object owner) => new Status(owner) { Message = message };
+            public void PushStatus(Status status) { }
+            public Status TopStatus => null;
+            public string Epilog => null;
+            public event PropertyChangedEventHandler PropertyChanged { add { } remove { } }
+        }
+
+        /// <summary>Two hours from the given UTC time.</summary>
+        private sealed class Span : ITimeSpanService
+        {
+            private readonly DateTime _start;
+            public Span(DateTime start) { _start = start; }
+            public bool IsInTimeSpan(DateTime utcTime) => utcTime >= _start && utcTime < _start.AddHours(2);
+            public void SetSelectedDateAndShift(DateTime utcTime) { }
+            public DateTime GetCurrentUtcDate() => _start.Date;
+            public Shift TryGetCurrentShift() => null;
+            public DateTime GetUtcStartTime() => _start;
+            public DateTime GetUtcEndTime() => _start.AddHours(2);
+            public DateTime? TryGetUtcStartTime() => _start;
+            public bool TryGetUtcStartTime(out DateTime utcStartTime) { utcStartTime = _start; return true; }
+            public DateTime? TryGetUtcEndTime() => _start.AddHours(2);
+            public bool TryGetUtcEndTime(out DateTime utcEndTime) { utcEndTime = _start.AddHours(2); return true; }
+            public TimeSpanMode Mode => default(TimeSpanMode);
+            public Shift[] Shifts { get; set; }
+            public Shift SelectedShift { get; set; }
+            public TimeSpan TimeSpan { get; set; }
+            public DateTime SelectedUtcDate { get; set; }
+            public bool HasTimeSpan => true;
+            public event EventHandler<TimeSpanChangedArgs> Changed { add { } remove { } }
+        }
+    }
+}
