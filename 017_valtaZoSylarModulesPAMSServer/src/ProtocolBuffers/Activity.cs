@@ -4,7 +4,7 @@
  * Parser, which builds an empty instance and fills it with MergeFrom(CodedInputStream). Writing
  * needs CalculateSize and WriteTo to agree, because a length prefix is taken from the size before
  * the bytes are written. A field at its default (0, false, empty string, null timestamp,
- * WorkState.All) is left out of the bytes, the hash and the merge, so a default and an absent
+ * WorkState.Any) is left out of the bytes, the hash and the merge, so a default and an absent
  * field look the same. Equals compares all eight fields by value, and Clone gives a copy whose
  * timestamp is a separate instance.
  */
@@ -196,7 +196,7 @@ namespace valtaZo.Sylar.Modules.PAMS.Server.ProtocolBuffers
         /// <summary>Field number for the "workState" field.</summary>
         public const int WorkStateFieldNumber = 7;
         /// <summary>
-        /// WorkState.All is the value treated as unset: it is the starting value here, it is never
+        /// WorkState.Any is the value treated as unset: it is the starting value here, it is never
         /// written, and a merge never copies it.
         /// </summary>
         private global::valtaZo.Sylar.Modules.PAMS.Server.ProtocolBuffers.WorkState workState_ = global::valtaZo.Sylar.Modules.PAMS.Server.ProtocolBuffers.WorkState.Any;

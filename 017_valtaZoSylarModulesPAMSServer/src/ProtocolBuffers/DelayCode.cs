@@ -3,7 +3,7 @@
  * last-change time, enabled flag, name, code, parent id, work state, planned flag) and converts it
  * to and from protobuf bytes. Parsing runs through the static Parser, which creates an empty
  * DelayCode and feeds it to MergeFrom(CodedInputStream). Serializing relies on CalculateSize
- * matching WriteTo byte for byte. Defaults (0, false, empty string, null timestamp, WorkState.All)
+ * matching WriteTo byte for byte. Defaults (0, false, empty string, null timestamp, WorkState.Any)
  * are never written, hashed or merged, so an unset field and one holding its default cannot be
  * told apart. Copies made by Clone own their own timestamp.
  */
@@ -195,7 +195,7 @@ namespace valtaZo.Sylar.Modules.PAMS.Server.ProtocolBuffers
         /// <summary>Field number for the "workState" field.</summary>
         public const int WorkStateFieldNumber = 7;
         /// <summary>
-        /// Starts at WorkState.All, the state that WriteTo, CalculateSize, GetHashCode and
+        /// Starts at WorkState.Any, the state that WriteTo, CalculateSize, GetHashCode and
         /// MergeFrom all treat as unset.
         /// </summary>
         private global::valtaZo.Sylar.Modules.PAMS.Server.ProtocolBuffers.WorkState workState_ = global::valtaZo.Sylar.Modules.PAMS.Server.ProtocolBuffers.WorkState.Any;

@@ -1,0 +1,222 @@
+using System;
+using System.Collections.Generic;
+using System.ComponentModel;
+using System.IO;
+using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using System.Reflection;
+using System.Threading;
+using System.Windows.Threading;
+using System.Xml.Serialization;
+using Microsoft.Practices.Prism.Events;
+using Stubs.PamsServer;
+using valtaZo.PAMS.DataAccess;
+using valtaZo.Sylar.Common;
+using valtaZo.Sylar.Infrastructure;
+using valtaZo.Sylar.Modules.PAMS.Server;
+using valtaZo.Sylar.Modules.PAMS.Server.Data;
+using Xunit;
+using Device = valtaZo.Sylar.Modules.PAMS.Server.Device;
+using MachinePose = valtaZo.Sylar.Modules.PAMS.Server.MachinePose;
+using MasterData = valtaZo.Sylar.Modules.PAMS.Server.MasterData;
+using Shift = valtaZo.Sylar.Infrastructure.Shift;
+
+namespace Sylar.Tests.PamsServer
+{
+    /// <summary>
+    /// The module's controllers against the PAMS stand-in. Completions and timers run on this thread's dispatcher, which Pump turns.
+    /// </summary>
+    public class PamsServerTests : IDisposable
+    {
+        private readonly PamsServerStub _server = new PamsServerStub();
+        private readonly int _port;
+        private readonly string _dataPath = Path.Combine(Path.GetTempPath(), "pams017-" + Guid.NewGuid().ToString("N"));
+        private readonly Root _root;
+        private readonly ServerRoot _serverRoot = new ServerRoot();
+        private readonly EventAggregator _events;
+        private readonly SynchronizationContext _previousContext = SynchronizationContext.Current;
+
+        public PamsServerTests()
+        {
+            SynchronizationContext.SetSynchronizationContext(new DispatcherContext());
+            _events = new EventAggregator();
+            var probe = new TcpListener(IPAddress.Loopback, 0);
+            probe.Start();
+            _port = ((IPEndPoint)probe.LocalEndpoint).Port;
+            probe.Stop();
+            _server.Start(_port);
+            _root = new Root { LocalDataPath = _dataPath, ActiveSite = new Site { Name = "pams017" } };
+        }
+
+        public void Dispose()
+        {
+            _server.Dispose();
+            SynchronizationContext.SetSynchronizationContext(_previousContext);
+            if (Directory.Exists(_dataPath)) Directory.Delete(_dataPath, true);
+        }
+
+        [Fact]
+        public void MasterDataFromTheServerFillsServerRootAndComesBackFromTheCache()
+        {
+            var dto = new DataService().GetMasterData(Token(), ListFilter.ModifiedOnly, null);
+            // What MasterDataPollController.AddEntities does (the poller itself hooks WPF's Application.Exit, so it can't load under Mono).
+            _serverRoot.UpdateMasterData(MasterDataTranslator.ToEntity(dto, _serverRoot.MasterData, TimeZoneInfo.Utc));
+            var cache = new ProtocolBuffersCache(_root);
+            cache.Save(_serverRoot.MasterData, "server@1", dto.Modified.Value);
+            var cached = new MasterData();
+
+            Assert.True(cache.TryLoad(cached, out var source, out var modified));
+            Assert.Equal(("server@1", dto.Modified.Value), (source, modified));
+            foreach (var masterData in new[] { _serverRoot.MasterData, cached })
+            {
+                Assert.Equal(new[] { "LDR01", "LP01", "TRK01" }, masterData.Devices.Select(d => d.Name).OrderBy(n => n));
+                Assert.Equal("Ore", masterData.Materials.Single(m => m.Name == "High grade").Parent.Name);
+                Assert.Equal("Pit", masterData.Geofences.Single(g => g.Name == "Dump").Parent.Name);
+            }
+        }
+
+        [Fact]
+        public void EventHistoryIsReadPageByPage()
+        {
+            var token = Token();
+            typeof(SessionToken).GetProperty("EventBatchSize", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(token, 2);
+            _serverRoot.SessionToken = token;
+            var poller = new EventsPollController(_events, new Statuses(), new FixedSpan(new DateTime(2024, 5, 1, 0, 0, 0, DateTimeKind.Utc)),
+                new ProtocolBuffersCache(_root), new DispatcherSchedulerService(), new EventBasedAsynchronousDataService(), _root, _serverRoot);
+
+            poller.Start();
+            _serverRoot.EventsReferenceCounter.Increment(this);
+            Pump(() => _serverRoot.Events.Count >= 5);
+            poller.Stop();
+
+            Assert.Equal(new long[] { 1, 2, 3, 4, 5 }, _serverRoot.Events.Select(e => e.Id).OrderBy(id => id));
+        }
+
+        [Fact]
+        public void CacheReadsBackTheSavedPoses()
+        {
+            var cache = new ProtocolBuffersCache(_root);
+            var masterData = new MasterData();
+            var dozer = new Device { Id = 104, Name = "DZ01" };
+            masterData.Devices.Add(dozer);
+            var t = new DateTime(2024, 5, 1, 6, 0, 0, DateTimeKind.Utc);
+            var poses = new[]
+            {
+                new MachinePose { Id = 1, Device = dozer, UtcTimestamp = t, BodyPose = new Pose { North = 7000.5, East = 300.25, Yaw = 90 }, ImplementSize = 3.5f, FixType = 4 },
+                new MachinePose { Id = 2, Device = dozer, UtcTimestamp = t.AddSeconds(1), Faults = 2 },
+            };
+
+            cache.Save(poses, "server@1", t);
+            var read = new List<MachinePose>();
+            Assert.True(cache.TryLoad(read, masterData, out var source, out var queryStart));
+
+            Assert.Equal(("server@1", t), (source, queryStart));
+            Assert.Equal(new long[] { 1, 2 }, read.Select(p => p.Id));
+            Assert.Same(dozer, read[0].Device);
+            Assert.Equal((7000.5, 300.25, 3.5f, (byte)4), (read[0].BodyPose.Value.North, read[0].BodyPose.Value.East, read[0].ImplementSize, read[0].FixType));
+            Assert.Equal((false, (byte)2), (read[1].BodyPose.HasValue, read[1].Faults));
+        }
+
+        [Fact]
+        public void TokenFromTheLoginPageSignsInAfterTheSettingsStoreKeptIt()
+        {
+            var request = (HttpWebRequest)WebRequest.Create($"http://127.0.0.1:{_port}/login?redirectUri=http://127.0.0.1:1/");
+            request.AllowAutoRedirect = false;
+            string location;
+            using (var response = (HttpWebResponse)request.GetResponse())
+                location = response.Headers[HttpResponseHeader.Location];
+            var token = new SessionToken("127.0.0.1") { Port = _port };
+            var store = new CredentialStore();
+            var credentials = store.GetOrNewCredentials(token.BaseUri);
+            credentials.AcessToken = location.Split('?', '&').Single(p => p.StartsWith("token=")).Substring(6);
+            credentials.Permissions = new Dictionary<AccessCode, AccessLevel> { { AccessCode.Assets, AccessLevel.Edit }, { AccessCode.ServerOperatorsEdit, AccessLevel.View } };
+
+            // The user settings keep the store as XML (AuthenticationController holds a WPF LoginDialog field, so it can't load under Mono).
+            var serializer = new XmlSerializer(typeof(CredentialStore));
+            var xml = new StringWriter();
+            serializer.Serialize(xml, store);
+            var kept = ((CredentialStore)serializer.Deserialize(new StringReader(xml.ToString()))).GetOrNewCredentials(token.BaseUri);
+            token.AccessToken = kept.AcessToken;
+            new DataService().Login(token);
+
+            Assert.Equal(credentials.AcessToken, kept.AcessToken);
+            Assert.Equal(AccessLevel.View, kept.Permissions[AccessCode.Operators]);
+            Assert.NotNull(token.ServerVersion);
+            Assert.True(token.IsAccessTokenValid);
+        }
+
+        [Fact]
+        public void PermissionNeedsTheLevelAndNoDeny()
+        {
+            var permissions = new Dictionary<AccessCode, AccessLevel>
+            {
+                { AccessCode.Operators, AccessLevel.View },
+                { AccessCode.Assets, AccessLevel.Edit },
+                { AccessCode.Materials, AccessLevel.Deny },
+            };
+
+            Assert.True(Permissions.HasAccessPermission(permissions, AccessCode.Operators, Permissions.ViewAccessLevel));
+            Assert.False(Permissions.HasAccessPermission(permissions, AccessCode.Operators, AccessLevel.Edit));
+            Assert.True(Permissions.HasAccessPermission(permissions, AccessCode.ServerDevicesEdit, AccessLevel.Edit));
+            Assert.False(Permissions.HasAccessPermission(permissions, AccessCode.Materials, Permissions.ViewAccessLevel));
+            Assert.False(Permissions.HasAccessPermission(permissions, AccessCode.Geofences, Permissions.ViewAccessLevel));
+            Assert.True(Permissions.HasAccessPermission(permissions, Permissions.MasterDataAccessCodes, Permissions.ViewAccessLevel));
+            Assert.False(Permissions.HasAccessPermission(null, AccessCode.Assets, Permissions.ViewAccessLevel));
+        }
+
+        private SessionToken Token() => new SessionToken("127.0.0.1") { Port = _port, AccessToken = _server.CreateToken(TimeSpan.FromHours(1)) };
+
+        private static void Pump(Func<bool> done)
+        {
+            var frame = new DispatcherFrame();
+            var deadline = DateTime.UtcNow.AddSeconds(20);
+            var check = new DispatcherTimer { Interval = TimeSpan.FromMilliseconds(20) };
+            check.Tick += (s, e) => { if (done() || DateTime.UtcNow > deadline) frame.Continue = false; };
+            check.Start();
+            Dispatcher.PushFrame(frame);
+            check.Stop();
+        }
+
+        /// <summary>Posts completions to this thread's dispatcher (Mono's WindowsBase lacks DispatcherSynchronizationContext).</summary>
+        private sealed class DispatcherContext : SynchronizationContext
+        {
+            private readonly Dispatcher _dispatcher = Dispatcher.CurrentDispatcher;
+            public override void Post(SendOrPostCallback callback, object state) => _dispatcher.BeginInvoke(DispatcherPriority.Normal, (Action)(() => callback(state)));
+        }
+
+        private sealed class Statuses : IStatusService
+        {
+            public Status PushStatus(object owner) => new Status(owner);
+            public Status PushStatus(string message, object owner) => new Status(owner) { Message = message };
+            public void PushStatus(Status status) { }
+            public Status TopStatus => null;
+            public string Epilog => null;
+            public event PropertyChangedEventHandler PropertyChanged { add { } remove { } }
+        }
+
+        /// <summary>The day from the given UTC midnight.</summary>
+        private sealed class FixedSpan : ITimeSpanService
+        {
+            private readonly DateTime _start;
+            public FixedSpan(DateTime start) { _start = start; }
+            public bool IsInTimeSpan(DateTime utcTime) => utcTime >= _start && utcTime < _start.AddDays(1);
+            public void SetSelectedDateAndShift(DateTime utcTime) { }
+            public DateTime GetCurrentUtcDate() => _start;
+            public Shift TryGetCurrentShift() => null;
+            public DateTime GetUtcStartTime() => _start;
+            public DateTime GetUtcEndTime() => _start.AddDays(1);
+            public DateTime? TryGetUtcStartTime() => _start;
+            public bool TryGetUtcStartTime(out DateTime utcStartTime) { utcStartTime = _start; return true; }
+            public DateTime? TryGetUtcEndTime() => _start.AddDays(1);
+            public bool TryGetUtcEndTime(out DateTime utcEndTime) { utcEndTime = _start.AddDays(1); return true; }
+            public TimeSpanMode Mode => default(TimeSpanMode);
+            public Shift[] Shifts { get; set; }
+            public Shift SelectedShift { get; set; }
+            public TimeSpan TimeSpan { get; set; }
+            public DateTime SelectedUtcDate { get; set; }
+            public bool HasTimeSpan => true;
+            public event EventHandler<TimeSpanChangedArgs> Changed { add { } remove { } }
+        }
+    }
+}
