@@ -396,6 +396,17 @@ namespace valtaZo.Sylar.Modules.PAMS.Server
             }
         }
 
+        // Names of the related entities: the load-cycle editor's grouping and sorting keys (LoadManager).
+        public string DeviceName => Device?.Name;
+        public string LoaderName => Loader?.Name;
+        public string MaterialName => Material?.Name;
+        public string DeviceDescription => Device?.Description;
+        public string LoaderDescription => Loader?.Description;
+        public string StartPositionName => StartPosition?.Geofence?.Name;
+        public string LoadPositionName => LoadPosition?.Geofence?.Name;
+        public string DumpPositionName => DumpPosition?.Geofence?.Name;
+        public string LoadGroupName => LoadGroup?.Name;
+
         public string Notes
         {
             get { return _notes; }
