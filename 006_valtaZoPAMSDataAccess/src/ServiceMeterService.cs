@@ -32,7 +32,7 @@ namespace valtaZo.PAMS.DataAccess
 			req.PreAuthenticate = true;
 			req.Proxy = new WebProxy();
 			
-			string postData = "setsmuvalue=" + serviceMeterHours + "&action=Set+Hours";
+			string postData = "setsmuvalue=" + serviceMeterHours.ToString(System.Globalization.CultureInfo.InvariantCulture) + "&action=Set+Hours";
 			var postDataBytes = System.Text.Encoding.ASCII.GetBytes(postData);
 			// The declared content length must equal the number of bytes written to the request
 			// stream below.

@@ -27,7 +27,7 @@ namespace valtaZo.Sylar.Modules.PAMS.Server.Views
         }
     }
 
-    public class EventsTimelineSummaryViewModel : NotificationObject
+    internal class EventsTimelineSummaryViewModel : NotificationObject
     {
         private readonly ServerRoot _serverRoot;
         private readonly Root _root;
