@@ -75,6 +75,7 @@ namespace valtaZo.Sylar.Modules.PAMS.LightingPlant
             {
                 foreach (Server.Device device in e.NewItems.Cast<Server.Device>())
                 {
+                    device.PropertyChanged -= device_PropertyChanged; // a refresh clears (Reset) and re-adds the same devices
                     device.PropertyChanged += device_PropertyChanged;
                     if (DeviceIsValidLightingPlant(device))
                         AddLightingPlant(device);
