@@ -12,6 +12,7 @@ using System.Windows.Input;
 using System.Windows.Media;
 using valtaZo.Sylar.Common;
 using valtaZo.Sylar.Infrastructure;
+using Microsoft.Practices.Prism.Events;
 using Microsoft.Practices.Prism.Regions;
 using valtaZo.Sylar.Modules.PAMS.Server.Properties;
 
@@ -43,6 +44,7 @@ namespace valtaZo.Sylar.Modules.PAMS.Server.Views
 
 		private readonly IRegionManager _regionManager = null;
 		private readonly ICoordinateTransformService _coordinateTransformService = null;
+		private readonly IEventAggregator _eventAggregator;
 		private ObservableCollection<Geofence> _geofences = null;
 		private GeofenceEditMode _geofenceEditMode = GeofenceEditMode.NoEdit;
 		private bool _showDisabledEntities = false;
@@ -66,8 +68,9 @@ namespace valtaZo.Sylar.Modules.PAMS.Server.Views
 
 		#region Constructors
 
-		public GeofencesMapOverlayView (IRegionManager regionManager, ICoordinateTransformService coordinateTransformService)
+		public GeofencesMapOverlayView (IRegionManager regionManager, ICoordinateTransformService coordinateTransformService, IEventAggregator eventAggregator)
 			{
+			_eventAggregator = eventAggregator;
 			_regionManager = regionManager;
 			_coordinateTransformService = coordinateTransformService;
 			InitializeComponent ();
@@ -719,7 +722,12 @@ namespace valtaZo.Sylar.Modules.PAMS.Server.Views
 
 		private void EditGeofenceMapLayerView_MouseRightButtonUp (object sender, MouseButtonEventArgs e)
 			{
-
+			// A right click ends adding vertices; the editor (GeofencesEditorViewModel) switches the mode.
+			if (_geofenceEditMode == GeofenceEditMode.AddVertex)
+				{
+				_eventAggregator.GetEvent<SetGeofenceEditModeEvent> ().Publish (new SetGeofenceEditModeEventArgs { Sender = this, EditMode = GeofenceEditMode.SelectMove });
+				e.Handled = true;
+				}
 			}
 
 		#endregion
