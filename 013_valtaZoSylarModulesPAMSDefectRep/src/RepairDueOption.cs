@@ -48,7 +48,7 @@ namespace valtaZo.Sylar.Modules.PAMS.DefectReporting
 		{
 			if (option == PickADateOption)
 				return dateTime;
-			return option.DateValue ?? DateTime.MinValue;
+			return option.DateValue ?? DateTime.SpecifyKind(DateTime.MinValue, DateTimeKind.Utc);
 		}
 
 	}

@@ -106,6 +106,22 @@ namespace Xceed.Wpf.Toolkit
     public class ButtonSpinner : ContentControl
     {
         public event EventHandler<SpinEventArgs> Spinned;
+
+        // No spinner buttons are drawn: the mouse wheel and the up/down keys spin.
+        protected override void OnMouseWheel(System.Windows.Input.MouseWheelEventArgs e)
+        {
+            base.OnMouseWheel(e);
+            Spin(e.Delta > 0 ? SpinDirection.Increase : SpinDirection.Decrease);
+        }
+
+        protected override void OnPreviewKeyDown(System.Windows.Input.KeyEventArgs e)
+        {
+            base.OnPreviewKeyDown(e);
+            if (e.Key == System.Windows.Input.Key.Up) Spin(SpinDirection.Increase);
+            else if (e.Key == System.Windows.Input.Key.Down) Spin(SpinDirection.Decrease);
+        }
+
+        private void Spin(SpinDirection direction) => Spinned?.Invoke(this, new SpinEventArgs(direction));
     }
 
     public enum SpinDirection
