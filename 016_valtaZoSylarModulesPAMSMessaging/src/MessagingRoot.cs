@@ -104,7 +104,7 @@ namespace valtaZo.Sylar.Modules.PAMS.Messaging
 
             // Raised with the Add action even when the batch only updated existing messages or
             // left nothing at all.
-            OnOperatorMessagesChanged(EntitiesChangedAction.Add, changed);
+            OnOperatorMessagesChanged(EntitiesChangedAction.Update, changed);
 
             return changed;
         }

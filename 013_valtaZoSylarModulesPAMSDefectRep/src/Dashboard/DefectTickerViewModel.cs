@@ -29,7 +29,7 @@ namespace valtaZo.Sylar.Modules.PAMS.DefectReporting.Dashboard
 
 		private void serverRoot_ActiveDefectReportsChanged(object sender, EntitiesChangedEventArgs<DefectReport> e)
 		{
-			if (e.Action == EntitiesChangedAction.Add)
+			if (e.Action == EntitiesChangedAction.Update)
 			{
 				foreach (var report in e.ChangedItems.Cast<EntityBase>())
 				{

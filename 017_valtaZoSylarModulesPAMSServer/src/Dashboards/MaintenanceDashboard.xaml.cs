@@ -111,7 +111,7 @@ namespace valtaZo.Sylar.Modules.PAMS.Server.Dashboards
 
         private void Model_DashboardChangedEvent(object sender, EntitiesChangedEventArgs<Views.Dashboards.DashboardEntityViewModel> e)
         {
-            if (e.Action == EntitiesChangedAction.Add)
+            if (e.Action == EntitiesChangedAction.Update)
             {
                 foreach (Views.Dashboards.DashboardEntityViewModel newEntity in e.ChangedItems)
                 {

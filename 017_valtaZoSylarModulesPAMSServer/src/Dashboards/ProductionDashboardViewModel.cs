@@ -139,7 +139,7 @@ namespace valtaZo.Sylar.Modules.PAMS.Server.Dashboards
             {
                 return;
             }
-            if (e.Action == EntitiesChangedAction.AddOrCopyFromDataStore)
+            if (e.Action == EntitiesChangedAction.Update)
             {
                 UpdateDevices(e.ChangedMasterData.Devices);
             }

@@ -77,7 +77,7 @@ namespace valtaZo.Sylar.Modules.PAMS.Server.ViewModels {
 		}
 
 		protected void EntitiesChangedHandler(object s, EntitiesChangedEventArgs<T> e) {
-			if (e.Action == EntitiesChangedAction.AddOrRefresh) {
+			if (e.Action == EntitiesChangedAction.Update) {
 				IList<T> entities = e.ChangedItems;
 				UpdateEntities(entities);
 			}

@@ -129,7 +129,7 @@ namespace valtaZo.Sylar.Modules.PAMS.Server.Views
                     ev.PropertyChanged -= ev_PropertyChanged;
                 }
             }
-            else if (e.Action == EntitiesChangedAction.Add)
+            else if (e.Action == EntitiesChangedAction.Update)
             {
                 foreach (Event ev in e.ChangedItems)
                 {

@@ -48,7 +48,7 @@ namespace valtaZo.Sylar.Modules.PAMS.Server.Dashboards.Columns
 
         private void ServerRoot_LiveParameterValuesChanged(object sender, EntitiesChangedEventArgs<ParameterValue> e)
         {
-            if ( e.Action == EntitiesChangedAction.Add || e.Action == EntitiesChangedAction.Remove)
+            if ( e.Action == EntitiesChangedAction.Update || e.Action == EntitiesChangedAction.Remove)
             {
                 foreach ( var parameterValue in e.ChangedItems)
                 {
@@ -70,7 +70,7 @@ namespace valtaZo.Sylar.Modules.PAMS.Server.Dashboards.Columns
 
         private void ServerRoot_ParameterHistoryChanged( object sender, EntitiesChangedEventArgs<ParameterValue> e)
         {
-            if ( e.Action == EntitiesChangedAction.Add)
+            if ( e.Action == EntitiesChangedAction.Update)
             {
                 foreach ( var parameterValue in e.ChangedItems)
                 {

@@ -155,7 +155,7 @@ namespace valtaZo.Sylar.Modules.PAMS.Server.Dashboards.Production
         {
             // Only Modify and Remove actions lead to an update here; other actions are ignored by
             // this handler.
-            if (e.Action == EntitiesChangedAction.Modify ||
+            if (e.Action == EntitiesChangedAction.Update ||
                 e.Action == EntitiesChangedAction.Remove)
             {
                 //If a modified or removed cycle was for this device, update the prodrates

@@ -229,7 +229,7 @@ namespace valtaZo.Sylar.Modules.PAMS.Server.Dashboards.Production
         {
             // Live mode re-derives State from the whole history on each add or remove, while both
             // modes pass the changed production records to SetProductionStateRecord.
-            if (e.Action == EntitiesChangedAction.Add || e.Action == EntitiesChangedAction.Remove)
+            if (e.Action == EntitiesChangedAction.Update || e.Action == EntitiesChangedAction.Remove)
             {
                 if(_root.TimeMode == TimeMode.Present)
                 {

@@ -48,7 +48,7 @@ namespace valtaZo.Sylar.Modules.PAMS.Server.Dashboards.Production
 
         private void ServerRoot_TimedStatusHistoryChanged(Object sender, EntitiesChangedEventArgs<TimedStatusRecord> e)
         {
-            if (e.Action == EntitiesChangedAction.Add)
+            if (e.Action == EntitiesChangedAction.Update)
             {
                 UpdateData();
             }

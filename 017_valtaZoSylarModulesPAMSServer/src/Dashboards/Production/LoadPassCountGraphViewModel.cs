@@ -61,7 +61,7 @@ namespace valtaZo.Sylar.Modules.PAMS.Server.Dashboards.Production
        
         private void ServerRoot_LoadCycleEntitiesChanged(object sender, EntitiesChangedEventArgs<LoaderLoadCycle> e)
         {
-            if (e.Action == EntitiesChangedAction.Add)
+            if (e.Action == EntitiesChangedAction.Update)
             {
                 UpdateLoadCycles(e.ChangedItems.Where(lc => IsSameDevice(lc.Device)));
             }

@@ -133,7 +133,7 @@ namespace valtaZo.Sylar.Modules.PAMS.Server.Dashboards.Production
 		{
 			// Added and removed cycles are filtered to this view's loader; any action other than
 			// Add, Remove or Clear is ignored.
-			if (e.Action == EntitiesChangedAction.Add)
+			if (e.Action == EntitiesChangedAction.Update)
 			{
 				UpdateLoadCycles(e.ChangedItems.Where(lc => IsSameDevice(lc.Loader)));
 			}

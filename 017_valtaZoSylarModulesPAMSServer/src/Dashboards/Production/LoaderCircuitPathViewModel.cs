@@ -82,7 +82,7 @@ namespace valtaZo.Sylar.Modules.PAMS.Server.Dashboards.Production
 
         private void ServerRoot_LoadCycleEntitiesChanged(object sender, EntitiesChangedEventArgs<TruckLoadCycle> e)
         {
-            if (e.Action == EntitiesChangedAction.Add ||
+            if (e.Action == EntitiesChangedAction.Update ||
                 e.Action == EntitiesChangedAction.Remove)
             {
                 if (e.ChangedItems.Any(r => IsSameDevice(r.Loader)))
@@ -106,7 +106,7 @@ namespace valtaZo.Sylar.Modules.PAMS.Server.Dashboards.Production
 
         private void ServerRoot_PositionHistoryChanged(object sender, EntitiesChangedEventArgs<GpsPosition> e)
         {
-            if (e.Action == EntitiesChangedAction.Add)
+            if (e.Action == EntitiesChangedAction.Update)
             {
                 if (e.ChangedItems.Any(r => IsSameDevice(r.Device)) &&
                     _root.TimeMode == Infrastructure.TimeMode.Present)

@@ -253,7 +253,7 @@ namespace valtaZo.Sylar.Modules.PAMS.Server.Dashboards.Production
         /// </summary>
         private void ServerRoot_LoadCycleEntitiesChanged(object sender, EntitiesChangedEventArgs<TruckLoadCycle> e)
         {
-            if (e.Action == EntitiesChangedAction.Add || e.Action == EntitiesChangedAction.Remove)
+            if (e.Action == EntitiesChangedAction.Update || e.Action == EntitiesChangedAction.Remove)
             {
                 UpdateMaterials();
                 UpdateDestination();

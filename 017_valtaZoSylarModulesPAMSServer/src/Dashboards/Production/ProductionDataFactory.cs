@@ -39,7 +39,7 @@ namespace valtaZo.Sylar.Modules.PAMS.Server.Dashboards.Production
         {
             // Add and Remove make every cached device recompute its rates; any other action, such
             // as Clear, empties the rates of every device that has any.
-            if (e.Action == EntitiesChangedAction.Add || e.Action == EntitiesChangedAction.Remove)
+            if (e.Action == EntitiesChangedAction.Update || e.Action == EntitiesChangedAction.Remove)
             {
                 foreach (var prodRate in _allProductionRates)
                 {
