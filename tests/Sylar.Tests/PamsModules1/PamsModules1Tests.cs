@@ -15,6 +15,7 @@ using valtaZo.Sylar.Infrastructure;
 using valtaZo.Sylar.Modules.PAMS.DefectReporting;
 using valtaZo.Sylar.Modules.PAMS.Messaging;
 using valtaZo.Sylar.Modules.PAMS.Server;
+using Sylar.Tests.PamsServer;
 using Xunit;
 using DefectReport = valtaZo.PAMS.DataAccess.DefectReport;
 using OperatorMessage = valtaZo.Sylar.Modules.PAMS.Server.OperatorMessage;
@@ -69,18 +70,18 @@ namespace Sylar.Tests.PamsModules1
         [Fact]
         public void ASentMessageIsSeenInTheHistoryPollAndCachedWhenThePollStops()
         {
-            SynchronizationContext.SetSynchronizationContext(new DispatcherContext());
+            SynchronizationContext.SetSynchronizationContext(new PamsTestSupport.DispatcherContext());
             var root = new Root { LocalDataPath = _dataPath, ActiveSite = new Site { Name = "pams-mod1" } };
             var serverRoot = new ServerRoot { SessionToken = _token };
             var text = "Go to the crusher " + Guid.NewGuid().ToString("N");
             new DataService().CommitEntities(_token, new[] { new TextMessage { DestinationDeviceId = 101, Message = text, UtcExpiryDate = DateTime.UtcNow.AddMinutes(10) } });
 
             var history = MessagingRoot.Instance;
-            var poller = new OperatorMessageHistoryPollController(new EventAggregator(), new Statuses(), new Span(DateTime.UtcNow.AddHours(-1)),
+            var poller = new OperatorMessageHistoryPollController(new EventAggregator(), new PamsTestSupport.Statuses(), new Span(DateTime.UtcNow.AddHours(-1)),
                 new ProtocolBuffersCache(root), new DispatcherSchedulerService(), new EventBasedAsynchronousDataService(), root, serverRoot, history);
             poller.Start();
             history.OperatorMessageHistoryReferenceCounter.Increment(this);
-            Pump(() => history.OperatorMessageHistory.Any(m => m.Text == text));
+            PamsTestSupport.Pump(() => history.OperatorMessageHistory.Any(m => m.Text == text));
             poller.Stop();
             history.OperatorMessageHistoryReferenceCounter.Decrement(this);
 
@@ -90,34 +91,6 @@ namespace Sylar.Tests.PamsModules1
             var cached = new List<OperatorMessage>();
             Assert.True(new ProtocolBuffersCache(root).TryLoad(cached, serverRoot.MasterData, out _, out _));
             Assert.Contains(cached, m => m.Id == seen.Id && m.Text == text);
-        }
-
-        private static void Pump(Func<bool> done)
-        {
-            var frame = new DispatcherFrame();
-            var deadline = DateTime.UtcNow.AddSeconds(20);
-            var check = new DispatcherTimer { Interval = TimeSpan.FromMilliseconds(20) };
-            check.Tick += (s, e) => { if (done() || DateTime.UtcNow > deadline) frame.Continue = false; };
-            check.Start();
-            Dispatcher.PushFrame(frame);
-            check.Stop();
-        }
-
-        /// <summary>Posts completions to this thread's dispatcher (Mono's WindowsBase lacks DispatcherSynchronizationContext).</summary>
-        private sealed class DispatcherContext : SynchronizationContext
-        {
-            private readonly Dispatcher _dispatcher = Dispatcher.CurrentDispatcher;
-            public override void Post(SendOrPostCallback callback, object state) => _dispatcher.BeginInvoke(DispatcherPriority.Normal, (Action)(() => callback(state)));
-        }
-
-        private sealed class Statuses : IStatusService
-        {
-            public Status PushStatus(object owner) => new Status(owner);
-            public Status PushStatus(string message, object owner) => new Status(owner) { Message = message };
-            public void PushStatus(Status status) { }
-            public Status TopStatus => null;
-            public string Epilog => null;
-            public event PropertyChangedEventHandler PropertyChanged { add { } remove { } }
         }
 
         /// <summary>Two hours from the given UTC time.</summary>

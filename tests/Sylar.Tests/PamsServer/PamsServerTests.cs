@@ -39,7 +39,7 @@ namespace Sylar.Tests.PamsServer
 
         public PamsServerTests()
         {
-            SynchronizationContext.SetSynchronizationContext(new DispatcherContext());
+            SynchronizationContext.SetSynchronizationContext(new PamsTestSupport.DispatcherContext());
             _events = new EventAggregator();
             var probe = new TcpListener(IPAddress.Loopback, 0);
             probe.Start();
@@ -82,12 +82,12 @@ namespace Sylar.Tests.PamsServer
             var token = Token();
             typeof(SessionToken).GetProperty("EventBatchSize", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(token, 2);
             _serverRoot.SessionToken = token;
-            var poller = new EventsPollController(_events, new Statuses(), new FixedSpan(new DateTime(2024, 5, 1, 0, 0, 0, DateTimeKind.Utc)),
+            var poller = new EventsPollController(_events, new PamsTestSupport.Statuses(), new FixedSpan(new DateTime(2024, 5, 1, 0, 0, 0, DateTimeKind.Utc)),
                 new ProtocolBuffersCache(_root), new DispatcherSchedulerService(), new EventBasedAsynchronousDataService(), _root, _serverRoot);
 
             poller.Start();
             _serverRoot.EventsReferenceCounter.Increment(this);
-            Pump(() => _serverRoot.Events.Count >= 5);
+            PamsTestSupport.Pump(() => _serverRoot.Events.Count >= 5);
             poller.Stop();
 
             Assert.Equal(new long[] { 1, 2, 3, 4, 5 }, _serverRoot.Events.Select(e => e.Id).OrderBy(id => id));
@@ -166,34 +166,6 @@ namespace Sylar.Tests.PamsServer
         }
 
         private SessionToken Token() => new SessionToken("127.0.0.1") { Port = _port, AccessToken = _server.CreateToken(TimeSpan.FromHours(1)) };
-
-        private static void Pump(Func<bool> done)
-        {
-            var frame = new DispatcherFrame();
-            var deadline = DateTime.UtcNow.AddSeconds(20);
-            var check = new DispatcherTimer { Interval = TimeSpan.FromMilliseconds(20) };
-            check.Tick += (s, e) => { if (done() || DateTime.UtcNow > deadline) frame.Continue = false; };
-            check.Start();
-            Dispatcher.PushFrame(frame);
-            check.Stop();
-        }
-
-        /// <summary>Posts completions to this thread's dispatcher (Mono's WindowsBase lacks DispatcherSynchronizationContext).</summary>
-        private sealed class DispatcherContext : SynchronizationContext
-        {
-            private readonly Dispatcher _dispatcher = Dispatcher.CurrentDispatcher;
-            public override void Post(SendOrPostCallback callback, object state) => _dispatcher.BeginInvoke(DispatcherPriority.Normal, (Action)(() => callback(state)));
-        }
-
-        private sealed class Statuses : IStatusService
-        {
-            public Status PushStatus(object owner) => new Status(owner);
-            public Status PushStatus(string message, object owner) => new Status(owner) { Message = message };
-            public void PushStatus(Status status) { }
-            public Status TopStatus => null;
-            public string Epilog => null;
-            public event PropertyChangedEventHandler PropertyChanged { add { } remove { } }
-        }
 
         /// <summary>The day from the given UTC midnight.</summary>
         private sealed class FixedSpan : ITimeSpanService
