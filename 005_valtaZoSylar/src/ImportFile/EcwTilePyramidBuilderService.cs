@@ -18,8 +18,8 @@ namespace valtaZo.Sylar.ImportFile {
 			int ecwx1 = Math.Min(result.Info.OriginalBitmapWidth - 1, ((x0 + radius) - 1));
 			int ecwy1 = Math.Min(result.Info.OriginalBitmapHeight - 1, ((y0 + radius) - 1));
 
-			int ecwN = (int)(((double)(ecwx1 - x0 + 1) / (double)(radius) * result.Info.TileWidth));
-			int ecwM = (int)(((double)(ecwy1 - y0 + 1) / (double)(radius) * result.Info.TileWidth));
+			int ecwN = (int)Math.Ceiling(((double)(ecwx1 - x0 + 1) / (double)(radius) * result.Info.TileWidth));
+			int ecwM = (int)Math.Ceiling(((double)(ecwy1 - y0 + 1) / (double)(radius) * result.Info.TileWidth));
 
 			fileView.SetFileView((UInt32)x0, (UInt32)y0, (UInt32)ecwx1, (UInt32)ecwy1, (UInt32)ecwN, (UInt32)ecwM);
 			
