@@ -44,7 +44,7 @@ namespace valtaZo.Sylar.Modules.PAMS.Server.Views
 
 		void Rule_KeyDown(object sender, KeyEventArgs e)
 		{
-			var rule = (sender as FrameworkElement).DataContext as MaterialMismatchRule;
+			var rule = (sender as FrameworkElement).DataContext as TargetPayloadRule;
 			var propertyName = (sender as FrameworkElement).Tag as string;
 
 			if (e.Key == Key.Delete)
@@ -61,7 +61,7 @@ namespace valtaZo.Sylar.Modules.PAMS.Server.Views
 
 		void _device1ComboBox_SelectionChanged(object sender, SelectionChangedEventArgs e)
 		{
-			var rule = (e.Source as FrameworkElement).DataContext as MaterialMismatchRule;
+			var rule = (e.Source as FrameworkElement).DataContext as TargetPayloadRule;
 
 			if (e.AddedItems != null && e.AddedItems.OfType<Device>().Any())
 			{
@@ -95,7 +95,7 @@ namespace valtaZo.Sylar.Modules.PAMS.Server.Views
 
 		void _materialDropDownTreeView_SelectedItemChanged(object sender, RoutedPropertyChangedEventArgs<object> e)
 		{
-			var rule = (e.Source as FrameworkElement).DataContext as MaterialMismatchRule;
+			var rule = (e.Source as FrameworkElement).DataContext as TargetPayloadRule;
 			var item = (e.NewValue as TreeStructuredEntityViewModel<Material>);
 
 			if (item != null) rule.Material = item.Entity;
