@@ -49,7 +49,7 @@ namespace valtaZo.Sylar.Modules.PAMS.Server{
 
 	                // Add operator to map
                     if (map.ContainsKey(operatorName)){
-                        ThrowFileFormatException(String.Format("Duplicate operator name ('{0}')", operatorName), path, i, null);
+                        ThrowFileFormatException(String.Format("Duplicate operator name ('{0}')", operatorName), path, i + 1, null);
                     }
 	                else{
 		                map.Add(operatorName, operatorCode);
@@ -62,7 +62,7 @@ namespace valtaZo.Sylar.Modules.PAMS.Server{
 				catch (Exception ex)
 				{
 					if (i > 0){
-						ThrowFileFormatException("Format error. Format must be " + _format, path, i, ex);
+						ThrowFileFormatException("Format error. Format must be " + _format, path, i + 1, ex);
 					}
 				}
 			}

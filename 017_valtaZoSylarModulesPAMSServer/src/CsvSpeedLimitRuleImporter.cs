@@ -59,7 +59,7 @@ namespace valtaZo.Sylar.Modules.PAMS.Server
                         double speed = double.Parse(str4);
                         s.SpeedLimit = _root.ActiveSite.UnitOfSpeed.ConvertToBaseUnit(speed);
                     }
-                    if (parts.Length > 5)
+                    if (parts.Length > 5 && !string.IsNullOrWhiteSpace(parts[5]))
                     {
                         double infrSpeed = double.Parse(parts[5]);
                         s.HighSeverityTrigger = _root.ActiveSite.UnitOfSpeed.ConvertToBaseUnit(infrSpeed);

@@ -231,10 +231,8 @@ namespace valtaZo.Sylar.Modules.PAMS.Server.Windows
 					MachinePose.CalcCuttingEdge(p.BodyPose.Value, p.ImplementSize.Value, out leftEast, out leftNorth, out leftElevation,
 						out rightEast, out rightNorth, out rightElevation);
 
-					// Point.X receives the northing and Point.Y the easting, and this order
-					// carries through to the point file and the TIN.
-					var ll = new Point(leftNorth, leftEast, leftElevation, p);
-					var lr = new Point(rightNorth, rightEast, rightElevation, p);
+					var ll = new Point(leftEast, leftNorth, leftElevation, p);
+					var lr = new Point(rightEast, rightNorth, rightElevation, p);
 
 					if (FilterPointsCoveredByNewerCuts)
 					{
@@ -315,8 +313,8 @@ namespace valtaZo.Sylar.Modules.PAMS.Server.Windows
 					MachinePose.CalcCuttingEdge(p.BodyPose.Value, p.ImplementSize.Value, out leftEast, out leftNorth, out leftElevation,
 						out rightEast, out rightNorth, out rightElevation);
 
-					var ll = new Point(leftNorth, leftEast, leftElevation, p);
-					var lr = new Point(rightNorth, rightEast, rightElevation, p);
+					var ll = new Point(leftEast, leftNorth, leftElevation, p);
+					var lr = new Point(rightEast, rightNorth, rightElevation, p);
 
 					Tuple<Point, Point> last;
 					if (machinePoints.TryGetValue(p.DeviceId, out last))
@@ -513,6 +511,20 @@ namespace valtaZo.Sylar.Modules.PAMS.Server.Windows
 
 		private void SaveTin(AsBuilt asbuilt)
 		{
+			var dialog = new SaveFileDialog
+			{
+				DefaultExt = ".tn3",
+				Filter = "3DMC TIN file (*.tn3)|*.tn3|All files (*.*)|*.*"
+			};
+
+			if (dialog.ShowDialog().GetValueOrDefault())
+			{
+				WriteTin(dialog.FileName, asbuilt);
+			}
+		}
+
+		private void WriteTin(string filename, AsBuilt asbuilt)
+		{
 			// Flattens the AsBuilt points into x, y, z triples, so point i occupies indices 3i to
 			// 3i+2.
 			var vertices = Enumerable.Range(0, asbuilt.NumberOfPoints).Select(i =>
@@ -539,16 +551,6 @@ namespace valtaZo.Sylar.Modules.PAMS.Server.Windows
 			// The surface is written without any break lines.
 			var breakLines = new int[] { };
 
-			var dialog = new SaveFileDialog
-			{
-				DefaultExt = ".tn3",
-				Filter = "3DMC TIN file (*.tn3)|*.tn3|All files (*.*)|*.*"
-			};
-
-			if (dialog.ShowDialog().GetValueOrDefault())
-			{
-				var filename = dialog.FileName;
-
 				try
 				{
 					var tin = new Tin();
@@ -561,7 +563,6 @@ namespace valtaZo.Sylar.Modules.PAMS.Server.Windows
 				{
 					Error?.Invoke(this, "Failed to save file: " + ex.Message);
 				}
-			}
 		}
 	}
 }

@@ -70,8 +70,9 @@ namespace Sylar.Tests.PamsEditors
             Assert.Equal(("Dump", "D", 3), (vulcan.Name, vulcan.Code, vulcan.Vertices.Length));
 
             var md = SiteMasterData();
-            var speed = new CsvSpeedLimitRuleImporter(Root.Instance).Import(Csv("device,type,loaded,geofence,limit,infringement,name", "TRK01,,true,Pit_Ramp,10,12,Ramp limit"), md).Single();
-            Assert.Equal((101L, 2L, "Ramp limit", true), (speed.Device1.Id, speed.Geofence.Id, speed.Name, speed.LoadedVehicleOnly));
+            var speed = new CsvSpeedLimitRuleImporter(Root.Instance).Import(Csv("device,type,loaded,geofence,limit,infringement,name", "TRK01,,true,Pit_Ramp,10,12,Ramp limit", "TRK01,,true,Pit,25,,Pit limit"), md);
+            Assert.Equal((101L, 2L, "Ramp limit", true), (speed[0].Device1.Id, speed[0].Geofence.Id, speed[0].Name, speed[0].LoadedVehicleOnly));
+            Assert.Equal("Pit limit", speed[1].Name);
 
             var map = new CsvDelayCodeMapImporter().Import(Csv(",Truck,Crib"), md).Single();
             Assert.Equal((1L, 7L), (map.DeviceType1.Id, map.DelayCode.Id));
@@ -82,6 +83,9 @@ namespace Sylar.Tests.PamsEditors
         {
             var ex = Assert.Throws<FileFormatException>(() => new CsvMaterialImporter().Import(Csv("name,code,density,waste", "Ore,O,2.5,false", "Clay,C,heavy,false")).ToList());
             Assert.StartsWith("Error reading line 3", ex.Message);
+
+            ex = Assert.Throws<FileFormatException>(() => new CsvOperatorImporter().Import(Csv("name,login", "Jane Doe")));
+            Assert.EndsWith("line 2", ex.Message);
         }
     }
 
@@ -131,11 +135,43 @@ namespace Sylar.Tests.PamsEditors
         }
 
         [Fact]
+        public void ImportedRulesAreCommittedAndReadBackInTheNextMasterDataSync()
+        {
+            var first = new DataService().GetMasterData(_token, ListFilter.Any, null);
+            var md = MasterDataTranslator.ToEntity(first, new MasterData(), TimeZoneInfo.Utc);
+            Root.Instance.ActiveSite = new Site { Name = "Mine" };
+            var csv = Path.GetTempFileName();
+            File.WriteAllLines(csv, new[] { "TRK01,,false,Pit,25,30,Pit limit" });
+            var rules = new CsvSpeedLimitRuleImporter(Root.Instance).Import(csv, md);
+            File.Delete(csv);
+
+            new DataService().CommitEntities(_token, rules.Where(r => r.IsChanged).Select(SpeedLimitRuleTranslator.ToDTO).ToArray());
+            var rule = Poll(md, first.Modified).SpeedLimitRules.Single(r => r.Name == "Pit limit");
+
+            Assert.Equal(("TRK01", "Pit"), (rule.Device1.Name, rule.Geofence.Name));
+        }
+
+        [Fact]
+        public void EventsAreExportedToCsv()
+        {
+            var md = Poll(new MasterData(), null);
+            Root.Instance.ActiveSite = new Site { Name = "Mine", Srs = new SpatialReferenceSystemInfo(1, "Grid", "m", 1, new OffsetTransform()) };
+            var path = Path.GetTempFileName();
+            CsvExport.WriteFile(path, new DataService().GetEvents(_token, null, null, null, null).Select(e => EventTranslator.ToEntity(e, md)));
+            var lines = File.ReadAllLines(path).Select(l => l.Split(',')).ToList();
+            File.Delete(path);
+
+            Assert.All(lines, l => Assert.Equal(lines[0].Length, l.Length));
+            var row = lines[0].Zip(lines[1], Tuple.Create).ToDictionary(t => t.Item1, t => t.Item2);
+            Assert.Equal(("\"TRK01\"", "101", "Pit"), (row["Device"], row["DeviceId"], row["StartPositionGeofence"]));
+        }
+
+        [Fact]
         public void TheAsBuiltToolExportsPosesThatPelleTorReadsBack()
         {
             var serverRoot = ServerRoot.Instance;
             serverRoot.SessionToken = _token;
-            Root.Instance.ActiveSite = new Site { Name = "Mine" };
+            Root.Instance.ActiveSite = new Site { Name = "Mine", BoundingBox = new BoundingBox(449900, 7420100, 450100, 7419900) };
             var loader = serverRoot.MasterData.Devices.GetOrNewEntity(102);
             loader.Name = "LDR01";
             loader.Unit.IsSelected = true;
@@ -146,7 +182,8 @@ namespace Sylar.Tests.PamsEditors
                 var poses = Invoke(vm, "LoadPoses");
                 var points = Invoke(vm, "CreateAndFilterPoints", poses);
                 Invoke(vm, "WritePoints", Path.Combine(dir, "poses.pt3"), points);
-                File.WriteAllText(Path.Combine(dir, "site.tp3"), "SELVATRO-STANDIN TP3\nname Site\ninclude poses.pt3\n");
+                Invoke(vm, "WriteTin", Path.Combine(dir, "poses.tn3"), Invoke(vm, "CreateAsBuilt", points));
+                File.WriteAllText(Path.Combine(dir, "site.tp3"), "SELVATRO-STANDIN TP3\nname Site\ninclude poses.pt3\ninclude poses.tn3\n");
 
                 using (var project = new Project())
                 {
@@ -154,7 +191,10 @@ namespace Sylar.Tests.PamsEditors
                     Assert.Equal(10u, project.NumberOfPoints);
                     Assert.True(project.GetPoint(0, 0, out var x, out _, out _, out var name, out _, out _));
                     Assert.Equal("1", name);
-                    Assert.InRange(x, 7419990, 7420010);
+                    Assert.InRange(x, 449990, 450010);
+                    Assert.True(project.TryGetTin(0, out _, out var tin, out _));
+                    using (tin)
+                        Assert.Equal((10, true), (tin.NumberOfPoints, tin.NumberOfTriangles > 0));
                 }
             }
             finally
@@ -164,7 +204,7 @@ namespace Sylar.Tests.PamsEditors
         }
 
         private static object Invoke(object target, string method, params object[] args) =>
-            target.GetType().GetMethod(method, BindingFlags.Instance | BindingFlags.NonPublic).Invoke(target, args);
+            target.GetType().GetMethod(method, BindingFlags.Instance | BindingFlags.NonPublic, null, args.Select(a => a.GetType()).ToArray(), null).Invoke(target, args);
     }
 
     // Test double for the shell's coordinate service: local easting/northing -> WGS84 by a fixed scale.
