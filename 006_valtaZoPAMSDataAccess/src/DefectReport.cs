@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using System.Xml.Linq;
 using valtaZo.PAMS.DataAccess.Sync;
 
@@ -15,8 +16,9 @@ namespace valtaZo.PAMS.DataAccess
 		private DefectReportStatus _status;
 		private DateTime? _utcRepairDueDate;
 		private DateTime _utcExpiry = UtcMinValue;
+		private int[] _actionTagIds = new int[0];
 		private bool _commitDeviceId, _commitPredefinedDefectId, _commitReportedById, _commitAssignedTo, _commitWorkOrder,
-			_commitNotes, _commitStatus, _commitUtcRepairDueDate, _commitUtcExpiry;
+			_commitNotes, _commitStatus, _commitUtcRepairDueDate, _commitUtcExpiry, _commitActionTagIds;
 
 		public int? DeviceId
 		{
@@ -92,7 +94,11 @@ namespace valtaZo.PAMS.DataAccess
 		/// <summary>
 		/// Ids of the repair actions (defect report action tags) recorded against the report.
 		/// </summary>
-		public int[] ActionTagIds { get; set; } = new int[0];
+		public int[] ActionTagIds
+		{
+			get { return _actionTagIds; }
+			set { _actionTagIds = value; _commitActionTagIds = true; }
+		}
 
 		public override void ToSyncXElement(SyncXElement xelm)
 		{
@@ -118,6 +124,8 @@ namespace valtaZo.PAMS.DataAccess
 				xelm.AddAttribute("expirydate", (DateTime?)_utcExpiry);
 			if (_commitNotes)
 				xelm.Add(new XElement("notes", _notes ?? string.Empty));
+			if (_commitActionTagIds)
+				xelm.Add(new XElement("actions", from id in _actionTagIds select new XElement("action", new XAttribute("id", id))));
 		}
 	}
 }

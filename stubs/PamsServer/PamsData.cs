@@ -49,10 +49,10 @@ namespace Stubs.PamsServer
 		public readonly List<LiveParameter> LiveParameters = new List<LiveParameter>();
 
 		const string MasterSeed = @"<all>
-<devicetype id='1' name='Truck' code='TRK' type='1'/><devicetype id='2' name='Loader' code='LDR' type='2'/><devicetype id='3' name='Lighting plant' code='LP' type='3'/>
-<vehicle id='101' name='TRK01' code='T1' type='1' subtype='0' vendor='2' serialno='S101' description='Haul truck 1' spatialmodelid='1' ipaddress='127.0.0.1'><properties><property id='67108865' value='0'/></properties></vehicle>
-<vehicle id='102' name='LDR01' code='L1' type='2' vendor='2' serialno='S102' description='Loader 1'/>
-<vehicle id='103' name='LP01' code='P1' type='3' vendor='2' serialno='S103' description='Lighting plant 1' ipaddress='127.0.0.1'/>
+<devicetype id='1' name='Truck' code='TRK' type='2'/><devicetype id='2' name='Loader' code='LDR' type='4'/><devicetype id='3' name='Lighting plant' code='LP' type='9'/>
+<vehicle id='101' name='TRK01' code='T1' type='2' subtype='0' vendor='2' serialno='S101' description='Haul truck 1' spatialmodelid='1' ipaddress='127.0.0.1'><properties><property id='67108865' value='0'/></properties></vehicle>
+<vehicle id='102' name='LDR01' code='L1' type='4' vendor='2' serialno='S102' description='Loader 1'/>
+<vehicle id='103' name='LP01' code='P1' type='9' vendor='2' serialno='S103' description='Lighting plant 1' ipaddress='127.0.0.1'/>
 <operator id='1' name='Operator One' code='OP1'/><activity id='1' name='Production' code='PRD' workstate='working'/>
 <delaycode id='1' name='Crib' code='CRB' workstate='delay' planned='yes'/>
 <material id='1' name='Ore' code='ORE' density='2.6'/><material id='2' name='High grade' code='HG' parentid='1' density='2.8'/><material id='3' name='Waste' code='WST' waste='yes'/>
@@ -172,6 +172,7 @@ namespace Stubs.PamsServer
 				Put(T("MachinePoseHistory"), "id", (long)i, "datetime", M(i), "deviceid", 102, "north", 7420000.0 + i, "east", 450000.0 + i, "elevation", 540f, "yaw", 0.5f, "pitch", 0f, "roll", 0f,
 					"implement_north", 7420003.0 + i, "implement_east", 450001.0 + i, "implement_elevation", 538f, "implement_yaw", 0.5f, "implement_pitch", 0.1f, "implement_roll", 0f, "implement_size", 4.5f, "fixtype", (byte)4, "faults", (byte)0, "reason", (byte)1);
 				Put(T("TimedStatusHistory"), "id", i, "deviceid", 101, "statustypeid", 0x10000001, "itemid", 1, "startdate", M(60 * (i - 1)), "enddate", M(60 * i), "modified", M(60 * i), "active", i == 5, "enabled", true);
+				Put(T("TimedStatusHistory"), "id", 5 + i, "deviceid", 101, "statustypeid", 9, "itemid", i % 2 == 1 ? 1 : 2, "startdate", M(60 * (i - 1)), "enddate", M(60 * i), "modified", M(60 * i), "active", i == 5, "enabled", true);
 			}
 			for (int i = 1; i <= 6; i++)
 				Put(T("PositionHistory"), "id", (long)i, "deviceid", 101, "datetime", M(i), "latitude", -23.31 - 0.001 * i, "longitude", 119.71 + 0.001 * i, "altitude", 550f, "speed", 10f + i, "track", 135f,
@@ -283,6 +284,9 @@ namespace Stubs.PamsServer
 						var lc = id == 0 ? Put(cycles, "id", NextId(cycles), "flags", 0, "enabled", true, "created", now) : Find(cycles, id);
 						if (lc == null)
 							throw new InvalidOperationException("No load cycle with id " + id);
+						// An update of an existing cycle sets only what it carries: the rest comes empty, the truck as 0.
+						if (id != 0)
+							e.Attributes().Where(a => a.Value == "" || a.Name == "truckid" && a.Value == "0").Remove();
 						Apply(lc, e, "truckid=deviceid,loaderid,materialid,startlocid=start_geofenceid,loadlocid=load_geofenceid,dumplocid=dump_geofenceid,tonnage,targettonnage=targettons,fuel=fuelused,"
 							+ "loadgroupid=loadgroup,startdate,loaddate,dumpdate=enddate,stoppedemptytime,travelemptytime,travelemptydistance,stoppedloadedtime,travelloadedtime,travelloadeddistance,idletime,queuetime,runtime,enabled");
 						if (e.Element("tags") != null)
@@ -304,7 +308,7 @@ namespace Stubs.PamsServer
 								dr[name] = e.Element(name).Value;
 						var actions = e.Descendants("action").Select(a => (int)a.Attribute("id")).ToList();
 						var actionTable = T("DefectReportHistory", 1);
-						if (e.Descendants("action").Any())
+						if (e.Element("actions") != null)
 						{
 							foreach (var old in actionTable.Select("reportid = " + dr["id"]))
 								old.Delete();
@@ -339,6 +343,9 @@ namespace Stubs.PamsServer
 			{
 				id = Master.Where(x => x.Name == name).Select(x => (long)x.Attribute("id")).DefaultIfEmpty(0).Max() + 1;
 				Master.Add(target = new XElement(name, new XAttribute("id", id), new XAttribute("enabled", "yes")));
+				// A server's rule list carries every rule's flags and ordinal, which the client reads as required.
+				if (name == "rule")
+					target.Add(new XAttribute("ruleflags", 0), new XAttribute("ordinal", 0));
 			}
 			else
 				target = Master.FirstOrDefault(x => x.Name == name && (long)x.Attribute("id") == id) ?? throw new InvalidOperationException(name + " " + id + " does not exist");

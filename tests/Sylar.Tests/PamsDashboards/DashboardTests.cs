@@ -1,17 +1,53 @@
 using System;
+using System.IO;
 using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using System.Threading;
+using Microsoft.Practices.Prism.Events;
+using Stubs.PamsServer;
+using Sylar.Tests.PamsServer;
 using Parameters = valtaZo.PAMS.DataAccess.Parameters;
+using valtaZo.PAMS.DataAccess;
+using valtaZo.Sylar.Common;
 using valtaZo.Sylar.Infrastructure;
+using valtaZo.Sylar.Modules.PAMS.DefectReporting.Dashboard;
 using valtaZo.Sylar.Modules.PAMS.Server;
 using valtaZo.Sylar.Modules.PAMS.Server.Dashboards.Columns;
 using valtaZo.Sylar.Modules.PAMS.Server.Dashboards.Production;
+using valtaZo.Sylar.Modules.PAMS.Server.Data;
 using Xunit;
+using Device = valtaZo.Sylar.Modules.PAMS.Server.Device;
 using Shift = valtaZo.Sylar.Infrastructure.Shift;
+using TruckLoadCycle = valtaZo.Sylar.Modules.PAMS.Server.TruckLoadCycle;
 
 namespace Sylar.Tests.PamsDashboards
 {
-    public class DashboardTests
+    public class DashboardTests : IDisposable
     {
+        private readonly PamsServerStub _server = new PamsServerStub();
+        private readonly SessionToken _token;
+        private readonly string _dataPath = Path.Combine(Path.GetTempPath(), "pams-dash-" + Guid.NewGuid().ToString("N"));
+        private readonly SynchronizationContext _previousContext = SynchronizationContext.Current;
+
+        public DashboardTests()
+        {
+            SynchronizationContext.SetSynchronizationContext(new PamsTestSupport.DispatcherContext());
+            var probe = new TcpListener(IPAddress.Loopback, 0);
+            probe.Start();
+            int port = ((IPEndPoint)probe.LocalEndpoint).Port;
+            probe.Stop();
+            _server.Start(port);
+            _token = new SessionToken("127.0.0.1") { Port = port, AccessToken = _server.CreateToken(TimeSpan.FromHours(1)) };
+        }
+
+        public void Dispose()
+        {
+            _server.Dispose();
+            SynchronizationContext.SetSynchronizationContext(_previousContext);
+            if (Directory.Exists(_dataPath)) Directory.Delete(_dataPath, true);
+        }
+
         [Fact]
         public void LoaderProductivityFollowsItsLoadCycles()
         {
@@ -56,6 +92,47 @@ namespace Sylar.Tests.PamsDashboards
             ServerRoot.Instance.GetLiveParameterOrAddNew(truck, Parameters.FrontLeftBrakeTemperature).Value = 320f;
             Assert.True(cell.IsOverThreshold);
             cell.UnbindDevice();
+        }
+
+        [Fact]
+        public void UtilisationCellSumsTheWorkingAndIdleHistoryOfTheServer()
+        {
+            var root = new Root { LocalDataPath = _dataPath, ActiveSite = new Site { Name = "dashboards" } };
+            var serverRoot = new ServerRoot { SessionToken = _token };
+            var day = new DateTime(2024, 5, 1, 0, 0, 0, DateTimeKind.Utc);
+            var span = new FixedTimeSpan(day, day.AddDays(1));
+            var poller = new TimedStatusHistoryPollController(new EventAggregator(), new PamsTestSupport.Statuses(), span, new ProtocolBuffersCache(root),
+                new DispatcherSchedulerService(), new EventBasedAsynchronousDataService(), root, serverRoot);
+            var cell = new UtilisationCellViewModel(serverRoot.MasterData.Devices.GetOrNewEntity(101), serverRoot, root, span);
+
+            poller.Start();
+            cell.BindDevice();
+            PamsTestSupport.Pump(() => cell.Utilisation > 0);
+            cell.UnbindDevice();
+            poller.Stop();
+
+            Assert.Equal((TimeSpan.FromHours(3), TimeSpan.FromHours(2), 60.0), (cell.WorkingTime, cell.IdleTime, cell.Utilisation));
+        }
+
+        [Fact]
+        public void DefectTickerAndCountCellShowTheServersActiveDefectReports()
+        {
+            var serverRoot = new ServerRoot { SessionToken = _token };
+            serverRoot.UpdateMasterData(MasterDataTranslator.ToEntity(new DataService().GetMasterData(_token, ListFilter.Any, null), serverRoot.MasterData, TimeZoneInfo.Utc));
+            var ticker = new DefectTickerViewModel(serverRoot);
+            var cell = new DefectCountCellViewModel(serverRoot.MasterData.Devices.GetOrNewEntity(101), serverRoot, new Root());
+            ticker.ViewLoaded();
+            cell.BindDevice();
+
+            new LiveDefectReportsPollController(null, new EventAggregator(), new PamsTestSupport.Statuses(), serverRoot).Start();
+            serverRoot.LiveDefectReportsReferenceCounter.Increment(this);
+            PamsTestSupport.Pump(() => cell.LDefects == 2);
+            serverRoot.LiveDefectReportsReferenceCounter.Decrement(this);
+            ticker.ViewUnloaded();
+            cell.UnbindDevice();
+
+            Assert.Equal(new long[] { 2, 3 }, ticker.Tickers.Single().ActiveEntities.Select(e => e.Id).OrderBy(id => id));
+            Assert.Equal((0, 0, 2), (cell.UDefects, cell.HDefects, cell.LDefects));
         }
 
         private sealed class FixedTimeSpan : ITimeSpanService

@@ -68,6 +68,26 @@ namespace Sylar.Tests.PamsModules1
         }
 
         [Fact]
+        public void EditedRepairActionsOfADefectReportAreReadBack()
+        {
+            // DefectReportEditorViewModel commits the id and the actions picked in its dialog.
+            new DataService().CommitEntities(_token, new[] { new DefectReport { Id = 2, ActionTagIds = new[] { 1, 2 } } });
+
+            Assert.Equal(new[] { 1, 2 }, new DataService().GetActiveDefectReports(_token).Single(d => d.Id == 2).ActionTagIds);
+        }
+
+        [Fact]
+        public void AMessageMarkedAsReadIsReadOnTheServer()
+        {
+            // Commands.MarkAsRead commits the id and the Seen status (Commands holds a WPF window field, so it can't load under Mono).
+            new DataService().CommitEntities(_token, new[] { new TextMessage { Id = 3, Status = TextMessageStatus.Seen } });
+
+            var read = new DataService().GetTextMessages(_token, 101, 3, 1).Single();
+            Assert.Equal((3L, TextMessageStatus.Seen, 101), (read.Id, read.Status, read.DestinationDeviceId));
+            Assert.NotNull(read.UtcReadDate);
+        }
+
+        [Fact]
         public void ASentMessageIsSeenInTheHistoryPollAndCachedWhenThePollStops()
         {
             SynchronizationContext.SetSynchronizationContext(new PamsTestSupport.DispatcherContext());

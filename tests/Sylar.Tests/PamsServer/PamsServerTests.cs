@@ -17,6 +17,7 @@ using valtaZo.Sylar.Infrastructure;
 using valtaZo.Sylar.Modules.PAMS.Server;
 using valtaZo.Sylar.Modules.PAMS.Server.Data;
 using Xunit;
+using DelayCodeMapRule = valtaZo.Sylar.Modules.PAMS.Server.DelayCodeMapRule;
 using Device = valtaZo.Sylar.Modules.PAMS.Server.Device;
 using MachinePose = valtaZo.Sylar.Modules.PAMS.Server.MachinePose;
 using MasterData = valtaZo.Sylar.Modules.PAMS.Server.MasterData;
@@ -74,6 +75,38 @@ namespace Sylar.Tests.PamsServer
                 Assert.Equal("Ore", masterData.Materials.Single(m => m.Name == "High grade").Parent.Name);
                 Assert.Equal("Pit", masterData.Geofences.Single(g => g.Name == "Dump").Parent.Name);
             }
+        }
+
+        [Fact]
+        public void ANewDelayCodeMapRuleIsReadBackByTheNextMasterDataPoll()
+        {
+            var token = Token();
+            var masterData = MasterDataTranslator.ToEntity(new DataService().GetMasterData(token, ListFilter.Any, null), _serverRoot.MasterData, TimeZoneInfo.Utc);
+            // A new rule as the delay-code map editor commits it: ToDTO sets no rule flags.
+            var rule = DelayCodeMapRuleTranslator.ToDTO(new DelayCodeMapRule { Name = "Crib map", DelayCode = masterData.DelayCodes.Single() });
+            new DataService().CommitEntities(token, new[] { rule });
+
+            var next = MasterDataTranslator.ToEntity(new DataService().GetMasterData(token, ListFilter.Any, null), masterData, TimeZoneInfo.Utc);
+            Assert.Equal("Crib", next.DelayCodeMapRules.Single(r => r.Id == rule.Id).DelayCode.Name);
+        }
+
+        [Fact]
+        public void LiveEventsAndParametersArePolledIntoServerRoot()
+        {
+            _serverRoot.SessionToken = Token();
+            var statuses = new PamsTestSupport.Statuses();
+            var tonnage = _serverRoot.GetLiveParameterOrAddNew(_serverRoot.MasterData.Devices.GetOrNewEntity(101), 0x1D000002);
+
+            new LiveEventsPollController(null, _events, statuses, _serverRoot).Start();
+            new LiveParametersPollController(null, _events, statuses, _serverRoot).Start();
+            _serverRoot.LiveEventsReferenceCounter.Increment(this);
+            _serverRoot.LiveParametersReferenceCounter.Increment(this);
+            PamsTestSupport.Pump(() => _serverRoot.LiveEvents.Count == 2 && tonnage.Value != null);
+            _serverRoot.LiveEventsReferenceCounter.Decrement(this);
+            _serverRoot.LiveParametersReferenceCounter.Decrement(this);
+
+            Assert.Equal(new long[] { 4, 5 }, _serverRoot.LiveEvents.Select(e => e.Id).OrderBy(id => id));
+            Assert.Equal(182.5, Convert.ToDouble(tonnage.Value));
         }
 
         [Fact]
@@ -144,6 +177,15 @@ namespace Sylar.Tests.PamsServer
             Assert.Equal(AccessLevel.View, kept.Permissions[AccessCode.Operators]);
             Assert.NotNull(token.ServerVersion);
             Assert.True(token.IsAccessTokenValid);
+        }
+
+        [Fact]
+        public void AnExpiredTokenIsRefusedWithA401()
+        {
+            var token = new SessionToken("127.0.0.1") { Port = _port, AccessToken = _server.CreateToken(TimeSpan.FromHours(-1)) };
+
+            // AuthenticationController asks the user to sign in again when the login fails with a 401 (it holds a WPF dialog field, so it can't load under Mono).
+            Assert.Contains("401", Assert.Throws<WebException>(() => new DataService().Login(token)).Message);
         }
 
         [Fact]
