@@ -64,7 +64,7 @@ namespace valtaZo.Sylar.Modules.Dxf
                     arcSeg.Point = new Point(
                         Math.Cos(Math.PI / 180.0 * arc.EndAngle) * arc.Radius,
                         Math.Sin(Math.PI / 180.0 * arc.EndAngle) * arc.Radius);
-                    arcSeg.IsLargeArc = Math.Abs(arc.EndAngle - arc.StartAngle) > 180.0;
+                    arcSeg.IsLargeArc = (arc.EndAngle - arc.StartAngle + 360.0) % 360.0 > 180.0;
                     arcSeg.SweepDirection = SweepDirection.Clockwise;
                     arcSeg.Size = new Size(arc.Radius, arc.Radius);
 
@@ -138,7 +138,7 @@ namespace valtaZo.Sylar.Modules.Dxf
                     arcSeg.Point = new Point(
                         Math.Cos(Math.PI / 180.0 * ellipse.EndAngle) * majorAxis,
                         Math.Sin(Math.PI / 180.0 * ellipse.EndAngle) * minorAxis);
-                    arcSeg.IsLargeArc = Math.Abs(ellipse.EndAngle - ellipse.StartAngle) > 180.0;
+                    arcSeg.IsLargeArc = (ellipse.EndAngle - ellipse.StartAngle + 360.0) % 360.0 > 180.0;
                     arcSeg.SweepDirection = SweepDirection.Clockwise;
                     arcSeg.Size = new Size(majorAxis, minorAxis);
 
@@ -375,20 +375,20 @@ namespace valtaZo.Sylar.Modules.Dxf
                     text.Height,
                     ddc.GetBrush(text));
 
-                double x = 0, y = 0;
+                double x = 0, y = -formattedText.Baseline;
 
                 switch (text.Alignment)
                 {
                     case TextAlignment.TopCenter:
                         x = -formattedText.Width / 2;
-                        y = -formattedText.Baseline;
+                        y = 0;
                         break;
                     case TextAlignment.TopLeft:
-                        y = -formattedText.Baseline;
+                        y = 0;
                         break;
                     case TextAlignment.TopRight:
                         x = -formattedText.Width;
-                        y = -formattedText.Baseline;
+                        y = 0;
                         break;
 
                     case TextAlignment.BottomCenter:

@@ -23,7 +23,7 @@ namespace valtaZo.Sylar.ImportFile
 
         protected int CalculateNumberOfLayers(int bitmapWidth, int bitmapHeight, int tileWidth)
         {
-            double num = Math.Ceiling(Math.Log((double)Math.Max(bitmapWidth, bitmapHeight) / (double)tileWidth) / Math.Log(2.0));
+            double num = Math.Max(0.0, Math.Ceiling(Math.Log((double)Math.Max(bitmapWidth, bitmapHeight) / (double)tileWidth) / Math.Log(2.0)));
             return 1 + (int)num;
         }
 

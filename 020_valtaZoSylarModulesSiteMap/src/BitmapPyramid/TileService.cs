@@ -186,7 +186,7 @@ namespace valtaZo.Sylar.Modules.SiteMap.BitmapPyramid
             // (originalbitmapwidth / 2^layer) <= tilewidth
             // 2^layer >= originalbitmapwidth / tilewidth
             // layer = Math.Ceiling(Math.Log2(originalBitmapWidth / tileWidth))
-            _numberOfLayers = (int)Math.Ceiling(MathHelper.Log2((double)Math.Max(_info.OriginalBitmapWidth, _info.OriginalBitmapHeight) / (double)_info.TileWidth)) + 1;
+            _numberOfLayers = (int)Math.Max(0, Math.Ceiling(MathHelper.Log2((double)Math.Max(_info.OriginalBitmapWidth, _info.OriginalBitmapHeight) / (double)_info.TileWidth))) + 1;
             // Example: a 10000×6000 bitmap with 256-pixel tiles gives log2(10000/256) ≈ 5.29. The
             // ceiling is 6, and adding one gives seven layers, numbered 0 to 6.
             _numberOfRowsInLayer = new int[_numberOfLayers];

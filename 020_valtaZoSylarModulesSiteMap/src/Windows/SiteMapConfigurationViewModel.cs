@@ -277,6 +277,12 @@ namespace valtaZo.Sylar.Modules.SiteMap.Windows
             var index = _layerService.MapLayers.IndexOf(_selectedLayer);
             var selectedLayer = _layerService.MapLayers[index];
             var otherLayer = _layerService.MapLayers[index + positionDelta];
+            // Layers still at their import index (int.MaxValue) first take their list positions, so the swap moves no other layer.
+            foreach (var layer in _layerService.MapLayers.Where(l => l.Index != _layerService.MapLayers.IndexOf(l)).ToList())
+            {
+                layer.Index = _layerService.MapLayers.IndexOf(layer);
+                layer.SaveWithRetry(layer.Folder, 10);
+            }
             selectedLayer.Index = index + positionDelta;
             otherLayer.Index = index;
 

@@ -20,5 +20,13 @@ namespace Sylar.Tests.Maps
             Assert.IsType<ApplicationException>(x.InnerException);
             Assert.Equal("No importer capable of importing 'site.abc' found", x.InnerException.Message);
         }
+
+        [Fact]
+        public void BitmapSmallerThanHalfATileMakesAOneTilePyramid()
+        {
+            var countTiles = typeof(MapTilePyramidBuilderService).GetMethod("CalculateNumberOfTiles", BindingFlags.NonPublic | BindingFlags.Instance);
+
+            Assert.Equal(1, countTiles.Invoke(new MapTilePyramidBuilderService(), new object[] { 100, 60, 256 }));
+        }
     }
 }

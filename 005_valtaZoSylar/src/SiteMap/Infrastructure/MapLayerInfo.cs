@@ -14,7 +14,7 @@ namespace valtaZo.Sylar.SiteMap.Infrastructure
     /// (which picks the presenter), its spatial reference system and bounding box, its bitmap size and
     /// its place in the layer order. It is saved as <see cref="FileName"/> in the layer's folder.
     /// </summary>
-    public class MapLayerInfo : INotifyPropertyChanged
+    public class MapLayerInfo : INotifyPropertyChanged, IHaveBoundingBox
     {
         public const string FileName = "info.xml";
 
@@ -52,6 +52,7 @@ namespace valtaZo.Sylar.SiteMap.Infrastructure
         public long Size { get => _size; set => Set(ref _size, value); }
 
         public BoundingBox BoundingBox { get => _boundingBox; set => Set(ref _boundingBox, value); }
+        public bool HasBoundingBox => BoundingBox != null;
         public bool ApplyFilter { get => _applyFilter; set => Set(ref _applyFilter, value); }
         public DateTime SourceFileCreationTime { get => _sourceFileCreationTime; set => Set(ref _sourceFileCreationTime, value); }
         public DateTime SourceFileLastWriteTime { get => _sourceFileLastWriteTime; set => Set(ref _sourceFileLastWriteTime, value); }
