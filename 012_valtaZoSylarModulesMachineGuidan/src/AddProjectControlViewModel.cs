@@ -62,7 +62,7 @@ namespace valtaZo.Sylar.Modules.MachineGuidance
         {
             bool anyoneHasErrors = false;
 
-            foreach (var fileVm in Files)
+            foreach (var fileVm in Files.Where(f => f.Metadata == null))
             {
                 try
                 {

@@ -51,6 +51,7 @@ namespace valtaZo.Sylar.Modules.MachineGuidance
             if (!string.IsNullOrEmpty(e.OldSite))
             {
                 _tokenSource.Cancel();
+                _tokenSource = new CancellationTokenSource();
             }
             ConfigureService(_model);
             RefreshData();

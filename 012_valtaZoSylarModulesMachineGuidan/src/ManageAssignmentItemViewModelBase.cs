@@ -116,6 +116,7 @@ namespace valtaZo.Sylar.Modules.MachineGuidance
             else
             {
                 OverallUpdatedDate = null; 
+                CompletedCount = 0;
             }
 
             _assignmentCount = _assignments.Count;

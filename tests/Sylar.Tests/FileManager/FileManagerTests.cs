@@ -6,8 +6,15 @@ using System.Threading.Tasks;
 using iFileManager.Client;
 using iFileManager.Client.Exceptions;
 using iFileManager.Data;
+using Microsoft.Practices.Prism.Events;
 using Stubs.FileServer;
+using valtaZo.Sylar.Modules.MachineGuidance;
+using Device = iFileManager.Data.Device;
+using Root = valtaZo.Sylar.Infrastructure.Root;
+using Site = valtaZo.Sylar.Infrastructure.Site;
+using Status = iFileManager.Data.Status;
 using Xunit;
+using static Sylar.Tests.PamsServer.PamsTestSupport;
 
 namespace Sylar.Tests.FileManagement
 {
@@ -70,6 +77,19 @@ namespace Sylar.Tests.FileManagement
 
             await files.ManageFileDeviceLink(new ManageFileDeviceLinkRequest { Links = { new FileDeviceLink(fileId, deviceId) { DeleteLink = true } } });
             Assert.Empty((await files.GetAssignments(assignments)).Assignments);
+        }
+
+        [Fact]
+        public async Task MachinesArePolledRightAfterTheServerAddressChanges()
+        {
+            await new FileManager(_url).CreateOrUpdateDevices(new ManageDevicesRequest { Devices = { new Device { Name = "EX01" } } });
+            if (Root.Instance.ActiveSite == null) Root.Instance.ActiveSite = new Site { Name = "mg" };
+            var model = new Model { SiteSettings = new FileServerSiteSettings { FileServerUrl = "127.0.0.1", FileServerPort = 1 } };
+            var client = new MachineGuidanceClient(Root.Instance, model, new Statuses(), new EventAggregator());
+
+            model.SiteSettings = new FileServerSiteSettings { FileServerUrl = "127.0.0.1", FileServerPort = new Uri(_url).Port };
+            await client.GetDevicesAsync();
+            Assert.Equal("EX01", model.Devices.Single().Name);
         }
 
         [Fact]
