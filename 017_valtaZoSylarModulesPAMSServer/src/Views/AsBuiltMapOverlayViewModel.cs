@@ -204,8 +204,8 @@ namespace valtaZo.Sylar.Modules.PAMS.Server.Views
 
 				double leftX, leftY, leftZ, rightX, rightY, rightZ;
 				valtaZo.PAMS.DataAccess.MachinePose.CalcCuttingEdge(point.BodyPose.Value, point.ImplementSize, out leftX, out leftY, out leftZ, out rightX, out rightY, out rightZ);
-				PointPose left = new PointPose(leftY, leftX, leftZ, point);
-				PointPose right = new PointPose(rightY, rightX, rightZ, point);
+				PointPose left = new PointPose(leftX, leftY, leftZ, point);
+				PointPose right = new PointPose(rightX, rightY, rightZ, point);
 
 				Tuple<PointPose, PointPose> lastPoint;
 				if(lastPointByDeviceId.TryGetValue((int)point.Device.Id, out lastPoint))

@@ -95,6 +95,10 @@ namespace valtaZo.Sylar.Modules.UnitModels.Views
                     key = ResourceKeys.FixedLoaderIconKey;
                     break;
 
+                case DeviceCategory.ArticulatedDumpTruck:
+                    key = ResourceKeys.ArticulatedDumpTruckIconKey;
+                    break;
+
                 case DeviceCategory.Pump:
                     key = ResourceKeys.PumpIconKey;
                     break;

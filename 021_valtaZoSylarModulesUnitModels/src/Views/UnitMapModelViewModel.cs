@@ -94,6 +94,10 @@ namespace valtaZo.Sylar.Modules.UnitModels.Views
                     key = ResourceKeys.FixedLoaderTemplateKey;
                     break;
 
+                case DeviceCategory.ArticulatedDumpTruck:
+                    key = ResourceKeys.ArticulatedDumpTruckTemplateKey;
+                    break;
+
                 case DeviceCategory.Pump:
                     key = ResourceKeys.PumpTemplateKey;
                     break;
