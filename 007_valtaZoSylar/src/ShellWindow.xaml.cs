@@ -1,5 +1,6 @@
 using System.ComponentModel;
 using System.Windows;
+using System.Windows.Input;
 using Microsoft.Practices.Unity;
 using valtaZo.Sylar.Infrastructure;
 
@@ -15,6 +16,7 @@ namespace valtaZo.Sylar
             InitializeComponent();
             _baseMapMenuItem.Command = Commands.ToggleBaseMapCommand;
             _baseMapMenuItem.CommandParameter = Root.Instance.MainMap;
+            CommandBindings.Add(new CommandBinding(Infrastructure.Commands.ActivateCommand, Infrastructure.Commands.ExecuteActivate));
             Loaded += (s, e) => Model.ViewLoaded();
         }
 

@@ -29,7 +29,7 @@ namespace valtaZo.Sylar.Infrastructure
 
         public static void OnSetTime(DateTime utcTime)
         {
-            if (Root.Instance.TimeMode == TimeMode.Present)
+            if (Root.Instance.TimeMode == TimeMode.Past)
             {
                 if (!_timeSpanService.Value.IsInTimeSpan(utcTime))
                 {

@@ -95,7 +95,7 @@ namespace valtaZo.Sylar.Views
             {
                 if (_identifiedEntitiesItemsControl.SelectedItem is Infrastructure.IdentifiedEntity identifiedEntity)
                 {
-                    ActivateCommand.Execute(identifiedEntity.Entity, sender as IInputElement);
+                    Model.GotoCommand.Execute(identifiedEntity);
                 }
 
                 _locationTextBox.Focus();
