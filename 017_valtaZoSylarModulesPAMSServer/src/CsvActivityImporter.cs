@@ -5,7 +5,7 @@ using System.IO;
 namespace valtaZo.Sylar.Modules.PAMS.Server{
     public class CsvActivityImporter : IActivityImporter
     {
-        private static string _format = "<delay code name>,<code>,<working state Any=0, Working=1 or Non-Working=2>";
+        private static string _format = "<activity name>,<code>,<working state Any=0, Working=1 or Non-Working=2>";
         private static string _fileType = "CSV file " + _format;
         private static string _filter = "*.csv";
         private static char[] _splitChars = new char[] { ',', ';' };

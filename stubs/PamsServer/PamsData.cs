@@ -72,7 +72,7 @@ namespace Stubs.PamsServer
 <prestartchecklistrule id='1' name='Trucks' devicetypeid='1' checklistid='1' prestartpolicy='1' allowskip='no' allownotrequired='no'/>
 <spatialmodel id='1' name='Truck model'><footprint><vertex x='-3' y='-5'/><vertex x='3' y='-5'/><vertex x='3' y='5'/><vertex x='-3' y='5'/></footprint><geometry><component id='1' name='Body'><vertex x1='-3' y1='-5' z1='0' x2='-3' y2='-5' z2='4'/></component></geometry></spatialmodel>
 <fixedobject id='1' name='Power pole' spatialmodelid='1' latitude='-23.31' longitude='119.71' altitude='550' yaw='90' pitch='0' roll='0'/>
-<defect id='1' name='Flat tyre' code='TYR' severity='2' oos='yes'/><tagset id='1' name='Load groups' multiselect='no'/><tag id='1' name='Bench 1' tagsetid='1'/>
+<defect id='1' name='Flat tyre' code='TYR' severity='2' oos='yes'/><tagset id='2' name='Load groups II' multiselect='no'/><tag id='2' name='Bench 1' tagsetid='2'/><tagset id='3' name='Defect actions'/><tag id='1' name='Replace tyre' tagsetid='3'/>
 <parametercode id='1' name='Engine speed' code='RPM' vendor='2' parameter='16777217'/>
 </all>";
 

@@ -91,6 +91,16 @@ namespace Sylar.Tests.PamsServer
         }
 
         [Fact]
+        public void DefectReportHistoryNamesItsActionsFromTheMasterData()
+        {
+            var token = Token();
+            var masterData = MasterDataTranslator.ToEntity(new DataService().GetMasterData(token, ListFilter.Any, null), _serverRoot.MasterData, TimeZoneInfo.Utc);
+            var report = new DataService().GetDefectReports(token, null, null, null, (DateTime?)null).First();
+
+            Assert.Equal("Replace tyre", DefectReportTranslator.ToEntity(report, masterData).Actions.Single().Name);
+        }
+
+        [Fact]
         public void LiveEventsAndParametersArePolledIntoServerRoot()
         {
             _serverRoot.SessionToken = Token();
