@@ -121,7 +121,7 @@ namespace valtaZo.Sylar.Modules.PAMS.Server.Views
 
         private static bool OverlapsTimeSpan(DateTime start, DateTime end, Event ev)
         {
-            return (ev.UtcStart ?? DateTime.MinValue) < end && (ev.UtcEnd ?? DateTime.MinValue) > start;
+            return (ev.UtcStart ?? DateTime.MinValue) < end && (ev.UtcEnd ?? DateTime.MaxValue) > start;
         }
 
         private void HandleShowEventsEvent(ShowEventsEventArgs e)
