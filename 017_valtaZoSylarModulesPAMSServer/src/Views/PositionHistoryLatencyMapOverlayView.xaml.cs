@@ -94,7 +94,7 @@ namespace valtaZo.Sylar.Modules.PAMS.Server.Views
 					return false;
 
 				// don't display points that are too old
-				if (_timeService.UtcNow - position.UtcDate > Map.TailDuration)
+				if (_root.MaximumUtcDisplayTime - position.UtcDate > Map.TailDuration)
 					return false;
 
 				// point radius in meters

@@ -171,7 +171,7 @@ namespace valtaZo.Sylar.Modules.PAMS.Server.Views
 
 								foreach (var position in positions)
 								{
-									if (Root.UtcNow - position.UtcDate > Map.TailDuration)
+									if (Root.Instance.MaximumUtcDisplayTime - position.UtcDate > Map.TailDuration)
 										continue;
 
 									if (position.UtcDate > Root.Instance.MaximumUtcDisplayTime)

@@ -95,7 +95,7 @@ namespace valtaZo.Sylar.Modules.PAMS.Server.Views
                     {
                         return false;
                     }
-                    if (_timeService.UtcNow - position.UtcDate > Map.TailDuration)
+                    if (_root.MaximumUtcDisplayTime - position.UtcDate > Map.TailDuration)
                     {
                         return false;
                     }
