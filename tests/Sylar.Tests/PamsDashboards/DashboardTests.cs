@@ -115,6 +115,27 @@ namespace Sylar.Tests.PamsDashboards
         }
 
         [Fact]
+        public void SmuCellReadsTheServiceMeterHistoryOfTheServerInReplay()
+        {
+            var day = new DateTime(2024, 5, 1, 0, 0, 0, DateTimeKind.Utc);
+            var root = new Root { LocalDataPath = _dataPath, ActiveSite = new Site { Name = "dashboards" }, TimeMode = TimeMode.Past, UtcReplayTime = day.AddMinutes(6 * 60 + 150) };
+            var serverRoot = new ServerRoot { SessionToken = _token };
+            var span = new FixedTimeSpan(day, day.AddDays(1));
+            var poller = new ServiceMeterHistoryPollController(new EventAggregator(), new PamsTestSupport.Statuses(), span, new ProtocolBuffersCache(root),
+                new DispatcherSchedulerService(), new EventBasedAsynchronousDataService(), root, serverRoot);
+            var cell = new SMUCellViewModel(serverRoot.MasterData.Devices.GetOrNewEntity(101), serverRoot, root, new Clock());
+            cell.SetRowModel(new valtaZo.Sylar.Modules.PAMS.Server.Views.Dashboards.DashboardEntityViewModel());
+
+            poller.Start();
+            cell.BindDevice();
+            PamsTestSupport.Pump(() => cell.SMUHours > 0);
+            cell.UnbindDevice();
+            poller.Stop();
+
+            Assert.Equal(1002.0, cell.SMUHours);
+        }
+
+        [Fact]
         public void DefectTickerAndCountCellShowTheServersActiveDefectReports()
         {
             var serverRoot = new ServerRoot { SessionToken = _token };
@@ -134,6 +155,8 @@ namespace Sylar.Tests.PamsDashboards
             Assert.Equal(new long[] { 2, 3 }, ticker.Tickers.Single().ActiveEntities.Select(e => e.Id).OrderBy(id => id));
             Assert.Equal((0, 0, 2), (cell.UDefects, cell.HDefects, cell.LDefects));
         }
+
+        private sealed class Clock : ITimeService { public DateTime UtcNow => DateTime.UtcNow; }
 
         private sealed class FixedTimeSpan : ITimeSpanService
         {

@@ -49,6 +49,7 @@ namespace valtaZo.Sylar.Modules.PAMS.Server.Dashboards.Columns
 		{
 			base.BindDevice();
 			Update();
+			_serverRoot.ServiceMeterHistoryReferenceCounter.Increment(this);
 			_root.ReplayTimeChanged += SMUHours_TimeChanged;
 			_root.TimeModeChanged += SMUHours_TimeChanged;
 			_serverRoot.ServiceMeterHistoryChanged += ServerRoot_ServiceMeterHistoryChanged;
@@ -69,7 +70,7 @@ namespace valtaZo.Sylar.Modules.PAMS.Server.Dashboards.Columns
 		public override void UnbindDevice()
 		{
 			base.UnbindDevice();
-			_serverRoot.PositionHistoryReferenceCounter.Decrement(this);
+			_serverRoot.ServiceMeterHistoryReferenceCounter.Decrement(this);
 			_root.ReplayTimeChanged -= SMUHours_TimeChanged;
 			_root.TimeModeChanged -= SMUHours_TimeChanged;
 			_serverRoot.ServiceMeterHistoryChanged -= ServerRoot_ServiceMeterHistoryChanged;

@@ -25,7 +25,7 @@ namespace valtaZo.Sylar.Modules.PAMS.Server.Dashboards.Production
             OkCommand = new DelegateCommand(ExecuteOk, CanExecuteOk);
             
             // Binding to itself lets the XAML reach ExpectedRate and OkCommand directly.
-            DataContext = this;
+            Loaded += (s, e) => DataContext = this;
         }
 
         void ExecuteOk()

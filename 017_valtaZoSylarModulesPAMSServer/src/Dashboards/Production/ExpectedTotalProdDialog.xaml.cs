@@ -25,7 +25,7 @@ namespace valtaZo.Sylar.Modules.PAMS.Server.Dashboards.Production
 
             // Setting the window as its own DataContext exposes ExpectedTotal and OkCommand to the
             // XAML bindings.
-            DataContext = this;
+            Loaded += (s, e) => DataContext = this;
         }
 
         void ExecuteOk()

@@ -25,7 +25,7 @@ namespace valtaZo.Sylar.Modules.PAMS.Server.Dashboards.Production
             //Initialize the OkCommand
             OkCommand = new DelegateCommand(ExecuteOk, CanExecuteOk);
 
-            DataContext = this;
+            Loaded += (s, e) => DataContext = this;
         }
 
         public DelegateCommand OkCommand { get; private set; }

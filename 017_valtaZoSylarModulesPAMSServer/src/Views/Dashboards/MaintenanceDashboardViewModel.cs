@@ -102,7 +102,8 @@ namespace valtaZo.Sylar.Modules.PAMS.Server.Views.Dashboards
 
         private void SetEvents()
         {
-            ActiveEvents = _serverRoot.LiveEvents;
+            foreach (Event ev in _serverRoot.LiveEvents)
+                AddEvent(ev);
             foreach (Event ev in ActiveEvents)
             {
                 if (!FilteredEvents.Contains(ev))
@@ -258,6 +259,9 @@ namespace valtaZo.Sylar.Modules.PAMS.Server.Views.Dashboards
                     RemoveEvent(deadEvent);
                 }
             }
+
+            if (e.Action == NotifyCollectionChangedAction.Reset)
+                ActiveEvents.Clear();
         }
 
       public void OnSiteChanged(object sender, EventArgs e)
