@@ -25,6 +25,15 @@ namespace Xceed.Wpf.DataGrid
 
     public abstract class ColumnBase : DependencyObject
     {
+        public static readonly DependencyProperty FieldNameProperty = DependencyProperty.Register(
+            nameof(FieldName), typeof(string), typeof(ColumnBase));
+
+        public string FieldName
+        {
+            get { return (string)GetValue(FieldNameProperty); }
+            set { SetValue(FieldNameProperty, value); }
+        }
+
         public static readonly DependencyProperty CellContentTemplateProperty = DependencyProperty.Register(
             nameof(CellContentTemplate), typeof(DataTemplate), typeof(ColumnBase));
 
