@@ -82,7 +82,7 @@ namespace valtaZo.Sylar.Modules.PAMS.LoadManager
 					}
 				}
 
-				DataQuality = ((Double)Count - ErrorCount) / Count;
+				DataQuality = (Count > 0) ? ((Double)Count - ErrorCount) / Count : 1;
 			}
 			else
 			{
@@ -161,7 +161,7 @@ namespace valtaZo.Sylar.Modules.PAMS.LoadManager
 
 		private void material_PropertyChanged(object sender, PropertyChangedEventArgs e)
 		{
-			if (e.PropertyName == "Density")
+			if (e.PropertyName != "Density")
 				return;
 
 			Update();

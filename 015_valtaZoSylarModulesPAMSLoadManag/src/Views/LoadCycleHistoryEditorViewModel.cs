@@ -47,7 +47,7 @@ namespace valtaZo.Sylar.Modules.PAMS.LoadManager.Views
 			EditCommand = new DelegateCommand(ExecuteEdit, CanExecuteEdit);
 			EnableCommand = new DelegateCommand(ExecuteEnable, CanExecuteEnable);
 			DisableCommand = new DelegateCommand(ExecuteDisable, CanExecuteDisable);
-			DisableToggleCommand = new DelegateCommand<TruckLoadCycle>(ToggleDisable);
+			DisableToggleCommand = new DelegateCommand<TruckLoadCycle>(ToggleDisable, loadCycle => loadCycle != null);
 			ExportToCsvCommand = new DelegateCommand(ExecuteExportToCsv, CanExecuteExportToCsv);
 			SetGroupByPropertyNameCommand = new DelegateCommand<string>(value => { GroupByPropertyName = value; });
 

@@ -85,7 +85,7 @@ namespace valtaZo.Sylar.Modules.PAMS.LoadManager.Views
 				    }
 				}
 			}
-            DataQuality = (double)(Count - ErrorCount) / Count; 
+            DataQuality = (Count > 0) ? (double)(Count - ErrorCount) / Count : 1; 
             RaisePropertyChanged(string.Empty);
         }
 
@@ -149,7 +149,7 @@ namespace valtaZo.Sylar.Modules.PAMS.LoadManager.Views
 
 		private void material_PropertyChanged(object sender, PropertyChangedEventArgs e)
 		{
-			if (e.PropertyName == nameof(Material.Density))
+			if (e.PropertyName != nameof(Material.Density))
 			{
 				return;
 			}
