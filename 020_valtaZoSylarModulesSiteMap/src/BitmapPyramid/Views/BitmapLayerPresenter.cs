@@ -13,32 +13,25 @@ namespace valtaZo.Sylar.Modules.SiteMap.BitmapPyramid.Views
     /// Presents a "bitmap-tile-pyramid" layer: asks the tile service for the tiles that cover the map view at its
     /// ground resolution whenever the map moves, and draws them over the layer's bounding box.
     /// </summary>
-    public class BitmapLayerPresenter : ILayerPresenter
+    public class BitmapLayerPresenter : MapLayerPresenterBase
     {
         private readonly IBitmapLayerView _view;
         private readonly IMapTileService _tileService;
-        private readonly ICoordinateTransformService _coordinateTransformService;
         private IList<KeyValuePair<Rect, ImageSource>> _tiles = new KeyValuePair<Rect, ImageSource>[0];
-        private Map _map;
         private object _taskId;
-        private bool _viewLoaded;
 
         public BitmapLayerPresenter(IBitmapLayerView view, IMapTileService tileService, ICoordinateTransformService coordinateTransformService)
+            : base(view, coordinateTransformService)
         {
             _view = view;
             _tileService = tileService;
-            _coordinateTransformService = coordinateTransformService;
             _view.Presenter = this;
             _tileService.GetTilesCompleted += TileService_GetTilesCompleted;
         }
 
-        public object View => _view;
+        public override string LayerDataFormat => "bitmap-tile-pyramid";
 
-        public string LayerDataFormat => "bitmap-tile-pyramid";
-
-        public MapLayerInfo Info { get; private set; }
-
-        public void SetLayerSettings(MapLayerInfo info)
+        public override void SetLayerSettings(MapLayerInfo info)
         {
             Info = info;
             _tileService.BoundingBox = info.BoundingBox;
@@ -46,51 +39,12 @@ namespace valtaZo.Sylar.Modules.SiteMap.BitmapPyramid.Views
             Update();
         }
 
-        public void SetMap(Map map)
+        public override void ViewUnloaded()
         {
-            UnregisterEventHandlers();
-            _map = map;
-            RegisterEventHandlers();
-            Update();
-        }
-
-        public void ViewLoaded()
-        {
-            _viewLoaded = true;
-            RegisterEventHandlers();
-            Update();
-        }
-
-        public void ViewUnloaded()
-        {
-            UnregisterEventHandlers();
-            _viewLoaded = false;
+            base.ViewUnloaded();
             if (_taskId != null)
                 _tileService.CancelAsync(_taskId);
             _taskId = null;
-        }
-
-        private void RegisterEventHandlers()
-        {
-            if (_map == null || !_viewLoaded)
-                return;
-            _map.ViewState.PropertyChanged += Map_Changed;
-            _map.YawChanged += Map_Changed;
-            _map.SrsChanged += Map_Changed;
-        }
-
-        private void UnregisterEventHandlers()
-        {
-            if (_map == null || !_viewLoaded)
-                return;
-            _map.ViewState.PropertyChanged -= Map_Changed;
-            _map.YawChanged -= Map_Changed;
-            _map.SrsChanged -= Map_Changed;
-        }
-
-        private void Map_Changed(object sender, EventArgs e)
-        {
-            Update();
         }
 
         /// <summary>
@@ -98,23 +52,12 @@ namespace valtaZo.Sylar.Modules.SiteMap.BitmapPyramid.Views
         /// </summary>
         private Matrix PixelToView()
         {
-            var srs = _coordinateTransformService.GetSpatialReferenceSystem(Info.Srid);
-            var box = Info.BoundingBox;
-            var a = ToView(box.UpperLeft, srs);
-            var b = ToView(new Point(box.LowerRight.X, box.UpperLeft.Y), srs);
-            var d = ToView(new Point(box.UpperLeft.X, box.LowerRight.Y), srs);
-            double width = Info.OriginalBitmapWidth, height = Info.OriginalBitmapHeight;
-            return new Matrix((b.X - a.X) / width, (b.Y - a.Y) / width, (d.X - a.X) / height, (d.Y - a.Y) / height, a.X, a.Y);
+            return LayerToView(Info.OriginalBitmapWidth, Info.OriginalBitmapHeight);
         }
 
-        private Point ToView(Point location, SpatialReferenceSystemInfo srs)
+        public override void Update()
         {
-            return _map.GetViewPosition(_coordinateTransformService.Convert(location, srs, _map.Srs));
-        }
-
-        public void Update()
-        {
-            if (_map == null || Info == null || !_viewLoaded)
+            if (Map == null || Info == null || !IsViewLoaded)
                 return;
             try
             {
@@ -175,7 +118,7 @@ namespace valtaZo.Sylar.Modules.SiteMap.BitmapPyramid.Views
                             new Rect(x0 + column * result.TileWidth * scale, y0 + row * result.TileWidth * scale, tile.PixelWidth * scale, tile.PixelHeight * scale), tile));
                 }
             _tiles = tiles;
-            if (_map != null && _viewLoaded)
+            if (Map != null && IsViewLoaded)
                 _view.Draw(_tiles, PixelToView());
         }
     }
