@@ -5,6 +5,7 @@ using System.Net.Sockets;
 using System.Reflection;
 using System.Threading.Tasks;
 using Stubs.PamsServer;
+using Sylar.Tests.PamsServer;
 using valtaZo.PAMS.DataAccess;
 using Xunit;
 
@@ -18,10 +19,7 @@ namespace Sylar.Tests.PamsData
 
         public PamsDataAccessTests()
         {
-            var probe = new TcpListener(IPAddress.Loopback, 0);
-            probe.Start();
-            _port = ((IPEndPoint)probe.LocalEndpoint).Port;
-            probe.Stop();
+            _port = PamsTestSupport.FreePort();
             _server.Start(_port);
             _token = new SessionToken("127.0.0.1") { Port = _port, AccessToken = _server.CreateToken(TimeSpan.FromHours(1)) };
         }

@@ -1,6 +1,5 @@
 using System;
 using System.Linq;
-using System.Net;
 using System.Net.Sockets;
 using System.Threading.Tasks;
 using iFileManager.Client;
@@ -25,10 +24,7 @@ namespace Sylar.Tests.FileManagement
 
         public FileManagerTests()
         {
-            var probe = new TcpListener(IPAddress.Loopback, 0);
-            probe.Start();
-            int port = ((IPEndPoint)probe.LocalEndpoint).Port;
-            probe.Stop();
+            int port = FreePort();
             _server = FileServerStub.Start(port);
             _url = $"http://127.0.0.1:{port}";
         }

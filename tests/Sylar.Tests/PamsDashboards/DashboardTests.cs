@@ -1,7 +1,6 @@
 using System;
 using System.IO;
 using System.Linq;
-using System.Net;
 using System.Net.Sockets;
 using System.Threading;
 using Microsoft.Practices.Prism.Events;
@@ -33,10 +32,7 @@ namespace Sylar.Tests.PamsDashboards
         public DashboardTests()
         {
             SynchronizationContext.SetSynchronizationContext(new PamsTestSupport.DispatcherContext());
-            var probe = new TcpListener(IPAddress.Loopback, 0);
-            probe.Start();
-            int port = ((IPEndPoint)probe.LocalEndpoint).Port;
-            probe.Stop();
+            int port = PamsTestSupport.FreePort();
             _server.Start(port);
             _token = new SessionToken("127.0.0.1") { Port = port, AccessToken = _server.CreateToken(TimeSpan.FromHours(1)) };
         }

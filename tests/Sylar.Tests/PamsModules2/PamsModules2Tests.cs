@@ -8,6 +8,7 @@ using System.Threading;
 using Microsoft.Practices.Prism.Events;
 using Microsoft.Practices.Unity;
 using Stubs.PamsServer;
+using Sylar.Tests.PamsServer;
 using valtaZo.PAMS.DataAccess;
 using valtaZo.Sylar.Infrastructure;
 using valtaZo.Sylar.Modules.PAMS.LightingPlant;
@@ -30,10 +31,7 @@ namespace Sylar.Tests.PamsModules2
 
         public PamsModules2Tests()
         {
-            var probe = new TcpListener(IPAddress.Loopback, 0);
-            probe.Start();
-            _port = ((IPEndPoint)probe.LocalEndpoint).Port;
-            probe.Stop();
+            _port = PamsTestSupport.FreePort();
             _server.Start(_port);
             // The aggregator posts "UI thread" handlers to the context it finds: run them at once, on the calling thread.
             SynchronizationContext.SetSynchronizationContext(new InlineContext());

@@ -42,10 +42,7 @@ namespace Sylar.Tests.PamsServer
         {
             SynchronizationContext.SetSynchronizationContext(new PamsTestSupport.DispatcherContext());
             _events = new EventAggregator();
-            var probe = new TcpListener(IPAddress.Loopback, 0);
-            probe.Start();
-            _port = ((IPEndPoint)probe.LocalEndpoint).Port;
-            probe.Stop();
+            _port = PamsTestSupport.FreePort();
             _server.Start(_port);
             _root = new Root { LocalDataPath = _dataPath, ActiveSite = new Site { Name = "pams017" } };
         }

@@ -1,5 +1,7 @@
 using System;
 using System.ComponentModel;
+using System.Net;
+using System.Net.Sockets;
 using System.Threading;
 using System.Windows.Threading;
 using valtaZo.Sylar.Infrastructure;
@@ -9,6 +11,16 @@ namespace Sylar.Tests.PamsServer
     /// <summary>What the PAMS tests share: a dispatcher to run the pollers on, and a status service that keeps nothing.</summary>
     internal static class PamsTestSupport
     {
+        /// <summary>A loopback port that nothing listens on, for a stand-in server.</summary>
+        public static int FreePort()
+        {
+            var probe = new TcpListener(IPAddress.Loopback, 0);
+            probe.Start();
+            int port = ((IPEndPoint)probe.LocalEndpoint).Port;
+            probe.Stop();
+            return port;
+        }
+
         public static void Pump(Func<bool> done)
         {
             var frame = new DispatcherFrame();
