@@ -551,18 +551,18 @@ namespace valtaZo.Sylar.Modules.PAMS.Server.Windows
 			// The surface is written without any break lines.
 			var breakLines = new int[] { };
 
-				try
-				{
-					var tin = new Tin();
+			try
+			{
+				var tin = new Tin();
 
-					tin.SetTinData("iControl", vertices, triangles, breakLines);
+				tin.SetTinData("iControl", vertices, triangles, breakLines);
 
-					tin.WriteTN3(filename);
-				}
-				catch (Exception ex)
-				{
-					Error?.Invoke(this, "Failed to save file: " + ex.Message);
-				}
+				tin.WriteTN3(filename);
+			}
+			catch (Exception ex)
+			{
+				Error?.Invoke(this, "Failed to save file: " + ex.Message);
+			}
 		}
 	}
 }
