@@ -68,8 +68,8 @@ namespace valtaZo.Sylar.ImportFile {
 							fileView.Info.OriginY + (fileView.Info.SizeY * fileView.Info.CellIncrementY));
 				}
 				else {
-					info.BoundingBox.UpperLeft = new System.Windows.Point(0, fileView.Info.OriginY);
-					info.BoundingBox.LowerRight = new System.Windows.Point(fileView.Info.OriginX, 0);
+					info.BoundingBox.UpperLeft = new System.Windows.Point(0, fileView.Info.SizeY);
+					info.BoundingBox.LowerRight = new System.Windows.Point(fileView.Info.SizeX, 0);
 				}
 			}
 		}
