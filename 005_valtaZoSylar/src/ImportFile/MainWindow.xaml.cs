@@ -164,7 +164,7 @@ namespace valtaZo.Sylar.ImportFile
                 Close();
                 if (newFolder)
                 {
-                    Directory.Delete(_commandLineInfo.Folder, true);
+                    TryRemoveDestinationFolder();
                 }
             }
             catch (Exception ex)
@@ -175,7 +175,7 @@ namespace valtaZo.Sylar.ImportFile
                 Close();
                 if (newFolder)
                 {
-                    Directory.Delete(_commandLineInfo.Folder, true);
+                    TryRemoveDestinationFolder();
                 }
             }
         }
