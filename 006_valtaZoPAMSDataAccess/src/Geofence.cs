@@ -150,6 +150,9 @@ namespace valtaZo.PAMS.DataAccess
             if (_associatedMaterialIds != null)
                 geofence._associatedMaterialIds = _associatedMaterialIds.ToArray();
 
+            if (_normalVector != null)
+                geofence._normalVector = _normalVector.ToArray();
+
             return geofence;
         }
         #endregion
