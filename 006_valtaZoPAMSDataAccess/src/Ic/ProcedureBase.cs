@@ -144,7 +144,7 @@ namespace valtaZo.PAMS.DataAccess.Ic
 			HttpWebRequest stream = (HttpWebRequest)WebRequest.Create(_uriString);
 			stream.AutomaticDecompression = DecompressionMethods.GZip;
 			stream.AllowAutoRedirect = true;
-			stream.Accept = "application/dn-dataset; text/xml";
+			stream.Accept = "text/xml";
 			stream.AllowWriteStreamBuffering = false;
 			stream.KeepAlive = false;
 			stream.ContentType = "text/xml";
@@ -211,9 +211,8 @@ namespace valtaZo.PAMS.DataAccess.Ic
 				{
 					if (response.ContentType.CompareTo("application/dn-dataset") == 0)
 					{
-						// Deserialize the result (a DataSet) without the service knowing what type of dataset it will be
-						System.Runtime.Serialization.Formatters.Binary.BinaryFormatter b = new System.Runtime.Serialization.Formatters.Binary.BinaryFormatter();
-						ds = (DataSet)b.Deserialize(stream);
+						// Binary serialized datasets are not accepted; only the XML representation is read
+						throw new DataAccessException("Unsupported content type in server response: " + response.ContentType);
 					}
 					else
 					{
