@@ -19,7 +19,7 @@ namespace valtaZo.PAMS.DataAccess
 
 		public bool InvertMaterial
 		{
-			get => (Rule.InvertFlags & RuleInvertFlags.Material) != RuleInvertFlags.None;
+			get => (Rule.InvertFlags.GetValueOrDefault() & RuleInvertFlags.Material) != RuleInvertFlags.None;
 			// InvertFlags may be unset, and a bitwise OR on an unset nullable stays unset. Setting
 			// therefore starts from the default value so the bit is stored.
 			set
@@ -59,7 +59,7 @@ namespace valtaZo.PAMS.DataAccess
 
 		public bool InvertGeofence
 		{
-			get => (Rule.InvertFlags & RuleInvertFlags.Geofence) != RuleInvertFlags.None;
+			get => (Rule.InvertFlags.GetValueOrDefault() & RuleInvertFlags.Geofence) != RuleInvertFlags.None;
 			set
 			{
 				if (value)
