@@ -30,8 +30,15 @@ namespace valtaZo.Sylar
 		{
 			if (DateTime.TryParse(e.Identifier, out DateTime dt))
 			{
-				// assume is site time
-				var utc = TimeZoneInfo.ConvertTimeToUtc(dt, Root.Instance.ActiveSite.TimeZone);
+				// assume is site time, unless the text gave an explicit offset or UTC marker
+				var siteTimeZone = Root.Instance.ActiveSite.TimeZone;
+				DateTime utc;
+				if (dt.Kind != DateTimeKind.Unspecified)
+					utc = dt.ToUniversalTime();
+				else if (siteTimeZone.IsInvalidTime(dt))
+					return;
+				else
+					utc = TimeZoneInfo.ConvertTimeToUtc(dt, siteTimeZone);
 				e.IdentifiedEntities.Add(new IdentifiedEntity
 				{
 					Description = $"Time {dt}",
