@@ -68,8 +68,8 @@ namespace valtaZo.Sylar
 					Trace.WriteLine(group.Value);
 				}
 
-				var longitude = double.Parse(match.Groups[1].Value);
-				var latitude = double.Parse(match.Groups[3].Value);
+				var longitude = double.Parse(match.Groups[1].Value, CultureInfo.InvariantCulture);
+				var latitude = double.Parse(match.Groups[3].Value, CultureInfo.InvariantCulture);
 				var spatialLocation = new SpatialLocation(latitude, longitude, _coordinateTransformService.Wgs84);
 				if (Math.Abs(longitude) <= 90 && Math.Abs(latitude) <= 180)
 				{
@@ -127,8 +127,8 @@ namespace valtaZo.Sylar
 					Trace.WriteLine(group.Value);
 				}
 
-				var x = double.Parse(match.Groups[1].Value);
-				var y = double.Parse(match.Groups[3].Value);
+				var x = double.Parse(match.Groups[1].Value, CultureInfo.InvariantCulture);
+				var y = double.Parse(match.Groups[3].Value, CultureInfo.InvariantCulture);
 				var spatialLocation = new SpatialLocation(x, y, Root.Instance.ActiveSite.Srs);
 				identifiedEntities.Add(new IdentifiedEntity
 				{
