@@ -51,6 +51,17 @@ namespace valtaZo.Sylar
             UpdateVertexProperties();
         }
 
+        protected override void ClearItems()
+        {
+            foreach (Vertex vertex in this)
+            {
+                vertex.PropertyChanged -= vertex_PropertyChanged;
+                vertex.MeasurePath = null;
+            }
+
+            base.ClearItems();
+        }
+
         void vertex_PropertyChanged(object sender, PropertyChangedEventArgs e)
         {
             UpdateVertexProperties();
