@@ -246,6 +246,16 @@ namespace valtaZo.Sylar
             base.ViewUnloaded();
 
             UnregisterEventHandlers();
+
+            if (_currentSite != null)
+            {
+                _currentSite.Units.CollectionChanged -= Units_CollectionChanged;
+
+                foreach (Unit unit in _currentSite.Units)
+                {
+                    unit.PropertyChanged -= unit_PropertyChanged;
+                }
+            }
         }
 
         #endregion
@@ -279,8 +289,8 @@ namespace valtaZo.Sylar
         private void Properties_Settings_Default_PropertyChanged(object sender, PropertyChangedEventArgs e)
         {
             _miniMap.Yaw = global::valtaZo.Sylar.Properties.Settings.Default.MapYaw;
-            UpdateViewSize();
             UpdateBoundingBox();
+            UpdateViewSize();
             UpdateViewState();
             UpdateViewRectangle();
         }
@@ -298,6 +308,14 @@ namespace valtaZo.Sylar
                 {
                     OnUnitAddedOrLocationChanged(unit);
                     unit.PropertyChanged += unit_PropertyChanged;
+                }
+            }
+
+            if (e.OldItems != null)
+            {
+                foreach (Unit unit in e.OldItems.OfType<Unit>())
+                {
+                    unit.PropertyChanged -= unit_PropertyChanged;
                 }
             }
         }
