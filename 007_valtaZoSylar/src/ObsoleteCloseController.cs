@@ -30,9 +30,11 @@ namespace valtaZo.Sylar
 
             if (File.Exists(obsoleteFilePath))
             {
+                _dispatcherTimer.Stop();
                 MessageBox.Show("This version of iControl is obsolete and must be closed. Please restart iControl",
                                 "iControl",
                                 MessageBoxButton.OK);
+                _dispatcherTimer.Start();
 
 
                 // this event seems to only affect the SylarBootstrapper test and not launching iControl on a live machine
