@@ -128,8 +128,6 @@ namespace valtaZo.Sylar
                 if (value != Settings.Default.TimeSpanMode)
                 {
                     Settings.Default.TimeSpanMode = value; // Raises Settings.Default.PropertyChanged
-                    OnChanged(GetTimeSpanChangedArgs());
-                    ResetShiftChangeTimer();
                 }
             }
         }
@@ -393,6 +391,7 @@ namespace valtaZo.Sylar
         public void Dispose()
         {
             UnregisterEventHandlers();
+            _alarmClockService.Ring -= _alarmClockServiceRing;
         }
         #endregion
         Shift _selectedShift;
