@@ -25,7 +25,7 @@ namespace valtaZo.Sylar
         #region Fields
 
         public static readonly DependencyProperty TimelineStateProperty = DependencyProperty.Register(nameof(TimelineState), typeof(TimelineState), typeof(TimelineTicks));
-        public static readonly DependencyProperty UtcTimeAtMousePositionProperty = DependencyProperty.Register(nameof(UtcTimeAtMousePosition), typeof(DateTime), typeof(TimelineTicks));
+        public static readonly DependencyProperty UtcTimeAtMousePositionProperty = DependencyProperty.Register(nameof(UtcTimeAtMousePosition), typeof(DateTime?), typeof(TimelineTicks));
         public static readonly DependencyProperty ShowTimeAtMousePositionProperty = DependencyProperty.Register(nameof(ShowTimeAtMousePosition), typeof(bool?), typeof(TimelineTicks));
 
         private int _tickLabelWidth = 100;
