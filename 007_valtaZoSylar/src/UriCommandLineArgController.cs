@@ -61,7 +61,7 @@ namespace valtaZo.Sylar
 			// unescape the host 
 			host = Uri.UnescapeDataString(hostString);
 
-			return Uri.TryCreate(uriString.Replace(hostString, "host"), UriKind.Absolute, out result);
+			return Uri.TryCreate(uriString.Substring(0, hostOffset) + "host" + uriString.Substring(hostOffset + hostString.Length), UriKind.Absolute, out result);
 		}
 
 		private void ProcessUri(Uri uri, string host)
