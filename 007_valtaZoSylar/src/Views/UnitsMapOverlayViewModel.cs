@@ -43,6 +43,7 @@ namespace valtaZo.Sylar.Views
         {
             Map = context;
             RegisterEventhandlers();
+            if (_followUnit != null) StartFollowUnit(_followUnit);
         }
 
         #endregion // ViewLoaded
@@ -52,6 +53,11 @@ namespace valtaZo.Sylar.Views
         public void ViewUnloaded()
         {
             UnregisterEventHandlers();
+            if (_followUnit != null)
+            {
+                _followUnit.PositionChanged -= unit_PositionChanged;
+                _followUnit.IsSelectedChanged -= unit_IsSelectedChanged;
+            }
         }
 
         #endregion // ViewUnloaded
