@@ -165,6 +165,7 @@ namespace valtaZo.Sylar.Views
 
         private void Instance_ActiveSiteChanged(object sender, System.EventArgs e)
         {
+            _filterItems.Clear();
             UnitCollectionView = new ListCollectionViewEx(Root.Instance.ActiveSite.Units);
         }
 
