@@ -18,7 +18,7 @@ namespace valtaZo.Sylar
                 int separatorIndex = line.IndexOf(';');
                 if (separatorIndex > 0)
                 {
-                    if (line.Substring(separatorIndex + 1, 6) == "PROJCS")
+                    if (line.Length >= separatorIndex + 7 && line.Substring(separatorIndex + 1, 6) == "PROJCS")
                     {
                         long srid = long.Parse(line.Substring(0, separatorIndex));
                         string wkt = line.Substring(separatorIndex + 1);
