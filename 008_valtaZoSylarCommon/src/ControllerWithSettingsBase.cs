@@ -26,6 +26,7 @@ namespace valtaZo.Sylar.Common
 				if (value != _settingsPath)
 				{
 					_settingsPath = value;
+					UpdateWatcher();
 					OnPropertyChanged(new PropertyChangedEventArgs("SettingsPath"));
 					OnSettingsPathChanged();
 				}
@@ -87,7 +88,23 @@ namespace valtaZo.Sylar.Common
 
 		protected virtual void OnSettingsPathChanged()
 		{
-			LoadSettings();
+			Settings = LoadSettings();
+		}
+
+		private void UpdateWatcher()
+		{
+			_fileSystemWatcher.EnableRaisingEvents = false;
+			if (!string.IsNullOrEmpty(_settingsPath))
+			{
+				string fullPath = Path.GetFullPath(_settingsPath);
+				string directory = Path.GetDirectoryName(fullPath);
+				if (Directory.Exists(directory))
+				{
+					_fileSystemWatcher.Path = directory;
+					_fileSystemWatcher.Filter = Path.GetFileName(fullPath);
+					_fileSystemWatcher.EnableRaisingEvents = true;
+				}
+			}
 		}
 
 		protected virtual void OnSettingsChanging(SettingsType oldSettings, SettingsType newSettings) { }
