@@ -60,7 +60,11 @@ namespace valtaZo.Sylar.Common
             }
 
             SpatialLocation convertedLocation;
-            service.TryConvert(new SpatialLocation(Location.X, Location.Y, sourceSrs), targetSrs, out convertedLocation);
+            if (!service.TryConvert(new SpatialLocation(Location.X, Location.Y, sourceSrs), targetSrs, out convertedLocation))
+            {
+                return new Point(double.NaN, double.NaN);
+            }
+
             return convertedLocation;
         }
 
