@@ -30,7 +30,7 @@ namespace valtaZo.Sylar.Common
             switch (displayMode)
             {
                 case LatitudeLongitudeDisplayMode.DecimalDegrees:
-                    res = string.Format("{0:F6}°", d);
+                    res = string.Format(culture, "{0:F6}°", d);
                     break;
                 case LatitudeLongitudeDisplayMode.DegreesMinutesSeconds:
                     double x = Math.Abs(d);
