@@ -20,7 +20,7 @@ namespace valtaZo.Sylar.Common
 						return DependencyProperty.UnsetValue;
 					}
 					
-					difference = (double)value[0] - (double)parameter;
+					difference = System.Convert.ToDouble(value[0]) - System.Convert.ToDouble(parameter);
 				}
 				else
 				{
@@ -29,7 +29,7 @@ namespace valtaZo.Sylar.Common
 						return DependencyProperty.UnsetValue;
 					}
 
-					difference = (double)value[0] - (double)value[1];
+					difference = System.Convert.ToDouble(value[0]) - System.Convert.ToDouble(value[1]);
 				}
 			}
 			catch (Exception)
