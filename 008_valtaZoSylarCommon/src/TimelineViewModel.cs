@@ -27,7 +27,7 @@ namespace valtaZo.Sylar.Common
                 throw new ArgumentNullException("timelineState");
             }
 
-            _timelineState = timelineState;
+            TimelineState = timelineState;
 
             base.ViewLoaded(unit);
         }
