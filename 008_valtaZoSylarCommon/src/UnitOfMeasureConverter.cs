@@ -24,6 +24,8 @@ namespace valtaZo.Sylar.Common
 
 		public static readonly DependencyProperty DestinationUnitProperty;
 
+		private UnitOfMeasureInfoBase boundDestinationUnit;
+
 		public object Convert(object value, Type targetType, object parameter, CultureInfo culture)
 		{
 			UnitOfMeasureInfoBase sourceUnit = parameter as UnitOfMeasureInfoBase;
@@ -45,6 +47,7 @@ namespace valtaZo.Sylar.Common
 
 			UnitOfMeasureInfoBase sourceUnit = parameter as UnitOfMeasureInfoBase;
 			UnitOfMeasureInfoBase destinationUnit = value[1] as UnitOfMeasureInfoBase;
+			boundDestinationUnit = destinationUnit;
 
 			return Convert(value[0], sourceUnit, destinationUnit);
 		}
@@ -52,7 +55,8 @@ namespace valtaZo.Sylar.Common
 		public object[] ConvertBack(object value, Type[] targetType, object parameter, CultureInfo culture)
 		{
 			UnitOfMeasureInfoBase sourceUnit = parameter as UnitOfMeasureInfoBase;
-			return new object[] { Convert(value, DestinationUnit, sourceUnit), DestinationUnit };
+			UnitOfMeasureInfoBase destinationUnit = boundDestinationUnit ?? DestinationUnit;
+			return new object[] { Convert(value, destinationUnit, sourceUnit), destinationUnit };
 		}
 
 		private static object Convert(object value, UnitOfMeasureInfoBase sourceUnit, UnitOfMeasureInfoBase destinationUnit)
