@@ -64,7 +64,10 @@ namespace valtaZo.Sylar.Common
 		public object[] ConvertBack(object value, Type[] targetType, object parameter, CultureInfo culture)
 		{
 			double input = 0;
-			double.TryParse(value.ToString(), out input);
+			if (!double.TryParse(value.ToString(), out input))
+			{
+				return null;
+			}
 			return new object[] { Convert(input, DestinationUnit, SourceUnit), SourceUnit, DestinationUnit };
 		}
 
