@@ -83,7 +83,7 @@ namespace valtaZo.Sylar.Common
         bool TryConvertTime(DateTime dateTime, TimeZoneInfo timeZone, out DateTime result)
         {
             try {
-                result = TimeZoneInfo.ConvertTime( dateTime, timeZone );
+                result = TimeZoneInfo.ConvertTime( dateTime.Kind == DateTimeKind.Unspecified ? DateTime.SpecifyKind( dateTime, DateTimeKind.Utc ) : dateTime, timeZone );
             }
             catch {
                 result = default( DateTime );
