@@ -79,9 +79,9 @@ namespace valtaZo.Sylar.Common
         public static Window GetParentWindow(this DependencyObject dpObject)
         {
             DependencyObject parent = dpObject;
-            // Checks the starting object first and matches only a type whose immediate base class
-            // is Window.
-            while (parent != null && parent.GetType().BaseType != typeof(Window))
+            // Checks the starting object first and matches any object that is a Window or derives
+            // from it.
+            while (parent != null && !(parent is Window))
             {
                 parent = LogicalTreeHelper.GetParent(parent);
             }
