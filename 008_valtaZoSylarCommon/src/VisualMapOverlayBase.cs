@@ -350,6 +350,9 @@ namespace valtaZo.Sylar.Common
 
         private void _entities_CollectionChanged( object sender, NotifyCollectionChangedEventArgs e )
         {
+            if( e.Action == NotifyCollectionChangedAction.Move )
+                return;
+
             if( e.NewItems != null )
             {
                 foreach( T ent in e.NewItems.Cast<T>() )
@@ -379,6 +382,11 @@ namespace valtaZo.Sylar.Common
 
             if( e.Action == NotifyCollectionChangedAction.Reset )
             {
+                foreach( var ent in _visualMap.Keys )
+                    ( ( INotifyPropertyChanged ) ent ).PropertyChanged -= entity_PropertyChanged;
+                foreach( var ent in _entities )
+                    ( ( INotifyPropertyChanged ) ent ).PropertyChanged += entity_PropertyChanged;
+
                 RemoveAllVisuals();
                 CreateAndAddAllVisuals();
                 DispatchDrawAllVisuals( TimeSpan.Zero );
