@@ -23,14 +23,14 @@ namespace valtaZo.Sylar.Common
             // Get the world world fileName from the bitmap file name.
             // The file extension (bmp, tif, etc.) must be changed to wordlfileextension (bpw, tfw, etc.).
             var ext = Path.GetExtension( bitmapFileName );
-            var searchPattern = bitmapFileName.Remove( bitmapFileName.Length - ext.Length );
+            var searchPattern = bitmapFileName.Substring( 0, bitmapFileName.Length - ext.Length );
 
             // World file extensions are formatted as follows:
             // <first and last characters of the full image file extension> + "w"
             // Example: the world file extension for a TIFF image file is "tfw"
             var worldFileExtensions = new[]
                                       {
-                                          ext + "w", ext.Remove( 2, 1 ) + "w"
+                                          ext + "w", ext.Length > 2 ? ext.Substring( 0, 2 ) + ext[ext.Length - 1] + "w" : ext + "w"
                                       };
             foreach( var worldFileExtension in worldFileExtensions )
             {
