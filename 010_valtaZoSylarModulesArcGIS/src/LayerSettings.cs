@@ -202,6 +202,7 @@ namespace valtaZo.Sylar.Modules.ArcGIS
         #endregion
 
         #region Events
+        [field: NonSerialized]
         public event PropertyChangedEventHandler PropertyChanged;
         /// <summary>
         /// Derived classes can override this to react to every change. With no subscribers the call
