@@ -155,35 +155,45 @@ namespace valtaZo.Sylar.Modules.ArcGIS.Views
             }
         }
 
+        private readonly System.Threading.SemaphoreSlim _updateMapLock = new System.Threading.SemaphoreSlim(1, 1);
+
         private async Task UpdateMap()
         {
-            _esriMapView.Map = new Map();
-            _baseLayer = null;
-
-            AuthenticationManager.Current.RemoveAllCredentials();
-            _credentials.Clear();
-
-            if (Model.SiteSettings != null)
+            await _updateMapLock.WaitAsync();
+            try
             {
-                if (Model.SiteSettings.IsBaseMapLayerEnabled && !String.IsNullOrEmpty(Model.SiteSettings.BaseMapLayerServiceUri))
+                _esriMapView.Map = new Map();
+                _baseLayer = null;
+
+                AuthenticationManager.Current.RemoveAllCredentials();
+                _credentials.Clear();
+
+                if (Model.SiteSettings != null)
                 {
-                    if (!Settings.Default.IsServerCertificateValidationEnabled)
+                    if (Model.SiteSettings.IsBaseMapLayerEnabled && !String.IsNullOrEmpty(Model.SiteSettings.BaseMapLayerServiceUri))
                     {
-                        // Accept any certificate from the configured map service hosts only
-                        HashSet<string> serviceHosts = GetServiceHosts(Model.SiteSettings);
-                        ServicePointManager.ServerCertificateValidationCallback = (s, certificate, chain, sslPolicyErrors) =>
-                            sslPolicyErrors == SslPolicyErrors.None || IsServiceHostRequest(s, serviceHosts);
+                        if (!Settings.Default.IsServerCertificateValidationEnabled)
+                        {
+                            // Accept any certificate from the configured map service hosts only
+                            HashSet<string> serviceHosts = GetServiceHosts(Model.SiteSettings);
+                            ServicePointManager.ServerCertificateValidationCallback = (s, certificate, chain, sslPolicyErrors) =>
+                                sslPolicyErrors == SslPolicyErrors.None || IsServiceHostRequest(s, serviceHosts);
+                        }
+
+                        await TryAddBasemapLayer(Model.SiteSettings);
+
+                        foreach (LayerSettings layerSettings in Model.SiteSettings.Layers)
+                        {
+                            await TryAddLayer(layerSettings);
+                        }
                     }
 
-                    await TryAddBasemapLayer(Model.SiteSettings);
-
-                    foreach (LayerSettings layerSettings in Model.SiteSettings.Layers)
-                    {
-                        await TryAddLayer(layerSettings);
-                    }
+                    UpdateMapBackground(Model.SiteSettings.IsMapBackgroundTransparent);
                 }
-
-                UpdateMapBackground(Model.SiteSettings.IsMapBackgroundTransparent);
+            }
+            finally
+            {
+                _updateMapLock.Release();
             }
         }
 
