@@ -17,15 +17,16 @@ namespace valtaZo.Sylar.Modules.Dxf
 
         private Brush GetBrush(AciColor aciColor)
         {
-            if (!brushes.ContainsKey(aciColor.Index))
+            var key = aciColor.ToColor().ToArgb();
+            if (!brushes.ContainsKey(key))
             {
                 var color = aciColor.ToColor();
                 var brush = new SolidColorBrush(Color.FromArgb(color.A, color.R, color.G, color.B));
                 brush.Freeze();
-                brushes[aciColor.Index] = brush;
+                brushes[key] = brush;
             }
 
-            return brushes[aciColor.Index];
+            return brushes[key];
         }
 
         public Brush GetBrush(EntityObject ent)
@@ -36,12 +37,13 @@ namespace valtaZo.Sylar.Modules.Dxf
 
         private Pen GetPen(AciColor aciColor, double thickness)
         {
-            if (!pens.ContainsKey(aciColor.Index))
+            var key = aciColor.ToColor().ToArgb();
+            if (!pens.ContainsKey(key))
             {
-                pens[aciColor.Index] = new Dictionary<double, Pen>();
+                pens[key] = new Dictionary<double, Pen>();
             }
 
-            var thicknessToPen = pens[aciColor.Index];
+            var thicknessToPen = pens[key];
 
             if (!thicknessToPen.ContainsKey(thickness))
             {
@@ -62,15 +64,22 @@ namespace valtaZo.Sylar.Modules.Dxf
         {
             if (ent.Color.Index == AciColor.ByLayer.Index)
             {
-                if (CurrentInsert != null)
+                if (CurrentInsert != null && ent.Layer.Name == "0")
                     return CurrentInsert.Layer.Color;
                 else
                     return ent.Layer.Color;
             }
             else if (ent.Color.Index == AciColor.ByBlock.Index)
             {
-                if (CurrentBlock != null)
-                    return CurrentBlock.Layer.Color;
+                if (CurrentInsert != null)
+                {
+                    if (CurrentInsert.Color.Index == AciColor.ByLayer.Index)
+                        return CurrentInsert.Layer.Color;
+                    if (CurrentInsert.Color.Index == AciColor.ByBlock.Index)
+                        return new AciColor(7);
+                    return CurrentInsert.Color;
+                }
+                return new AciColor(7);
             }
 
             return ent.Color;
