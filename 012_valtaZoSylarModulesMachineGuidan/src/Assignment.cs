@@ -90,7 +90,6 @@ namespace valtaZo.Sylar.Modules.MachineGuidance
         public override int GetHashCode()
         {
             var hashCode = -1504784140;
-            hashCode = hashCode * -1521134295 + base.GetHashCode();
             hashCode = hashCode * -1521134295 + EqualityComparer<DesignFile>.Default.GetHashCode(File);
             hashCode = hashCode * -1521134295 + EqualityComparer<Device>.Default.GetHashCode(Device);
             return hashCode;
