@@ -44,6 +44,8 @@ namespace valtaZo.Sylar.Modules.MachineGuidance
 
         public DesignFile(string filePath) : base(0)
         {
+            _errors.CollectionChanged += _errors_CollectionChanged;
+
             if (!File.Exists(filePath))
                 return;
 
@@ -54,8 +56,6 @@ namespace valtaZo.Sylar.Modules.MachineGuidance
             _status = DesignFileStatus.New;
             _projectName = Path.GetFileNameWithoutExtension(filePath);
             _isDeleting = false;
-
-            _errors.CollectionChanged += _errors_CollectionChanged;
         }
 
         public string FileName { get; }
@@ -335,7 +335,8 @@ namespace valtaZo.Sylar.Modules.MachineGuidance
         {
             if (project.Project != null && project.Project.UsesLocalization && project.Localization != null)
             {
-                srs.CoordinateTransformService.TryConvertToWgs84(easting, northing, srs, out double wgs84Latitude, out double wgs84Longitude);
+                if (!srs.CoordinateTransformService.TryConvertToWgs84(easting, northing, srs, out double wgs84Latitude, out double wgs84Longitude))
+                    return new Point3D(easting, northing, elevation);
                 
                 double height = elevation;
 
