@@ -23,18 +23,25 @@ namespace valtaZo.Sylar.Modules.MachineGuidance
         {
             try
             {
-                var tempPath = Path.Combine(Path.GetTempPath(), designFile.FileName);
+                var tempDir = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
+                Directory.CreateDirectory(tempDir);
+                var tempPath = Path.Combine(tempDir, designFile.FileName);
                 File.Copy(designFile.LocalFilePath, tempPath);
                 File.SetAttributes(tempPath, FileAttributes.ReadOnly);
                 
                 var process = Process.Start(tempPath);
+                if (process == null)
+                    return;
                 process.EnableRaisingEvents = true;
-                _processes.Add(process);
+                lock (_processes)
+                    _processes.Add(process);
                 process.Exited += (s, a) => 
                 {
                     File.SetAttributes(tempPath, FileAttributes.Normal);
                     File.Delete(tempPath);
-                    _processes.Remove(process);
+                    Directory.Delete(tempDir);
+                    lock (_processes)
+                        _processes.Remove(process);
                 };
             }
             catch (Exception e)
