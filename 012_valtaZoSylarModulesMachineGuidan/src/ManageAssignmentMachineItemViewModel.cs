@@ -68,7 +68,8 @@ namespace valtaZo.Sylar.Modules.MachineGuidance
         {
             get
             {
-                return this.Device?.Name.TrimStart().Substring(0, 2) ?? "EX";
+                var name = this.Device?.Name?.TrimStart();
+                return name != null && name.Length >= 2 ? name.Substring(0, 2) : "EX";
             }
         }
     }
