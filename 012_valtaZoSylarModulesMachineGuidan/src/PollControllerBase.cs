@@ -97,7 +97,7 @@ namespace valtaZo.Sylar.Modules.MachineGuidance
           StopPolling();
           return;
         }
-        _scheduler.IsEnabled = true;
+        if (_isPolling) _scheduler.IsEnabled = true;
         _errorUpdateTimeSpan = new TimeSpan(0, 0, 10);
         _eventAggregator.GetEvent<FileServerConnectionEvent>().Publish(new FileServerConnectionEventArgs { Action = FileServerAction.POLL, Success = true, Exception = null });
       }
@@ -109,7 +109,7 @@ namespace valtaZo.Sylar.Modules.MachineGuidance
         var seconds = Math.Min((int)_errorUpdateTimeSpan.TotalSeconds + 10, 300);
         _errorUpdateTimeSpan = TimeSpan.FromSeconds(seconds);
         _scheduler.Interval = new TimeSpan(0, 0, seconds);
-        _scheduler.IsEnabled = true;
+        if (_isPolling) _scheduler.IsEnabled = true;
       }
     }
 
