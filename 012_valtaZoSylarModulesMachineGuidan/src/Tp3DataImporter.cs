@@ -19,7 +19,7 @@ namespace valtaZo.Sylar.Modules.MachineGuidance
             project.ReadTP3(filePath, out status);
             if (status > 0)
                 return "error parsing tp3 file";
-            return $"{{\nName : {project.Name},NumberOfLayers : {project.NumberOfLayers},NumberOfPolylines : {project.NumberOfPolylines}, NumberOfLabels : {project.NumberOfLabels}, NumberOfTins : {project.NumberOfTins},NumberOfAlignmentsUseLocalization : {project.UsesLocalization}";
+            return $"{{\nName : {project.Name},NumberOfLayers : {project.NumberOfLayers},NumberOfPolylines : {project.NumberOfPolylines}, NumberOfLabels : {project.NumberOfLabels}, NumberOfTins : {project.NumberOfTins},UseLocalization : {project.UsesLocalization}\n}}";
         }
 
         public static bool IsValid(string filePath)
