@@ -101,8 +101,12 @@ namespace valtaZo.Sylar.Modules.MachineGuidance.Views {
 
 			foreach(var designFile in _machineGuidanceModel.DesignFiles) {
 				foreach(var tin in designFile.Tins) {
-					if (!Tins.Contains(tin)) {
+					int currentIndex = Tins.IndexOf(tin);
+
+					if (currentIndex < 0) {
 						Tins.Insert(index, tin);
+					} else if (currentIndex > index) {
+						Tins.Move(currentIndex, index);
 					}
 
 					index++;
