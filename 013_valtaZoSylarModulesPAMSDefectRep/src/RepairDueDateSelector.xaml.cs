@@ -134,7 +134,7 @@ namespace valtaZo.Sylar.Modules.PAMS.DefectReporting
 			{
 				if (this.SelectedRepairDate != null)
 				{
-					return !(this._initialValue.Value.Ticks == this.SelectedRepairDate.Value.Ticks);
+					return !(TimeZoneInfo.ConvertTimeFromUtc(this._initialValue.Value, Root.Instance.ActiveSite.TimeZone).Ticks == this.SelectedRepairDate.Value.Ticks);
 				}
 				return true;
 			}
@@ -148,7 +148,7 @@ namespace valtaZo.Sylar.Modules.PAMS.DefectReporting
 				return null;
 
 			if (this.SelectedDueDateOption == RepairDueOption.PickADateOption)
-				return TimeZoneInfo.ConvertTimeToUtc(this.SelectedRepairDate.Value, Root.Instance.ActiveSite.TimeZone);
+				return this.SelectedRepairDate.HasValue ? TimeZoneInfo.ConvertTimeToUtc(this.SelectedRepairDate.Value, Root.Instance.ActiveSite.TimeZone) : (DateTime?)null;
 
 			return this.SelectedDueDateOption.DateValue;
 		}
