@@ -24,8 +24,8 @@ namespace valtaZo.Sylar.Modules.PAMS.LightingPlant
 
         /// <summary>
         /// Matches on device name. An unknown name throws ApplicationException instead of returning
-        /// null, so the can-execute checks below also throw for such a name rather than return
-        /// false.
+        /// null; the can-execute checks below look the plant up directly and return false for such
+        /// a name.
         /// </summary>
         private static PamsLightingPlant FindLightingPlant(string unitName)
         {
@@ -54,7 +54,7 @@ namespace valtaZo.Sylar.Modules.PAMS.LightingPlant
 
         private static bool CanExecuteTurnOn(string unitName)
         {
-            var lightingPlant = FindLightingPlant(unitName);
+            var lightingPlant = PamsLightingPlantRoot.Instance.LightingPlants.FirstOrDefault(l => l.Device.Name == unitName);
 
             if (!Settings.Default.IsLightingPlantCommandsEnabled)
             {
@@ -88,7 +88,7 @@ namespace valtaZo.Sylar.Modules.PAMS.LightingPlant
 
         private static bool CanExecuteTurnOff(string unitName)
         {
-            var lightingPlant = FindLightingPlant(unitName);
+            var lightingPlant = PamsLightingPlantRoot.Instance.LightingPlants.FirstOrDefault(l => l.Device.Name == unitName);
 
             if (!Settings.Default.IsLightingPlantCommandsEnabled)
             {
