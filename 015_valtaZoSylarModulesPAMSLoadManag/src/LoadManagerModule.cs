@@ -159,6 +159,7 @@ namespace valtaZo.Sylar.Modules.PAMS.LoadManager
       {
         Root.Instance.ReplayTimeChanged -= new System.EventHandler(Instance_DisplayTimeChanged);
       }
+      Update();
     }
     private void Instance_DisplayTimeChanged(object sender, EventArgs e)
     {
@@ -169,6 +170,13 @@ namespace valtaZo.Sylar.Modules.PAMS.LoadManager
     }
     private void LoadCycles_CollectionChanged(object sender, System.Collections.Specialized.NotifyCollectionChangedEventArgs e)
     {
+      if ((e.OldItems != null))
+      {
+        foreach (TruckLoadCycle loadCycle in e.OldItems.Cast<TruckLoadCycle>())
+        {
+          loadCycle.PropertyChanged -= new System.ComponentModel.PropertyChangedEventHandler(loadCycle_PropertyChanged);
+        }
+      }
       if ((e.NewItems != null))
       {
         foreach (TruckLoadCycle loadCycle in e.NewItems.Cast<TruckLoadCycle>())
