@@ -698,7 +698,7 @@ namespace valtaZo.Sylar.Modules.PAMS.LoadManager.Views
                 {
                     if( value.Length > 250 )
                     {
-                        _notes = value.Substring( 0, 251 );
+                        _notes = value.Substring( 0, 250 );
                         UpdateNotes = false;
                     }
                     else
