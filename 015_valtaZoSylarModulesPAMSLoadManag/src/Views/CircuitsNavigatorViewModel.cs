@@ -76,6 +76,8 @@ namespace valtaZo.Sylar.Modules.PAMS.LoadManager.Views
         private void UnregisterEventHandlers()
         {
             _serverRoot.MasterData.Devices.CollectionChanged -= Devices_CollectionChanged;
+            foreach (var device in _serverRoot.MasterData.Devices)
+                device.PropertyChanged -= device_PropertyChanged;
             Root.Instance.ReplayTimeChanged -= Instance_DisplayTimeChanged;
             Root.Instance.TimeModeChanged -= Instance_TimeModeChanged;
 
