@@ -197,7 +197,7 @@ namespace valtaZo.Sylar.Modules.PAMS.LoadManager.Views
                     }
                     else
                     {
-                        if (Xceed.Wpf.DataGrid.CollectionViewGroupExtensions.GetItems(collectionViewGroup).Any(lc => !(lc is Server.TruckLoadCycle) || (!String.IsNullOrEmpty(((Server.TruckLoadCycle)lc).Error))))
+                        if (Xceed.Wpf.DataGrid.CollectionViewGroupExtensions.GetItems(collectionViewGroup).Any(lc => !(lc is Server.TruckLoadCycle) || (((Server.TruckLoadCycle)lc).IsEnabled && !String.IsNullOrEmpty(((Server.TruckLoadCycle)lc).Error))))
                             ErrorOffsets.Add(numberOfOffset);
                     }
                 }
