@@ -305,7 +305,7 @@ namespace valtaZo.Sylar.Modules.PAMS.LoadManager.Views
 							lc.TargetTons = viewModel.TargetTons;
 						}
 
-						if (viewModel.ForceTargetTons)
+						if (viewModel.UpdateTonnage && viewModel.ForceTargetTons)
 						{
 							lc.Tonnage = lc.TargetTons;
 						}
