@@ -187,6 +187,13 @@ namespace valtaZo.Sylar.Modules.PAMS.LoadManager.Views
 
         private void Materials_CollectionChanged(object sender, NotifyCollectionChangedEventArgs e)
         {
+            if (e.OldItems != null)
+            {
+                foreach (var material in e.OldItems.Cast<Material>())
+                {
+                    material.PropertyChanged -= material_PropertyChanged;
+                }
+            }
             if (e.NewItems != null)
             {
                 foreach (var material in e.NewItems.Cast<Material>())
@@ -210,6 +217,13 @@ namespace valtaZo.Sylar.Modules.PAMS.LoadManager.Views
 
         private void LoadCycles_CollectionChanged(object sender, NotifyCollectionChangedEventArgs e)
         {
+            if (e.OldItems != null)
+            {
+                foreach (var loadCycle in e.OldItems.Cast<TruckLoadCycle>())
+                {
+                    loadCycle.PropertyChanged -= loadCycle_PropertyChanged;
+                }
+            }
             if (e.NewItems != null)
             {
                 foreach (var loadCycle in e.NewItems.Cast<TruckLoadCycle>())
