@@ -18,6 +18,7 @@ using Microsoft.Practices.Prism.Events;
 using Microsoft.Practices.ServiceLocation;
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using System.Xml.Serialization;
 using Device = valtaZo.Sylar.Modules.PAMS.Server.Device;
@@ -232,11 +233,21 @@ namespace valtaZo.Sylar.Modules.PAMS.Messaging
         {
             // The issue is published before the dialog, so it is reported even while the modal
             // message box blocks.
-            var reportIssueArgs = new ReportIssueEventArgs(null, ex.Message, "iControl", IssueLevel.Error, new CommitError { Exception = ex.ToString() });
+            var reportIssueArgs = new ReportIssueEventArgs(null, ex.Message, "iControl", IssueLevel.Error, new CommitError { Exception = ex.ToString(), XmlElements = (dtos ?? Enumerable.Empty<TextMessage>()).Select(SerializeDto).ToArray() });
             var eventAggregator = ServiceLocator.Current.GetInstance<IEventAggregator>();
             eventAggregator?.GetEvent<ReportIssueEvent>().Publish(reportIssueArgs);
 
             ShowErrorDialog("Failded to commit changes: " + ex.Message);
+        }
+
+        private static string SerializeDto(TextMessage dto)
+        {
+            XmlSerializer serializer = new XmlSerializer(typeof(TextMessage));
+            using (StringWriter writer = new StringWriter())
+            {
+                serializer.Serialize(writer, dto);
+                return writer.ToString();
+            }
         }
 
         private static void ShowErrorDialog(string message)
