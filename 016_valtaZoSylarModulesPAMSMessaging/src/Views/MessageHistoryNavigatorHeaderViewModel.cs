@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Collections.Specialized;
 using System.ComponentModel;
 using System.Collections.ObjectModel;
@@ -12,6 +13,7 @@ namespace valtaZo.Sylar.Modules.PAMS.Messaging.Views
     {
         #region Fields
         private int _unseenMessageCount;
+        private readonly List<OperatorMessage> _subscribedMessages = new List<OperatorMessage>();
         #endregion
 
         #region Methods
@@ -25,13 +27,24 @@ namespace valtaZo.Sylar.Modules.PAMS.Messaging.Views
             MessagingRoot.Instance.OperatorMessageHistory.CollectionChanged -= OperatorMessageHistory_CollectionChanged;
         }
 
+        private void DetachAllMessages()
+        {
+            foreach (OperatorMessage operatorMessage in _subscribedMessages)
+            {
+                operatorMessage.PropertyChanged -= operatorMessage_PropertyChanged;
+            }
+            _subscribedMessages.Clear();
+        }
+
         private void Reset()
         {
+            DetachAllMessages();
             int unseenMessageCount = 0;
             foreach (OperatorMessage operatorMessage in MessagingRoot.Instance.OperatorMessageHistory.Where(m => _toFromOfficeFilter(m)))
             {
                 operatorMessage.PropertyChanged -= operatorMessage_PropertyChanged;
                 operatorMessage.PropertyChanged += operatorMessage_PropertyChanged;
+                _subscribedMessages.Add(operatorMessage);
                 if (!operatorMessage.IsSeen)
                 {
                     unseenMessageCount++;
@@ -55,6 +68,7 @@ namespace valtaZo.Sylar.Modules.PAMS.Messaging.Views
         public void ViewUnloaded()
         {
             UnregisterEventHandlers();
+            DetachAllMessages();
 
             //signal that we no longer wish to track read states of unread messages
             MessagingRoot.Instance.OperatorMessageHistoryReferenceCounter.Decrement(this);
@@ -71,6 +85,7 @@ namespace valtaZo.Sylar.Modules.PAMS.Messaging.Views
                         UnseenMessageCount--;
                     }
                     operatorMessage.PropertyChanged -= operatorMessage_PropertyChanged;
+                    _subscribedMessages.Remove(operatorMessage);
                 }
             }
             if (e.NewItems != null)
@@ -82,6 +97,7 @@ namespace valtaZo.Sylar.Modules.PAMS.Messaging.Views
                         UnseenMessageCount++;
                     }
                     operatorMessage.PropertyChanged += operatorMessage_PropertyChanged;
+                    _subscribedMessages.Add(operatorMessage);
                 }
             }
             if (e.Action == NotifyCollectionChangedAction.Reset)
