@@ -25,6 +25,7 @@ namespace valtaZo.Sylar.Modules.PAMS.Messaging.Views
             _operatorMessages.Filter = o => _toFromOfficeFilter(o as OperatorMessage);
 
             //start grouping by device
+            _operatorMessages.SortDescriptions.Clear();
             _operatorMessages.SortDescriptions.Add(_byPeerDeviceNameSortDescription);
             _operatorMessages.SortDescriptions.Add(_bySentDateSortDescription);
             _operatorMessages.GroupDescriptions.Add(_byPeerDeviceGroupDescription);
