@@ -95,6 +95,7 @@ namespace valtaZo.Sylar.Modules.PAMS.Server.Controllers
                 }
             } else
             {
+                _timer.Stop();
                 _serverRoot.SessionToken = null;
             }
         }
@@ -411,6 +412,7 @@ namespace valtaZo.Sylar.Modules.PAMS.Server.Controllers
             }
             catch (Exception ex)
             {
+                httpListener.Close();
                 return null;
             }
         }
@@ -481,6 +483,7 @@ namespace valtaZo.Sylar.Modules.PAMS.Server.Controllers
             }
             catch (Exception ex)
             {
+                httpListener.Close();
             }
         }
   
