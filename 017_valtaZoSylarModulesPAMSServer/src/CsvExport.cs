@@ -79,7 +79,7 @@ namespace valtaZo.Sylar.Modules.PAMS.Server
                 var listEntity = value as ListEntityBase;
                 if (listEntity != null)
                 {
-                    return string.Format("\"{0}\"{1}{2}", listEntity.Name, separator, listEntity.Id);
+                    return string.Format("\"{0}\"{1}{2}", (listEntity.Name ?? string.Empty).Replace("\"", "\"\""), separator, listEntity.Id);
                 }
 
                 return string.Format("\"{0}\"{1}{2}", string.Empty, separator, string.Empty);
@@ -123,7 +123,7 @@ namespace valtaZo.Sylar.Modules.PAMS.Server
             }
             else if (value != null)
             {
-                return string.Format("\"{0}\"", value.ToString());
+                return string.Format("\"{0}\"", value.ToString().Replace("\"", "\"\""));
             }
 
             return string.Empty;
