@@ -46,7 +46,7 @@ namespace valtaZo.Sylar.Modules.PAMS.Server
                     }
                     Tuple<string, int> id = new Tuple <string, int>(name, order);
                     string code =  parts.Length > 4 ? parts[4] : string.Empty;
-                    codes[name] = code;
+                    if (!codes.ContainsKey(name) || !string.IsNullOrEmpty(code)) codes[name] = code;
                     if (sortedVertices.ContainsKey(id))
                     {
                         ImporterUtils.ThrowFileFormatException("Duplicate geofence,ordinal", lineIndex + 1);
