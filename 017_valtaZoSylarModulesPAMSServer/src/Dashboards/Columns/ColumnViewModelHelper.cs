@@ -53,7 +53,7 @@ namespace valtaZo.Sylar.Modules.PAMS.Server.Dashboards.Columns
                         }
                     }
 
-                    viewModel = rowDataContext as T;
+                    viewModel = viewModel ?? (rowDataContext as T);
                 }
 
                 viewModel?.BindDevice();
