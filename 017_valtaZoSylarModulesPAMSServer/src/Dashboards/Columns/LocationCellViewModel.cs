@@ -78,7 +78,8 @@ namespace valtaZo.Sylar.Modules.PAMS.Server.Dashboards.Columns
                     int index;
                     if ( deviceData.TryGetLastLessThanOrEqual( timeToUpdate, out index, out _lastPosition) == false)
                     {
-                        _lastPosition = deviceData.Values.Last( v => v.Geofence != null);
+                        Location = "";
+                        return;
                     }
 
                     Geofence geofence = _lastPosition.Geofence;
@@ -86,6 +87,10 @@ namespace valtaZo.Sylar.Modules.PAMS.Server.Dashboards.Columns
                     if ( geofence != null)
                     {
                         Location = geofence.Name;
+                    }
+                    else
+                    {
+                        Location = "";
                     }
                 }
             }
