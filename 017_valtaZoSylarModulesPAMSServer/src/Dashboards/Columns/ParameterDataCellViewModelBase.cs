@@ -119,7 +119,10 @@ namespace valtaZo.Sylar.Modules.PAMS.Server.Dashboards.Columns
             {
                 foreach ( var parameterValue in _serverRoot.ParameterHistory)
                 {
-                    AddParameterHistory( parameterValue);
+                    if ( parameterValue.ParameterId == _parameterId)
+                    {
+                        AddParameterHistory( parameterValue);
+                    }
                 }
             }
 
