@@ -58,8 +58,8 @@ namespace valtaZo.Sylar.Modules.PAMS.Server.Dashboards.Columns
                 timeToUpdate = _root.UtcReplayTime;
             }
 
-            _total = 0;
-            _waste = 0;
+            Total = 0;
+            Waste = 0;
 
             var devdata = _serverRoot.GetDeviceData(_device);
 
