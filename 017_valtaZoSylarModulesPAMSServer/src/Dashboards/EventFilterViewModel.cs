@@ -184,7 +184,7 @@ namespace valtaZo.Sylar.Modules.PAMS.Server.Dashboards
                     string severity = _severityConverter.Convert(entity.Severity, null, null, null) as string;
                     string vendor = _vendorConverter.Convert(entity.VendorId, null, null, null) as string;
 
-                    if (severity != null && _severitiesDict.ContainsKey(severity) && _severitiesDict[severity] == true
+                    if ((severity == "Journal" || (severity != null && _severitiesDict.ContainsKey(severity) && _severitiesDict[severity] == true))
                         && vendor != null && _vendordDict.ContainsKey(vendor) && _vendordDict[vendor] == true)
                     {
                         if (!mdvm.FilteredEvents.Contains(entity))
