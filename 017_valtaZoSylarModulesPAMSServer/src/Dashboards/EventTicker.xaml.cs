@@ -32,6 +32,7 @@ namespace valtaZo.Sylar.Modules.PAMS.Server.Dashboards
 
 		private void EventTicker_Unloaded(object sender, RoutedEventArgs e)
 		{
+			Model.ViewUnloaded();
 		}
 
 		[Dependency]
