@@ -133,8 +133,6 @@ namespace valtaZo.Sylar.Modules.PAMS.Server.Dashboards
         private void Zoom_ValueChanged(object sender, RoutedPropertyChangedEventArgs<double> e)
         {
             Settings.Default.DashboardZoomValue = _zoom.Value;
-            SizeChanged -= window_SizeChanged;
-            LocationChanged -= window_LocationChanged;
         }
 
         private void window_SizeChanged(object sender, SizeChangedEventArgs e)
@@ -151,7 +149,8 @@ namespace valtaZo.Sylar.Modules.PAMS.Server.Dashboards
 
         private void window_LocationChanged(object sender, EventArgs e)
         {
-            SaveCurrentSize();
+            if (this.WindowState != WindowState.Minimized)
+                SaveCurrentSize();
         }
 
         private void row_DoubleClick(object sender, MouseButtonEventArgs e)
