@@ -73,14 +73,14 @@ namespace valtaZo.Sylar.Modules.PAMS.Server.Dashboards.Production
         }
 
         /// <summary>
-        /// A change of rate unit reapplies the stored maximum as it is, while a change of
-        /// production unit converts the maximum first.
+        /// A change of rate unit or of production unit converts the maximum before it is
+        /// reapplied.
         /// </summary>
         void ActiveSite_PropertyChanged(object sender, PropertyChangedEventArgs e)
         {
             //We need to recalculate the Maxvalue of the Chart if the unit of production changes
             if(e.PropertyName == "UnitOfMassRate" || e.PropertyName == "UnitOfVolumetricRate")
-                UpdateMinMaxValue();
+                ConvertMaxValue();
 
             if(e.PropertyName == "UnitOfProduction")
                 ConvertMaxValue();
