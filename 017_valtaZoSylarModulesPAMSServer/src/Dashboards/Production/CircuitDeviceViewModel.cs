@@ -359,7 +359,7 @@ namespace valtaZo.Sylar.Modules.PAMS.Server.Dashboards.Production
 
         /// <summary>
         /// Adds a point to the signed history unless the entry at or before dateTime already holds
-        /// distanceFromLoader, which keeps the history small while the truck stands still.
+        /// the same signed distance, which keeps the history small while the truck stands still.
         /// </summary>
         internal void InsertPositionHistory(double distanceFromLoader, bool headingToLoad, DateTime dateTime)
         {
@@ -367,7 +367,7 @@ namespace valtaZo.Sylar.Modules.PAMS.Server.Dashboards.Production
             double value;
             if (_vectoredHistory.TryGetLastLessThanOrEqual(dateTime, out index, out value))
             {
-                if (value == distanceFromLoader)
+                if (value == (headingToLoad ? -1 * distanceFromLoader : distanceFromLoader))
                 {
                     //Don't stash the data, as it's going to be the same. This is an optimization for reducing the size of the circuit history
                     return; 
