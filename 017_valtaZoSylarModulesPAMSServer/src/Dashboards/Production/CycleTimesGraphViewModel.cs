@@ -135,7 +135,8 @@ namespace valtaZo.Sylar.Modules.PAMS.Server.Dashboards.Production
             var averageQueueTime = TimeSpan.FromSeconds(Math.Round(queueTime.TotalSeconds / loadCyclesInRange)) ;
             var averageWaitingTime = TimeSpan.FromSeconds(Math.Round(waitingonTruckTime.TotalSeconds / loadCyclesInRange));
 
-            if (existing.QueueTime != queueTime || existing.WaitingOnTruckTime != waitingonTruckTime)
+            if (existing.QueueTime != queueTime || existing.WaitingOnTruckTime != waitingonTruckTime
+                || existing.AvgQueueTime != averageQueueTime || existing.AvgWaitingOnTruckTime != averageWaitingTime)
             {
                 existing.QueueTime = queueTime;
                 existing.WaitingOnTruckTime = waitingonTruckTime;
