@@ -66,9 +66,9 @@ namespace valtaZo.Sylar.Modules.PAMS.Server.Dashboards.Production
             // The sender must be a ButtonSpinner whose Content is a TextBlock; otherwise tb is
             // null and the next line throws.
             var tb = btn.Content as TextBlock;
-            // The custom "hh" format shows only the hours part and drops whole days, so 1 day
-            // 01:30 is displayed as 01:30:00.
-            tb.Text = this.ExpectedLoadingTime.ToString(@"hh\:mm\:ss");
+            // The constant "c" format shows the sign and whole days, so 1 day 01:30 is
+            // displayed as 1.01:30:00.
+            tb.Text = this.ExpectedLoadingTime.ToString("c");
         }
 
         public TimeSpan ExpectedLoadingTime
