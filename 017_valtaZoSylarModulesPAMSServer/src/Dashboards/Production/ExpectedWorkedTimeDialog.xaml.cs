@@ -65,9 +65,10 @@ namespace valtaZo.Sylar.Modules.PAMS.Server.Dashboards.Production
             // This requires the sender to be a ButtonSpinner whose Content is a TextBlock;
             // anything else leaves tb null and the next line throws.
             var tb = btn.Content as TextBlock;
-            // The "hh" part holds only hours 0 to 23, so 24:30:00 is displayed as 00:30:00 because
-            // the day is dropped.
-            tb.Text = this.ExpectedWorkTime.ToString(@"hh\:mm\:ss");
+            // Total hours are shown, with a minus sign when negative, so 24:30:00 keeps its day.
+            var duration = this.ExpectedWorkTime.Duration();
+            tb.Text = (this.ExpectedWorkTime < TimeSpan.Zero ? "-" : "") +
+                ((long)duration.TotalHours).ToString("00") + duration.ToString(@"\:mm\:ss");
         }
 
         public TimeSpan ExpectedWorkTime
