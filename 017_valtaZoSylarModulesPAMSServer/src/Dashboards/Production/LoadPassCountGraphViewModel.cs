@@ -40,14 +40,12 @@ namespace valtaZo.Sylar.Modules.PAMS.Server.Dashboards.Production
             base.ViewLoaded(device, timelineStateContext);
 
             _serverRoot.LoadCycleReferenceCounter.Increment(this);
+            SetMinMaxValue(0, 5);
             //Load Pass Count
             UpdateLoadCycles(Data.LoaderGenLoadCycles.Values);
             CreateMarkers();
 
             _serverRoot.LoaderLoadCycleEntitiesChanged += ServerRoot_LoadCycleEntitiesChanged;
-           
-            SetMinMaxValue(0, 5);
-
         }
 
         public override void ViewUnloaded()
@@ -102,12 +100,17 @@ namespace valtaZo.Sylar.Modules.PAMS.Server.Dashboards.Production
             {
                 _loadCycles.TryRemove(lc.Id);
             }
+
+            HasData = LoadCycles.Count > 0;
+            RaisePropertyChanged(nameof(HasLoaderLoadCycles));
         }
 
         private void ClearLoadCycles()
         {
             _loadCycles.Clear();
             SetMinMaxValue(0, 5);
+            HasData = LoadCycles.Count > 0;
+            RaisePropertyChanged(nameof(HasLoaderLoadCycles));
         }
 
         protected override void Refresh()
