@@ -34,12 +34,11 @@ namespace valtaZo.Sylar.Modules.PAMS.Server.Dashboards.Production
             //Do all base stuff first in case the device changes.
             base.ViewLoaded(device, timelineStateContext);
             _serverRoot.LoadCycleReferenceCounter.Increment(this);
+            SetMinMaxValue(40, 60);
             //Load Pass Weight
             UpdateLoadCycles(Data.LoaderGenLoadCycles.Values);
             CreateMarkers();
             _serverRoot.LoaderLoadCycleEntitiesChanged += ServerRoot_LoadCycleEntitiesChanged;
-
-            SetMinMaxValue(40, 60);
         }
 
         public override void ViewUnloaded()
@@ -103,12 +102,17 @@ namespace valtaZo.Sylar.Modules.PAMS.Server.Dashboards.Production
                     LoadPasses.Remove(lp.Id);
                 }
             }
+
+            HasData = LoadPasses.Count > 0;
+            RaisePropertyChanged(nameof(HasLoaderLoadCycles));
         }
 
         private void ClearLoadCycles()
         {
             LoadPasses.Clear();
             SetMinMaxValue(40, 60);
+            HasData = false;
+            RaisePropertyChanged(nameof(HasLoaderLoadCycles));
         }
 
         protected override void Refresh()
