@@ -192,6 +192,7 @@ namespace valtaZo.Sylar.Modules.PAMS.Server.Dashboards.Production
 				// having no load time.
 				LoadCycles.TryRemove(loadCycle.Id);
 			}
+			HasData = LoadCycles.Count > 0;
 			RemoveLoadCyclesMaterials(loadCycles);
 		}
 
@@ -203,6 +204,7 @@ namespace valtaZo.Sylar.Modules.PAMS.Server.Dashboards.Production
 		{
 			LoadCycles.Clear();
 			Materials.Clear();
+			HasData = false;
 		}
 
 
