@@ -246,13 +246,13 @@ namespace valtaZo.Sylar.Modules.PAMS.Server.Dashboards.Production
             //Sort distances and remove distances dominated by loading and unloading time
             distances.Sort();
             List<double> distFirst = new List<double>();
-            for (int i = 1; i < distances.Count; i++) //Zero-based
+            for (int i = 1; i <= distances.Count; i++) //Zero-based
             {
                 if (distances[i - 1] != 0)
                 {
                     distFirst.Add(distances[i - 1]);
                     double average = distances.Take(i).Average(); //Average of i first elements
-                    if (distances[i] / average > 10)
+                    if (i < distances.Count && distances[i] / average > 10)
                         break; //Stop at when an element is 10 times greater than the average of all previous elements. Assume loading+unloading time.
                 }
             }
@@ -290,11 +290,11 @@ namespace valtaZo.Sylar.Modules.PAMS.Server.Dashboards.Production
                 TimeSeries<TruckLoadCycle> loadCycless = Data.LoaderLoadCycles;
                 if (loadCycless.Values.LastOrDefault(lc => lc.DumpPosition != null && lc.IsEnabled) != null)
                 {
-                    _dumpPosition = loadCycless.Values.Last(lc => lc.DumpPosition != null).DumpPosition;
+                    _dumpPosition = loadCycless.Values.Last(lc => lc.DumpPosition != null && lc.IsEnabled).DumpPosition;
                 }
                 if (loadCycless.Values.LastOrDefault(lc => lc.LoadPosition != null && lc.IsEnabled) != null)
                 {
-                    _loadPosition = loadCycless.Values.Last(lc => lc.LoadPosition != null).LoadPosition;
+                    _loadPosition = loadCycless.Values.Last(lc => lc.LoadPosition != null && lc.IsEnabled).LoadPosition;
                 }
             }
         }
@@ -456,7 +456,7 @@ namespace valtaZo.Sylar.Modules.PAMS.Server.Dashboards.Production
                         }
                         else
                         {
-                            for (int i = xValuesSubset.Count - 1; i >= 0; i--)
+                            for (int i = 0; i < xValuesSubset.Count; i++)
                             {
                                 outList.Add(xValuesSubset[i] + (i - xValuesSubset.Count + 1) * ratio);
                             }
