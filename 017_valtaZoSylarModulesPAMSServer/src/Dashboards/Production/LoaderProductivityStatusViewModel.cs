@@ -35,6 +35,10 @@ namespace valtaZo.Sylar.Modules.PAMS.Server.Dashboards.Production
         /// Only GetCurrentJobLoadCycles sets this, as a side effect of building its window.
         /// </summary>
         TimeSpan _cycleTime;
+        /// <summary>
+        /// Set by TryGetCribTimeFromDelays to the total recorded meal break time.
+        /// </summary>
+        TimeSpan _cribTimeFromDelays;
 
         /// <summary>
         /// Placeholder shown when a value cannot be resolved; the string properties start with it.
@@ -918,12 +922,13 @@ namespace valtaZo.Sylar.Modules.PAMS.Server.Dashboards.Production
             var timestampShiftEndStartTime = (_timeSpanService.TryGetUtcStartTime() != null) ? _timeSpanService.TryGetUtcStartTime() : _timeSpanService.GetCurrentUtcDate();
             var timeElapsed = currentTime - timestampShiftEndStartTime.Value;
 
-            // With a recorded meal break, the hour is taken from elapsed time. Without one, an
+            // With a recorded meal break, the recorded break time is taken from elapsed time. Without one, an
             // hour is reserved from remaining time, so 3 h left becomes 2 h and less than an hour
             // left becomes zero.
             var cribTime = TimeSpan.FromHours(1);
             if (TryGetCribTimeFromDelays(cribTime))
             {
+                cribTime = _cribTimeFromDelays;
                 // Crib time already taken is deducted from the time elapsed
                 if (timeElapsed > cribTime)
                 {
@@ -990,6 +995,7 @@ namespace valtaZo.Sylar.Modules.PAMS.Server.Dashboards.Production
             if (mealBreaks != null && mealBreaks.Count() > 0)
             {
                 cribTime = TimeSpan.FromTicks(mealBreaks.Sum(r => (r.UtcEnd.Value - r.UtcStart.Value).Ticks));
+                _cribTimeFromDelays = cribTime;
                 return true;
             }
             return false;
