@@ -121,6 +121,10 @@ namespace valtaZo.Sylar.Modules.PAMS.Server.Dashboards.Production
                 } );
                 Loading = TimeSpan.FromTicks( totalTicks );
             }
+            else
+            {
+                Loading = TimeSpan.Zero;
+            }
         }
 
         public TimeSpan ExpectedTotalLoading
