@@ -103,6 +103,7 @@ namespace valtaZo.Sylar.Modules.PAMS.Server.Dashboards
 
             Window_SizeChanged(this, null);
 
+            (_unitListView.ItemsSource as INotifyCollectionChanged).CollectionChanged -= ProductionDashboard_CollectionChanged;
             Model.ResetEvent -= Model_ResetEvent;
             Model.SiteChangedEvent -= Model_SiteChangedEvent;
             _zoom.ValueChanged -= Zoom_ValueChanged;
@@ -281,6 +282,11 @@ namespace valtaZo.Sylar.Modules.PAMS.Server.Dashboards
 
         private void Window_SizeChanged(object sender, SizeChangedEventArgs e)
         {
+            if (WindowState == System.Windows.WindowState.Minimized)
+            {
+                return;
+            }
+
             if (WindowState == System.Windows.WindowState.Maximized)
             {
                 Settings.Default.ProdDashboardWindowMaximized = true;
@@ -293,6 +299,11 @@ namespace valtaZo.Sylar.Modules.PAMS.Server.Dashboards
 
         private void Window_LocationChanged(object sender, EventArgs e)
         {
+            if (WindowState == System.Windows.WindowState.Minimized)
+            {
+                return;
+            }
+
             SaveCurrentSize();
         }
 
@@ -363,6 +374,12 @@ namespace valtaZo.Sylar.Modules.PAMS.Server.Dashboards
                 {
                     FocusOnItem(device);
                     UnfocusAllExcluding(device);
+                }
+
+                if (Model.IsLoaderFocused == false)
+                {
+                    _stateChanging = false;
+                    _unitListView.IsHitTestVisible = true;
                 }
             }
             else
