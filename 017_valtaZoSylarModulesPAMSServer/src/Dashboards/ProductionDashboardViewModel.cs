@@ -122,6 +122,7 @@ namespace valtaZo.Sylar.Modules.PAMS.Server.Dashboards
             }
             if (e.NewSite != null)
             {
+                _serverRoot.MasterDataChanged -= ServerRoot_MasterDataChanged;
                 _serverRoot.MasterDataChanged += ServerRoot_MasterDataChanged;
             }
         }
@@ -294,6 +295,10 @@ namespace valtaZo.Sylar.Modules.PAMS.Server.Dashboards
 
         private bool AnyDashboardSettingChangedEntries()
         {
+            if (_settings == null)
+            {
+                return false;
+            }
             if (!_selectedLoaders.OrderBy(l => l).SequenceEqual(_settings.ProdSelectedDevices.OrderBy(l => l)))
             {
                 _settings.IsDirty = true;
@@ -317,7 +322,7 @@ namespace valtaZo.Sylar.Modules.PAMS.Server.Dashboards
 
         public IEnumerable<Device> GetSelectedLoadersCache()
         {
-            return Loaders.Where(l => _settings.ProdSelectedDevices.Contains(l.Name));
+            return Loaders.Where(l => _settings != null && _settings.ProdSelectedDevices.Contains(l.Name));
         }
 
         public bool IsLoaderFocused
