@@ -27,9 +27,13 @@ namespace valtaZo.Sylar.Modules.PAMS.Server.Data
 
                 startTimeOfDay = startUtcTime + utcOffset;
 
-                while (startTimeOfDay > TimeSpan.FromDays(1))
+                while (startTimeOfDay >= TimeSpan.FromDays(1))
                 {
                     startTimeOfDay -= TimeSpan.FromDays(1);
+                }
+                while (startTimeOfDay < TimeSpan.Zero)
+                {
+                    startTimeOfDay += TimeSpan.FromDays(1);
                 }
 
                 duration         = endUtcTime - startUtcTime;
