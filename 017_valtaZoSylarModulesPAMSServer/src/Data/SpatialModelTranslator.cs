@@ -69,7 +69,7 @@ namespace valtaZo.Sylar.Modules.PAMS.Server.Data
 			return new ProtocolBuffers.ExtrudedComponent
 			{
 				Id = dto.Id,
-				Name = dto.Name,
+				Name = dto.Name ?? string.Empty,
 				ExtrusionLines = { dto.ExtrusionLines.Select(o => ToBuf(o)) }
 			};
 		}
