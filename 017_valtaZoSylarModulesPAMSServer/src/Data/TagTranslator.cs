@@ -55,7 +55,7 @@ namespace valtaZo.Sylar.Modules.PAMS.Server.Data
                     IsEnabled = buf.IsEnabled,
                     Name = buf.Name,
                     Code = (string) buf.Code,
-                    Parent = buf.ParentId > 0 ? masterData.DefectReportActions.GetOrNewEntity(buf.ParentId) : null,
+                    Parent = buf.ParentId > 0 ? parentCollection.GetOrNewEntity(buf.ParentId) : null,
                     Tagset = buf.TagsetId > 0 ? masterData.Tagsets.GetOrNewEntity(buf.TagsetId) : null,
                     IsChanged = false,
                 };
