@@ -118,8 +118,16 @@ namespace valtaZo.Sylar.Modules.PAMS.Server
 				_currentToken = _serverRoot.SessionToken.Clone();
 				SendAsyncRequest(_currentStatus, _currentStatus);
 			}
-			catch (InvalidOperationException)
+			catch (InvalidOperationException ex)
 			{
+				_dispatcherTimer.Interval = _errorUpdateTimeSpan;
+
+				if (_currentStatus != null && !_currentStatus.Finished)
+				{
+					_currentStatus.Finish(ex.Message);
+				}
+
+				_dispatcherTimer.IsEnabled = true;
 			}
 			catch (Exception ex)
 			{
