@@ -79,6 +79,7 @@ namespace valtaZo.Sylar.Modules.PAMS.Server
             if (_timelineState != null)
             {
                 _timelineState.PropertyChanged -= TimelineState_PropertyChanged;
+                _timelineState = null;
             }
         }
 
