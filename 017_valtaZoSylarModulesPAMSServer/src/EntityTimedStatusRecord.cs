@@ -21,7 +21,8 @@ namespace valtaZo.Sylar.Modules.PAMS.Server {
       set {
         if (value != _entity) {
           _entity = value;
-          ItemId = (int)value.Id;
+          if (value != null)
+            ItemId = (int)value.Id;
           OnPropertyChanged(new System.ComponentModel.PropertyChangedEventArgs("Entity"));
         }
       }
