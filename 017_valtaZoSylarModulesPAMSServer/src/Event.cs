@@ -31,6 +31,7 @@ namespace valtaZo.Sylar.Modules.PAMS.Server
         {
             base.CopyTo(target);
             (target as Event).Device = _device;
+            (target as Event).VendorId = _vendorId;
             (target as Event).Severity = _severity;
             (target as Event).IsActive = _isActive;
             (target as Event).UtcStart = _utcStart;
@@ -76,10 +77,7 @@ namespace valtaZo.Sylar.Modules.PAMS.Server
             {
                 if (value != _eventCodeInfo)
                 {
-                    if (value != null)
-                    {
-                        _eventCodeInfo = value;
-                    }
+                    _eventCodeInfo = value;
                     OnPropertyChanged(new System.ComponentModel.PropertyChangedEventArgs("EventCodeInfo"));
                 }
             }
