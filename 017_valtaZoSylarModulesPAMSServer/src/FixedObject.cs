@@ -116,8 +116,11 @@ namespace valtaZo.Sylar.Modules.PAMS.Server
 
             set
             {
-                _altitude = value;
-                OnPropertyChanged(new System.ComponentModel.PropertyChangedEventArgs("Altitude"));
+                if (value != _altitude)
+                {
+                    _altitude = value;
+                    OnPropertyChanged(new System.ComponentModel.PropertyChangedEventArgs("Altitude"));
+                }
             }
         }
 
