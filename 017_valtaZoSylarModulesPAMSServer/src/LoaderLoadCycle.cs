@@ -169,7 +169,7 @@ namespace valtaZo.Sylar.Modules.PAMS.Server
 					return "Material not set";
 
 			if (string.IsNullOrEmpty(columnName) || columnName == "Tonnage")
-				if (Tonnage == null || (Tonnage <= 0 || Flags.HasFlag(LoaderLoadCycleFlags.ZeroTonsAllowed)) || Tonnage > 1000)
+				if (Tonnage == null || (Tonnage < 0 || (Tonnage == 0 && !Flags.HasFlag(LoaderLoadCycleFlags.ZeroTonsAllowed))) || Tonnage > 1000)
 					return "Tonnage is invalid";
 
 			return string.Empty;
