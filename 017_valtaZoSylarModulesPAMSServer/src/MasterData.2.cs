@@ -154,11 +154,15 @@ namespace valtaZo.Sylar.Modules.PAMS.Server
         }
 
         private SpatialReferenceSystemInfo _lastSrs = null;
+        private double? _lastLatitude;
+        private double? _lastLongitude;
         private void UpdateLocation(SpatialReferenceSystemInfo srs)
         {
             _lastSrs = srs;
+            _lastLatitude = Latitude;
+            _lastLongitude = Longitude;
             _location = SpatialLocation.Unset;
-            if (Latitude.HasValue && Longitude.HasValue)
+            if (srs != null && Latitude.HasValue && Longitude.HasValue)
                 srs.CoordinateTransformService.TryConvertFromWgs84(Latitude.Value, Longitude.Value, srs, out _location);
         }
 
@@ -169,7 +173,7 @@ namespace valtaZo.Sylar.Modules.PAMS.Server
         /// <returns>True, of this geoposition has a location in the specified SRS. Otherwise false.</returns>
         public bool HasLocation(SpatialReferenceSystemInfo srs)
         {
-            if (_lastSrs != srs)
+            if (_lastSrs != srs || _lastLatitude != Latitude || _lastLongitude != Longitude)
                 UpdateLocation(srs);
             return _location != SpatialLocation.Unset;
         }
@@ -181,7 +185,7 @@ namespace valtaZo.Sylar.Modules.PAMS.Server
         /// <returns>The geo-position expressed a spatial location.</returns>
         public SpatialLocation GetLocation(SpatialReferenceSystemInfo srs)
         {
-            if (_lastSrs != srs)
+            if (_lastSrs != srs || _lastLatitude != Latitude || _lastLongitude != Longitude)
                 UpdateLocation(srs);
             return _location;
         }
@@ -249,7 +253,7 @@ namespace valtaZo.Sylar.Modules.PAMS.Server
         public bool IsInShift(DateTime utcDateTime, DateTime utcDayStart)
         {
             var timeOfDay = utcDateTime - utcDayStart;
-            return timeOfDay > StartTimeOfDay && timeOfDay - StartTimeOfDay < Duration;
+            return timeOfDay >= StartTimeOfDay && timeOfDay - StartTimeOfDay < Duration;
         }
 
         /// <summary>
@@ -464,7 +468,7 @@ namespace valtaZo.Sylar.Modules.PAMS.Server
             get { return _value; }
             set
             {
-                if (value != _value)
+                if (!Equals(value, _value))
                 {
                     _value = value;
                     OnPropertyChanged(new PropertyChangedEventArgs("Value"));
@@ -1060,6 +1064,7 @@ namespace valtaZo.Sylar.Modules.PAMS.Server
 			g._materials = _materials.ToArray();
 			g._loaders = _loaders.ToArray();
 			g._vertices = _vertices.Select(v => new Vertex(v.Latitude, v.Longitude, g)).ToArray();
+			g._boundingBox = null;
 			base.CopyTo(target);
 		}
 
