@@ -41,6 +41,7 @@ namespace valtaZo.Sylar.Modules.PAMS.Server
             (target as OperatorMessage).UtcSent = _utcSent;
             (target as OperatorMessage).UtcDeliveredDate = _utcDeliveredDate;
             (target as OperatorMessage).UtcReadDate = _utcReadDate;
+            (target as OperatorMessage).UtcExpiryDate = _utcExpireDate;
             (target as OperatorMessage).IsSeen = _isSeen;
 
             base.CopyTo(target);
