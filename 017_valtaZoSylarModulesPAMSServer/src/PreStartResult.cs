@@ -197,6 +197,7 @@ namespace valtaZo.Sylar.Modules.PAMS.Server
             targ._utcEnd = _utcEnd;
             targ._checkList = _checkList;
             targ._result = _result;
+            targ._utcCreated = _utcCreated;
 
             base.CopyTo(target);
 
