@@ -87,7 +87,7 @@ namespace valtaZo.Sylar.Modules.PAMS.Server
         /// </summary>
         public int Count
         {
-            get { return _subscribers.Count; }
+            get { return _subscribers.Count(w => w.IsAlive); }
         }
 
         #endregion // Properties
