@@ -1290,8 +1290,8 @@ namespace valtaZo.Sylar.Modules.PAMS.Server
             LoaderLoadCycleEntitiesChanged?.Invoke(this, e);
 
             // Recomputed from the count at the moment the notification is raised, after
-            // subscribers have run.
-            HasLoaderLoadCycles = LoaderLoadCycles.Count > 0;
+            // subscribers have run; a Clear always gives false.
+            HasLoaderLoadCycles = action != EntitiesChangedAction.Clear && LoaderLoadCycles.Count > 0;
         }
 
         private void OnParameterHistoryChanged(EntitiesChangedAction action, IList<ParameterValue> parameters)
