@@ -305,8 +305,7 @@ namespace valtaZo.Sylar.Modules.PAMS.Server
 
             if (e.Cancelled)
                 FinishCurrentStatus("Cancelled");
-
-            if (e.Error != null)
+            else if (e.Error != null)
             {
                 _serverRoot.SetError(this, e.Error);
                 Trace.TraceError(e.Error.ToString());
