@@ -154,7 +154,7 @@ namespace valtaZo.Sylar.Modules.PAMS.Server
 
         protected override bool IsInTimeSpan(TimedStatusRecord entity, DateTime startTime, DateTime endTime)
         {
-            return entity.UtcEnd >= startTime && entity.UtcStart < endTime;
+            return (entity.UtcEnd ?? DateTime.MaxValue) >= startTime && entity.UtcStart < endTime;
         }
 
         protected override IEnumerable<TimedStatusRecord> GetEntities()
