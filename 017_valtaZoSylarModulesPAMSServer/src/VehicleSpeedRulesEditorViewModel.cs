@@ -132,10 +132,7 @@ namespace valtaZo.Sylar.Modules.PAMS.Server
                 sb.Append(currentEntry.Filter);
                 sb.Append(")|");
                 sb.Append(currentEntry.Filter);
-                if (currentEntry != importers.Last())
-                {
-                    sb.Append("|");
-                }
+                sb.Append("|");
             }
 
             sb.Remove(sb.Length - 1, 1);
