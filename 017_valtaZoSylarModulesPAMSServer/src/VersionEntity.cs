@@ -18,7 +18,7 @@ namespace valtaZo.Sylar.Modules.PAMS.Server
             (target as VersionEntity).ModuleName = _moduleName;
             (target as VersionEntity).Version = _version;
             (target as VersionEntity).UtcLastModified = _utcLastModified;
-            (target as VersionEntity).UtcCreated = _utcCreated;
+            (target as VersionEntity).UtcCreated = DateTime.SpecifyKind(_utcCreated, DateTimeKind.Utc);
 
             base.CopyTo(target);
         }
