@@ -107,6 +107,16 @@ namespace valtaZo.Sylar.Modules.PAMS.Server.Views
             _serverRoot.EventEntitiesChanged -= ServerRoot_EventEntitiesChanged;
             _root.TimeModeChanged -= Root_TimeModeChanged;
             _root.ReplayTimeChanged -= Instance_ReplayTimeChanged;
+
+            foreach (Event ev in _serverRoot.LiveEvents)
+            {
+                ev.PropertyChanged -= ev_PropertyChanged;
+            }
+
+            foreach (Event ev in _serverRoot.Events)
+            {
+                ev.PropertyChanged -= ev_PropertyChanged;
+            }
         }
 
 
