@@ -48,7 +48,8 @@ namespace valtaZo.Sylar.Modules.PAMS.Server.Views
                     if (importer != importers.Last())
                         filter.Append("|");
                 }
-                filter.Remove(filter.Length - 1, 1);
+                if (filter.Length > 0 && filter[filter.Length - 1] == '|')
+                    filter.Remove(filter.Length - 1, 1);
                 OpenFileDialog dialog = new OpenFileDialog
                 {
                     Filter = filter.ToString(),
@@ -66,7 +67,7 @@ namespace valtaZo.Sylar.Modules.PAMS.Server.Views
                             var vm = new ResolveConflictsViewModel
                             {
                                 NumberOfConflicts = activities
-                                    .Where(g => _rootCollection.Any(entityVm => entityVm.Entity.Name == g.Name))
+                                    .Where(g => _rootCollection.Any(entityVm => entityVm.Entity.IsEnabled && entityVm.Entity.Name == g.Name))
                                     .Count(),
                                 EntityName = "delay code"
                             };
