@@ -33,6 +33,10 @@ namespace valtaZo.Sylar.Modules.PAMS.Server.Views.Dashboards
             {
                 dashboardSettings.ProdSelectedDevices.Add(string.Copy(loaderName));
             }
+            foreach (string loaderName in MntnsSelectedDevices)
+            {
+                dashboardSettings.MntnsSelectedDevices.Add(string.Copy(loaderName));
+            }
             return dashboardSettings;
         }
 
