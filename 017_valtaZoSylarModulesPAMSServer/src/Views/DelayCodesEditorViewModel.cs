@@ -45,7 +45,10 @@ namespace valtaZo.Sylar.Modules.PAMS.Server.Views
                         filterBuilder.Append("|");
                     }
                 }
-                filterBuilder.Remove(filterBuilder.Length - 1, 1);
+                if (filterBuilder.Length > 0 && filterBuilder[filterBuilder.Length - 1] == '|')
+                {
+                    filterBuilder.Remove(filterBuilder.Length - 1, 1);
+                }
 
                 OpenFileDialog openFileDialog = new OpenFileDialog
                 {
@@ -65,7 +68,7 @@ namespace valtaZo.Sylar.Modules.PAMS.Server.Views
                         {
                             ResolveConflictsViewModel model = new ResolveConflictsViewModel
                             {
-                                NumberOfConflicts = (from g in newDelayCodes where _rootCollection.Any((vm) => vm.Entity.Name == g.Name) select g).Count(),
+                                NumberOfConflicts = (from g in newDelayCodes where _rootCollection.Any((vm) => vm.Entity.IsEnabled && vm.Entity.Name == g.Name) select g).Count(),
                                 EntityName = "delay code"
                             };
                             List<TreeStructuredEntityViewModel<DelayCode>> toBeDisabled = new List<TreeStructuredEntityViewModel<DelayCode>>();
