@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Collections.Specialized;
 using System.ComponentModel;
 using System.Linq;
@@ -52,7 +53,10 @@ namespace valtaZo.Sylar.Modules.PAMS.Server.Views
 
 			_serverRoot.MasterData.EventCodeInfos.CollectionChanged+= EventCodes_CollectionChanged;
 			foreach( EventCodeInfo eventCode in _serverRoot.MasterData.EventCodeInfos )
+			{
 				eventCode.ShowEventsChanged+= eventCode_ShowEventsChanged;
+				_subscribedEventCodes.Add(eventCode);
+			}
 		}
 
 		private void UnregisterEventHandlers()
@@ -63,8 +67,9 @@ namespace valtaZo.Sylar.Modules.PAMS.Server.Views
 			Model.Settings.PropertyChanged-= Settings_PropertyChanged;
 
 			_serverRoot.MasterData.EventCodeInfos.CollectionChanged-= EventCodes_CollectionChanged;
-			foreach( EventCodeInfo eventCode in _serverRoot.MasterData.EventCodeInfos )
+			foreach( EventCodeInfo eventCode in _subscribedEventCodes )
 				eventCode.ShowEventsChanged-= eventCode_ShowEventsChanged;
+			_subscribedEventCodes.Clear();
 		}
 
 		protected override bool DrawEntity( DrawingVisual visual, Event ent )
@@ -138,20 +143,32 @@ namespace valtaZo.Sylar.Modules.PAMS.Server.Views
 			if( e.OldItems!=null )
 			{
 				foreach( EventCodeInfo eventCode in e.OldItems.Cast<EventCodeInfo>() )
+				{
 					eventCode.ShowEventsChanged-= eventCode_ShowEventsChanged;
+					_subscribedEventCodes.Remove(eventCode);
+				}
 			}
 
 			if( e.NewItems!=null )
 			{
 				foreach( EventCodeInfo eventCode in e.NewItems.Cast<EventCodeInfo>() )
+				{
 					eventCode.ShowEventsChanged+= eventCode_ShowEventsChanged;
+					_subscribedEventCodes.Add(eventCode);
+				}
 			}
 
 
 			if( e.Action==NotifyCollectionChangedAction.Reset )
 			{
+				foreach( EventCodeInfo eventCode in _subscribedEventCodes )
+					eventCode.ShowEventsChanged-= eventCode_ShowEventsChanged;
+				_subscribedEventCodes.Clear();
 				foreach( EventCodeInfo eventCode in _serverRoot.MasterData.EventCodeInfos )
+				{
 					eventCode.ShowEventsChanged+= eventCode_ShowEventsChanged;
+					_subscribedEventCodes.Add(eventCode);
+				}
 			}
 		}
 
@@ -167,6 +184,7 @@ namespace valtaZo.Sylar.Modules.PAMS.Server.Views
 
 		private readonly Root _root;
 		private readonly ServerRoot _serverRoot;
+		private readonly List<EventCodeInfo> _subscribedEventCodes= new List<EventCodeInfo>();
 		private HeatMapEffect _heatMapEffect= new HeatMapEffect();
 		private System.Windows.Media.Brush _brush;
 
