@@ -90,7 +90,14 @@ namespace valtaZo.Sylar.Modules.PAMS.Server.Views
         protected override void OnDeviceChanged()
         {
             base.OnDeviceChanged();
-            ResetLiveEvents();
+            if (_root.TimeMode == TimeMode.Past && Data != null)
+            {
+                UpdatePastActiveEvents();
+            }
+            else
+            {
+                ResetLiveEvents();
+            }
         }
 
         private void ResetLiveEvents()
