@@ -53,7 +53,7 @@ namespace valtaZo.Sylar.Modules.PAMS.Server.Views
             _rtkBrush.Freeze();
 
             _lockedBrush = new SolidColorBrush(Colors.DarkGray);
-            _rtkBrush.Freeze();
+            _lockedBrush.Freeze();
         }
 
         #endregion
