@@ -134,7 +134,10 @@ namespace valtaZo.Sylar.Modules.PAMS.Server.Views
                     }
                 }
 
-                filterBuilder.Remove(filterBuilder.Length - 1, 1);
+                if (filterBuilder.Length > 0 && filterBuilder[filterBuilder.Length - 1] == '|')
+                {
+                    filterBuilder.Remove(filterBuilder.Length - 1, 1);
+                }
 
                 var dlg = new OpenFileDialog
                     {
@@ -154,7 +157,7 @@ namespace valtaZo.Sylar.Modules.PAMS.Server.Views
                             var vm = new ResolveConflictsViewModel
                                 {
                                     NumberOfConflicts = geofences
-                                        .Where(g => _rootCollection.Any(vm2 => vm2.Entity.Name == g.Name))
+                                        .Where(g => _rootCollection.Any(vm2 => vm2.Entity.IsEnabled && vm2.Entity.Name == g.Name))
                                         .Count(),
 
                                     EntityName = "geofence"
