@@ -106,7 +106,10 @@ namespace valtaZo.Sylar.Modules.PAMS.Server.Views
 				{
 				_map.ViewState.PropertyChanged -= new PropertyChangedEventHandler (_map_ViewState_PropertyChanged);
 				_map.SrsChanged -= new EventHandler (_map_SridChanged);
+				_map.YawChanged -= new EventHandler (_map_YawChanged);
 				}
+			this.SizeChanged -= new SizeChangedEventHandler (View_SizeChanged);
+			this.IsVisibleChanged -= new DependencyPropertyChangedEventHandler (View_IsVisibleChanged);
 			}
 
 		private void InitializeBrushesAndPens ()
@@ -570,6 +573,7 @@ namespace valtaZo.Sylar.Modules.PAMS.Server.Views
 				{
 				foreach (Geofence geofence in e.OldItems.OfType<Geofence> ())
 					{
+					geofence.PropertyChanged -= new PropertyChangedEventHandler (geofence_PropertyChanged);
 					RemoveGeofenceVisuals (geofence);
 					}
 				}
