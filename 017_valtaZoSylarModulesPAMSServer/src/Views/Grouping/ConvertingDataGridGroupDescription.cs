@@ -24,6 +24,8 @@ namespace valtaZo.Sylar.Modules.PAMS.Server.Views.Grouping
 
 		public override object GroupNameFromItem(object item, int level, CultureInfo culture)
 		{
+			if (_converter == null || this._propertySelector == null)
+				return base.GroupNameFromItem(item, level, culture);
 			return _converter.Convert(this._propertySelector.Invoke(item), null, null, culture);
 		}
 	}
