@@ -117,7 +117,11 @@ namespace valtaZo.Sylar.Modules.PAMS.Server.Views.Grouping
             }
             set
             {
+                if (_contextGroupDescriptions != null)
+                    _contextGroupDescriptions.CollectionChanged -= _contextGroupDescriptions_CollectionChanged;
                 _contextGroupDescriptions = value;
+                if (_contextGroupDescriptions != null)
+                    _contextGroupDescriptions.CollectionChanged += _contextGroupDescriptions_CollectionChanged;
             }
         }
 
