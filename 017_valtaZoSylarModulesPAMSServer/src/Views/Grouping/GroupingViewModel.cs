@@ -80,7 +80,10 @@ namespace valtaZo.Sylar.Modules.PAMS.Server.Views.Grouping
             _contextGroupDescriptions.Clear();
             foreach (DataGridGroupDescription d in list)
             {
-                _dataGridCollectionView.SortDescriptions.Add(new SortDescription(d.PropertyName, ListSortDirection.Ascending));
+                if (!_dataGridCollectionView.SortDescriptions.Any(sd => sd.PropertyName == d.PropertyName))
+                {
+                    _dataGridCollectionView.SortDescriptions.Add(new SortDescription(d.PropertyName, ListSortDirection.Ascending));
+                }
                 _contextGroupDescriptions.Add(d);
             }
         }
