@@ -41,6 +41,7 @@ namespace valtaZo.Sylar.Modules.PAMS.Server.Views
 		private bool _checkForDuplicateNamesDuringCommit;
 		private bool isDataReady;
 		private DateTime _lastMasterDataUpdateTime;
+		private bool _isExecutingAdd;
 
 		/// <summary>
 		/// Creates  a data-transfer object from the entity.
@@ -209,8 +210,16 @@ namespace valtaZo.Sylar.Modules.PAMS.Server.Views
 			if (_entities.IsEditingItem)
 				_entities.CommitEdit();
 			var newEntity = new T { Name = "new", IsEnabled = true };
-			_entities.AddNewItem(newEntity);
-			_entities.CommitNew();
+			_isExecutingAdd = true;
+			try
+			{
+				_entities.AddNewItem(newEntity);
+				_entities.CommitNew();
+			}
+			finally
+			{
+				_isExecutingAdd = false;
+			}
 			_entities.MoveCurrentTo(newEntity);
 			OnNewEntityAdded(newEntity);
 		}
@@ -224,8 +233,16 @@ namespace valtaZo.Sylar.Modules.PAMS.Server.Views
 			(Entities.CurrentItem as ListEntityBase).CopyTo(entity);
 			entity.Id = 0;
 			entity.Name = "Copy of " + entity.Name;
-			_entities.AddNewItem(entity);
-			_entities.CommitNew();
+			_isExecutingAdd = true;
+			try
+			{
+				_entities.AddNewItem(entity);
+				_entities.CommitNew();
+			}
+			finally
+			{
+				_isExecutingAdd = false;
+			}
 			_entities.MoveCurrentTo(entity);
 			OnNewEntityAdded(entity);
 		}
@@ -350,7 +367,8 @@ namespace valtaZo.Sylar.Modules.PAMS.Server.Views
 				//do a try-catch to display error message instead of throwing exception if there were errors availabler
 				try
 				{
-					ThrowExceptionOnCollectionErrors(_collection);
+					if (_checkForDuplicateNamesDuringCommit)
+						ThrowExceptionOnCollectionErrors(_collection);
 					ThrowExceptionIfEntitiesHasErrors(_collection);
 					CommitEntities(_collection);
 				}
@@ -364,7 +382,7 @@ namespace valtaZo.Sylar.Modules.PAMS.Server.Views
 
 		private void _entities_CurrentChanged(object sender, EventArgs e)
 		{
-			if (_entities.IsAddingNew)
+			if (_entities.IsAddingNew && !_isExecutingAdd)
 				OnNewEntityAdded(_entities.CurrentAddItem as T);
 			DuplicateCommand.RaiseCanExecuteChanged();
 			DeleteCommand.RaiseCanExecuteChanged();
