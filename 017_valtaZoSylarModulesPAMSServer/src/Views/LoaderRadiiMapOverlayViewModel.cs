@@ -166,8 +166,8 @@ namespace valtaZo.Sylar.Modules.PAMS.Server.Views
 			
 			if (_root.TimeMode == TimeMode.Present)
 			{
-				_queuingRadii.Add(queuingRadius);
-				_loadingRadii.Add(loadingRadius);
+				_queuingRadii.ReplaceOrAdd(queuingRadius);
+				_loadingRadii.ReplaceOrAdd(loadingRadius);
 			}
 			else
 			{
