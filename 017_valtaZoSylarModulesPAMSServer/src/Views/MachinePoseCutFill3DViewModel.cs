@@ -23,6 +23,7 @@ namespace valtaZo.Sylar.Modules.PAMS.Server.Views
         private readonly DispatcherTimer _updateMeshTimer = new DispatcherTimer(DispatcherPriority.ApplicationIdle) { Interval = TimeSpan.Zero };
         private Map _map = new Map();
         private MeshGeometry3D _mesh;
+        private int _meshVersion;
         private double _nearPlaneDistance;
 
         public MachinePoseCutFill3DViewModel(Infrastructure.Root model, ServerRoot serverModel, IUnityContainer container,
@@ -101,8 +102,8 @@ namespace valtaZo.Sylar.Modules.PAMS.Server.Views
             Map = context;
             RegisterEventHandlers();
             UpdateCameraClippingPlanes();
-            await UpdateMesh();
             _serverModel.MachinePosesReferenceCounter.Increment(this);
+            await UpdateMesh();
             _eventAggregator.GetEvent<ReportIssueEvent>().Publish(new ReportIssueEventArgs(this, "Cut/fill view loaded", "Server module", IssueLevel.Information));
         }
 
@@ -127,6 +128,10 @@ namespace valtaZo.Sylar.Modules.PAMS.Server.Views
             _model.TimeModeChanged += _model_TimeModeChanged;
             _model.ReplayTimeChanged += _model_ReplayTimeChanged;
             _serverModel.MachinePoses.CollectionChanged += MachinePoses_CollectionChanged;
+            if (_elevationService != null)
+            {
+                _elevationService.SurfaceChanged += _elevationService_SurfaceChanged;
+            }
         }
 
         private void UnregisterEventHandlers()
@@ -134,6 +139,10 @@ namespace valtaZo.Sylar.Modules.PAMS.Server.Views
             _model.TimeModeChanged -= _model_TimeModeChanged;
             _model.ReplayTimeChanged -= _model_ReplayTimeChanged;
             _serverModel.MachinePoses.CollectionChanged -= MachinePoses_CollectionChanged;
+            if (_elevationService != null)
+            {
+                _elevationService.SurfaceChanged -= _elevationService_SurfaceChanged;
+            }
         }
 
         private void _model_TimeModeChanged(object sender, EventArgs e)
@@ -167,9 +176,14 @@ namespace valtaZo.Sylar.Modules.PAMS.Server.Views
 
         private async Task UpdateMesh()
         {
+            int version = ++_meshVersion;
+            GetElevationService(out _);
             var poses = _serverModel.MachinePoses.ToList();
             MeshGeometry3D mesh = await Task.Run(() => CreateMesh(poses));
-            Mesh = mesh;
+            if (version == _meshVersion)
+            {
+                Mesh = mesh;
+            }
         }
 
         private MeshGeometry3D CreateMesh(List<MachinePose> poses)
