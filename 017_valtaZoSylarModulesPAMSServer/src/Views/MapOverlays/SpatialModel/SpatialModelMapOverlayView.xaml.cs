@@ -281,7 +281,7 @@ namespace valtaZo.Sylar.Modules.PAMS.Server.Views.MapOverlays.SpatialModel
         private void UpdateFixedObjectVisual3DTransform(FixedObject fixedObject, Visual3D visual3D)
         {
             SpatialLocation location;
-            Model.CoordinateTransformService.TryConvertFromWgs84(fixedObject.Latitude, fixedObject.Longitude, Model.Map.Srs, out location);
+            if (!Model.CoordinateTransformService.TryConvertFromWgs84(fixedObject.Latitude, fixedObject.Longitude, Model.Map.Srs, out location)) return;
             SetVisual3DTransform(visual3D, fixedObject.Yaw, fixedObject.Pitch, fixedObject.Roll, location.X, location.Y, fixedObject.Altitude);
         }
 
@@ -309,7 +309,7 @@ namespace valtaZo.Sylar.Modules.PAMS.Server.Views.MapOverlays.SpatialModel
                 foreach (Device device in e.OldItems.Cast<Device>())
                 {
                     device.PropertyChanged -= device_PropertyChanged;
-                    if (device.IsEnabled)
+                    if (_deviceVisual3Ds.ContainsKey(device))
                     {
                         RemoveDeviceVisual3D(device);
                     }
@@ -322,7 +322,7 @@ namespace valtaZo.Sylar.Modules.PAMS.Server.Views.MapOverlays.SpatialModel
                     device.PropertyChanged += device_PropertyChanged;
                     if (device.IsEnabled)
                     {
-                        AddDeviceVisual3D(device);
+                        AddOrRemoveDevice(device);
                     }
                 }
             }
@@ -364,7 +364,7 @@ namespace valtaZo.Sylar.Modules.PAMS.Server.Views.MapOverlays.SpatialModel
             {
                 if (device.IsEnabled)
                 {
-                    AddDeviceVisual3D(device);
+                    AddOrRemoveDevice(device);
                 }
             }
         }
