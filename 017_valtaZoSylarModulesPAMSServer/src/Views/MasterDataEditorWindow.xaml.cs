@@ -65,6 +65,8 @@ namespace valtaZo.Sylar.Modules.PAMS.Server.Views
             RegionManager.UpdateRegions();
 
             UnregisterEventHandlers();
+
+            base.OnClosed(e);
         }
 
         private void Instance_ActiveSiteChanging(object sender, ActiveSiteChangingEventArgs e)
