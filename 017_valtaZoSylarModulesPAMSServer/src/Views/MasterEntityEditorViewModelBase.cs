@@ -30,6 +30,7 @@ namespace valtaZo.Sylar.Modules.PAMS.Server.Views
         private bool _showDisabledEntities;
         private bool isDataReady;
         private DateTime _lastMasterDataUpdateTime;
+        private bool _isExecutingAdd;
         protected readonly List<T> _collection = new List<T>();
 
         public MasterEntityEditorViewModelBase(IEventAggregator eventAggregator, valtaZo.PAMS.DataAccess.IDataService dataService, IStatusService statusService, ServerRoot serverRoot, IndexedObservableCollection<T, Int64> masterDataCollection, AccessCode accessCode)
@@ -60,7 +61,7 @@ namespace valtaZo.Sylar.Modules.PAMS.Server.Views
 
         private void UnregisterEventHandlers()
         {
-
+            _entities.CurrentChanged -= _entities_CurrentChanged;
         }
 
         private void ThrowExceptionIfEntitiesHasErrors(IEnumerable<T> entities)
@@ -123,8 +124,16 @@ namespace valtaZo.Sylar.Modules.PAMS.Server.Views
         {
             T entity = new T() { IsEnabled = true };
 
-            _entities.AddNewItem(entity);
-            _entities.CommitNew();
+            _isExecutingAdd = true;
+            try
+            {
+                _entities.AddNewItem(entity);
+                _entities.CommitNew();
+            }
+            finally
+            {
+                _isExecutingAdd = false;
+            }
             _entities.MoveCurrentTo(entity);
 
             OnNewEntityAdded(entity);
@@ -136,8 +145,16 @@ namespace valtaZo.Sylar.Modules.PAMS.Server.Views
             (Entities.CurrentItem as ListEntityBase).CopyTo(entity);
             entity.Id = 0;
 
-            _entities.AddNewItem(entity);
-            _entities.CommitNew();
+            _isExecutingAdd = true;
+            try
+            {
+                _entities.AddNewItem(entity);
+                _entities.CommitNew();
+            }
+            finally
+            {
+                _isExecutingAdd = false;
+            }
             _entities.MoveCurrentTo(entity);
 
             OnNewEntityAdded(entity);
@@ -264,7 +281,7 @@ namespace valtaZo.Sylar.Modules.PAMS.Server.Views
 
         private void _entities_CurrentChanged(Object sender, EventArgs e)
         {
-            if (_entities.IsAddingNew)
+            if (_entities.IsAddingNew && !_isExecutingAdd)
                 OnNewEntityAdded(_entities.CurrentAddItem as T);
 
             DuplicateCommand.RaiseCanExecuteChanged();
