@@ -52,10 +52,7 @@ namespace valtaZo.Sylar.Modules.PAMS.Server.Views
                     filterBuilder.Append(importer.Filter);
                     filterBuilder.Append(")|");
                     filterBuilder.Append(importer.Filter);
-                    if (importer != allImporters.Last())
-                    {
-                        filterBuilder.Append("|");
-                    }
+                    filterBuilder.Append("|");
                 }
                 filterBuilder.Remove(filterBuilder.Length - 1, 1);
 
@@ -76,7 +73,7 @@ namespace valtaZo.Sylar.Modules.PAMS.Server.Views
                         {
                             ResolveConflictsViewModel model = new ResolveConflictsViewModel
                             {
-                                NumberOfConflicts = (from g in newMaterials where _rootCollection.Any((vm) => vm.Entity.Name == g.Name) select g).Count(),
+                                NumberOfConflicts = (from g in newMaterials where _rootCollection.Any((vm) => vm.Entity.IsEnabled && vm.Entity.Name == g.Name) select g).Count(),
                                 EntityName = "material"
                             };
                             List<TreeStructuredEntityViewModel<Material>> toBeDisabled = new List<TreeStructuredEntityViewModel<Material>>();
