@@ -64,6 +64,12 @@ namespace valtaZo.Sylar.Modules.PAMS.Server.Views.Navigators.EventFilter
 
         private void OnGroupByPropertyChanged()
         {
+            if (!GroupBySeverity)
+            {
+                foreach (var sort in _eventCodeModelView.SortDescriptions.Where(s => s.PropertyName == "EventCodeInfo.Severity").ToList())
+                    _eventCodeModelView.SortDescriptions.Remove(sort);
+            }
+
             RaisePropertyChanged(() => GroupByVendor);
             RaisePropertyChanged(() => GroupByCategory);
             RaisePropertyChanged(() => GroupBySeverity);
