@@ -69,7 +69,7 @@ namespace valtaZo.Sylar.Modules.PAMS.Server.Views
                         {
                             var viewModel = new ResolveConflictsViewModel()
                             {
-                                NumberOfConflicts = importedEntities.Where(g => Entities.Cast<Operator>().Any(ent => ent.Name == g.Name)).Count(),
+                                NumberOfConflicts = importedEntities.Where(g => Entities.Cast<Operator>().Any(ent => ent.IsEnabled && ent.Name == g.Name)).Count(),
                                 EntityName = "operator"
                             };
 
