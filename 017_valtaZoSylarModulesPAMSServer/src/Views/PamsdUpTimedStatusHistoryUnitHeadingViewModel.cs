@@ -103,7 +103,7 @@ namespace valtaZo.Sylar.Modules.PAMS.Server.Views
             var utcReplayTime = _root.UtcReplayTime;
             if (Data != null)
             {
-                if (PamsdUpTimedStatusRecord == null && Data != null || !WasActiveAtTime(PamsdUpTimedStatusRecord, utcReplayTime, Data.PamsdUpTimedStatusRecords))
+                if (PamsdUpTimedStatusRecord == null && Data != null || !Data.PamsdUpTimedStatusRecords.Values.Contains(PamsdUpTimedStatusRecord) || !WasActiveAtTime(PamsdUpTimedStatusRecord, utcReplayTime, Data.PamsdUpTimedStatusRecords))
                 {
                     PamsdUpTimedStatusRecord = GetPastOrDefault(Data.PamsdUpTimedStatusRecords, utcReplayTime);
                 }
