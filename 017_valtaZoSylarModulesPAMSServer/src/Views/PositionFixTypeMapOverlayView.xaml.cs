@@ -61,14 +61,14 @@ namespace valtaZo.Sylar.Modules.PAMS.Server.Views
       _rtkBrush.Freeze();
 
       _lockedBrush = new SolidColorBrush(Colors.DarkGray);
-      _rtkBrush.Freeze();
+      _lockedBrush.Freeze();
     }
 
 
     [Dependency]
-    public new PositionHistoryLatencyMapOverlayViewModel Model
+    public new PositionFixTypeMapOverlayViewModel Model
     {
-      get { return this.DataContext as PositionHistoryLatencyMapOverlayViewModel; }
+      get { return this.DataContext as PositionFixTypeMapOverlayViewModel; }
       set { this.DataContext = value; }
     }
 

@@ -1,3 +1,4 @@
+using valtaZo.Sylar.Common;
 using valtaZo.Sylar.Infrastructure;
 using Microsoft.Practices.Prism.Events;
 using Microsoft.Practices.Prism.ViewModel;
@@ -5,7 +6,7 @@ using System.Collections.ObjectModel;
 
 namespace valtaZo.Sylar.Modules.PAMS.Server.Views
 {
-  internal class PositionFixTypeMapOverlayViewModel : NotificationObject
+  internal class PositionFixTypeMapOverlayViewModel : UnitsViewModel
   {
     #region Implementation
 
@@ -16,7 +17,7 @@ namespace valtaZo.Sylar.Modules.PAMS.Server.Views
     private Map _map;
     #endregion
 
-    public PositionFixTypeMapOverlayViewModel(IEventAggregator eventAggregator, IMapOverlaySettingsService mapOverlaySettingsService, Root root, ServerRoot serverRoot)
+    public PositionFixTypeMapOverlayViewModel(IEventAggregator eventAggregator, IMapOverlaySettingsService mapOverlaySettingsService, Root root, ServerRoot serverRoot) : base(root)
     {
       _eventAggregator = eventAggregator;
       _mapOverlaySettingsService = mapOverlaySettingsService;
@@ -33,14 +34,16 @@ namespace valtaZo.Sylar.Modules.PAMS.Server.Views
 
     public void ViewLoaded(Map context)
     {
+      base.ViewLoaded();
       _map = context;
       Settings = _mapOverlaySettingsService.GetSettings<PositionFixTypeMapOverlaySettings>(context);
       RegisterEventHandlers();
       _serverRoot.PositionHistoryReferenceCounter.Increment(this);
     }
 
-    public void ViewUnloaded()
+    public override void ViewUnloaded()
     {
+      base.ViewUnloaded();
       UnregisterEventHandlers();
       _serverRoot.PositionHistoryReferenceCounter.Decrement(this);
     }
