@@ -68,7 +68,7 @@ namespace valtaZo.Sylar.Modules.PAMS.Server.Views
 
         private void Path_MouseEnter(object sender, MouseEventArgs e)
         {
-            _root.HighlightedObject = (sender as FrameworkElement).DataContext as Event;
+            _root.HighlightedObject = (sender as FrameworkElement).DataContext as GpsPosition;
         }
 
         private void Path_MouseLeave(object sender, MouseEventArgs e)
