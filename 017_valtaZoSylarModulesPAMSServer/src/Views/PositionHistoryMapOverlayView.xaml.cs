@@ -39,12 +39,14 @@ namespace valtaZo.Sylar.Modules.PAMS.Server.Views
 		protected override void OnViewLoaded(object sender, RoutedEventArgs e)
 		{
 			base.OnViewLoaded(sender, e);
+			RegisterEventHandlers();
 			Presenter.ViewLoaded();
 		}
 
 		protected override void OnViewUnloaded(object sender, RoutedEventArgs e)
 		{
 			Presenter.ViewUnloaded();
+			UnregisterEventHandlers();
 			base.OnViewUnloaded(sender, e);
 		}
 
