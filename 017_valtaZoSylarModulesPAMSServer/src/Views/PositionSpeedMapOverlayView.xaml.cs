@@ -131,6 +131,7 @@ namespace valtaZo.Sylar.Modules.PAMS.Server.Views
             _root.ReplayTimeChanged -= _root_ReplayTimeChanged;
             Map.TailDurationChanged -= Map_TailDurationChanged;
             Model.UnitShowRelatedDataChanged -= Model_UnitShowRelatedDataChanged;
+            Model.Settings.PropertyChanged -= Settings_PropertyChanged;
         }
 
         private Brush GetBrush(GpsPosition position)
