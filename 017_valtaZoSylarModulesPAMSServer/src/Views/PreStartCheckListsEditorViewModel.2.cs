@@ -63,7 +63,7 @@ namespace valtaZo.Sylar.Modules.PAMS.Server.Views
 
 		private void ExecuteExcludePreStartCheck()
 		{
-			var item = _usedPreStartChecks.CurrentItem as PreStartCheck;
+			var item = _usedPreStartChecks?.CurrentItem as PreStartCheck;
 			var list = Entities.CurrentItem as PreStartCheckList;
 
 			if ((list != null) && (item != null))
@@ -76,7 +76,7 @@ namespace valtaZo.Sylar.Modules.PAMS.Server.Views
 		private void ExecuteMoveItemUp()
 		{
 			var list = Entities.CurrentItem as PreStartCheckList;
-			var item = _usedPreStartChecks.CurrentItem as PreStartCheck;
+			var item = _usedPreStartChecks?.CurrentItem as PreStartCheck;
 
 			if ((item != null) && (list != null) && (item != list.PreStartChecks.First()))
 			{
@@ -88,7 +88,7 @@ namespace valtaZo.Sylar.Modules.PAMS.Server.Views
 		private void ExecuteMoveItemDown()
 		{
 			var list = Entities.CurrentItem as PreStartCheckList;
-			var item = _usedPreStartChecks.CurrentItem as PreStartCheck;
+			var item = _usedPreStartChecks?.CurrentItem as PreStartCheck;
 
 			if ((item != null) && (list != null) && (item != list.PreStartChecks.Last()))
 			{
