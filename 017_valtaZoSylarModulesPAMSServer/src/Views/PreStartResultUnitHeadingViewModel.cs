@@ -40,6 +40,7 @@ namespace valtaZo.Sylar.Modules.PAMS.Server.Views
 
 			_serverRoot.PreStartResultsReferenceCounter.Increment(this);
 
+			this.UpdateLastPreStartResult();
 			this.UpdateShouldSubmitPreStart();
 		}
 
