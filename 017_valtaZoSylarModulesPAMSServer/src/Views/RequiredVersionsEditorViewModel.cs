@@ -115,7 +115,7 @@ namespace valtaZo.Sylar.Modules.PAMS.Server.Views
 			get
 			{
 				var vm = Entities.CurrentItem as RequiredVersion;
-				if (!string.IsNullOrEmpty(vm.Name))
+				if (vm != null && !string.IsNullOrEmpty(vm.Name))
 				{
 					return
 						_versionEntities.Where(v => v.ModuleName == vm.Name).Select(v => v.Version)
