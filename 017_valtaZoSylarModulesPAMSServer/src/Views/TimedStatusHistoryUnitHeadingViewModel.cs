@@ -124,22 +124,22 @@ namespace valtaZo.Sylar.Modules.PAMS.Server.Views
                 return;
             }
 
-            if (ActivityTimedStatusRecord == null || !WasActiveAtTime(ActivityTimedStatusRecord, utcReplayTime, Data.ActivityTimedStatusRecords))
+            if (ActivityTimedStatusRecord == null || !Data.ActivityTimedStatusRecords.Values.Contains(ActivityTimedStatusRecord) || !WasActiveAtTime(ActivityTimedStatusRecord, utcReplayTime, Data.ActivityTimedStatusRecords))
             {
                 ActivityTimedStatusRecord = GetPastOrDefault(Data.ActivityTimedStatusRecords, utcReplayTime);
             }
 
-            if (DelayTimedStatusRecord == null || !WasActiveAtTime(DelayTimedStatusRecord, utcReplayTime, Data.DelayTimedStatusRecords))
+            if (DelayTimedStatusRecord == null || !Data.DelayTimedStatusRecords.Values.Contains(DelayTimedStatusRecord) || !WasActiveAtTime(DelayTimedStatusRecord, utcReplayTime, Data.DelayTimedStatusRecords))
             {
                 DelayTimedStatusRecord = GetPastOrDefault(Data.DelayTimedStatusRecords, utcReplayTime);
             }
 
-            if (OperatorTimedStatusRecord == null || !WasActiveAtTime(OperatorTimedStatusRecord, utcReplayTime, Data.OperatorTimedStatusRecords))
+            if (OperatorTimedStatusRecord == null || !Data.OperatorTimedStatusRecords.Values.Contains(OperatorTimedStatusRecord) || !WasActiveAtTime(OperatorTimedStatusRecord, utcReplayTime, Data.OperatorTimedStatusRecords))
             {
                 OperatorTimedStatusRecord = GetPastOrDefault(Data.OperatorTimedStatusRecords, utcReplayTime);
             }
 
-            if (UtilisationTimedStatusRecord == null || !WasActiveAtTime(UtilisationTimedStatusRecord, utcReplayTime, Data.UtilisationTimedStatusRecords))
+            if (UtilisationTimedStatusRecord == null || !Data.UtilisationTimedStatusRecords.Values.Contains(UtilisationTimedStatusRecord) || !WasActiveAtTime(UtilisationTimedStatusRecord, utcReplayTime, Data.UtilisationTimedStatusRecords))
             {
                 UtilisationTimedStatusRecord = GetPastOrDefault(Data.UtilisationTimedStatusRecords, utcReplayTime);
             }
@@ -163,8 +163,8 @@ namespace valtaZo.Sylar.Modules.PAMS.Server.Views
         {
             if (timedStatusRecord.UtcStart <= time)
             {
-                return timedStatusRecord.UtcEnd > time ||
-                       IsActive(timedStatusRecord, timeSeries)
+                return (timedStatusRecord.UtcEnd > time ||
+                        IsActive(timedStatusRecord, timeSeries))
                        && timedStatusRecord.IsEnabled;
             }
             return false;
