@@ -47,12 +47,18 @@ namespace valtaZo.Sylar.Modules.PAMS.Server.Views
             _draggedObject = ((FrameworkElement)sender).DataContext;
 
             DragDrop.DoDragDrop(sender as DependencyObject, _draggedObject, DragDropEffects.Move);
+            _draggedObject = null;
         }
         void TreeViewItem_MouseDoubleClick(object sender, MouseEventArgs e)
         {
             var tvi = sender as TreeViewItem;
+            if (!tvi.IsSelected)
+            {
+                return;
+            }
 
             Model.OnItemActivated(tvi.DataContext);
+            e.Handled = true;
         }
 
         /// <summary>
