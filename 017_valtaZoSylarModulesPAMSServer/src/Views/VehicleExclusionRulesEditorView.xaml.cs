@@ -71,6 +71,11 @@ namespace valtaZo.Sylar.Modules.PAMS.Server.Views
 		{
 			var rule = (e.Source as FrameworkElement).DataContext as ExclusionRule;
 
+			if (rule == null)
+			{
+				return;
+			}
+
 			if (e.AddedItems != null && e.AddedItems.OfType<Device>().Any())
 			{
 				rule.Device1 = e.AddedItems.OfType<Device>().First();
@@ -87,10 +92,14 @@ namespace valtaZo.Sylar.Modules.PAMS.Server.Views
 		{
 			var rule = (e.Source as FrameworkElement).DataContext as ExclusionRule;
 
+			if (rule == null)
+			{
+				return;
+			}
+
 			if (e.AddedItems != null && e.AddedItems.OfType<Device>().Any())
 			{
 				rule.Device2 = e.AddedItems.OfType<Device>().First();
-				rule.DeviceType1 = null;
 			}
 			else
 			{
