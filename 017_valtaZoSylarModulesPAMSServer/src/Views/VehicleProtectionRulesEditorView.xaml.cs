@@ -78,6 +78,10 @@ namespace valtaZo.Sylar.Modules.PAMS.Server.Views
         private void _device1ComboBox_SelectionChanged(object sender, SelectionChangedEventArgs e)
         {
             var rule = (e.Source as FrameworkElement).DataContext as VehicleProtectionRule;
+            if (rule == null)
+            {
+                return;
+            }
             if (e.AddedItems != null && e.AddedItems.OfType<Device>().Any())
             {
                 rule.Device1 = e.AddedItems.OfType<Device>().First();
@@ -92,10 +96,13 @@ namespace valtaZo.Sylar.Modules.PAMS.Server.Views
         private void _device2ComboBox_SelectionChanged(object sender, SelectionChangedEventArgs e)
         {
             var rule = (e.Source as FrameworkElement).DataContext as VehicleProtectionRule;
+            if (rule == null)
+            {
+                return;
+            }
             if (e.AddedItems != null && e.AddedItems.OfType<Device>().Any())
             {
                 rule.Device2 = e.AddedItems.OfType<Device>().First();
-                rule.DeviceType1 = null;
             }
             else
             {
