@@ -127,6 +127,12 @@ namespace valtaZo.Sylar.Modules.PAMS.Server.Windows
 		/// </summary>
 		public void ExecuteExportTin()
 		{
+			if (!_root.ActiveSite.HasBoundingBox)
+			{
+				Error?.Invoke(this, "The active site has no bounding box.");
+				return;
+			}
+
 			var poses = LoadPoses();
 			var points = CreateAndFilterPoints(poses);
 			var asbuilt = CreateAsBuilt(points);
@@ -228,7 +234,7 @@ namespace valtaZo.Sylar.Modules.PAMS.Server.Windows
 					double leftEast, leftNorth, leftElevation, rightEast, rightNorth, rightElevation;
 					// Computes the left and right ends of the implement's cutting edge from the
 					// body pose and the implement size.
-					MachinePose.CalcCuttingEdge(p.BodyPose.Value, p.ImplementSize.Value, out leftEast, out leftNorth, out leftElevation,
+					MachinePose.CalcCuttingEdge(p.BodyPose.Value, p.ImplementSize, out leftEast, out leftNorth, out leftElevation,
 						out rightEast, out rightNorth, out rightElevation);
 
 					var ll = new Point(leftEast, leftNorth, leftElevation, p);
@@ -310,7 +316,7 @@ namespace valtaZo.Sylar.Modules.PAMS.Server.Windows
 				else
 				{
 					double leftEast, leftNorth, leftElevation, rightEast, rightNorth, rightElevation;
-					MachinePose.CalcCuttingEdge(p.BodyPose.Value, p.ImplementSize.Value, out leftEast, out leftNorth, out leftElevation,
+					MachinePose.CalcCuttingEdge(p.BodyPose.Value, p.ImplementSize, out leftEast, out leftNorth, out leftElevation,
 						out rightEast, out rightNorth, out rightElevation);
 
 					var ll = new Point(leftEast, leftNorth, leftElevation, p);
