@@ -278,7 +278,10 @@ namespace valtaZo.Sylar.Modules.SiteMap.BitmapPyramid
          // When cancelation has explicitly happen (through a call to CancelAsync)
          // accessing the corresponding value in the dictionary returns null
          // Otherwise the entry is missing.
-         return userStateToLifetime[taskId] == null;
+         lock (userStateToLifetime.SyncRoot)
+         {
+            return userStateToLifetime[taskId] == null;
+         }
       }
 
       // CancelAsync cancels a pending invocation request.
@@ -293,7 +296,11 @@ namespace valtaZo.Sylar.Modules.SiteMap.BitmapPyramid
       {
          // An unknown or finished id yields null, and nothing happens. Only a pending task is
          // removed, and the worker then sees the removal through TaskCanceled.
-         AsyncOperation asyncOp = userStateToLifetime[taskId] as AsyncOperation;
+         AsyncOperation asyncOp;
+         lock (userStateToLifetime.SyncRoot)
+         {
+            asyncOp = userStateToLifetime[taskId] as AsyncOperation;
+         }
          if (asyncOp != null)
          {
             // Mapping from taskId to an AsyncOperation not a null
