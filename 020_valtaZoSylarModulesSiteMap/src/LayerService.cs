@@ -208,13 +208,13 @@ namespace valtaZo.Sylar.Modules.SiteMap
         {
             Application.Current.Dispatcher.BeginInvoke(new Action(() =>
             {
-                if (e.OldName == MapLayerInfo.FileName)
+                if (Path.GetFileName(e.OldName) == MapLayerInfo.FileName)
                 {
                     // remove
                     string directory = Path.GetDirectoryName(e.OldFullPath);
                     RemoveMapLayer(directory);
                 }
-                if (e.Name == MapLayerInfo.FileName)
+                if (Path.GetFileName(e.Name) == MapLayerInfo.FileName)
                 {
                     // add
                     string directory = Path.GetDirectoryName(e.FullPath);
