@@ -59,7 +59,10 @@ namespace valtaZo.Sylar.Modules.SiteMap.Windows
                     FileName = "ImportFile.exe",
                     Arguments = string.Format("\"{0}\" -s {1}", MapsFolder, Root.Instance.ActiveSite.Srs.BaseSrs.Srid)
                 };
-                new Process() { StartInfo = processInfo }.Start();
+                using (var process = new Process() { StartInfo = processInfo })
+                {
+                    process.Start();
+                }
             }
             catch (Exception x)
             {
