@@ -44,8 +44,9 @@ namespace valtaZo.Sylar.Modules.UnitModels
                 {
                     _container.Resolve<ResourceLoader>().LoadResources();
                 }
-                catch
+                catch (System.Exception ex)
                 {
+                    System.Diagnostics.Trace.TraceError("Unit model resources failed to load: {0}", ex);
                 }
             }, DispatcherPriority.Background);
         }
