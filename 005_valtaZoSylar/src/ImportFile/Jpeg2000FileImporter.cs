@@ -82,8 +82,8 @@ namespace valtaZo.Sylar.ImportFile
                 }
                 else
                 {
-                    info.BoundingBox.UpperLeft = new Point(0, fileView.Info.OriginY);
-                    info.BoundingBox.LowerRight = new Point(fileView.Info.OriginX, 0);
+                    info.BoundingBox.UpperLeft = new Point(0, fileView.Info.SizeY);
+                    info.BoundingBox.LowerRight = new Point(fileView.Info.SizeX, 0);
                 }
             }
         }
