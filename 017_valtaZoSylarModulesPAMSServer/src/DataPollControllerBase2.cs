@@ -157,9 +157,17 @@ namespace valtaZo.Sylar.Modules.PAMS.Server
                 _currentToken = _serverRoot.SessionToken.Clone();
                 SendAsyncRequest(_dataService, _currentStatus, _currentStatus);
             }
-            catch (System.InvalidOperationException)
+            catch (System.InvalidOperationException ex)
             {
                 // null SessionToken
+                _pollTimer.Interval = _errorUpdateTimeSpan;
+
+                if (_currentStatus != null && !_currentStatus.Finished)
+                {
+                    _currentStatus.Finish(ex.Message);
+                }
+
+                _pollTimer.IsEnabled = true;
             }
             catch (Exception ex)
             {
