@@ -55,6 +55,10 @@ namespace valtaZo.Sylar.Modules.PAMS.Server.Views
         private void _device1ComboBox_SelectionChanged(object sender, SelectionChangedEventArgs e)
         {
             var rule = (e.Source as FrameworkElement).DataContext as ActivityDelayLogoffRule;
+            if (rule == null)
+            {
+                return;
+            }
             if ((e.AddedItems != null) && e.AddedItems.OfType<Device>().Any())
             {
                 rule.Device1 = e.AddedItems.OfType<Device>().First();
@@ -69,6 +73,10 @@ namespace valtaZo.Sylar.Modules.PAMS.Server.Views
         private void _deviceType1ComboBox_SelectionChanged(object sender, SelectionChangedEventArgs e)
         {
             var rule = (e.Source as FrameworkElement).DataContext as ActivityDelayLogoffRule;
+            if (rule == null)
+            {
+                return;
+            }
             if ((e.AddedItems != null) && e.AddedItems.OfType<DeviceType>().Any())
             {
                 rule.Device1 = null;

@@ -33,6 +33,10 @@ namespace valtaZo.Sylar.Modules.PAMS.Server.Views
 		private void _device1ComboBox_SelectionChanged(object sender, SelectionChangedEventArgs e)
 		{
 			var selectedRule = (e.Source as FrameworkElement).DataContext as ActivityMapRule;
+			if (selectedRule == null)
+			{
+				return;
+			}
 			if (e.AddedItems != null && e.AddedItems.OfType<Device>().Any())
 			{
 				selectedRule.Device1 = e.AddedItems.OfType<Device>().First();
@@ -45,6 +49,10 @@ namespace valtaZo.Sylar.Modules.PAMS.Server.Views
 		private void _deviceType1ComboBox_SelectionChanged(object sender, SelectionChangedEventArgs e)
 		{
 			var selectedRule = (e.Source as FrameworkElement).DataContext as ActivityMapRule;
+			if (selectedRule == null)
+			{
+				return;
+			}
 			if (e.AddedItems != null && e.AddedItems.OfType<DeviceType>().Any())
 			{
 				selectedRule.Device1 = null;

@@ -50,6 +50,10 @@ namespace valtaZo.Sylar.Modules.PAMS.Server.Views
 		void _device1ComboBox_SelectionChanged(object sender, SelectionChangedEventArgs e)
 		{
 			var rule = (e.Source as FrameworkElement).DataContext as AutoLogoffRule;
+			if (rule == null)
+			{
+				return;
+			}
 			if (e.AddedItems != null && e.AddedItems.OfType<Device>().Any())
 			{
 				rule.Device1 = e.AddedItems.OfType<Device>().First();
@@ -64,6 +68,10 @@ namespace valtaZo.Sylar.Modules.PAMS.Server.Views
 		void _deviceType1ComboBox_SelectionChanged(object sender, SelectionChangedEventArgs e)
 		{
 			var rule = (e.Source as FrameworkElement).DataContext as AutoLogoffRule;
+			if (rule == null)
+			{
+				return;
+			}
 			if (e.AddedItems != null && e.AddedItems.OfType<DeviceType>().Any())
 			{
 				rule.Device1 = null;

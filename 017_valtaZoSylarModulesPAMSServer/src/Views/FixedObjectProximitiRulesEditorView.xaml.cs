@@ -85,6 +85,11 @@ namespace valtaZo.Sylar.Modules.PAMS.Server.Views
 		{
 			var rule = (e.Source as FrameworkElement).DataContext as FixedObjectProximitiRule;
 
+			if (rule == null)
+			{
+				return;
+			}
+
 			if (e.AddedItems != null && e.AddedItems.OfType<Device>().Any())
 			{
 				rule.Device1 = e.AddedItems.OfType<Device>().First();
@@ -100,6 +105,11 @@ namespace valtaZo.Sylar.Modules.PAMS.Server.Views
 		{
 			var rule = (e.Source as FrameworkElement).DataContext as FixedObjectProximitiRule;
 
+			if (rule == null)
+			{
+				return;
+			}
+
 			if (e.AddedItems != null && e.AddedItems.OfType<DeviceType>().Any())
 			{
 				rule.Device1 = null;
@@ -114,6 +124,11 @@ namespace valtaZo.Sylar.Modules.PAMS.Server.Views
 		private void _fixedObjectComboBox_SelectionChanged(object sender, SelectionChangedEventArgs e)
 		{
 			var rule = (e.Source as FrameworkElement).DataContext as FixedObjectProximitiRule;
+
+			if (rule == null)
+			{
+				return;
+			}
 
 			if (e.AddedItems != null && e.AddedItems.OfType<FixedObject>().Any())
 			{

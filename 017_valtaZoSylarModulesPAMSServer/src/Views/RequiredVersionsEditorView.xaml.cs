@@ -77,6 +77,11 @@ namespace valtaZo.Sylar.Modules.PAMS.Server.Views
 		{
 			var item = (e.Source as FrameworkElement).DataContext as RequiredVersion;
 
+			if (item == null)
+			{
+				return;
+			}
+
 			if ((e.AddedItems != null) && e.AddedItems.OfType<Device>().Any())
 			{
 				item.Device = e.AddedItems.OfType<Device>().First();
@@ -90,6 +95,11 @@ namespace valtaZo.Sylar.Modules.PAMS.Server.Views
 		private void _deviceTypeComboBox_SelectionChanged(object sender, SelectionChangedEventArgs e)
 		{
 			var item = (e.Source as FrameworkElement).DataContext as RequiredVersion;
+
+			if (item == null)
+			{
+				return;
+			}
 
 			if ((e.AddedItems != null) && e.AddedItems.OfType<DeviceType>().Any())
 			{

@@ -63,6 +63,11 @@ namespace valtaZo.Sylar.Modules.PAMS.Server.Views
         {
             var rule = (e.Source as FrameworkElement).DataContext as KeepOutRule;
 
+            if (rule == null)
+            {
+                return;
+            }
+
             if (e.AddedItems != null && e.AddedItems.OfType<Device>().Any())
             {
                 rule.Device1 = e.AddedItems.OfType<Device>().First();
@@ -77,6 +82,11 @@ namespace valtaZo.Sylar.Modules.PAMS.Server.Views
         private void _deviceType1ComboBox_SelectionChanged(object sender, SelectionChangedEventArgs e)
         {
             var rule = (e.Source as FrameworkElement).DataContext as KeepOutRule;
+
+            if (rule == null)
+            {
+                return;
+            }
 
             if (e.AddedItems != null && e.AddedItems.OfType<DeviceType>().Any())
             {

@@ -63,6 +63,11 @@ namespace valtaZo.Sylar.Modules.PAMS.Server.Views
 		{
 			var rule = (e.Source as FrameworkElement).DataContext as TargetPayloadRule;
 
+			if (rule == null)
+			{
+				return;
+			}
+
 			if (e.AddedItems != null && e.AddedItems.OfType<Device>().Any())
 			{
 				rule.Device1 = e.AddedItems.OfType<Device>().First();

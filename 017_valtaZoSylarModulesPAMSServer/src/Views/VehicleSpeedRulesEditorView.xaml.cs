@@ -70,6 +70,11 @@ namespace valtaZo.Sylar.Modules.PAMS.Server.Views
 		{
 			var rule = (e.Source as FrameworkElement).DataContext as SpeedLimitRule;
 
+			if (rule == null)
+			{
+				return;
+			}
+
 			Device selectedItem = e.AddedItems?.OfType<Device>().FirstOrDefault();
 
 			VehicleSpeedRulesEditorViewModel.SetDevice1(rule, selectedItem);
@@ -78,6 +83,11 @@ namespace valtaZo.Sylar.Modules.PAMS.Server.Views
 		void _deviceType1ComboBox_SelectionChanged(object sender, SelectionChangedEventArgs e)
 		{
 			var rule = (e.Source as FrameworkElement).DataContext as SpeedLimitRule;
+
+			if (rule == null)
+			{
+				return;
+			}
 
 			DeviceType selectedItem = e.AddedItems?.OfType<DeviceType>().FirstOrDefault();
 
