@@ -2,6 +2,7 @@ using System.Windows;
 using System.Linq;
 using System.Collections.Specialized;
 using System;
+using System.Collections.Generic;
 using System.Windows.Markup;
 using Microsoft.Practices.Prism.Events;
 using valtaZo.PAMS.DataAccess;
@@ -21,6 +22,7 @@ namespace valtaZo.Sylar.Modules.PAMS.Server.Views
         private readonly Root _root;
 
         private readonly ServerRoot _serverRoot;
+        private readonly List<EventCodeInfo> _subscribedEventCodes = new List<EventCodeInfo>();
         private Map _map;
 
         #endregion
@@ -71,6 +73,7 @@ namespace valtaZo.Sylar.Modules.PAMS.Server.Views
             foreach (var eventCode in _serverRoot.MasterData.EventCodeInfos)
             {
                 eventCode.ShowEventsChanged += eventCode_ShowEventsChanged;
+                _subscribedEventCodes.Add(eventCode);
             }
             _eventAggregator.GetEvent<AreaEvent>().Subscribe(HandleArea, ThreadOption.UIThread, false, e => e.Map == null || e.Map == _map);
             _eventAggregator.GetEvent<LocationEvent>().Subscribe(HandleLocation, ThreadOption.UIThread, false, e => e.Map == null || e.Map == _map);
@@ -80,10 +83,11 @@ namespace valtaZo.Sylar.Modules.PAMS.Server.Views
         {
             _root.HighlightedObjectChanged -= Instance_HighlightedObjectChanged;
             _serverRoot.MasterData.EventCodeInfos.CollectionChanged -= EventCodes_CollectionChanged;
-            foreach (var eventCode in _serverRoot.MasterData.EventCodeInfos)
+            foreach (var eventCode in _subscribedEventCodes)
             {
                 eventCode.ShowEventsChanged -= eventCode_ShowEventsChanged;
             }
+            _subscribedEventCodes.Clear();
             _eventAggregator.GetEvent<AreaEvent>().Unsubscribe(HandleArea);
             _eventAggregator.GetEvent<LocationEvent>().Unsubscribe(HandleLocation);
         }
@@ -121,6 +125,7 @@ namespace valtaZo.Sylar.Modules.PAMS.Server.Views
                 foreach (EventCodeInfo eventCode in e.OldItems.Cast<EventCodeInfo>())
                 {
                     eventCode.ShowEventsChanged -= eventCode_ShowEventsChanged;
+                    _subscribedEventCodes.Remove(eventCode);
                 }
             }
             if (e.NewItems != null)
@@ -128,13 +133,20 @@ namespace valtaZo.Sylar.Modules.PAMS.Server.Views
                 foreach (EventCodeInfo eventCode in e.NewItems.Cast<EventCodeInfo>())
                 {
                     eventCode.ShowEventsChanged += eventCode_ShowEventsChanged;
+                    _subscribedEventCodes.Add(eventCode);
                 }
             }
             if (e.Action == NotifyCollectionChangedAction.Reset)
             {
+                foreach (var eventCode in _subscribedEventCodes)
+                {
+                    eventCode.ShowEventsChanged -= eventCode_ShowEventsChanged;
+                }
+                _subscribedEventCodes.Clear();
                 foreach (var eventCode in _serverRoot.MasterData.EventCodeInfos)
                 {
                     eventCode.ShowEventsChanged += eventCode_ShowEventsChanged;
+                    _subscribedEventCodes.Add(eventCode);
                 }
             }
         }
