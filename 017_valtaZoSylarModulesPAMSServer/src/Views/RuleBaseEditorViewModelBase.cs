@@ -32,6 +32,7 @@ namespace valtaZo.Sylar.Modules.PAMS.Server.Views
         private bool _showDisabledEntities;
         private bool isDataReady;
         private DateTime _lastMasterDataUpdateTime;
+        private bool _isExecutingAdd;
 
         #endregion
 
@@ -138,8 +139,16 @@ namespace valtaZo.Sylar.Modules.PAMS.Server.Views
             T newEntity = new T();
             newEntity.IsEnabled = true;
 
-            _entities.AddNewItem(newEntity);
-            _entities.CommitNew();
+            _isExecutingAdd = true;
+            try
+            {
+                _entities.AddNewItem(newEntity);
+                _entities.CommitNew();
+            }
+            finally
+            {
+                _isExecutingAdd = false;
+            }
             _entities.MoveCurrentTo(newEntity);
             OnNewEntityAdded(newEntity as T);
         }
@@ -150,8 +159,16 @@ namespace valtaZo.Sylar.Modules.PAMS.Server.Views
             (Entities.CurrentItem as T).CopyTo(newEntity);
             newEntity.Id = 0;
 
-            _entities.AddNewItem(newEntity);
-            _entities.CommitNew();
+            _isExecutingAdd = true;
+            try
+            {
+                _entities.AddNewItem(newEntity);
+                _entities.CommitNew();
+            }
+            finally
+            {
+                _isExecutingAdd = false;
+            }
             _entities.MoveCurrentTo(newEntity);
             OnNewEntityAdded(newEntity as T);
         }
@@ -253,7 +270,7 @@ namespace valtaZo.Sylar.Modules.PAMS.Server.Views
 
         private void _entities_CurrentChanged(object sender, EventArgs e)
         {
-            if (_entities.IsAddingNew)
+            if (_entities.IsAddingNew && !_isExecutingAdd)
             {
                 OnNewEntityAdded(_entities.CurrentAddItem as T);
             }
