@@ -36,7 +36,7 @@ namespace valtaZo.Sylar.Modules.SiteMap
                         WorkingDirectory = AppDomain.CurrentDomain.BaseDirectory,
                         FileName = "ImportFile.exe",
                         Arguments = string.Format("\"{0}\" \"{1}\" -s {2}", file, _layerService.MapsFolder, Root.Instance.ActiveSite.Srs.BaseSrs.Srid)
-                    });
+                    })?.Dispose();
                 }
                 catch (Exception x)
                 {
