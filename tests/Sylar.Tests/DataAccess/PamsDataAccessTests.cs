@@ -127,5 +127,13 @@ namespace Sylar.Tests.PamsData
             Assert.Equal((200, 98, 10), (Math.Round(rightEast, 6), Math.Round(rightNorth, 6), rightElevation));
             Assert.True(MachinePose.IsMovingForward(new Pose { North = 100, East = 190, Yaw = 90 }, facingEast));
         }
+
+        [Fact]
+        public void ANewMaterialMismatchRuleIsNotInverted()
+        {
+            var rule = new MaterialMismatchRule();
+
+            Assert.False(rule.InvertMaterial || rule.InvertGeofence);
+        }
     }
 }

@@ -28,5 +28,17 @@ namespace Sylar.Tests.Maps
 
             Assert.Equal(1, countTiles.Invoke(new MapTilePyramidBuilderService(), new object[] { 100, 60, 256 }));
         }
+
+        [Fact]
+        public void AFourLetterImageExtensionFindsItsThreeLetterWorldFile()
+        {
+            var folder = MapFiles.NewFolder();
+            System.IO.File.WriteAllText(System.IO.Path.Combine(folder, "site.tfw"), "2\n0\n0\n-2\n1000\n5000\n");
+            var box = new valtaZo.Sylar.Infrastructure.BoundingBox();
+
+            Assert.True(valtaZo.Sylar.Common.WorldFileHelper.TryLoadWorldFile(System.IO.Path.Combine(folder, "site.tiff"), 10, 5, box));
+            Assert.Equal(new System.Windows.Point(1000, 5000), box.UpperLeft);
+            Assert.False(valtaZo.Sylar.Common.WorldFileHelper.TryLoadWorldFile(System.IO.Path.Combine(folder, "site"), 10, 5, new valtaZo.Sylar.Infrastructure.BoundingBox()));
+        }
     }
 }

@@ -87,6 +87,15 @@ namespace Sylar.Tests.PamsEditors
             ex = Assert.Throws<FileFormatException>(() => new CsvOperatorImporter().Import(Csv("name,login", "Jane Doe")));
             Assert.EndsWith("line 2", ex.Message);
         }
+
+        [Fact]
+        public void AQuoteInANameIsDoubledInTheCsv()
+        {
+            var path = Csv();
+            CsvExport.WriteFile(path, new[] { new valtaZo.Sylar.Modules.PAMS.Server.TruckLoadCycle { Id = 1, Device = new Device { Id = 101, Name = "Truck \"A\"" } } });
+
+            Assert.Contains("\"Truck \"\"A\"\"\",101", File.ReadAllLines(path)[1]);
+        }
     }
 
     public class PamsEditorsServerTests : IDisposable
@@ -198,6 +207,19 @@ namespace Sylar.Tests.PamsEditors
             {
                 Directory.Delete(dir, true);
             }
+        }
+
+        [Fact]
+        public void APoseWithoutImplementSizeIsCutAtThePose()
+        {
+            Root.Instance.ActiveSite = new Site { Name = "Mine" };
+            var vm = new AsBuiltToolViewModel(Root.Instance, ServerRoot.Instance, null);
+            var pose = new Dto.MachinePose { Id = 1, DeviceId = 7, UtcTimestamp = DateTime.UtcNow, FixType = 4, Faults = 0,
+                BodyPose = new Pose { East = 450000, North = 7420000, Elevation = 100 } };
+
+            var points = (System.Collections.IList)Invoke(vm, "CreateAndFilterPoints", new List<Dto.MachinePose> { pose });
+
+            Assert.Equal(2, points.Count);
         }
 
         private static object Invoke(object target, string method, params object[] args) =>

@@ -214,6 +214,28 @@ namespace Sylar.Tests.PamsServer
             Assert.False(Permissions.HasAccessPermission(null, AccessCode.Assets, Permissions.ViewAccessLevel));
         }
 
+        [Fact]
+        public void AShiftReadFromItsUtcTimesWestOfUtcStartsWithinTheDay()
+        {
+            var dto = valtaZo.PAMS.DataAccess.Sync.Decode.Shift(System.Xml.Linq.XElement.Parse(
+                "<shift id='2' name='Night' starttime='7200000' endtime='36000000' modified='2024-05-01T00:00:00Z'/>"), new valtaZo.PAMS.DataAccess.Shift());
+            var west = TimeZoneInfo.CreateCustomTimeZone("UTC-5", TimeSpan.FromHours(-5), "UTC-5", "UTC-5");
+
+            var shift = ShiftTranslator.ToEntity(dto, west);
+
+            Assert.Equal((TimeSpan.FromHours(21), TimeSpan.FromHours(8)), (shift.StartTimeOfDay, shift.Duration));
+        }
+
+        [Fact]
+        public void ALoaderCycleThatAllowsZeroTonsIsValid()
+        {
+            var cycle = new valtaZo.Sylar.Modules.PAMS.Server.LoaderLoadCycle { Truck = new Device { Id = 101 }, Material = new valtaZo.Sylar.Modules.PAMS.Server.Material { Id = 1 }, Tonnage = 0, Flags = LoaderLoadCycleFlags.ZeroTonsAllowed };
+            Assert.Equal(string.Empty, cycle.Error);
+
+            cycle.Tonnage = 45;
+            Assert.Equal(string.Empty, cycle.Error);
+        }
+
         private SessionToken Token() => new SessionToken("127.0.0.1") { Port = _port, AccessToken = _server.CreateToken(TimeSpan.FromHours(1)) };
 
         /// <summary>The day from the given UTC midnight.</summary>

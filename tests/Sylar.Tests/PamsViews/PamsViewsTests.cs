@@ -23,6 +23,23 @@ namespace Sylar.Tests.PamsViews
             new AreaEventArgs { Map = new Map { Srs = Srs }, Area = new BoundingBox(left, top, right, bottom) };
 
         [Fact]
+        public void LoaderRadiiOverlayCanBeLoadedAgainInLiveMode()
+        {
+            var server = new ServerRoot();
+            var loader = server.MasterData.Devices.GetOrNewEntity(918101);
+            loader.Name = "LDR-RADII";
+            loader.IsEnabled = true;
+            var overlay = new LoaderRadiiMapOverlayViewModel(new EventAggregator(), new Root(), server);
+            var map = new Map { Srs = Srs };
+
+            overlay.ViewLoaded(map);
+            overlay.ViewUnloaded();
+            overlay.ViewLoaded(map);
+
+            Assert.Single(overlay.LoadingRadii);
+        }
+
+        [Fact]
         public void MeasureAreaCountsThePositionsInsideTheAreaUpToTheDisplayTime()
         {
             var time = Root.UtcNow; // live mode: the display time is now
