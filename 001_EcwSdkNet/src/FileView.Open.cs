@@ -10,7 +10,7 @@ namespace EcwSdkNet
     public partial class FileView
     {
         // Kept with the view so the callback the library holds stays alive.
-        readonly Module1.RefreshCallback m_Refresh;
+        readonly NativeMethods.RefreshCallback m_Refresh;
         readonly uint m_nBands;
 
         unsafe internal FileView(string path, bool progressive)
@@ -18,10 +18,10 @@ namespace EcwSdkNet
             if (progressive)
                 m_Refresh = view => { OnImageDataAvailable(); return NCSEcwReadStatus.NCSECW_READ_OK; };
             NCSFileViewStruct* pView;
-            Check(Module1.NCScbmOpenFileView(path, &pView, m_Refresh), path);
+            Check(NativeMethods.NCScbmOpenFileView(path, &pView, m_Refresh), path);
             m_pNCSFileView = pView;
             NCSFileViewFileInfo* pInfo;
-            Check(Module1.NCScbmGetViewFileInfo(pView, &pInfo), path);
+            Check(NativeMethods.NCScbmGetViewFileInfo(pView, &pInfo), path);
             m_FileInfo = new FileInfo(*pInfo);
             m_nBands = pInfo->nBands;
         }
@@ -37,7 +37,7 @@ namespace EcwSdkNet
             uint* bands = stackalloc uint[(int)m_nBands];
             for (uint i = 0; i < m_nBands; i++)
                 bands[i] = i;
-            Check(Module1.NCScbmSetFileView(m_pNCSFileView, m_nBands, bands, tlx, tly, brx, bry, width, height), "SetFileView");
+            Check(NativeMethods.NCScbmSetFileView(m_pNCSFileView, m_nBands, bands, tlx, tly, brx, bry, width, height), "SetFileView");
             GC.KeepAlive(this);
         }
 
@@ -45,7 +45,7 @@ namespace EcwSdkNet
         {
             if (m_pNCSFileView != null)
             {
-                Module1.NCScbmCloseFileView(m_pNCSFileView);
+                NativeMethods.NCScbmCloseFileView(m_pNCSFileView);
                 m_pNCSFileView = null;
             }
         }

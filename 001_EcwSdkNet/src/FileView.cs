@@ -29,7 +29,7 @@ namespace EcwSdkNet
         [return: MarshalAs(UnmanagedType.U1)]
         unsafe public bool ReadViewLineBGR(IntPtr pBGR)
         {
-            NCSEcwReadStatus eReadStatus = Module1.NCScbmReadViewLineBGR(m_pNCSFileView, pBGR);
+            NCSEcwReadStatus eReadStatus = NativeMethods.NCScbmReadViewLineBGR(m_pNCSFileView, pBGR);
             // Keeps this object reachable until the native read has returned.
             GC.KeepAlive(this);
             // Only NCSECW_READ_OK gives true; every other status gives false.
@@ -39,7 +39,7 @@ namespace EcwSdkNet
         [return: MarshalAs(UnmanagedType.U1)]
         unsafe public bool ReadViewLineBGRA(IntPtr pBGRA)
         {
-            NCSEcwReadStatus eReadStatus = Module1.NCScbmReadViewLineBGRA(m_pNCSFileView, pBGRA);
+            NCSEcwReadStatus eReadStatus = NativeMethods.NCScbmReadViewLineBGRA(m_pNCSFileView, pBGRA);
             GC.KeepAlive(this);
             return (eReadStatus == NCSEcwReadStatus.NCSECW_READ_OK);
         }

@@ -125,7 +125,7 @@ namespace valtaZo.Sylar.ImportFile
             importer.ImportAsync(_info.SourcePath, _info.Folder, this);
         }
 
-        private void TryDoShit()
+        private void RunImport()
         {
             bool newFolder = !Directory.Exists(_commandLineInfo.Folder);
 
@@ -184,7 +184,7 @@ namespace valtaZo.Sylar.ImportFile
         {
             Dispatcher.BeginInvoke(new Action(() =>
             {
-                TryDoShit();
+                RunImport();
             }), System.Windows.Threading.DispatcherPriority.Background);
         }
 

@@ -239,9 +239,9 @@ namespace valtaZo.Sylar.Modules.MachineGuidance.Views
                 {
                     var position = GetRenderPosition(location);
                     Brush brush = GetBrush(colorRgb == uint.MaxValue ? layerRgb : colorRgb);
-                    var text2 = new FormattedText(text.ToUpper(), System.Threading.Thread.CurrentThread.CurrentCulture, FlowDirection.LeftToRight, _typeface, textHeight, brush);
+                    var formattedLabel = new FormattedText(text.ToUpper(), System.Threading.Thread.CurrentThread.CurrentCulture, FlowDirection.LeftToRight, _typeface, textHeight, brush);
                     dc.PushTransform(GetTransform(position.X, position.Y, rotation - Map.Yaw / 180 * Math.PI, 1.25, 1));
-                    dc.DrawText(text2, new Point(0, -height / Map.GetGroundResolution()));
+                    dc.DrawText(formattedLabel, new Point(0, -height / Map.GetGroundResolution()));
                     dc.Pop();
                 }
             }

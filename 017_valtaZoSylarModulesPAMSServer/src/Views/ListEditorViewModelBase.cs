@@ -107,9 +107,9 @@ namespace valtaZo.Sylar.Modules.PAMS.Server.Views
 		/// <exception cref="InvalidMasterDataException">Thrown if there are duplicate entity names in the collection</exception>
 		protected virtual void ThrowExceptionOnCollectionErrors(IEnumerable<T> entities)
 		{
-			var changedEnabledMdce = entities.Where(e => e.IsEnabled && e.IsChanged);
+			var changedEnabledEntities = entities.Where(e => e.IsEnabled && e.IsChanged);
 			var duplicates = new List<string>();
-			foreach (var ent in changedEnabledMdce)
+			foreach (var ent in changedEnabledEntities)
 			{
 				var conflicts = entities.Where(e => e.IsEnabled && e != ent && e.Name.Equals(ent.Name));
 				duplicates.AddRange(conflicts.Select(e => e.Name));

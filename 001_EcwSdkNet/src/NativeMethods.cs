@@ -21,7 +21,7 @@ namespace EcwSdkNet
         public double fCellIncrementX, fCellIncrementY, fOriginX, fOriginY;
     }
 
-    internal static unsafe class Module1
+    internal static unsafe class NativeMethods
     {
         const string Dll = "NCSEcw";
 
