@@ -23,25 +23,25 @@ namespace valtaZo.Sylar.ImportFile
 
         protected int CalculateNumberOfLayers(int bitmapWidth, int bitmapHeight, int tileWidth)
         {
-            double num = Math.Max(0.0, Math.Ceiling(Math.Log((double)Math.Max(bitmapWidth, bitmapHeight) / (double)tileWidth) / Math.Log(2.0)));
-            return 1 + (int)num;
+            double layersAboveBase = Math.Max(0.0, Math.Ceiling(Math.Log((double)Math.Max(bitmapWidth, bitmapHeight) / tileWidth) / Math.Log(2.0)));
+            return 1 + (int)layersAboveBase;
         }
 
         protected int CalculateNumberOfTiles(int bitmapWidth, int bitmapHeight, int tileWidth)
         {
-            int num1 = this.CalculateNumberOfLayers(bitmapHeight, bitmapWidth, tileWidth);
-            int num2 = 0;
-            for (int index = num1 - 1; index >= 0; --index)
+            int layerCount = this.CalculateNumberOfLayers(bitmapHeight, bitmapWidth, tileWidth);
+            int tileCount = 0;
+            for (int index = layerCount - 1; index >= 0; --index)
             {
-                int num3 = (int)((double)tileWidth * Math.Pow(2.0, (double)index));
-                num2 += (int)(Math.Ceiling((double)bitmapHeight / (double)num3) * Math.Ceiling((double)bitmapWidth / (double)num3));
+                int layerTileSize = (int)(tileWidth * Math.Pow(2.0, index));
+                tileCount += (int)(Math.Ceiling((double)bitmapHeight / layerTileSize) * Math.Ceiling((double)bitmapWidth / layerTileSize));
             }
-            return num2;
+            return tileCount;
         }
 
         protected string GenerateTileFilename(string destinationFolder, int layer, int x, int y, string extension)
         {
-            return Path.Combine(destinationFolder, string.Format("{0}_{1}_{2}.{3}", (object)layer, (object)x, (object)y, (object)extension));
+            return Path.Combine(destinationFolder, string.Format("{0}_{1}_{2}.{3}", layer, x, y, extension));
         }
 
         protected virtual void EmitTile(string destinationFolder, BitmapSource source, int layer, int x, int y, BuildPyramidResult result)
@@ -51,9 +51,9 @@ namespace valtaZo.Sylar.ImportFile
                 new JpegBitmapEncoder()
                 {
                     Frames = {
-            BitmapFrame.Create ((BitmapSource) source)
+            BitmapFrame.Create (source)
           }
-                }.Save((Stream)fileStream);
+                }.Save(fileStream);
                 fileStream.Flush();
                 fileStream.Close();
             }
@@ -80,7 +80,7 @@ namespace valtaZo.Sylar.ImportFile
                 {
                     try
                     {
-                        source = (BitmapSource)new CachedBitmap(source, BitmapCreateOptions.None, BitmapCacheOption.OnLoad);
+                        source = new CachedBitmap(source, BitmapCreateOptions.None, BitmapCacheOption.OnLoad);
                         cached = true;
                     }
                     catch
@@ -88,23 +88,23 @@ namespace valtaZo.Sylar.ImportFile
                         cached = false;
                     }
                 }
-                BitmapSource awlayer = (BitmapSource)new TransformedBitmap(source, (System.Windows.Media.Transform)new System.Windows.Media.ScaleTransform(Math.Pow(2.0, (double)-layer), Math.Pow(2.0, (double)-layer)));
-                this.EmitTile(query.DestinationFolder, awlayer, layer, x0, y0, result);
+                BitmapSource scaledLayer = new TransformedBitmap(source, new System.Windows.Media.ScaleTransform(Math.Pow(2.0, -layer), Math.Pow(2.0, -layer)));
+                this.EmitTile(query.DestinationFolder, scaledLayer, layer, x0, y0, result);
                 this.ReportProgressMethod(result, asyncOp);
                 if (layer == result.Info.UpperLayer)
                 {
                     result.Info.LowerLayer = layer;
                     this.EmitInfo(query.DestinationFolder, result.Info);
                 }
-                int num1 = (int)((double)query.TileWidth * Math.Pow(2.0, (double)(layer - 1)));
-                for (int index1 = 0; index1 < source.PixelHeight; index1 += num1)
+                int childSize = (int)(query.TileWidth * Math.Pow(2.0, layer - 1));
+                for (int y = 0; y < source.PixelHeight; y += childSize)
                 {
-                    for (int index2 = 0; index2 < source.PixelWidth; index2 += num1)
+                    for (int x = 0; x < source.PixelWidth; x += childSize)
                     {
-                        int width = Math.Min(num1, source.PixelWidth - index2);
-                        int height = Math.Min(num1, source.PixelHeight - index1);
-                        BitmapSource source1 = (BitmapSource)new CroppedBitmap(source, new System.Windows.Int32Rect(index2, index1, width, height));
-                        this.GenerateMapTiles(query, result, source1, layer - 1, x0 + index2, y0 + index1, cached, asyncOp);
+                        int width = Math.Min(childSize, source.PixelWidth - x);
+                        int height = Math.Min(childSize, source.PixelHeight - y);
+                        BitmapSource quadrant = new CroppedBitmap(source, new System.Windows.Int32Rect(x, y, width, height));
+                        this.GenerateMapTiles(query, result, quadrant, layer - 1, x0 + x, y0 + y, cached, asyncOp);
                     }
                 }
             }
@@ -115,7 +115,7 @@ namespace valtaZo.Sylar.ImportFile
             BuildPyramidResult buildPyramidResult = new BuildPyramidResult();
             using (FileStream fileStream = new FileStream(query.SourceFilename, FileMode.Open, FileAccess.Read))
             {
-                BitmapFrame bitmapFrame = BitmapFrame.Create((Stream)fileStream, BitmapCreateOptions.None, BitmapCacheOption.None);
+                BitmapFrame bitmapFrame = BitmapFrame.Create(fileStream, BitmapCreateOptions.None, BitmapCacheOption.None);
                 int pixelWidth = bitmapFrame.PixelWidth;
                 int pixelHeight = bitmapFrame.PixelHeight;
                 buildPyramidResult.TotalNumberOfTiles = this.CalculateNumberOfTiles(pixelWidth, pixelHeight, query.TileWidth);
@@ -131,7 +131,7 @@ namespace valtaZo.Sylar.ImportFile
                 Directory.CreateDirectory(query.DestinationFolder);
                 this.EmitInfo(query.DestinationFolder, buildPyramidResult.Info);
                 buildPyramidResult.Info.UpperLayer = this.CalculateNumberOfLayers(pixelWidth, pixelHeight, query.TileWidth) - 1;
-                this.GenerateMapTiles(query, buildPyramidResult, (BitmapSource)bitmapFrame, buildPyramidResult.Info.UpperLayer, 0, 0, false, asyncOp);
+                this.GenerateMapTiles(query, buildPyramidResult, bitmapFrame, buildPyramidResult.Info.UpperLayer, 0, 0, false, asyncOp);
                 buildPyramidResult.Info.LowerLayer = 0;
                 this.EmitInfo(query.DestinationFolder, buildPyramidResult.Info);
             }
@@ -174,29 +174,29 @@ namespace valtaZo.Sylar.ImportFile
                     this.userStateToLifetime.Remove(asyncOp.UserSuppliedState);
             }
             BuildPyramidCompletedEventArgs eventArgs = new BuildPyramidCompletedEventArgs(result, exception, canceled, asyncOp.UserSuppliedState);
-            asyncOp.PostOperationCompleted(this.onCompletedDelegate, (object)eventArgs);
+            asyncOp.PostOperationCompleted(this.onCompletedDelegate, eventArgs);
         }
 
         protected void ReportProgressMethod(BuildPyramidResult result, AsyncOperation asyncOp)
         {
             int percentage = result.TilesEmitted * 100 / result.TotalNumberOfTiles;
             BuildPyramidProgressChangedEventArgs eventArgs = new BuildPyramidProgressChangedEventArgs(result, percentage, asyncOp.UserSuppliedState);
-            asyncOp.Post(this.onProgressReportDelegate, (object)eventArgs);
+            asyncOp.Post(this.onProgressReportDelegate, eventArgs);
         }
 
         private void BuildPyramidWorker(BuildPyramidQuery query, AsyncOperation asyncOp)
         {
-            BuildPyramidResult result = (BuildPyramidResult)null;
-            Exception ex = (Exception)null;
+            BuildPyramidResult result = null;
+            Exception ex = null;
             if (!this.TaskCanceled(asyncOp.UserSuppliedState))
             {
                 try
                 {
                     result = this.BuildPyramid(query, asyncOp);
                 }
-                catch (Exception ex1)
+                catch (Exception caught)
                 {
-                    ex = ex1;
+                    ex = caught;
                 }
             }
             this.CompletionMethod(result, ex, this.TaskCanceled(asyncOp.UserSuppliedState), asyncOp);
@@ -206,14 +206,14 @@ namespace valtaZo.Sylar.ImportFile
         {
             if (this.BuildPyramidCompleted == null)
                 return;
-            this.BuildPyramidCompleted((object)this, e);
+            this.BuildPyramidCompleted(this, e);
         }
 
         protected void OnBuildPyramidProgressChanged(BuildPyramidProgressChangedEventArgs e)
         {
             if (this.BuildPyramidProgressChanged == null)
                 return;
-            this.BuildPyramidProgressChanged((object)this, e);
+            this.BuildPyramidProgressChanged(this, e);
         }
 
         protected virtual void InitializeDelegates()
@@ -229,9 +229,9 @@ namespace valtaZo.Sylar.ImportFile
             {
                 if (this.userStateToLifetime.Contains(taskId))
                     throw new ArgumentException("Task ID parameter must be unique", nameof(taskId));
-                this.userStateToLifetime[taskId] = (object)asyncOperation;
+                this.userStateToLifetime[taskId] = asyncOperation;
             }
-            new MapTilePyramidBuilderService.WorkerEventHandler(this.BuildPyramidWorker).BeginInvoke(query, asyncOperation, (AsyncCallback)null, (object)null);
+            new MapTilePyramidBuilderService.WorkerEventHandler(this.BuildPyramidWorker).BeginInvoke(query, asyncOperation, null, null);
         }
 
         public event EventHandler<valtaZo.Sylar.Infrastructure.BuildPyramidProgressChangedEventArgs> BuildPyramidProgressChanged;
