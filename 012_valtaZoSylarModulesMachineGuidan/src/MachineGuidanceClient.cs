@@ -78,7 +78,7 @@ namespace valtaZo.Sylar.Modules.MachineGuidance
             if (Properties.Settings.Default.UseSystemWebProxy && _model.Proxy != null)
                 fileManagerClient = new FileManager(url, _model.Proxy, true);
             else
-                fileManagerClient = new FileManager(url, (IWebProxy)null, true);
+                fileManagerClient = new FileManager(url, null, true);
         }
 
         private async Task<TResult> InterruptableRequestAsync<TResult>(Func<Task<TResult>> requestFunc, CancellationToken token)

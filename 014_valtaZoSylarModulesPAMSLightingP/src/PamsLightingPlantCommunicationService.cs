@@ -172,7 +172,7 @@ namespace valtaZo.Sylar.Modules.PAMS.LightingPlant
 			httpWebRequest.PreAuthenticate = true;
 			// Recorded before it is sent, so that a reply arriving at once finds (and frees) its own request.
 			this.httpWebRequest = httpWebRequest;
-			httpWebRequest.BeginGetResponse(r => ReceiveHttpWebRequestCallback(r, httpWebRequest), (object)state);
+			httpWebRequest.BeginGetResponse(r => ReceiveHttpWebRequestCallback(r, httpWebRequest), state);
 			return httpWebRequest;
 		}
 
@@ -184,11 +184,11 @@ namespace valtaZo.Sylar.Modules.PAMS.LightingPlant
 		    }
 		    catch (Exception ex)
 		    {
-		        Trace.TraceError("Failed to abort HttpWebRequest: {0}", (object) ex);
+		        Trace.TraceError("Failed to abort HttpWebRequest: {0}", ex);
 		    }
 		    finally
 		    {
-		        httpWebRequest = (HttpWebRequest) null;
+		        httpWebRequest = null;
 		    }
 		}
 		

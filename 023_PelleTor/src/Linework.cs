@@ -17,7 +17,7 @@ namespace PelleTor
             // uint.MaxValue is always passed as the third argument, and the layer is forwarded as
             // given.
             var num = NativeMethods.LineworkAddPolyline(this._selvatroLinework, layer, uint.MaxValue);
-            GC.KeepAlive((object)this);
+            GC.KeepAlive(this);
             return num;
         }
 
@@ -26,7 +26,7 @@ namespace PelleTor
             // The vertex goes to polyline nLine on the given layer, and 0.0 is always passed as
             // the final value.
             var num = NativeMethods.LineworkAddPolylineVertex(this._selvatroLinework, layer, nLine, x, y, z, 0.0);
-            GC.KeepAlive((object)this);
+            GC.KeepAlive(this);
             return num;
         }
 
@@ -40,7 +40,7 @@ namespace PelleTor
         public void Dispose()
         {
             this.Dispose(true);
-            GC.SuppressFinalize((object)this);
+            GC.SuppressFinalize(this);
         }
     }
 }

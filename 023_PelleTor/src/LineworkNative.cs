@@ -23,7 +23,7 @@ namespace PelleTor
         public unsafe int AddLayer(string name)
         {
             var num = NativeMethods.LineworkAddLayer(this._selvatroLinework, name);
-            GC.KeepAlive((object)this);
+            GC.KeepAlive(this);
             return num;
         }
 
@@ -31,7 +31,7 @@ namespace PelleTor
         public unsafe bool WriteLN3(string path)
         {
             var flag = NativeMethods.LineworkWriteLN3(this._selvatroLinework, path);
-            GC.KeepAlive((object)this);
+            GC.KeepAlive(this);
             return flag;
         }
     }

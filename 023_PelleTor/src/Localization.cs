@@ -28,7 +28,7 @@ namespace PelleTor
                 // Keeps this wrapper reachable until the native call has returned, so it cannot be
                 // collected while its pointer is still in use. Every getter below repeats this
                 // step.
-                GC.KeepAlive((object) this);
+                GC.KeepAlive(this);
                 return num;
             }
         }
@@ -40,7 +40,7 @@ namespace PelleTor
                 // Values come back exactly as the native layer reports them, with no unit
                 // conversion or range check here.
                 var num = NativeMethods.LocalizationGetOriginEast(this._selvatroLocalization);
-                GC.KeepAlive((object) this);
+                GC.KeepAlive(this);
                 return num;
             }
         }
@@ -50,7 +50,7 @@ namespace PelleTor
             get
             {
                 var num = NativeMethods.LocalizationGetOriginNorth(this._selvatroLocalization);
-                GC.KeepAlive((object) this);
+                GC.KeepAlive(this);
                 return num;
             }
         }
@@ -60,7 +60,7 @@ namespace PelleTor
             get
             {
                 var num = NativeMethods.LocalizationGetOriginLat(this._selvatroLocalization);
-                GC.KeepAlive((object) this);
+                GC.KeepAlive(this);
                 return num;
             }
         }
@@ -70,7 +70,7 @@ namespace PelleTor
             get
             {
                 var num = NativeMethods.LocalizationGetOriginLon(this._selvatroLocalization);
-                GC.KeepAlive((object) this);
+                GC.KeepAlive(this);
                 return num;
             }
         }
@@ -80,7 +80,7 @@ namespace PelleTor
             get
             {
                 var num = NativeMethods.LocalizationGetHorizontalScale(this._selvatroLocalization);
-                GC.KeepAlive((object) this);
+                GC.KeepAlive(this);
                 return num;
             }
         }
@@ -90,7 +90,7 @@ namespace PelleTor
             get
             {
                 var num = NativeMethods.LocalizationGetHorizontalRotation(this._selvatroLocalization);
-                GC.KeepAlive((object) this);
+                GC.KeepAlive(this);
                 return num;
             }
         }
@@ -100,7 +100,7 @@ namespace PelleTor
             get
             {
                 var num = NativeMethods.LocalizationGetVerticalHeightAdjustment(this._selvatroLocalization);
-                GC.KeepAlive((object) this);
+                GC.KeepAlive(this);
                 return num;
             }
         }
@@ -110,7 +110,7 @@ namespace PelleTor
             get
             {
                 var num = NativeMethods.LocalizationGetVerticalSlopeNorth(this._selvatroLocalization);
-                GC.KeepAlive((object) this);
+                GC.KeepAlive(this);
                 return num;
             }
         }
@@ -120,7 +120,7 @@ namespace PelleTor
             get
             {
                 var num = NativeMethods.LocalizationGetVerticalSlopeEast(this._selvatroLocalization);
-                GC.KeepAlive((object) this);
+                GC.KeepAlive(this);
                 return num;
             }
         }
@@ -130,7 +130,7 @@ namespace PelleTor
             get
             {
                 var num = NativeMethods.LocalizationGetMaxHorizontalResidual(this._selvatroLocalization);
-                GC.KeepAlive((object) this);
+                GC.KeepAlive(this);
                 return num;
             }
         }
@@ -140,7 +140,7 @@ namespace PelleTor
             get
             {
                 var num = NativeMethods.LocalizationGetMaxVerticalResidual(this._selvatroLocalization);
-                GC.KeepAlive((object) this);
+                GC.KeepAlive(this);
                 return num;
             }
         }
@@ -159,7 +159,7 @@ namespace PelleTor
         {
             // Dispose(true) runs first, and only after it is finalization suppressed.
             this.Dispose(true);
-            GC.SuppressFinalize((object) this);
+            GC.SuppressFinalize(this);
         }
     }
 }

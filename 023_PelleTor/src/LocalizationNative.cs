@@ -22,13 +22,13 @@ namespace PelleTor
         public unsafe void Forward(double latitude, double longitude, double height, out double north, out double east, out double z)
         {
             NativeMethods.LocalizationForward(this._selvatroLocalization, latitude, longitude, height, out north, out east, out z);
-            GC.KeepAlive((object) this);
+            GC.KeepAlive(this);
         }
 
         public unsafe void Reverse(double north, double east, double z, out double latitude, out double longitude, out double height)
         {
             NativeMethods.LocalizationReverse(this._selvatroLocalization, north, east, z, out latitude, out longitude, out height);
-            GC.KeepAlive((object) this);
+            GC.KeepAlive(this);
         }
     }
 }

@@ -22,7 +22,7 @@ namespace PelleTor
             {
                 // ReSharper disable once AssignNullToNotNullAttribute
                 var str = new string(NativeMethods.PointsGetName(this._selvatroPoints));
-                GC.KeepAlive((object) this);
+                GC.KeepAlive(this);
                 return str;
             }
         }
@@ -33,7 +33,7 @@ namespace PelleTor
             {
                 // The total is narrowed to short, so values above 32767 wrap negative.
                 var num = (short) NativeMethods.PointsGetTotalNumberOfPoints(this._selvatroPoints);
-                GC.KeepAlive((object) this);
+                GC.KeepAlive(this);
                 return num;
             }
         }
@@ -47,7 +47,7 @@ namespace PelleTor
         public void Dispose()
         {
             this.Dispose(true);
-            GC.SuppressFinalize((object) this);
+            GC.SuppressFinalize(this);
         }
     }
 }

@@ -23,7 +23,7 @@ namespace PelleTor
         public unsafe int AddLayer(string name)
         {
             var num = NativeMethods.PointsAddLayer(this._selvatroPoints, name);
-            GC.KeepAlive((object) this);
+            GC.KeepAlive(this);
             return num;
         }
 
@@ -31,7 +31,7 @@ namespace PelleTor
         public unsafe int AddPoint(int layer, int index, string name, double x, double y, double z)
         {
             var num = NativeMethods.PointsAddPoint(this._selvatroPoints, layer, index, name, x, y, z);
-            GC.KeepAlive((object) this);
+            GC.KeepAlive(this);
             return num;
         }
 
@@ -39,7 +39,7 @@ namespace PelleTor
         public unsafe bool WritePT3(string path)
         {
             var flag = NativeMethods.PointsWritePT3(this._selvatroPoints, path);
-            GC.KeepAlive((object) this);
+            GC.KeepAlive(this);
             return flag;
         }
     }

@@ -31,7 +31,7 @@ namespace PelleTor
 
                 // ReSharper disable once AssignNullToNotNullAttribute
                 var str = new string(NativeMethods.NativeStringGetChars((ATL.NativeString*)nativeName));
-                GC.KeepAlive((object) this);
+                GC.KeepAlive(this);
                 return str;
             }
         }
@@ -41,7 +41,7 @@ namespace PelleTor
             get
             {
                 var num = NativeMethods.ProjectGetNumberOfLayers(this._project);
-                GC.KeepAlive((object) this);
+                GC.KeepAlive(this);
                 return num;
             }
         }
@@ -54,7 +54,7 @@ namespace PelleTor
                 // (65534). The same native calls are used by GetNumberOfPoints,
                 // GetNumberOfPolylines and GetNumberOfLabels with the caller's layer.
                 var num = NativeMethods.ProjectGetNumberOfPoints(this._project, ushort.MaxValue - 1);
-                GC.KeepAlive((object) this);
+                GC.KeepAlive(this);
                 return num;
             }
         }
@@ -64,7 +64,7 @@ namespace PelleTor
             get
             {
                 var num = NativeMethods.ProjectGetNumberOfPolylines(this._project, ushort.MaxValue - 1);
-                GC.KeepAlive((object) this);
+                GC.KeepAlive(this);
                 return num;
             }
         }
@@ -74,7 +74,7 @@ namespace PelleTor
             get
             {
                 var num = NativeMethods.ProjectGetNumberOfLabels(this._project, ushort.MaxValue - 1);
-                GC.KeepAlive((object) this);
+                GC.KeepAlive(this);
                 return num;
             }
         }
@@ -86,7 +86,7 @@ namespace PelleTor
                 // Regions, surface models, alignments and grids are counted without any layer
                 // argument.
                 var num = NativeMethods.ProjectGetNumberOfRegions(this._project);
-                GC.KeepAlive((object) this);
+                GC.KeepAlive(this);
                 return num;
             }
         }
@@ -96,7 +96,7 @@ namespace PelleTor
             get
             {
                 var num = NativeMethods.ProjectGetNumberOfTins(this._project);
-                GC.KeepAlive((object) this);
+                GC.KeepAlive(this);
                 return num;
             }
         }
@@ -106,7 +106,7 @@ namespace PelleTor
             get
             {
                 var num = NativeMethods.ProjectGetNumberOfAlignments(this._project);
-                GC.KeepAlive((object) this);
+                GC.KeepAlive(this);
                 return num;
             }
         }
@@ -116,7 +116,7 @@ namespace PelleTor
             get
             {
                 var num = NativeMethods.ProjectGetNumberOfGrids(this._project);
-                GC.KeepAlive((object) this);
+                GC.KeepAlive(this);
                 return num;
             }
         }
@@ -129,7 +129,7 @@ namespace PelleTor
             get
             {
                 var flag = NativeMethods.ProjectUsesLocalization(this._project);
-                GC.KeepAlive((object) this);
+                GC.KeepAlive(this);
                 return flag;
             }
         }
@@ -150,7 +150,7 @@ namespace PelleTor
                 localization = localization1;
             }
 
-            GC.KeepAlive((object) this);
+            GC.KeepAlive(this);
             return flag2;
         }
 
@@ -160,7 +160,7 @@ namespace PelleTor
             // The given object's handle is read directly, so a null localization throws before any
             // native call is made.
             var flag = NativeMethods.ProjectSetLocalization(this._project, localization._selvatroLocalization);
-            GC.KeepAlive((object) this);
+            GC.KeepAlive(this);
             return flag;
         }
 
@@ -169,7 +169,7 @@ namespace PelleTor
         {
             // The layer index goes to native code without any range check here.
             var flag = NativeMethods.ProjectGetLayerVisible(this._project, layer);
-            GC.KeepAlive((object) this);
+            GC.KeepAlive(this);
             return flag;
         }
 
@@ -177,28 +177,28 @@ namespace PelleTor
         {
             // The colour is returned as the raw native uint and is not unpacked here.
             var num = NativeMethods.ProjectGetLayerColor(this._project, layer);
-            GC.KeepAlive((object) this);
+            GC.KeepAlive(this);
             return num;
         }
 
         public unsafe uint GetNumberOfPoints(ushort layer)
         {
             var num = NativeMethods.ProjectGetNumberOfPoints(this._project, layer);
-            GC.KeepAlive((object) this);
+            GC.KeepAlive(this);
             return num;
         }
 
         public unsafe ushort GetNumberOfPolylines(ushort layer)
         {
             var num = NativeMethods.ProjectGetNumberOfPolylines(this._project, layer);
-            GC.KeepAlive((object) this);
+            GC.KeepAlive(this);
             return num;
         }
 
         public unsafe ushort GetNumberOfLabels(ushort layer)
         {
             var num = NativeMethods.ProjectGetNumberOfLabels(this._project, layer);
-            GC.KeepAlive((object) this);
+            GC.KeepAlive(this);
             return num;
         }
 
@@ -215,7 +215,7 @@ namespace PelleTor
         {
             // Finalization is suppressed only after the native state has been released.
             this.Dispose(true);
-            GC.SuppressFinalize((object) this);
+            GC.SuppressFinalize(this);
         }
     }
 }

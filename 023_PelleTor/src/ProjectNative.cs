@@ -27,7 +27,7 @@ namespace PelleTor
         public unsafe bool ReadTP3(string path, out int status)
         {
             var flag = NativeMethods.ProjectReadTP3(this._project, path, out status);
-            GC.KeepAlive((object) this);
+            GC.KeepAlive(this);
             return flag;
         }
 
@@ -38,7 +38,7 @@ namespace PelleTor
             projection = new string(p);
             datum = new string(d);
             geoid = new string(g);
-            GC.KeepAlive((object) this);
+            GC.KeepAlive(this);
             return flag;
         }
 
@@ -53,7 +53,7 @@ namespace PelleTor
                 tin = tin1;
             else
                 tin1.Dispose();
-            GC.KeepAlive((object) this);
+            GC.KeepAlive(this);
             return flag;
         }
 
@@ -63,7 +63,7 @@ namespace PelleTor
             var flag = NativeMethods.ProjectGetPoint(this._project, layer, index, out east, out north, out z, out var n, out var c, out rgb);
             name = new string(n);
             comment = new string(c);
-            GC.KeepAlive((object) this);
+            GC.KeepAlive(this);
             return flag;
         }
 
@@ -71,7 +71,7 @@ namespace PelleTor
         public unsafe bool GetPolyline(ushort layer, ushort index, out ushort numberOfVertices, out bool closed, out uint rgb)
         {
             var flag = NativeMethods.ProjectGetPolyline(this._project, layer, index, out numberOfVertices, out closed, out rgb);
-            GC.KeepAlive((object) this);
+            GC.KeepAlive(this);
             return flag;
         }
 
@@ -79,7 +79,7 @@ namespace PelleTor
         public unsafe bool GetPolylineVertex(ushort layer, ushort polyline, ushort vertex, out double east, out double north, out double z)
         {
             var flag = NativeMethods.ProjectGetPolylineVertex(this._project, layer, polyline, vertex, out east, out north, out z);
-            GC.KeepAlive((object) this);
+            GC.KeepAlive(this);
             return flag;
         }
 
@@ -88,7 +88,7 @@ namespace PelleTor
         {
             var flag = NativeMethods.ProjectGetLabel(this._project, layer, index, out var t, out east, out north, out rotation, out height, out rgb);
             text = new string(t);
-            GC.KeepAlive((object) this);
+            GC.KeepAlive(this);
             return flag;
         }
     }

@@ -23,7 +23,7 @@ namespace PelleTor
             {
                 // ReSharper disable once AssignNullToNotNullAttribute
                 var str = new string(NativeMethods.TinGetName(this._selvatroTin));
-                GC.KeepAlive((object) this);
+                GC.KeepAlive(this);
                 return str;
             }
         }
@@ -34,7 +34,7 @@ namespace PelleTor
             {
                 // Unlike the point group total, these counts stay int, so no narrowing applies.
                 var num = NativeMethods.TinGetNumberOfPoints(this._selvatroTin);
-                GC.KeepAlive((object) this);
+                GC.KeepAlive(this);
                 return num;
             }
         }
@@ -44,7 +44,7 @@ namespace PelleTor
             get
             {
                 var num = NativeMethods.TinGetNumberOfTriangles(this._selvatroTin);
-                GC.KeepAlive((object) this);
+                GC.KeepAlive(this);
                 return num;
             }
         }
@@ -61,7 +61,7 @@ namespace PelleTor
         public void Dispose()
         {
             this.Dispose(true);
-            GC.SuppressFinalize((object) this);
+            GC.SuppressFinalize(this);
         }
     }
 }

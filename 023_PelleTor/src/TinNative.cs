@@ -29,7 +29,7 @@ namespace PelleTor
                 var rect = NativeMethods.TinGetExtents(this._selvatroTin, out var minX, out var minY, out var maxX, out var maxY)
                     ? new Rect(new Point(minX, minY), new Point(maxX, maxY))
                     : Rect.Empty;
-                GC.KeepAlive((object) this);
+                GC.KeepAlive(this);
                 return rect;
             }
         }
@@ -38,7 +38,7 @@ namespace PelleTor
         public unsafe bool GetNthPoint(int index, out double x, out double y, out double z)
         {
             var flag = NativeMethods.TinGetNthPoint(this._selvatroTin, index, out x, out y, out z);
-            GC.KeepAlive((object) this);
+            GC.KeepAlive(this);
             return flag;
         }
 
@@ -46,7 +46,7 @@ namespace PelleTor
         public unsafe bool GetNthTriangle(int index, out int p1, out int p2, out int p3)
         {
             var flag = NativeMethods.TinGetNthTriangle(this._selvatroTin, index, out p1, out p2, out p3);
-            GC.KeepAlive((object) this);
+            GC.KeepAlive(this);
             return flag;
         }
 
@@ -55,7 +55,7 @@ namespace PelleTor
         public unsafe bool SetTinData(string name, double[] xyz, int[] triangles, int[] breakLines)
         {
             var flag = NativeMethods.TinSetTinData(this._selvatroTin, name, xyz, xyz.Length, triangles, triangles.Length, breakLines, breakLines.Length);
-            GC.KeepAlive((object) this);
+            GC.KeepAlive(this);
             return flag;
         }
 
@@ -63,7 +63,7 @@ namespace PelleTor
         public unsafe bool WriteTN3(string path)
         {
             var flag = NativeMethods.TinWriteTN3(this._selvatroTin, path);
-            GC.KeepAlive((object) this);
+            GC.KeepAlive(this);
             return flag;
         }
     }
