@@ -258,9 +258,7 @@ namespace valtaZo.PAMS.DataAccess {
     /// <value>The base URI.</value>
     public string BaseUri {
       get {
-        string uri = $"{this.Protocol}://{this.HostName}:{this.Port}{this.SitePrefix}";
-
-        return uri;
+        return $"{this.Protocol}://{this.HostName}:{this.Port}{this.SitePrefix}";
       }
     }
 

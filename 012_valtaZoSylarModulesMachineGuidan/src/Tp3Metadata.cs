@@ -25,9 +25,7 @@ namespace valtaZo.Sylar.Modules.MachineGuidance
 
         public static Tp3Metadata EmptyMetadata()
         {
-            var result = new Tp3Metadata() { Name = "", Projection = "", Datum = "", GeoId = "", IsValid = false };
-
-            return result;
+            return new Tp3Metadata() { Name = "", Projection = "", Datum = "", GeoId = "", IsValid = false };
         }
 
         public Tp3Metadata(IList<Property> properties)

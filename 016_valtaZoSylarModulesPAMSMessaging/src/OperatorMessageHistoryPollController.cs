@@ -133,9 +133,7 @@ namespace valtaZo.Sylar.Modules.PAMS.Messaging
                 UpdateLastModifiedTime(o);
             }
 
-            var updateResult = _messagingRoot.UpdateOperatorMessages(entities);
-
-            return updateResult;
+            return _messagingRoot.UpdateOperatorMessages(entities);
         }
 
         private void UpdateLastModifiedTime(OperatorMessage entity)

@@ -114,16 +114,12 @@ namespace valtaZo.Sylar.Modules.PAMS.Server
 
         public bool HasLocation(IVLV.SpatialReferenceSystemInfo srs)
         {
-            bool ret = this.StartPosition != null && this.StartPosition.HasLocation(srs);
-
-            return ret;
+            return this.StartPosition != null && this.StartPosition.HasLocation(srs);
         }
 
         public IVLV.SpatialLocation GetLocation(IVLV.SpatialReferenceSystemInfo srs)
         {
-            IVLV.SpatialLocation ret = this.StartPosition.GetLocation(srs);
-
-            return ret;
+            return this.StartPosition.GetLocation(srs);
         }
 
         public bool HasBoundingBox

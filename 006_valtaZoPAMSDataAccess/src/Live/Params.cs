@@ -32,8 +32,7 @@ namespace valtaZo.PAMS.DataAccess.Live
                 sb.Add(String.Format("modified={0:o}", modifiedSince.Value.ToUniversalTime()));
             }
             sb.Add("pids=" + String.Join(",", pids));
-            string requestUriString = String.Format("{0}://{1}:{2}{3}/live/params?{4}", _token.Protocol, _token.HostName, _token.Port, _token.SitePrefix, String.Join("&", sb));
-            return requestUriString;
+            return String.Format("{0}://{1}:{2}{3}/live/params?{4}", _token.Protocol, _token.HostName, _token.Port, _token.SitePrefix, String.Join("&", sb));
         }
 
         private static ParameterValue CreateParameterDTO(XElement e)

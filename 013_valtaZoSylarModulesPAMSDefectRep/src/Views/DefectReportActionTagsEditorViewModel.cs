@@ -29,8 +29,7 @@ namespace valtaZo.Sylar.Modules.PAMS.DefectReporting.Views
         {
             var tagset = _masterData.Tagsets.GetOrNewEntity((long)Server.TagsetCodes.DefectActions);
             entity.Tagset = tagset;
-            var dto = valtaZo.Sylar.Modules.PAMS.Server.Data.TagTranslator.ToDTO(entity);
-            return dto;
+            return valtaZo.Sylar.Modules.PAMS.Server.Data.TagTranslator.ToDTO(entity);
         }
     }
 }
