@@ -1,27 +1,27 @@
-/*
- * Tree editor for load groups. It passes the master data's load-group collection, the Load_Group
- * access code and a true flag to the generic tree-editor base. It converts an entity to its
- * transfer object through LoadGroupTranslator whenever the base asks for one.
- */
-using valtaZo.PAMS.DataAccess;
-using valtaZo.Sylar.Infrastructure;
-using valtaZo.Sylar.Modules.PAMS.Server.Data;
-using Microsoft.Practices.Prism.Events;
 using Microsoft.Practices.Unity;
+using System.Windows.Controls;
+using valtaZo.Sylar.Infrastructure;
 
 namespace valtaZo.Sylar.Modules.PAMS.Server.Views
 {
-    internal class LoadGroupsEditorViewModel : TreeEditorViewModelBase<LoadGroup>
-    {
-        public LoadGroupsEditorViewModel(IEventAggregator eventAggregator, IStatusService statusService, IDataService dataService, ServerRoot serverRoot)
-            : base(eventAggregator, dataService, serverRoot, serverRoot.MasterData.LoadGroups, AccessCode.Load_Group, true)
-        {
-            
-        }
+	/// <summary>
+	/// Interaction logic for LoadGroupsEditorView.xaml
+	/// </summary>
+	internal partial class LoadGroupsEditorView : UserControl, IProvideHeader
+	{
 
-        protected override valtaZo.PAMS.DataAccess.ListEntityBase CreateDto(LoadGroup entity)
-        {
-            return LoadGroupTranslator.ToDTO(entity);
-        }
-    }
+		public LoadGroupsEditorView()
+		{
+			this.InitializeComponent();
+		}
+
+		[Dependency]
+		public LoadGroupsEditorViewModel Model
+		{
+			get { return this.DataContext as LoadGroupsEditorViewModel; }
+			set { this.DataContext = value; }
+		}
+
+		public object HeaderInfo => "Load groups";
+	}
 }

@@ -1,15 +1,24 @@
-/*
- * Exposes only the server root it is given, for the permissions view to bind to.
- */
+using Microsoft.Practices.Unity;
+using System.Windows.Controls;
+
 namespace valtaZo.Sylar.Modules.PAMS.Server.Views
 {
-    public class UserPermissionsViewModel : Microsoft.Practices.Prism.ViewModel.NotificationObject
-    {
-        public UserPermissionsViewModel(ServerRoot serverRoot)
-        {
-            ServerRoot = serverRoot;
-        }
+	/// <summary>
+	/// Interaction logic for UserPermissionsView.xaml
+	/// </summary>
+	public partial class UserPermissionsView : UserControl
+	{
 
-        public ServerRoot ServerRoot { get; }
-    }
+		public UserPermissionsView()
+		{
+			this.InitializeComponent();
+		}
+
+		[Dependency]
+		public UserPermissionsViewModel Model
+		{
+			get { return this.DataContext as UserPermissionsViewModel; }
+			set { this.DataContext = value; }
+		}
+	}
 }
