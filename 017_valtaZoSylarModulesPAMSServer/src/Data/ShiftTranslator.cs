@@ -27,13 +27,13 @@ namespace valtaZo.Sylar.Modules.PAMS.Server.Data
 
                 startTimeOfDay = startUtcTime + utcOffset;
 
-                while (startTimeOfDay >= TimeSpan.FromDays(1))
+                while (startTimeOfDay >= h24)
                 {
-                    startTimeOfDay -= TimeSpan.FromDays(1);
+                    startTimeOfDay -= h24;
                 }
                 while (startTimeOfDay < TimeSpan.Zero)
                 {
-                    startTimeOfDay += TimeSpan.FromDays(1);
+                    startTimeOfDay += h24;
                 }
 
                 duration         = endUtcTime - startUtcTime;
@@ -67,13 +67,13 @@ namespace valtaZo.Sylar.Modules.PAMS.Server.Data
             var startTimeAsUtcFromMdNt  = ent.StartTimeOfDay - utcOffset;
             while (startTimeAsUtcFromMdNt < TimeSpan.Zero)
             {
-                startTimeAsUtcFromMdNt  += TimeSpan.FromDays(1);
+                startTimeAsUtcFromMdNt  += h24;
             }
             var endTimeAsUtcFromMdNt    = startTimeAsUtcFromMdNt + ent.Duration;
 
-            while (endTimeAsUtcFromMdNt > TimeSpan.FromDays(1))
+            while (endTimeAsUtcFromMdNt > h24)
             {
-                endTimeAsUtcFromMdNt -= TimeSpan.FromDays(1);
+                endTimeAsUtcFromMdNt -= h24;
             }
 
             var dto = new  valtaZo.PAMS.DataAccess.Shift
