@@ -118,7 +118,7 @@ namespace valtaZo.Sylar.Modules.MachineGuidance
 
             // register MapOverlayRegion
             _regionManager.RegisterViewWithRegion(RegionNames.MapOverlayRegion,
-                () => new LazyMapOverlayControl(() => _container.Resolve<DesignFileMapOverlay2View>(), "Design linework", "27", false)
+                () => new LazyMapOverlayControl(() => _container.Resolve<DesignFileMapOverlayView>(), "Design linework", "27", false)
             );
         }
 

@@ -29,11 +29,11 @@ namespace valtaZo.Sylar.Views
         }
 
         [Dependency]
-        public PlaybackvViewModel Model
+        public PlaybackViewModel Model
         {
             get
             {
-                return DataContext as PlaybackvViewModel;
+                return DataContext as PlaybackViewModel;
             }
             set
             {

@@ -13,9 +13,9 @@ using Localization = PelleTor.Localization;
 namespace valtaZo.Sylar.Modules.MachineGuidance.Views
 {
     /// <summary>
-    /// Interaction logic for DesignFileMapOverlay2View.xaml
+    /// Interaction logic for DesignFileMapOverlayView.xaml
     /// </summary>
-    internal partial class DesignFileMapOverlay2View : VisualMapOverlayBase<DesignFile>
+    internal partial class DesignFileMapOverlayView : VisualMapOverlayBase<DesignFile>
     {
         /// <summary>
         /// Caching of frozen pens.
@@ -32,7 +32,7 @@ namespace valtaZo.Sylar.Modules.MachineGuidance.Views
         /// <summary>
         /// Font.
         /// </summary>
-        static FontFamily _fontFamily = new FontFamily(new System.Uri("pack://application:,,,/valtaZo.Sylar.Modules.MachineGuidance;component/Views/DesignFileMapOverlay2/ArialUnicode-Bold.tff"), "3DMC");
+        static FontFamily _fontFamily = new FontFamily(new System.Uri("pack://application:,,,/valtaZo.Sylar.Modules.MachineGuidance;component/Views/DesignFileMapOverlay/ArialUnicode-Bold.ttf"), "3DMC");
         /// <summary>
         /// Typeface.
         /// </summary>
@@ -44,9 +44,9 @@ namespace valtaZo.Sylar.Modules.MachineGuidance.Views
         OverwriteColorEffect _selectedEffect;
 
         /// <summary>
-        /// Initializes a new instance of the <see cref="DesignFileMapOverlay2View"/> class.
+        /// Initializes a new instance of the <see cref="DesignFileMapOverlayView"/> class.
         /// </summary>
-        public DesignFileMapOverlay2View(ICoordinateTransformService coordinateTransformService)
+        public DesignFileMapOverlayView(ICoordinateTransformService coordinateTransformService)
         {
             _coordinateTransformService = coordinateTransformService;
             InitializeComponent();

@@ -5,7 +5,7 @@ using valtaZo.Sylar.Infrastructure;
 
 namespace valtaZo.Sylar.Views
 {
-    public class PlaybackvViewModel : DisplayTimeViewModel
+    public class PlaybackViewModel : DisplayTimeViewModel
     {
         readonly ITimeService _timeService;
         readonly ITimeSpanService _timeSpanService;
@@ -24,7 +24,7 @@ namespace valtaZo.Sylar.Views
 
         bool _isLooping;
 
-        public PlaybackvViewModel(ITimeService timeService, ITimeSpanService timeSpanService, ISchedulerService schedularService, Root root)
+        public PlaybackViewModel(ITimeService timeService, ITimeSpanService timeSpanService, ISchedulerService schedularService, Root root)
         {
             _timeService = timeService;
             _timeSpanService = timeSpanService;
