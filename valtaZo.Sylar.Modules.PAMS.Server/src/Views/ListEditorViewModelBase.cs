@@ -210,16 +210,7 @@ namespace valtaZo.Sylar.Modules.PAMS.Server.Views
 			if (_entities.IsEditingItem)
 				_entities.CommitEdit();
 			var newEntity = new T { Name = "new", IsEnabled = true };
-			_isExecutingAdd = true;
-			try
-			{
-				_entities.AddNewItem(newEntity);
-				_entities.CommitNew();
-			}
-			finally
-			{
-				_isExecutingAdd = false;
-			}
+			AddAndCommitNew(newEntity);
 			_entities.MoveCurrentTo(newEntity);
 			OnNewEntityAdded(newEntity);
 		}
@@ -233,6 +224,14 @@ namespace valtaZo.Sylar.Modules.PAMS.Server.Views
 			(Entities.CurrentItem as ListEntityBase).CopyTo(entity);
 			entity.Id = 0;
 			entity.Name = "Copy of " + entity.Name;
+			AddAndCommitNew(entity);
+			_entities.MoveCurrentTo(entity);
+			OnNewEntityAdded(entity);
+		}
+
+		// The CurrentChanged handler leaves an entity added here to the caller, which announces it once.
+		private void AddAndCommitNew(T entity)
+		{
 			_isExecutingAdd = true;
 			try
 			{
@@ -243,8 +242,6 @@ namespace valtaZo.Sylar.Modules.PAMS.Server.Views
 			{
 				_isExecutingAdd = false;
 			}
-			_entities.MoveCurrentTo(entity);
-			OnNewEntityAdded(entity);
 		}
 
 		/// <summary>

@@ -124,16 +124,7 @@ namespace valtaZo.Sylar.Modules.PAMS.Server.Views
         {
             T entity = new T() { IsEnabled = true };
 
-            _isExecutingAdd = true;
-            try
-            {
-                _entities.AddNewItem(entity);
-                _entities.CommitNew();
-            }
-            finally
-            {
-                _isExecutingAdd = false;
-            }
+            AddAndCommitNew(entity);
             _entities.MoveCurrentTo(entity);
 
             OnNewEntityAdded(entity);
@@ -145,6 +136,15 @@ namespace valtaZo.Sylar.Modules.PAMS.Server.Views
             (Entities.CurrentItem as ListEntityBase).CopyTo(entity);
             entity.Id = 0;
 
+            AddAndCommitNew(entity);
+            _entities.MoveCurrentTo(entity);
+
+            OnNewEntityAdded(entity);
+        }
+
+        // The CurrentChanged handler leaves an entity added here to the caller, which announces it once.
+        private void AddAndCommitNew(T entity)
+        {
             _isExecutingAdd = true;
             try
             {
@@ -155,9 +155,6 @@ namespace valtaZo.Sylar.Modules.PAMS.Server.Views
             {
                 _isExecutingAdd = false;
             }
-            _entities.MoveCurrentTo(entity);
-
-            OnNewEntityAdded(entity);
         }
 
         private Boolean CanExecuteDuplicate()

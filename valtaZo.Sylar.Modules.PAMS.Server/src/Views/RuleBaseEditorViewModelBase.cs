@@ -139,16 +139,7 @@ namespace valtaZo.Sylar.Modules.PAMS.Server.Views
             T newEntity = new T();
             newEntity.IsEnabled = true;
 
-            _isExecutingAdd = true;
-            try
-            {
-                _entities.AddNewItem(newEntity);
-                _entities.CommitNew();
-            }
-            finally
-            {
-                _isExecutingAdd = false;
-            }
+            AddAndCommitNew(newEntity);
             _entities.MoveCurrentTo(newEntity);
             OnNewEntityAdded(newEntity as T);
         }
@@ -159,18 +150,24 @@ namespace valtaZo.Sylar.Modules.PAMS.Server.Views
             (Entities.CurrentItem as T).CopyTo(newEntity);
             newEntity.Id = 0;
 
+            AddAndCommitNew(newEntity);
+            _entities.MoveCurrentTo(newEntity);
+            OnNewEntityAdded(newEntity as T);
+        }
+
+        // The CurrentChanged handler leaves an entity added here to the caller, which announces it once.
+        private void AddAndCommitNew(T entity)
+        {
             _isExecutingAdd = true;
             try
             {
-                _entities.AddNewItem(newEntity);
+                _entities.AddNewItem(entity);
                 _entities.CommitNew();
             }
             finally
             {
                 _isExecutingAdd = false;
             }
-            _entities.MoveCurrentTo(newEntity);
-            OnNewEntityAdded(newEntity as T);
         }
 
         private bool CanExecuteDuplicate()
