@@ -17,10 +17,10 @@ namespace valtaZo.Sylar.Modules.Dxf
 
         private Brush GetBrush(AciColor aciColor)
         {
-            var key = aciColor.ToColor().ToArgb();
+            var color = aciColor.ToColor();
+            var key = color.ToArgb();
             if (!brushes.ContainsKey(key))
             {
-                var color = aciColor.ToColor();
                 var brush = new SolidColorBrush(Color.FromArgb(color.A, color.R, color.G, color.B));
                 brush.Freeze();
                 brushes[key] = brush;
