@@ -34,7 +34,6 @@ namespace valtaZo.Sylar
                 MessageBox.Show("This version of iControl is obsolete and must be closed. Please restart iControl",
                                 "iControl",
                                 MessageBoxButton.OK);
-                _dispatcherTimer.Start();
 
 
                 // this event seems to only affect the SylarBootstrapper test and not launching iControl on a live machine
