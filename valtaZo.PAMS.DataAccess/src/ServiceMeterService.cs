@@ -28,7 +28,7 @@ namespace valtaZo.PAMS.DataAccess
 			req.Method = "POST";
 			req.Pipelined = false;
 			req.UserAgent = "iControl";
-			req.Credentials = new NetworkCredential("root", "PASSWORD_PLACEHOLDER");
+			req.Credentials = new NetworkCredential(Properties.Settings.Default.DeviceUserName, Properties.Settings.Default.DevicePassword);
 			req.PreAuthenticate = true;
 			req.Proxy = new WebProxy();
 			

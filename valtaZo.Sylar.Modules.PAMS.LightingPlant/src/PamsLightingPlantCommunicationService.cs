@@ -163,7 +163,7 @@ namespace valtaZo.Sylar.Modules.PAMS.LightingPlant
 			httpWebRequest.Method = "GET";
 			httpWebRequest.Pipelined = false;
 			httpWebRequest.UserAgent = "NexisMeshManager/1.0";
-			NetworkCredential networkCredential = new NetworkCredential("root", "<password>");
+			NetworkCredential networkCredential = new NetworkCredential(Properties.Settings.Default.PlantUserName, Properties.Settings.Default.PlantPassword);
 			httpWebRequest.Credentials = networkCredential;
 			IWebProxy default_proxy = WebRequest.GetSystemWebProxy();
 			ICredentials defaultCredentials = CredentialCache.DefaultCredentials;

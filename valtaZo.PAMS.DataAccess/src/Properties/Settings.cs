@@ -1,7 +1,8 @@
 /*
  * Application settings of the data access library: the default PAMS web port, the batch limits for
- * history reads and the web request timeouts. Values come from the application's config file under
- * valtaZo.PAMS.DataAccess.Properties.Settings, else from the defaults below.
+ * history reads, the web request timeouts and the login that ServiceMeterService sends to a device.
+ * Values come from the application's config file under valtaZo.PAMS.DataAccess.Properties.Settings,
+ * else from the defaults below.
  */
 using System;
 using System.Configuration;
@@ -26,5 +27,11 @@ namespace valtaZo.PAMS.DataAccess.Properties
 
 		[ApplicationScopedSetting, DefaultSettingValue("00:01:40")]
 		public TimeSpan Timeout => (TimeSpan)this[nameof(Timeout)];
+
+		[ApplicationScopedSetting, DefaultSettingValue("root")]
+		public string DeviceUserName => (string)this[nameof(DeviceUserName)];
+
+		[ApplicationScopedSetting, DefaultSettingValue("PASSWORD_PLACEHOLDER")]
+		public string DevicePassword => (string)this[nameof(DevicePassword)];
 	}
 }

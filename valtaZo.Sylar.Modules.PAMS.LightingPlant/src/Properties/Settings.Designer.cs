@@ -143,5 +143,33 @@ namespace valtaZo.Sylar.Modules.PAMS.LightingPlant.Properties
 				return (global::System.TimeSpan)this["EmptyResponseTimeInterval"];
 			}
 		}
+		
+		/// <summary>
+		/// Bound to the "PlantUserName" setting in the settings file.
+		/// </summary>
+		[global::System.Configuration.ApplicationScopedSettingAttribute()]
+		[global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
+		[global::System.Configuration.DefaultSettingValueAttribute("root")]
+		public string PlantUserName
+		{
+			get
+			{
+				return (string)this["PlantUserName"];
+			}
+		}
+		
+		/// <summary>
+		/// Bound to the "PlantPassword" setting in the settings file.
+		/// </summary>
+		[global::System.Configuration.ApplicationScopedSettingAttribute()]
+		[global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
+		[global::System.Configuration.DefaultSettingValueAttribute("<password>")]
+		public string PlantPassword
+		{
+			get
+			{
+				return (string)this["PlantPassword"];
+			}
+		}
 	}
 }
