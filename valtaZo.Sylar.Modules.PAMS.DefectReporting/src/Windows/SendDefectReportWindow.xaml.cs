@@ -104,7 +104,9 @@ namespace valtaZo.Sylar.Modules.PAMS.DefectReporting.Windows
 			foreach (var originalDefect in defects.Where(defect => defect.Parent != null))
 			{
 				bool isChanged = originalDefect.IsChanged;
-				originalDefect.Parent = dictionary[originalDefect.Parent.Id];
+				// A defect under a disabled parent keeps that parent, which is not in the tree, so it is not shown.
+				if (dictionary.TryGetValue(originalDefect.Parent.Id, out var parent))
+					originalDefect.Parent = parent;
 				originalDefect.IsChanged = isChanged;
 			}
 
