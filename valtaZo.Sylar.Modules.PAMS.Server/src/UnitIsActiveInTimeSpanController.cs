@@ -60,6 +60,12 @@ namespace valtaZo.Sylar.Modules.PAMS.Server
         {
             if (e.PropertyName == "ShowDisabledDevicesInReplayMode")
             {
+                // UpdateIsActiveInTimeSpan only ever sets the flags: clear them and ask the other modules for theirs again first.
+                foreach (var unit in Root.Instance.ActiveSite.Units)
+                    unit.IsActiveInTimeSpan = false;
+
+                _eventAggregator.GetEvent<UpdateUnitIsActiveInTimeSpanEventEvent>().Publish(new UpdateUnitIsActiveInTimeSpanEventArgs { Sender = this });
+
                 foreach (var device in ServerRoot.Instance.MasterData.Devices)
                 {
                     UpdateIsActiveInTimeSpan(device);
