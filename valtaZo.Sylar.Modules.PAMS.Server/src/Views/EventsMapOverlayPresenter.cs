@@ -94,7 +94,7 @@ namespace valtaZo.Sylar.Modules.PAMS.Server.Views
 
         void HandleArea(AreaEventArgs e)
         {
-            SelectionHelper.Select(_serverRoot.Events.Where(ent => ent.HasLocation(e.Map.Srs) && e.Area.Contains(ent.GetLocation(e.Map.Srs)) && ent.Device.Unit != null && (ent.Device.Unit.ShowRelatedData) && (ent.UtcStart <= _root.MaximumUtcDisplayTime) && (ent.EventCodeInfo == null || ent.EventCodeInfo.ShowEvents)), _serverRoot.Events);
+            SelectionHelper.Select(_serverRoot.Events.Where(ent => ent.HasLocation(_map.Srs) && e.Area.Contains(ent.GetLocation(_map.Srs)) && ent.Device.Unit != null && (ent.Device.Unit.ShowRelatedData) && (ent.UtcStart <= _root.MaximumUtcDisplayTime) && (ent.EventCodeInfo == null || ent.EventCodeInfo.ShowEvents)), _serverRoot.Events);
         }
 
         void HandleLocation(LocationEventArgs e)
