@@ -147,11 +147,20 @@ namespace valtaZo.Sylar.Modules.PAMS.Server.Views.Navigators.ActivityNavigator
                 {
                     SetActiveRecord(record);
                 }
-                else if (record.UtcStart <= Root.Instance.UtcReplayTime
+                else if (Root.Instance.TimeMode == TimeMode.Past
+                    && record.UtcStart <= Root.Instance.UtcReplayTime
                     && record.UtcEnd > Root.Instance.UtcReplayTime)
                 {
                     SetActiveRecord(record);
                 }
+                else
+                {
+                    RemoveActiveRecord(record);
+                }
+            }
+            else
+            {
+                RemoveActiveRecord(record);
             }
         }
 
@@ -171,7 +180,8 @@ namespace valtaZo.Sylar.Modules.PAMS.Server.Views.Navigators.ActivityNavigator
                     {
                         SetActiveRecord(record);
                     }
-                    else if (record.UtcStart <= Root.Instance.UtcReplayTime
+                    else if (Root.Instance.TimeMode == TimeMode.Past
+                        && record.UtcStart <= Root.Instance.UtcReplayTime
                         && record.UtcEnd > Root.Instance.UtcReplayTime)
                     {
                         SetActiveRecord(record);
