@@ -69,6 +69,14 @@ namespace Sylar.Tests.PamsData
         }
 
         [Fact]
+        public void PreStartResultsReadFromAnIdStartWithThatId()
+        {
+            var results = new DataService().GetPreStartResults(_token, 101, 2, 2).ToList();
+
+            Assert.Equal(new long[] { 2, 3 }, results.Select(r => r.Id));
+        }
+
+        [Fact]
         public void EventIsAcknowledgedThroughSyncUpdates()
         {
             var service = new DataService();

@@ -33,7 +33,7 @@ namespace valtaZo.PAMS.DataAccess.Ic
 														DateTime? modifiedSince)
 		{
 			var reset = count ?? int.MaxValue;
-			var nextId = id;
+			var nextId = id.HasValue ? id - 1 : null;
 			int previous;
 
 			do
