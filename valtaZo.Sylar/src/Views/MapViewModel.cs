@@ -407,8 +407,8 @@ namespace valtaZo.Sylar.Views
             {
                 SpatialLocation original = (SpatialLocation)e.Entity;
                 SpatialLocation converted;
-                _coordinateTransformService.TryConvert(original, _coordinateTransformService.WorldMercator, out converted);
-                ZoomToPoint(new Point(converted.X, converted.Y), double.NaN, _coordinateTransformService.WorldMercator, HeightModes.Unspecified);
+                if (_coordinateTransformService.TryConvert(original, _coordinateTransformService.WorldMercator, out converted))
+                    ZoomToPoint(new Point(converted.X, converted.Y), double.NaN, _coordinateTransformService.WorldMercator, HeightModes.Unspecified);
             }
             else if (e.Entity is Point)
             {
