@@ -67,7 +67,7 @@ namespace netDxf
                         layer.Color = new AciColor(Math.Abs(color));
                     }
                     else if (section == "BLOCKS" && type == "BLOCK")
-                        _blocks[Str(e, 2, "")] = block = new Block(Str(e, 2, "")) { Layer = GetLayer(Str(e, 8, "0")) };
+                        _blocks[Str(e, 2, "")] = block = new Block(Str(e, 2, "")) { Layer = GetLayer(Str(e, 8, "0")), Origin = Vec(e, 10) };
                     else if (section == "BLOCKS" && type == "ENDBLK")
                         block = null;
                     else if (section == "ENTITIES" || block != null)

@@ -22,6 +22,7 @@ namespace netDxf.Blocks
         public Block(string name) { Name = name; }
         public string Name { get; }
         public netDxf.Tables.Layer Layer { get; set; }
+        public Vector3 Origin { get; set; }
         public List<EntityObject> Entities { get; } = new List<EntityObject>();
     }
 }

@@ -197,6 +197,7 @@ namespace valtaZo.Sylar.Modules.Dxf
                 dc.PushTransform(CalculateOCS(insert.Normal, insert.Position));
                 dc.PushTransform(new RotateTransform(insert.Rotation));
                 dc.PushTransform(new ScaleTransform(insert.Scale.X, insert.Scale.Y));
+                dc.PushTransform(new TranslateTransform(-block.Origin.X, -block.Origin.Y));
 
                 DrawArcs(block.Entities.OfType<Arc>(), ddc, dc);
                 DrawCircles(block.Entities.OfType<Circle>(), ddc, dc);
@@ -209,6 +210,7 @@ namespace valtaZo.Sylar.Modules.Dxf
                 DrawMLines(block.Entities.OfType<MLine>(), ddc, dc);
                 DrawTexts(block.Entities.OfType<Text>(), ddc, dc);
 
+                dc.Pop();
                 dc.Pop();
                 dc.Pop();
                 dc.Pop();
