@@ -1,9 +1,12 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using Microsoft.Practices.Prism.Events;
 using valtaZo.Sylar.Infrastructure;
 using valtaZo.Sylar.Modules.PAMS.Server;
+using valtaZo.Sylar.Modules.PAMS.Server.Properties;
 using valtaZo.Sylar.Modules.PAMS.Server.Views;
+using valtaZo.Sylar.Modules.PAMS.Server.Views.Navigators.ActivityNavigator;
 using Xunit;
 
 namespace Sylar.Tests.PamsViews
@@ -107,6 +110,42 @@ namespace Sylar.Tests.PamsViews
             summary.Update();
 
             Assert.Equal((2, 1, 1, 1), (summary.UrgentSeverityEventsCount, summary.HighSeverityEventsCount, summary.LowSeverityEventsCount, summary.JournalEventsCount));
+        }
+
+        [Fact]
+        public void AnActivityThatEndsLeavesTheActiveActivities()
+        {
+            var record = new ActivityTimedStatusRecord { Id = 9301, Device = NewDevice("TRK-ACTIVITY"), IsEnabled = true, IsActive = true, UtcStart = Root.UtcNow.AddHours(-1) };
+            ServerRoot.Instance.UpdateTimedStatusRecords(new TimedStatusRecord[] { record });
+            var navigator = new ActivityNavigatorViewModel();
+            navigator.ViewLoaded();
+
+            record.IsActive = false;
+
+            Assert.Empty(navigator.ActiveActivities.Cast<object>());
+            navigator.ViewUnloaded();
+            ServerRoot.Instance.TimedStatusHistory.Remove(record);
+        }
+
+        [Fact]
+        public void ADisabledDeviceStopsBeingShownWhenTheReplaySettingIsSwitchedOff()
+        {
+            var device = ServerRoot.Instance.MasterData.Devices.GetOrNewEntity(918102);
+            device.Name = "TRK-DISABLED";
+            Root.Instance.TimeMode = TimeMode.Past;
+            try
+            {
+                new UnitIsActiveInTimeSpanController(new EventAggregator()).Start();
+                Settings.Default.ShowDisabledDevicesInReplayMode = true;
+
+                Settings.Default.ShowDisabledDevicesInReplayMode = false;
+
+                Assert.False(device.Unit.IsActiveInTimeSpan);
+            }
+            finally
+            {
+                Root.Instance.TimeMode = TimeMode.Present;
+            }
         }
 
         /// <summary>A coordinate service that knows only WGS 84 and keeps coordinates as they are.</summary>
