@@ -173,21 +173,7 @@ namespace valtaZo.Sylar.Modules.PAMS.Server.Views.Navigators.ActivityNavigator
 
             foreach (var record in ServerRoot.Instance.TimedStatusHistory.Where(t => t is ActivityTimedStatusRecord || t is DelayTimedStatusRecord))
             {
-                if (record.IsEnabled)
-                {
-                    if (Root.Instance.TimeMode == TimeMode.Present
-                    && (record.IsActive ?? true))
-                    {
-                        SetActiveRecord(record);
-                    }
-                    else if (Root.Instance.TimeMode == TimeMode.Past
-                        && record.UtcStart <= Root.Instance.UtcReplayTime
-                        && record.UtcEnd > Root.Instance.UtcReplayTime)
-                    {
-                        SetActiveRecord(record);
-                    }
-                }
-
+                UpdateRecord(record);
                 record.PropertyChanged += record_PropertyChanged;
             }
         }
